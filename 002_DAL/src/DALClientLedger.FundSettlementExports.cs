@@ -68,7 +68,7 @@ namespace DAL
                 // A null main client filter is passed down as an empty string.
                 tcMainclientfilter = tcMainclientfilter == null ? "" : tcMainclientfilter;
                 // The short flag is widened to int for this call.
-                QFOPostReportDS = (DataSet)objFlush.QfopostReport(ldlibrary, tnScripvarmargin, tnAngleselection, tnIgnoreSebimtfproduct, tdPayindate,
+                QFOPostReportDS = objFlush.QfopostReport(ldlibrary, tnScripvarmargin, tnAngleselection, tnIgnoreSebimtfproduct, tdPayindate,
                 tdTodaydate, tcDatacriteria, tnAdditionalmargin, tnIgnoreAdhoc, tnConsideralldone, Convert.ToInt32(tnIgnorespanmaster), tdSettlementdate,
                 lcFilterStr, strClCodeDP, lccheckdatacriteriaexist, tcMainclientfilter, tnOddlotnetoff, tnOnlyZeroFund,tnIgnorecashmargin);
                 // The library reports failure by setting gcErrormessage instead of throwing, so it
@@ -283,7 +283,7 @@ namespace DAL
                 DataSet fundssecflushDataSet = new DataSet();
                 DataTable fundssecflushDataTable = new DataTable();
                 string connMessage = DBConnection.Initconnection(pUser, ldlibrary, "");
-                fundssecflushDataTable = (DataTable)objFlush.fundsecflushout(tnDatasessionid, tcBackend, tcMainstring, tcSubstring, tcLedgerFilter, tdTodaydate,
+                fundssecflushDataTable = objFlush.fundsecflushout(tnDatasessionid, tcBackend, tcMainstring, tcSubstring, tcLedgerFilter, tdTodaydate,
                 tnAngleselection, tcClientFilter, tcCollateralFilter, tcDbfalias, tnScripvarmargin, tnClearbalance, tnEntireexchange, tdMarketdate,
                 tdPoadate, tdMaxdate, tnIgnoreIlliquid, tnCloseout, tnAdditionalmargin, tcDatacriteria, pUser.FinancialYear, tnChargeInterest, tnCreditInterest, tdIntstartdate,
                 tdIntenddate, tnIncludemargin, tnExcludefo, tnSetoff, tcExchangecode, ldlibrary, interestAbove, tnIgnoreHaircut, tnClearstocks, tnCollateraladd,
@@ -332,7 +332,7 @@ namespace DAL
             {
                 DataTable fundssecflushDataTable = new DataTable();
                 string connMessage = DBConnection.Initconnection(pUser, ldlibrary, "");
-                fundssecflushDataTable = (DataTable)objFlush.fundsecflushout(tnDatasessionid, tcBackend, tcMainstring, tcSubstring, tcLedgerFilter, tdTodaydate,
+                fundssecflushDataTable = objFlush.fundsecflushout(tnDatasessionid, tcBackend, tcMainstring, tcSubstring, tcLedgerFilter, tdTodaydate,
                 tnAngleselection, tcClientFilter, tcCollateralFilter, tcDbfalias, tnScripvarmargin, tnClearbalance, tnEntireexchange, tdMarketdate,
                 tdPoadate, tdMaxdate, tnIgnoreIlliquid, tnCloseout, tnAdditionalmargin, tcDatacriteria, pUser.FinancialYear, tnChargeInterest, tnCreditInterest, tdIntstartdate,
                 tdIntenddate, tnIncludemargin, tnExcludefo, tnSetoff, tcExchangecode, ldlibrary, interestAbove, tnIgnoreHaircut, tnClearstocks, tnCollateraladd,
@@ -368,7 +368,7 @@ namespace DAL
             {
                 DataSet QFOPostReportDS = new DataSet();
                 string connMessage = DBConnection.Initconnection(pUser, ldlibrary, "");
-                QFOPostReportDS = (DataSet)objFlush.fundsecannexure(tnDatasessionid, tcBackend, tcMainstring, tcSubstring, tcLedgerFilter, tdTodaydate,
+                QFOPostReportDS = objFlush.fundsecannexure(tnDatasessionid, tcBackend, tcMainstring, tcSubstring, tcLedgerFilter, tdTodaydate,
                 tnAngleselection, tcClientFilter, tcCollateralFilter, tcDbfalias, tnScripvarmargin, tnClearbalance, tnEntireexchange, tdMarketdate,
                 tdPoadate, tdMaxdate, tnIgnoreIlliquid, tnCloseout, tnAdditionalmargin, tcDatacriteria, pUser.FinancialYear, tnChargeInterest, tnCreditInterest, tdIntstartdate,
                 tdIntenddate, tnIncludemargin, tnExcludefo, tnSetoff, tcExchangecode, ldlibrary, interestAbove, tnIgnoreHaircut, tnConsideralldone, tdPayindate,
@@ -403,7 +403,7 @@ namespace DAL
                 string connMessage = DBConnection.Initconnection(pUser, ldlibrary, "");
                 tcMainclientfilter = tcMainclientfilter ?? "";
                 // Sorting is not a parameter. It comes from ldlibrary.gcFinancialsorting.
-                ladsFinancialStatement = (DataSet)objFlush.getFinancialstatement(ldlibrary, tcDatacriteria, tdTodaydate, tdVoucherDate, ldlibrary.gcFinancialsorting, tnConsiderallDone, tlIncludemarginaccount, tnBatchnumber, tnIgnoreSebimtfproduct, tnIncludepreviousyear, tcClientfilter, tcStartclientcode, tcEndclientcode, tcMainclientfilter);
+                ladsFinancialStatement = objFlush.getFinancialstatement(ldlibrary, tcDatacriteria, tdTodaydate, tdVoucherDate, ldlibrary.gcFinancialsorting, tnConsiderallDone, tlIncludemarginaccount, tnBatchnumber, tnIgnoreSebimtfproduct, tnIncludepreviousyear, tcClientfilter, tcStartclientcode, tcEndclientcode, tcMainclientfilter);
                 connMessage = ldlibrary.gcErrormessage;
                 if (!connMessage.StartsWith("OK") && ErrorHelper.HasError(connMessage))
                     throw new Exception(connMessage);
@@ -456,7 +456,7 @@ namespace DAL
                 string ladschqlist = "";
                 // No Initconnection call is made here. The lookup runs on whatever connection
                 // state ldlibrary holds at the time.
-                ladschqlist = (string)objFlush.lastchequeno(tcAccounttype, tcCashbankcode, tcSeriescode, tnVoucherno, ldlibrary);
+                ladschqlist = objFlush.lastchequeno(tcAccounttype, tcCashbankcode, tcSeriescode, tnVoucherno, ldlibrary);
                 lcExceptmessage = ldlibrary.gcErrormessage;
                 if (ErrorHelper.HasError(lcExceptmessage))
                     throw new Exception(lcExceptmessage);
@@ -500,7 +500,7 @@ namespace DAL
                 }
                 else
                 {
-                    financedemexportDS = (DataSet)objFlush.findemexport(tdVoucherdate, tdStartdate, ldlibrary, tcFilepath, tcXmlFile, tcSeriescode, tcSeriestag, tcNarrationline1, tcNarrationline2, tcNarrationline3, tcNarrationline4,
+                    financedemexportDS = objFlush.findemexport(tdVoucherdate, tdStartdate, ldlibrary, tcFilepath, tcXmlFile, tcSeriescode, tcSeriestag, tcNarrationline1, tcNarrationline2, tcNarrationline3, tcNarrationline4,
                     tcCashbankcode, tnCqddno, tdTodaydate, tnConsideralldone, tnIgnoreSebimtfproduct, out finFileName, out tcStkFilename, out tcMarFilename);
                 }
 
@@ -602,7 +602,7 @@ namespace DAL
             {
                 DataSet ClientDetailDS = new DataSet();
                 string connMessage = DBConnection.Initconnection(pUser, ldlibrary, "");
-                ClientDetailDS = (DataSet)objFlush.clifundsecflushout(tnDatasessionid, tcBackend, tcMainstring, tcSubstring, tcLedgerFilter, tdTodaydate,
+                ClientDetailDS = objFlush.clifundsecflushout(tnDatasessionid, tcBackend, tcMainstring, tcSubstring, tcLedgerFilter, tdTodaydate,
                 tnAngleselection, tcClientFilter, tcCollateralFilter, tcDbfalias, tnScripvarmargin, tnClearbalance, tnEntireexchange, tdMarketdate,
                 tdPoadate, tdMaxdate, tnIgnoreIlliquid, tnCloseout, tnAdditionalmargin, tcDatacriteria, tcFinancialyear, tnChargeInterest, tnCreditInterest, tdIntstartdate,
                 tdIntenddate, tnIncludemargin, tnExcludefo, tnSetoff, tcExchangecode, ldlibrary, tnChargeabove, tcClientcode, tcBranchcode, tnIgnoreHaircut,
@@ -631,7 +631,7 @@ namespace DAL
                 DataTable ldtbClientlist = null;
                 // A null master filter is passed down as an empty string.
                 tcMasterfilter = tcMasterfilter ?? "";
-                ldtbClientlist = (DataTable)objFlush.clientlist(ldlibrary, tdtodayDate, objLdlibrary, tnBatchnumber, tcClientfilter, tcStartCode, tcEndCode, tcMasterfilter, tcFileLocation);
+                ldtbClientlist = objFlush.clientlist(ldlibrary, tdtodayDate, objLdlibrary, tnBatchnumber, tcClientfilter, tcStartCode, tcEndCode, tcMasterfilter, tcFileLocation);
                 lcExceptmessage = ldlibrary.gcErrormessage;
                 if (ErrorHelper.HasError(lcExceptmessage))
                     throw new Exception(lcExceptmessage);
@@ -655,7 +655,7 @@ namespace DAL
             try
             {
                 DataTable _QFOSMSDt = null;
-                _QFOSMSDt = (DataTable)objFlush.getQfosmsdetails(ldlibrary, tdTodaydate, tnBatchnumber);
+                _QFOSMSDt = objFlush.getQfosmsdetails(ldlibrary, tdTodaydate, tnBatchnumber);
                 lcExceptmessage = ldlibrary.gcErrormessage;
                 if (ErrorHelper.HasError(lcExceptmessage))
                     throw new Exception(lcExceptmessage);
@@ -678,7 +678,7 @@ namespace DAL
                 DataSet ldtbClientlist = null;
                 // A null master filter is passed down as an empty string.
                 tcMasterfilter = tcMasterfilter ?? "";
-                ldtbClientlist = (DataSet)objFlush.qfomailmergeclientlist(ldlibrary, tdtodayDate, objLdlibrary, tnBatchnumber, tcClientfilter, tcStartCode, tcEndCode, tcMasterfilter);
+                ldtbClientlist = objFlush.qfomailmergeclientlist(ldlibrary, tdtodayDate, objLdlibrary, tnBatchnumber, tcClientfilter, tcStartCode, tcEndCode, tcMasterfilter);
                 lcExceptmessage = ldlibrary.gcErrormessage;
                 if (ErrorHelper.HasError(lcExceptmessage))
                     throw new Exception(lcExceptmessage);

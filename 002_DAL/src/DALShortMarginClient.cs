@@ -32,10 +32,10 @@ namespace DAL
             {
                 int Defvalue = Int32.Parse("2386");
                 string Client = "All";
-                dalLDClassLibrary obj1 = new dalLDClassLibrary(currUser);
+                dalLDClassLibrary lpobjLdLibrary = new dalLDClassLibrary(currUser);
                 // The request is recorded before the query runs, so it is logged even if the query
                 // then fails.
-                obj1.OptionHistory("209" , Client , Defvalue, "REPORT" ,"", "", 0, true , 1);
+                lpobjLdLibrary.OptionHistory("209" , Client , Defvalue, "REPORT" ,"", "", 0, true , 1);
 
                 // Only the second select carries the firm and date filters. UNION also drops rows
                 // duplicated across both selects.

@@ -58,11 +58,11 @@ namespace DAL
             try
             {
                 DataTable dataTable = new DataTable();
-                string text = "Transacation Date:" + tdTransactiondate.ToString("dd/MM/yyyy");
+                string historyText = "Transacation Date:" + tdTransactiondate.ToString("dd/MM/yyyy");
                 // The history entry is written before the export, so the run is recorded even when
                 // the export then fails.
-                new dalLDClassLibrary(CurrUserObj).OptionHistory("", text, 2665, "", "", "", 0, true, 1);
-                string text2 = sebienreport.ExportCommodityclientfunds(ldLibrary, bllBase.getDownloadPath(), tcXmlfilename, tdTransactiondate, out dataTable, tcExchangecode);
+                new dalLDClassLibrary(CurrUserObj).OptionHistory("", historyText, 2665, "", "", "", 0, true, 1);
+                string exportFile = sebienreport.ExportCommodityclientfunds(ldLibrary, bllBase.getDownloadPath(), tcXmlfilename, tdTransactiondate, out dataTable, tcExchangecode);
                 errorMessage = ldLibrary.gcErrormessage;
                 if (ErrorHelper.HasError(errorMessage))
                 {
@@ -86,8 +86,8 @@ namespace DAL
             try
             {
                 DataTable result = new DataTable();
-                string text = "";
-                new dalLDClassLibrary(CurrUserObj).OptionHistory("", text, 3096, "", "", "", 0, true, 1);
+                string historyText = "";
+                new dalLDClassLibrary(CurrUserObj).OptionHistory("", historyText, 3096, "", "", "", 0, true, 1);
                 result = todeleqben.SlbmRollover(1, ldLibrary, tcExchange, Reversaldt);
                 errorMessage = ldLibrary.gcErrormessage;
                 if (ErrorHelper.HasError(errorMessage))
@@ -113,8 +113,8 @@ namespace DAL
                 // "D:\Dl\" with tcFilename "X_" gives "D:\Dl\X_Intradayfundallocation.csv".
                 tcFilename = bllBase.getDownloadPath() + tcFilename + "Intradayfundallocation.csv";
                 DataTable dataTable = new DataTable();
-                string text = "Transacation Date:" + tdTransactiondate.ToString("dd/MM/yyyy");
-                new dalLDClassLibrary(CurrUserObj).OptionHistory("", text, 3074, "", "", "", 0, true, 1);
+                string historyText = "Transacation Date:" + tdTransactiondate.ToString("dd/MM/yyyy");
+                new dalLDClassLibrary(CurrUserObj).OptionHistory("", historyText, 3074, "", "", "", 0, true, 1);
                 bool flag = commonexseg.Intraday_Allocationexport(tdTransactiondate, ldLibrary, bllBase.getDownloadPath(), tcFilename, ref dataTable);
                 errorMessage = ldLibrary.gcErrormessage;
                 if (ErrorHelper.HasError(errorMessage))
@@ -137,8 +137,8 @@ namespace DAL
             DataTable result = new DataTable();
             try
             {
-                string text = "";
-                new dalLDClassLibrary(CurrUserObj).OptionHistory("GALVETRO EOD PROCESSS", text, 3100, "", "", "", 0, true, 1);
+                string historyText = "";
+                new dalLDClassLibrary(CurrUserObj).OptionHistory("GALVETRO EOD PROCESSS", historyText, 3100, "", "", "", 0, true, 1);
                 result = kotakaddon.Branchdatamap(ldLibrary);
                 errorMessage = ldLibrary.gcErrormessage;
                 if (ErrorHelper.HasError(errorMessage))
@@ -160,7 +160,7 @@ namespace DAL
             try
             {
                 DataTable result = new DataTable();
-                string text = "Transacation Date:" + tdTransactiondate.ToString("dd/MM/yyyy");
+                string historyText = "Transacation Date:" + tdTransactiondate.ToString("dd/MM/yyyy");
                 // The out parameter is set first so that it has a value on every path that
                 // returns.
                 tcExportfile = "";
@@ -169,35 +169,35 @@ namespace DAL
                 int optionNo = 2974;
                 // "FOR " is used only in the AC_DISC text and only when an XML file name is given.
                 // That yields "EXPORT FOR ACCESS CONTROL DISCREPANCY:dd/MM/yyyy".
-                string text2 = (!string.IsNullOrWhiteSpace(tcXmlFileName)) ? "FOR " : "";
+                string forPrefix = (!string.IsNullOrWhiteSpace(tcXmlFileName)) ? "FOR " : "";
                 if (tcOption == "DSCBF")
                 {
                     // DSCBF always overrides whatever angle selection the caller passed with 2.
                     tnAngleselection = 2;
-                    text = "EXPORT Balanced Fund:" + tdTransactiondate.ToString("dd/MM/yyyy");
+                    historyText = "EXPORT Balanced Fund:" + tdTransactiondate.ToString("dd/MM/yyyy");
                     optionNo = 2975;
                 }
                 else if (tcOption == "SA")
                 {
-                    text = "DOWNLOAD STATUTORY AUDIT RESULTS:" + tdTransactiondate.ToString("dd/MM/yyyy");
+                    historyText = "DOWNLOAD STATUTORY AUDIT RESULTS:" + tdTransactiondate.ToString("dd/MM/yyyy");
                     optionNo = 2976;
                 }
                 else if (tcOption == "BFC")
                 {
-                    text = "FACILITATE EXPORT BALANCED FUND:" + tdTransactiondate.ToString("dd/MM/yyyy");
+                    historyText = "FACILITATE EXPORT BALANCED FUND:" + tdTransactiondate.ToString("dd/MM/yyyy");
                     optionNo = 2977;
                 }
                 else if (tcOption == "SA_DISC")
                 {
-                    text = "EXPORT STATUTORY AUDIT DISCREPANCY:" + tdTransactiondate.ToString("dd/MM/yyyy");
+                    historyText = "EXPORT STATUTORY AUDIT DISCREPANCY:" + tdTransactiondate.ToString("dd/MM/yyyy");
                     optionNo = 2978;
                 }
                 else if (tcOption == "AC_DISC")
                 {
-                    text = "EXPORT " + text2 + "ACCESS CONTROL DISCREPANCY:" + tdTransactiondate.ToString("dd/MM/yyyy");
+                    historyText = "EXPORT " + forPrefix + "ACCESS CONTROL DISCREPANCY:" + tdTransactiondate.ToString("dd/MM/yyyy");
                     optionNo = 2991;
                 }
-                new dalLDClassLibrary(CurrUserObj).OptionHistory("", text, optionNo, "", "", "", 0, true, 1);
+                new dalLDClassLibrary(CurrUserObj).OptionHistory("", historyText, optionNo, "", "", "", 0, true, 1);
                 errorMessage = ldLibrary.gcErrormessage;
                 if (ErrorHelper.HasError(errorMessage))
                 {

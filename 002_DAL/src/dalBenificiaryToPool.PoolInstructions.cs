@@ -168,8 +168,8 @@ namespace DAL
                 // The dd - MMM - yyyy format keeps the spaces around the hyphens inside the
                 // history text.
                 string strHistory = "GBPSTD" + tdTransactiondate.ToString("dd - MMM - yyyy");
-                dalLDClassLibrary obj1 = new dalLDClassLibrary(CurrUserObj);
-                obj1.OptionHistory("Tran", strHistory, menuId, "1", "", "", 0, true, 1);
+                dalLDClassLibrary historyLibrary = new dalLDClassLibrary(CurrUserObj);
+                historyLibrary.OptionHistory("Tran", strHistory, menuId, "1", "", "", 0, true, 1);
            
 
                 return loDs;
@@ -271,8 +271,8 @@ namespace DAL
 
                 int menuId = 789;
                 string strHistory = "BPLTC";
-                dalLDClassLibrary obj = new dalLDClassLibrary(CurrUserObj);
-                obj.OptionHistory("Tran", strHistory, menuId, "1", "", "", 0, true, 1);
+                dalLDClassLibrary historyLibrary = new dalLDClassLibrary(CurrUserObj);
+                historyLibrary.OptionHistory("Tran", strHistory, menuId, "1", "", "", 0, true, 1);
 
             }
             finally

@@ -217,7 +217,7 @@ namespace DAL
                     cmndInsert.Parameters.Add(odbOutputLocation).Value = tcOutputlocation.DirPath;
 
                     cmndInsert.CommandText = strSQL;
-                    int flag1 = cmndInsert.ExecuteNonQuery();
+                    int rowsAffected = cmndInsert.ExecuteNonQuery();
                 }
                 else
                 {
@@ -246,7 +246,7 @@ namespace DAL
                     cmndInsert.Parameters.Add(odbOutputLocation).Value = tcOutputlocation.DirPath;
                     cmndInsert.Parameters.Add(odbFlag).Value = FLAG;
                     cmndInsert.CommandText = strSQL;
-                    int flag1 = cmndInsert.ExecuteNonQuery();
+                    int rowsAffected = cmndInsert.ExecuteNonQuery();
                 }
 
                 this.glbSQLStatement = "Select cTmpFileName  Cfilename,cInputType CinputType, To_Char(cInputtimestamp) CInputtimestamp,NUSERCODE Nusercode,Cnodefilepath from Client_maintmp_Trans";

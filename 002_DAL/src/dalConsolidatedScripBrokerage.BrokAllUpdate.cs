@@ -22,7 +22,7 @@ namespace DAL
         {
             string vReturn = null;
             string selectsql = "";
-            DataTable dt1 = new DataTable();
+            DataTable existingRows = new DataTable();
             DbCommand dbCmd = null;
 
             try
@@ -36,10 +36,10 @@ namespace DAL
                     string tloldrecord = "New Record added ==> Broker Code: " + vConsScripParam1.icbrokcode + "   :: UserAction" + (UserAction == "Add" ? "Add" : (UserAction == "Edit" ? "Edit" : "Update")) + "";
                     //Audit trail start
 
-                    dalLDClassLibrary obj2 = new dalLDClassLibrary(CurrUserObj);
+                    dalLDClassLibrary historyLibrary = new dalLDClassLibrary(CurrUserObj);
                     // The history entry is written before the blank-code check below. A request
                     // that is then rejected for a blank broker code still leaves an audit row.
-                    obj2.OptionHistory("Infinity Web: Brokerage Cons Scrip", tloldrecord, 3043, "Oldvalue", "", "", 0, true, 1);
+                    historyLibrary.OptionHistory("Infinity Web: Brokerage Cons Scrip", tloldrecord, 3043, "Oldvalue", "", "", 0, true, 1);
                     //Audit trail end
 
 
@@ -54,13 +54,13 @@ namespace DAL
                         // Single quotes in the broker code are doubled because the value is
                         // concatenated into the SQL text.
                         selectsql = "select icfirmnumber from intconsbrok  where icbrokcode='" + vConsScripParam1.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
-                        dt1 = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
+                        existingRows = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
                         // The action sent to the procedure may be rewritten. Edit with no matching
                         // row becomes NEW, and Add with exactly one row becomes UPDATE. In every
                         // other case the caller's icuseraction is passed through unchanged.
-                        if (dt1 != null && dt1.Rows.Count == 0 && UserAction == "Edit")
+                        if (existingRows != null && existingRows.Rows.Count == 0 && UserAction == "Edit")
                             vConsScripParam1.icuseraction = "NEW";
-                        if (dt1 != null && dt1.Rows.Count == 1 && UserAction == "Add")
+                        if (existingRows != null && existingRows.Rows.Count == 1 && UserAction == "Add")
                             vConsScripParam1.icuseraction = "UPDATE";
 
                         // Parameter names must match those declared by intconsbrok_proc.
@@ -87,10 +87,10 @@ namespace DAL
                     if ((!string.IsNullOrWhiteSpace(vConsScripParam11.icbrokcode)) && (!string.IsNullOrWhiteSpace(vConsScripParam11.icbrokname)) && (!string.IsNullOrWhiteSpace(vConsScripParam11.icbrokdetail)))
                     {
                         selectsql = "select icfirmnumber from intconsbrok  where icbrokcode='" + vConsScripParam11.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
-                        dt1 = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
-                        if (dt1.Rows.Count == 0 && UserAction == "Edit")
+                        existingRows = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
+                        if (existingRows.Rows.Count == 0 && UserAction == "Edit")
                             vConsScripParam11.icuseraction = "NEW";
-                        if (dt1 != null && dt1.Rows.Count == 1 && UserAction == "Add")
+                        if (existingRows != null && existingRows.Rows.Count == 1 && UserAction == "Add")
                             vConsScripParam11.icuseraction = "UPDATE";
 
                         dbCmd = cDatabase.GetStoredProcCommand("intconsbrok_proc");
@@ -110,10 +110,10 @@ namespace DAL
                     if ((!string.IsNullOrWhiteSpace(vConsScripParam2.icbrokcode)) && (!string.IsNullOrWhiteSpace(vConsScripParam2.icbrokname)) && (!string.IsNullOrWhiteSpace(vConsScripParam2.icbrokdetail)))
                     {
                         selectsql = "select icfirmnumber from intconsbrok  where icbrokcode='" + vConsScripParam2.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
-                        dt1 = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
-                        if ((dt1.Rows.Count == 0) && (UserAction == "Edit"))
+                        existingRows = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
+                        if ((existingRows.Rows.Count == 0) && (UserAction == "Edit"))
                             vConsScripParam2.icuseraction = "NEW";
-                        if ((dt1 != null) && (dt1.Rows.Count == 1) && (UserAction == "Add"))
+                        if ((existingRows != null) && (existingRows.Rows.Count == 1) && (UserAction == "Add"))
                             vConsScripParam2.icuseraction = "UPDATE";
 
                         // Parameter names must match those declared by intconbrokbranch_proc.
@@ -138,10 +138,10 @@ namespace DAL
                     if ((!string.IsNullOrWhiteSpace(vConsScripParam22.icbrokcode)) && (!string.IsNullOrWhiteSpace(vConsScripParam22.icbrokname)) && (!string.IsNullOrWhiteSpace(vConsScripParam22.icbrokdetail)))
                     {
                         selectsql = "select icfirmnumber from intconsbrok  where icbrokcode='" + vConsScripParam22.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
-                        dt1 = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
-                        if (dt1.Rows.Count == 0 && UserAction == "Edit")
+                        existingRows = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
+                        if (existingRows.Rows.Count == 0 && UserAction == "Edit")
                             vConsScripParam22.icuseraction = "NEW";
-                        if (dt1 != null && dt1.Rows.Count == 1 && UserAction == "Add")
+                        if (existingRows != null && existingRows.Rows.Count == 1 && UserAction == "Add")
                             vConsScripParam22.icuseraction = "UPDATE";
 
                         dbCmd = cDatabase.GetStoredProcCommand("intconbrokbranch_proc");
@@ -160,10 +160,10 @@ namespace DAL
                     if ((!string.IsNullOrWhiteSpace(vConsScripParam3.icbrokcode)) && (!string.IsNullOrWhiteSpace(vConsScripParam3.icbrokname)) && (!string.IsNullOrWhiteSpace(vConsScripParam3.icbrokdetail)))
                     {
                         selectsql = "select icfirmnumber from intconsbrok  where icbrokcode='" + vConsScripParam3.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
-                        dt1 = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
-                        if (dt1.Rows.Count == 0 && UserAction == "Edit")
+                        existingRows = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
+                        if (existingRows.Rows.Count == 0 && UserAction == "Edit")
                             vConsScripParam3.icuseraction = "NEW";
-                        if (dt1 != null && dt1.Rows.Count == 1 && UserAction == "Add")
+                        if (existingRows != null && existingRows.Rows.Count == 1 && UserAction == "Add")
                             vConsScripParam3.icuseraction = "UPDATE";
 
                         dbCmd = cDatabase.GetStoredProcCommand("intconbrokbranch_proc");
@@ -182,10 +182,10 @@ namespace DAL
                     if ((!string.IsNullOrWhiteSpace(vConsScripParam33.icbrokcode)) && (!string.IsNullOrWhiteSpace(vConsScripParam33.icbrokname)) && (!string.IsNullOrWhiteSpace(vConsScripParam33.icbrokdetail)))
                     {
                         selectsql = "select icfirmnumber from intconsbrok  where icbrokcode='" + vConsScripParam33.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
-                        dt1 = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
-                        if (dt1.Rows.Count == 0 && UserAction == "Edit")
+                        existingRows = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
+                        if (existingRows.Rows.Count == 0 && UserAction == "Edit")
                             vConsScripParam33.icuseraction = "NEW";
-                        if (dt1 != null && dt1.Rows.Count == 1 && UserAction == "Add")
+                        if (existingRows != null && existingRows.Rows.Count == 1 && UserAction == "Add")
                             vConsScripParam33.icuseraction = "UPDATE";
 
                         dbCmd = cDatabase.GetStoredProcCommand("intconbrokbranch_proc");
@@ -204,10 +204,10 @@ namespace DAL
                     if ((!string.IsNullOrWhiteSpace(vConsScripParam4.icbrokcode)) && (!string.IsNullOrWhiteSpace(vConsScripParam4.icbrokname)) && (!string.IsNullOrWhiteSpace(vConsScripParam4.icbrokdetail)))
                     {
                         selectsql = "select icfirmnumber from intconsbrok  where icbrokcode='" + vConsScripParam4.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
-                        dt1 = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
-                        if (dt1.Rows.Count == 0 && UserAction == "Edit")
+                        existingRows = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
+                        if (existingRows.Rows.Count == 0 && UserAction == "Edit")
                             vConsScripParam4.icuseraction = "NEW";
-                        if (dt1 != null && dt1.Rows.Count == 1 && UserAction == "Add")
+                        if (existingRows != null && existingRows.Rows.Count == 1 && UserAction == "Add")
                             vConsScripParam4.icuseraction = "UPDATE";
 
                         dbCmd = cDatabase.GetStoredProcCommand("intconbrokbranch_proc");
@@ -226,10 +226,10 @@ namespace DAL
                     if ((!string.IsNullOrWhiteSpace(vConsScripParam44.icbrokcode)) && (!string.IsNullOrWhiteSpace(vConsScripParam44.icbrokname)) && (!string.IsNullOrWhiteSpace(vConsScripParam44.icbrokdetail)))
                     {
                         selectsql = "select icfirmnumber from intconsbrok  where icbrokcode='" + vConsScripParam44.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
-                        dt1 = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
-                        if (dt1.Rows.Count == 0 && UserAction == "Edit")
+                        existingRows = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
+                        if (existingRows.Rows.Count == 0 && UserAction == "Edit")
                             vConsScripParam44.icuseraction = "NEW";
-                        if (dt1 != null && dt1.Rows.Count == 1 && UserAction == "Add")
+                        if (existingRows != null && existingRows.Rows.Count == 1 && UserAction == "Add")
                             vConsScripParam44.icuseraction = "UPDATE";
 
                         dbCmd = cDatabase.GetStoredProcCommand("intconbrokbranch_proc");
@@ -248,10 +248,10 @@ namespace DAL
                     if ((!string.IsNullOrWhiteSpace(vConsScripParam5.icbrokcode)) && (!string.IsNullOrWhiteSpace(vConsScripParam5.icbrokname)) && (!string.IsNullOrWhiteSpace(vConsScripParam5.icbrokdetail)))
                     {
                         selectsql = "select icfirmnumber from intconsbrok  where icbrokcode='" + vConsScripParam5.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
-                        dt1 = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
-                        if (dt1.Rows.Count == 0 && UserAction == "Edit")
+                        existingRows = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
+                        if (existingRows.Rows.Count == 0 && UserAction == "Edit")
                             vConsScripParam5.icuseraction = "NEW";
-                        if (dt1 != null && dt1.Rows.Count == 1 && UserAction == "Add")
+                        if (existingRows != null && existingRows.Rows.Count == 1 && UserAction == "Add")
                             vConsScripParam5.icuseraction = "UPDATE";
 
                         dbCmd = cDatabase.GetStoredProcCommand("intconbrokbranch_proc");
@@ -270,10 +270,10 @@ namespace DAL
                     if ((!string.IsNullOrWhiteSpace(vConsScripParam55.icbrokcode)) && (!string.IsNullOrWhiteSpace(vConsScripParam55.icbrokname)) && (!string.IsNullOrWhiteSpace(vConsScripParam55.icbrokdetail)))
                     {
                         selectsql = "select icfirmnumber from intconsbrok  where icbrokcode='" + vConsScripParam55.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
-                        dt1 = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
-                        if (dt1.Rows.Count == 0 && UserAction == "Edit")
+                        existingRows = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
+                        if (existingRows.Rows.Count == 0 && UserAction == "Edit")
                             vConsScripParam55.icuseraction = "NEW";
-                        if (dt1 != null && dt1.Rows.Count == 1 && UserAction == "Add")
+                        if (existingRows != null && existingRows.Rows.Count == 1 && UserAction == "Add")
                             vConsScripParam55.icuseraction = "UPDATE";
 
                         dbCmd = cDatabase.GetStoredProcCommand("intconbrokbranch_proc");
@@ -292,10 +292,10 @@ namespace DAL
                     if ((!string.IsNullOrWhiteSpace(vConsScripParam6.icbrokcode)) && (!string.IsNullOrWhiteSpace(vConsScripParam6.icbrokname)) && (!string.IsNullOrWhiteSpace(vConsScripParam6.icbrokdetail)))
                     {
                         selectsql = "select icfirmnumber from intconsbrok  where icbrokcode='" + vConsScripParam6.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
-                        dt1 = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
-                        if (dt1.Rows.Count == 0 && UserAction == "Edit")
+                        existingRows = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
+                        if (existingRows.Rows.Count == 0 && UserAction == "Edit")
                             vConsScripParam6.icuseraction = "NEW";
-                        if (dt1 != null && dt1.Rows.Count == 1 && UserAction == "Add")
+                        if (existingRows != null && existingRows.Rows.Count == 1 && UserAction == "Add")
                             vConsScripParam6.icuseraction = "UPDATE";
 
                         dbCmd = cDatabase.GetStoredProcCommand("intconbrokbranch_proc");
@@ -314,10 +314,10 @@ namespace DAL
                     if ((!string.IsNullOrWhiteSpace(vConsScripParam66.icbrokcode)) && (!string.IsNullOrWhiteSpace(vConsScripParam66.icbrokname)) && (!string.IsNullOrWhiteSpace(vConsScripParam66.icbrokdetail)))
                     {
                         selectsql = "select icfirmnumber from intconsbrok  where icbrokcode='" + vConsScripParam66.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
-                        dt1 = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
-                        if (dt1.Rows.Count == 0 && UserAction == "Edit")
+                        existingRows = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
+                        if (existingRows.Rows.Count == 0 && UserAction == "Edit")
                             vConsScripParam66.icuseraction = "NEW";
-                        if (dt1 != null && dt1.Rows.Count == 1 && UserAction == "Add")
+                        if (existingRows != null && existingRows.Rows.Count == 1 && UserAction == "Add")
                             vConsScripParam66.icuseraction = "UPDATE";
 
                         dbCmd = cDatabase.GetStoredProcCommand("intconbrokbranch_proc");

@@ -250,13 +250,13 @@ namespace DAL
                 byte[] compdata;
                 foreach (DataRow row in paytblAllocation.Rows)
                 {
-                    FileStream str1 = new FileStream(tcFileLocation + @"\" + row["filename"]?.ToString(), System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite);
+                    FileStream loFileStream = new FileStream(tcFileLocation + @"\" + row["filename"]?.ToString(), System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite);
                     // The report column must come back as a byte array, and a DBNull value fails
                     // this cast.
                     compdata = (byte[])(row["base64string"]);
-                    str1.Write(compdata, 0, compdata.Length);
-                    str1.Close();
-                    str1 = null;
+                    loFileStream.Write(compdata, 0, compdata.Length);
+                    loFileStream.Close();
+                    loFileStream = null;
                     lcpath = lcpath + tcFileLocation + row["filename"]?.ToString() + ",";
                 }
                 // Drops the trailing comma. When nothing was written, the empty string is returned

@@ -70,9 +70,9 @@ namespace DAL
                 "NEW", "", "", 0, true);
 
 
-            bool flag = false;
+            bool firmCreated = false;
             Firmdetails objFirmdetails = new Firmdetails();
-            flag = objFirmdetails.CreateFirm(Obj, mAppendInformationSC.CFIRMCODE, mAppendInformationSC.CFIRMNAME, mAppendInformationSC.CUSERFIRMCODE, mAppendInformationSC.CADDRESS1,
+            firmCreated = objFirmdetails.CreateFirm(Obj, mAppendInformationSC.CFIRMCODE, mAppendInformationSC.CFIRMNAME, mAppendInformationSC.CUSERFIRMCODE, mAppendInformationSC.CADDRESS1,
                 mAppendInformationSC.CADDRESS2, mAppendInformationSC.CADDRESS3, mAppendInformationSC.CBACKUPREMINDER, mAppendInformationSC.CSTARTFY, mAppendInformationSC.CENDFY,
                 mAppendInformationSC.CCONNECTION, mAppendInformationSC.CDATASOURCENAME, mAppendInformationSC.CDATASTORE, mAppendInformationSC.CSHORTNAME, mAppendInformationSC.CCORRADDRESS1,
                 mAppendInformationSC.CCORRADDRESS2, mAppendInformationSC.CCORRADDRESS3, mAppendInformationSC.NCOMMODITY, mAppendInformationSC.CEMAILID, mAppendInformationSC.CFAXNUMBER,
@@ -83,7 +83,7 @@ namespace DAL
 
             if (ErrorHelper.HasError(strMessage)) { throw new Exception(strMessage); }
 
-            return flag;
+            return firmCreated;
 
         }
 

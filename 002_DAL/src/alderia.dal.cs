@@ -172,7 +172,7 @@ namespace DAL
 
                     if (!string.IsNullOrWhiteSpace(OutParam))
                     {
-                        OracleParameter rv = ((OracleCommand)(object)oCmd).Parameters.Add(OutParam, OracleDbType.RefCursor, ParameterDirection.Output);
+                        OracleParameter rv = ((OracleCommand)oCmd).Parameters.Add(OutParam, OracleDbType.RefCursor, ParameterDirection.Output);
 
                         ds = m_Db.ExecuteDataSet(oCmd);
 
@@ -238,7 +238,7 @@ namespace DAL
                     {
 
 
-                        OracleParameter rv = ((OracleCommand)(object)oCmd).Parameters.Add(OutParam, OracleDbType.RefCursor, ParameterDirection.Output);
+                        OracleParameter rv = ((OracleCommand)oCmd).Parameters.Add(OutParam, OracleDbType.RefCursor, ParameterDirection.Output);
 
                         m_Db.AddInParameter(oCmd, "@TCCOMBINENSE", DbType.String, tcBseNsecombinefile);
                         m_Db.AddInParameter(oCmd, "@TCSCRIPSOURCE", DbType.String, OptionName);

@@ -646,9 +646,9 @@ namespace DAL
 
                         string Parameter1 = mCMSData.IncomeAc + "~" + (mCMSData.nUpfrontBrok - cvar ).ToString() + "~" + mCMSData.JVNarr1 + "~" + mCMSData.JVNarr2 + "~" + mCMSData.JVNarr3 + "~" + mCMSData.JVNarr4 + "~2|";
 
-                        string param1 = "Select lpadstr(max(icjournalvoucher)+1,7,'0') || ',' || max(icjournalvoucher)+1 as icjournalvoucher from ldjournalmst where icfirmnumber='" + CurrUserObj.FirmNumber + "' and icfinancialyear='" + CurrUserObj.FinancialYear + "' and icseriesname=rpadstr('" + mCMSData.JVSearies + "',7,' ') ";
+                        string voucherSql = "Select lpadstr(max(icjournalvoucher)+1,7,'0') || ',' || max(icjournalvoucher)+1 as icjournalvoucher from ldjournalmst where icfirmnumber='" + CurrUserObj.FirmNumber + "' and icfinancialyear='" + CurrUserObj.FinancialYear + "' and icseriesname=rpadstr('" + mCMSData.JVSearies + "',7,' ') ";
 
-                        DataTable dt = new dalLDClassLibrary(CurrUserObj).LD_DataTable(param1, true);
+                        DataTable dt = new dalLDClassLibrary(CurrUserObj).LD_DataTable(voucherSql, true);
 
                         if (dt != null && dt.Rows.Count > 0)
                         {

@@ -1390,7 +1390,7 @@ namespace DAL
                 DataTable loPayformulaXML = new DataTable();
                 // lcPath is joined directly to file names without adding a separator, so a
                 // supplied folder must end with one. GetTempPath already ends with one.
-                System.Data.XmlReadMode result9 = loPayformulaXML.ReadXml(lcPath + tcXmlFile);
+                System.Data.XmlReadMode loReadmode = loPayformulaXML.ReadXml(lcPath + tcXmlFile);
                 bool llPayoutbankmissing = false;
 
                 DataTable loXmlcheck = new DataTable();

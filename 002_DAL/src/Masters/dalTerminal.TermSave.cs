@@ -167,7 +167,7 @@ namespace DAL.Masters
                         AddTerminalParameter(LDCommon.moDataadapter.SelectCommand, "pFirmno", _CurrentUser.FirmNumber);
                         AddTerminalParameter(LDCommon.moDataadapter.SelectCommand, "pClientCode", o._ClientCode);
                         // The insert that follows runs whatever this select returns.
-                        int result = LDCommon.moDataadapter.Fill(loDatatable);
+                        int lnRowsfilled = LDCommon.moDataadapter.Fill(loDatatable);
 
                         lcSql = "Insert Into WLtxBankSafix (FirmNo,ClientCode)";
                         lcSql = lcSql + " Values (:pFirmno";
@@ -184,7 +184,7 @@ namespace DAL.Masters
                     AddTerminalParameter(cmd, "pFirmno", _CurrentUser.FirmNumber);
                     AddTerminalParameter(cmd, "pClientCode", o._ClientCode);
                     // With action E, this removes every WLtxBankSafix row for the firm and client.
-                    int result1 = cmd.ExecuteNonQuery();
+                    int lnRowsaffected = cmd.ExecuteNonQuery();
                     loTran.Commit();
                     cmd.Dispose();
                     cmd = null;
@@ -220,7 +220,7 @@ namespace DAL.Masters
                     cmd.CommandText = lcSql;
                     AddTerminalParameter(cmd, "pFirmno", _CurrentUser.FirmNumber);
                     AddTerminalParameter(cmd, "pClientCode", o._ClientCode);
-                    int result2 = cmd.ExecuteNonQuery();
+                    int lnRowsaffected = cmd.ExecuteNonQuery();
                     loTran.Commit();
                     cmd.Dispose();
                     cmd = null;
@@ -296,7 +296,7 @@ namespace DAL.Masters
                     cmd.CommandText = lcSql;
                     // An action letter other than A, U or E leaves lcSql empty, and this execute
                     // then fails and triggers the rollback.
-                    int result4 = cmd.ExecuteNonQuery();
+                    int lnRowsaffected = cmd.ExecuteNonQuery();
                     loTran.Commit();
                     cmd.Dispose();
                     cmd = null;
@@ -373,7 +373,7 @@ namespace DAL.Masters
                             AddTerminalParameter(LDCommon.moDataadapter.SelectCommand, "pFirmno", _CurrentUser.FirmNumber);
                             AddTerminalParameter(LDCommon.moDataadapter.SelectCommand, "pTerminalCode", o.CTERMINALCODE);
                             // The insert that follows runs whatever this select returns.
-                            int result5 = LDCommon.moDataadapter.Fill(loDatatable);
+                            int lnRowsfilled = LDCommon.moDataadapter.Fill(loDatatable);
 
                             lcSql = "insert into BankMaster(forgid,CTERMINALCODE)";
                             lcSql = lcSql + " Values (";
@@ -435,7 +435,7 @@ namespace DAL.Masters
                     // All branches of this block set their SQL text here, after their parameters
                     // have been added.
                     cmd.CommandText = lcSql;
-                    int result6 = cmd.ExecuteNonQuery();
+                    int lnRowsaffected = cmd.ExecuteNonQuery();
                     loTran.Commit();
                     cmd.Dispose();
                     cmd = null;

@@ -214,7 +214,7 @@ namespace DAL
                     LogMessage("Execution Started For - " + procname);
                     dbCmd = sqlDB.GetStoredProcCommand(procname);
                     sqlDB.AddOutParameter(dbCmd, "@po_errorcol", DbType.String, 4000);
-                    int result2 = sqlDB.ExecuteNonQuery(dbCmd);
+                    int lnRowsaffected = sqlDB.ExecuteNonQuery(dbCmd);
                     LogMessage("Execution Ended For - " + procname);
                     Mymsg = sqlDB.GetParameterValue(dbCmd, "@po_errorcol") as string;
                     return Mymsg;

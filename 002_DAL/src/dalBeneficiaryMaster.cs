@@ -139,7 +139,7 @@ namespace DAL
                     lcDatabaseObj.AddInParameter(lcDbCommandObj, "ICBENDPID", DbType.String, vBeneficiaryMasterParam.icbendpid);
                 }
 
-                int result2 = lcDatabaseObj.ExecuteNonQuery(lcDbCommandObj);
+                int lnRowsaffected = lcDatabaseObj.ExecuteNonQuery(lcDbCommandObj);
                 result = "Success";
             }
             catch (Exception ex)

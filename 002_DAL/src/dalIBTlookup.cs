@@ -29,7 +29,7 @@ namespace DAL
       this.CurrUserObj = vCurrUserObj;
       this._ldLibrary = new ldclasslibrary();
       this._database = DBHelper.GetDatabase(this.CurrUserObj);
-      string str = DBConnection.Initconnection(this.CurrUserObj, this._ldLibrary, "");
+      string connMessage = DBConnection.Initconnection(this.CurrUserObj, this._ldLibrary, "");
     }
 
     public DataSet GetIBTLookup()
@@ -41,11 +41,11 @@ namespace DAL
       {
         // History is recorded before the query runs, so it is written even if the query fails.
         new dalLDClassLibrary(this.CurrUserObj).OptionHistory(dacAgentName.LifeInformatics.dacAcr, "868365", 2210, "3", "", "", 0, true);
-        string str1 = "select a.exchange_operation, a.description,";
+        string selectClause = "select a.exchange_operation, a.description,";
         // The outer join keeps every active operation. ShowInUI is 'True' only when a matching
         // sh_ibt_ex_operation row exists, and duplicate matches there would repeat the operation.
-        string str2 = str1+"  case when a.exchange_operation = c.exchange_operation then 'True' else 'False' end ShowInUI from sc_exchange_operation a, sh_ibt_ex_operation c where a.status='A'  and a.exchange_operation = c.exchange_operation(+) order by a.exchange_operation";
-        dbCommand = this._database.GetSqlStringCommand(str2);
+        string query = selectClause+"  case when a.exchange_operation = c.exchange_operation then 'True' else 'False' end ShowInUI from sc_exchange_operation a, sh_ibt_ex_operation c where a.status='A'  and a.exchange_operation = c.exchange_operation(+) order by a.exchange_operation";
+        dbCommand = this._database.GetSqlStringCommand(query);
         DBHelper.AddCursor(ref dbCommand, "cur_refcursor");
         dataSet = this._database.ExecuteDataSet(dbCommand);
       }
@@ -59,7 +59,7 @@ namespace DAL
 
     public string UpdateIBT(ScIBTLookup vIBT)
     {
-      string str1 = null;
+      string result = null;
       string empty = string.Empty;
       System.Data.Common.DbCommand dbCommand = null;
       try
@@ -75,7 +75,7 @@ namespace DAL
       {
         dbCommand?.Dispose();
       }
-      return str1;
+      return result;
     }
   }
 }

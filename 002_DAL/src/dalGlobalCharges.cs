@@ -39,9 +39,9 @@ namespace DAL
             {
                 Count = 0;
                 string nAction1 = "IGR Tax Rate-Global - View button";
-                short value22 = 1212;
+                short nAspUniqueid = 1212;
                 var lDBHelper = new dalLDClassLibrary(CurrUserObj);
-                lDBHelper.OptionHistory("IGR Tax Rate", nAction1, value22, "",     "", "", 0, true);
+                lDBHelper.OptionHistory("IGR Tax Rate", nAction1, nAspUniqueid, "",     "", "", 0, true);
                 if (AllRecords)
                 {
                     qry = "SELECT Count(1) Over () CNT, roworder, id, cCode, cName, ";
@@ -247,9 +247,9 @@ namespace DAL
             {
                 string nAction = "IGR Tax Rate- " + (UserAction == Properties.CommonResEnglish.ADD ? "Create" : (UserAction == Properties.CommonResEnglish.UPDATE ? "Modify" : "Delete")) + " - Push Button";
                 string cat = "IGR Tax Rate";
-                short value = 1212;
+                short nAspUniqueid = 1212;
                 var lDBHelper = new dalLDClassLibrary(CurrUserObj);
-                lDBHelper.OptionHistory( cat,nAction, value, "" , "", "", 0, true);
+                lDBHelper.OptionHistory( cat,nAction, nAspUniqueid, "" , "", "", 0, true);
                 if ((UserAction == Properties.CommonResEnglish.ADD | UserAction == Properties.CommonResEnglish.UPDATE | UserAction == Properties.CommonResEnglish.DELETE))
                 {
                     cmd = objDatabase.GetStoredProcCommand("DAL.PRICALC_GLOBALCHARGE");

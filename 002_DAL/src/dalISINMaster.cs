@@ -124,15 +124,15 @@ namespace DAL
                     new dalLDClassLibrary(CurrUserObj).OptionHistory("ISIN Master", hist, 53, UserAction.Substring(0, 1), "", "", 0, true, 1);
                     dbCommand = this.DatabaseOne.GetStoredProcCommand("ExProcISINMast");
 
-                    DatabaseOne.AddInParameter(dbCommand, "icfirmnumber", DbType.String, (object)vGetProcsISINMasterParamParam.icfirmnumber);
-                    DatabaseOne.AddInParameter(dbCommand, "icuseraction", DbType.String, (object)vGetProcsISINMasterParamParam.icuseraction);
-                    DatabaseOne.AddInParameter(dbCommand, "icscripcode", DbType.String, (object)vGetProcsISINMasterParamParam.icscripcode);
-                    DatabaseOne.AddInParameter(dbCommand, "icisincode", DbType.String, (object)vGetProcsISINMasterParamParam.icisincode);
-                    DatabaseOne.AddInParameter(dbCommand, "icnewisincode", DbType.String, (object)vGetProcsISINMasterParamParam.icnewisincode);
-                    DatabaseOne.AddInParameter(dbCommand, "icisintype", DbType.String, (object)vGetProcsISINMasterParamParam.icisintype);
-                    DatabaseOne.AddInParameter(dbCommand, "icisindefault", DbType.String, (object)vGetProcsISINMasterParamParam.icisindefault);
+                    DatabaseOne.AddInParameter(dbCommand, "icfirmnumber", DbType.String, vGetProcsISINMasterParamParam.icfirmnumber);
+                    DatabaseOne.AddInParameter(dbCommand, "icuseraction", DbType.String, vGetProcsISINMasterParamParam.icuseraction);
+                    DatabaseOne.AddInParameter(dbCommand, "icscripcode", DbType.String, vGetProcsISINMasterParamParam.icscripcode);
+                    DatabaseOne.AddInParameter(dbCommand, "icisincode", DbType.String, vGetProcsISINMasterParamParam.icisincode);
+                    DatabaseOne.AddInParameter(dbCommand, "icnewisincode", DbType.String, vGetProcsISINMasterParamParam.icnewisincode);
+                    DatabaseOne.AddInParameter(dbCommand, "icisintype", DbType.String, vGetProcsISINMasterParamParam.icisintype);
+                    DatabaseOne.AddInParameter(dbCommand, "icisindefault", DbType.String, vGetProcsISINMasterParamParam.icisindefault);
 
-                    DatabaseOne.AddInParameter(dbCommand, "ICINSTRUMENTTYPE", DbType.String, (object)vGetProcsISINMasterParamParam.ICINSTRUMENTTYPE);
+                    DatabaseOne.AddInParameter(dbCommand, "ICINSTRUMENTTYPE", DbType.String, vGetProcsISINMasterParamParam.ICINSTRUMENTTYPE);
                 }
 
                 // Callers get the string "true" on success, otherwise the exception message.

@@ -67,7 +67,7 @@ namespace DAL
             DataSet lSet = new DataSet();
             string result = string.Empty;
             int counter = 0;
-            string result1 = string.Empty;
+            string lcUpdInfoFile = string.Empty;
             string lcerrorMsg = string.Empty;
             string lcOutputCur = string.Empty;
             try
@@ -302,7 +302,7 @@ namespace DAL
                     if (lSet != null && lSet.Tables.Count > 0 && lSet.Tables[0] != null)
                         loResponse = lSet.Tables[0];
 
-                    return "Output;;" + result + ";;" + counter.ToString() + ";;" + result1;
+                    return "Output;;" + result + ";;" + counter.ToString() + ";;" + lcUpdInfoFile;
                 }
 
                 // For SP_PROCEDURE_2, pc_extfolder was already bound ahead of pc_mainfilename, so
@@ -376,7 +376,7 @@ namespace DAL
                         // Convert.ToInt32 throws on an Oracle null. That exception is caught below
                         // and the method returns the error text, not a count.
                         counter = Convert.ToInt32(loDB.GetParameterValue(loCommand, "pn_count"));         // Reject record counter
-                        result1 = Convert.ToString(loDB.GetParameterValue(loCommand, "pc_upd_info"));
+                        lcUpdInfoFile = Convert.ToString(loDB.GetParameterValue(loCommand, "pc_upd_info"));
 
                         if (!string.IsNullOrWhiteSpace(result)) //AldeRia file to move from ftp server to Hostsever 
                         {
@@ -388,7 +388,7 @@ namespace DAL
                             // all, clears result so the caller gets no file name.
                             if (!string.IsNullOrWhiteSpace(lcErrormessage) && lcErrormessage.Substring(0,2) == "BC")
                             {
-                                WebRequestput.Serverfiledownload("", result1, "", bllBase.getDownloadPath() + result1, m_DALInitconnection);
+                                WebRequestput.Serverfiledownload("", lcUpdInfoFile, "", bllBase.getDownloadPath() + lcUpdInfoFile, m_DALInitconnection);
                                 lcErrormessage = m_DALInitconnection.gcErrormessage;
                                 if (ErrorHelper.HasError(lcErrormessage)) throw new Exception(lcErrormessage);
                             }
@@ -427,7 +427,7 @@ namespace DAL
                         // file name and count are passed back either way.
                         if (loResponse != null && loResponse.Rows.Count > 0)
                             retMsg = "Output";
-                        return retMsg + ";;" + result + ";;" + counter.ToString() + ";;" + result1;
+                        return retMsg + ";;" + result + ";;" + counter.ToString() + ";;" + lcUpdInfoFile;
 
                     }
                 }

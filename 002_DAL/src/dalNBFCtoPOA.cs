@@ -62,21 +62,21 @@ namespace DAL
 			{
 				if (param.tcoption == A.StringTable.Get(1336737))
 				{
-					dalLDClassLibrary dalLDClassLibrary = new dalLDClassLibrary(CurrUserObj);
+					dalLDClassLibrary loHistory = new dalLDClassLibrary(CurrUserObj);
 					string tcFormnm = A.StringTable.Get(469058);
 					string tcKeys = A.StringTable.Get(1336770);
 					// Convert.ToDateTime returns DateTime.MinValue for a null object, so a missing
 					// Trasdt logs the minimum date rather than throwing.
 					DateTime dateTime = Convert.ToDateTime(param.Trasdt);
-					dalLDClassLibrary.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.StringTable.Get(470694)), 2893, A.StringTable.Get(13356), "", "", 0, true, 1);
+					loHistory.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.StringTable.Get(470694)), 2893, A.StringTable.Get(13356), "", "", 0, true, 1);
 				}
 				if (param.tcoption == A.StringTable.Get(1336918))
 				{
-					dalLDClassLibrary dalLDClassLibrary2 = new dalLDClassLibrary(CurrUserObj);
+					dalLDClassLibrary loHistory = new dalLDClassLibrary(CurrUserObj);
 					string tcFormnm = A.StringTable.Get(469058);
 					string tcKeys = A.StringTable.Get(1336951);
 					DateTime dateTime = Convert.ToDateTime(param.Trasdt);
-					dalLDClassLibrary2.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.StringTable.Get(470694)), 2889, A.StringTable.Get(13356), "", "", 0, true, 1);
+					loHistory.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.StringTable.Get(470694)), 2889, A.StringTable.Get(13356), "", "", 0, true, 1);
 				}
 				// Both exchange pledge options share one markup call. The options differ only in
 				// the history entry above and in the segment override below.
@@ -91,11 +91,11 @@ namespace DAL
 				}
 				else
 				{
-					dalLDClassLibrary dalLDClassLibrary3 = new dalLDClassLibrary(CurrUserObj);
-					string tcFormnm2 = A.StringTable.Get(469058);
-					string tcKeys2 = A.StringTable.Get(1337087);
+					dalLDClassLibrary loHistory = new dalLDClassLibrary(CurrUserObj);
+					string tcFormnm = A.StringTable.Get(469058);
+					string tcKeys = A.StringTable.Get(1337087);
 					DateTime dateTime = Convert.ToDateTime(param.Trasdt);
-					dalLDClassLibrary3.OptionHistory(tcFormnm2, tcKeys2 + dateTime.ToString(A.StringTable.Get(470694)), 1445, A.StringTable.Get(13356), "", "", 0, true, 1);
+					loHistory.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.StringTable.Get(470694)), 1445, A.StringTable.Get(13356), "", "", 0, true, 1);
 					Ldcommon.ldclasslibrary lapldcom = new Ldcommon.ldclasslibrary();
 					Nbfccontrolsheet.Nbfc nbfc = new Nbfccontrolsheet.Nbfc();
 					dataTable = nbfc.NbfctoPoa(1, 1, A.StringTable.Get(11384), "", "", param.tcNodelfilter, param.tcPhysicalfilter, param.tcDematfilter, objclsLdClasslib, param.tcSettlementfilter, lapldcom, Convert.ToDateTime(param.Transferdt), Convert.ToDateTime(param.Execdt), param.FirmCode, Convert.ToDateTime(param.PoaHldgdt), Convert.ToInt32(param.nPoawithnbfc), Convert.ToInt32(param.nIncludeExpectpayout), param.tcBeneficiaryfilter);
@@ -128,43 +128,43 @@ namespace DAL
 		{
 			if (param.tcoption == A.StringTable.Get(1336737))
 			{
-				dalLDClassLibrary dalLDClassLibrary = new dalLDClassLibrary(CurrUserObj);
+				dalLDClassLibrary loHistory = new dalLDClassLibrary(CurrUserObj);
 				string tcFormnm = A.StringTable.Get(469058);
 				string tcKeys = A.StringTable.Get(1337233);
 				DateTime dateTime = Convert.ToDateTime(param.Trasdt);
-				dalLDClassLibrary.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.StringTable.Get(470694)), 2893, A.StringTable.Get(13356), "", "", 0, true, 1);
+				loHistory.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.StringTable.Get(470694)), 2893, A.StringTable.Get(13356), "", "", 0, true, 1);
 			}
 			if (param.tcoption == A.StringTable.Get(1336918))
 			{
-				dalLDClassLibrary dalLDClassLibrary2 = new dalLDClassLibrary(CurrUserObj);
+				dalLDClassLibrary loHistory = new dalLDClassLibrary(CurrUserObj);
 				string tcFormnm = A.StringTable.Get(469058);
 				string tcKeys = A.StringTable.Get(1336951);
 				DateTime dateTime = Convert.ToDateTime(param.Trasdt);
-				dalLDClassLibrary2.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.StringTable.Get(470694)), 2889, A.StringTable.Get(13356), "", "", 0, true, 1);
+				loHistory.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.StringTable.Get(470694)), 2889, A.StringTable.Get(13356), "", "", 0, true, 1);
 			}
-			string text = string.Empty;
+			string lcPledgeMessage = string.Empty;
 			pledge pledge = new pledge();
 			try
 			{
-				bool flag;
+				bool llAdded;
 				Ldcommon.ldclasslibrary lapldcommon = new Ldcommon.ldclasslibrary();
 				System.Data.DataTable lapdt = new System.Data.DataTable();
 				if (param.tcoption == A.StringTable.Get(1336918) || param.tcoption == A.StringTable.Get(1336737))
 				{
 					// tnOnlyunpledge is used only here and has no part in the detail query.
-					text = pledge.UpdateExchangeMarginPledge(objclsLdClasslib, tcXmlFile, param.tcMachinIP, param.tcEntryDoneAt, param.tcFromdpid, param.tcFromdpcode, param.tcToPledgeedpid, param.tcToPledgeedpcode, param.tnSegmentid, param.tnExchangepledge, param.tnSebimtfmarkup, param.tnReversemarkup, param.tnOnlyunpledge, param.tnToSegmentid);
+					lcPledgeMessage = pledge.UpdateExchangeMarginPledge(objclsLdClasslib, tcXmlFile, param.tcMachinIP, param.tcEntryDoneAt, param.tcFromdpid, param.tcFromdpcode, param.tcToPledgeedpid, param.tcToPledgeedpcode, param.tnSegmentid, param.tnExchangepledge, param.tnSebimtfmarkup, param.tnReversemarkup, param.tnOnlyunpledge, param.tnToSegmentid);
 				}
 				else
 				{
-					dalLDClassLibrary dalLDClassLibrary3 = new dalLDClassLibrary(CurrUserObj);
-					string tcFormnm2 = A.StringTable.Get(469058);
-					string tcKeys2 = A.StringTable.Get(1337375);
+					dalLDClassLibrary loHistory = new dalLDClassLibrary(CurrUserObj);
+					string tcFormnm = A.StringTable.Get(469058);
+					string tcKeys = A.StringTable.Get(1337375);
 					DateTime dateTime = Convert.ToDateTime(param.Trasdt);
-					dalLDClassLibrary3.OptionHistory(tcFormnm2, tcKeys2 + dateTime.ToString(A.StringTable.Get(470694)), 1445, A.StringTable.Get(13356), "", "", 0, true, 1);
+					loHistory.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.StringTable.Get(470694)), 1445, A.StringTable.Get(13356), "", "", 0, true, 1);
 					Nbfccontrolsheet.Nbfc nbfc = new Nbfccontrolsheet.Nbfc();
 					// SelectedBseEXchItem must be set for this path, or the call throws before the
 					// library runs.
-					flag = nbfc.NbfctoPoaAddition(objclsLdClasslib, tcXmlFile, Convert.ToDateTime(param.Trasdt), Convert.ToDateTime(param.Execdt), param.creason, param.SelectedBseEXchItem.EXCHCODE, param.SelectedBseEXchItem.GROUPCODE, param.SelectedBseEXchItem.VALLAN);
+					llAdded = nbfc.NbfctoPoaAddition(objclsLdClasslib, tcXmlFile, Convert.ToDateTime(param.Trasdt), Convert.ToDateTime(param.Execdt), param.creason, param.SelectedBseEXchItem.EXCHCODE, param.SelectedBseEXchItem.GROUPCODE, param.SelectedBseEXchItem.VALLAN);
 				}
 				lcErrormessage = objclsLdClasslib.gcErrormessage;
 				if (ErrorHelper.HasError(lcErrormessage))
@@ -189,19 +189,19 @@ namespace DAL
 		{
 			if (param.tcoption == A.StringTable.Get(1337513))
 			{
-				dalLDClassLibrary dalLDClassLibrary = new dalLDClassLibrary(CurrUserObj);
+				dalLDClassLibrary loHistory = new dalLDClassLibrary(CurrUserObj);
 				string tcFormnm = A.StringTable.Get(469058);
 				string tcKeys = A.StringTable.Get(1337524);
 				DateTime dateTime = Convert.ToDateTime(param.Transferdt);
-				dalLDClassLibrary.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.StringTable.Get(470694)), 2744, A.StringTable.Get(13356), "", "", 0, true, 1);
+				loHistory.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.StringTable.Get(470694)), 2744, A.StringTable.Get(13356), "", "", 0, true, 1);
 			}
 			else
 			{
-				dalLDClassLibrary dalLDClassLibrary2 = new dalLDClassLibrary(CurrUserObj);
+				dalLDClassLibrary loHistory = new dalLDClassLibrary(CurrUserObj);
 				string tcFormnm = A.StringTable.Get(469058);
 				string tcKeys = A.StringTable.Get(1337674);
 				DateTime dateTime = Convert.ToDateTime(param.Poadate);
-				dalLDClassLibrary2.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.StringTable.Get(470694)), 1417, A.StringTable.Get(13356), "", "", 0, true, 1);
+				loHistory.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.StringTable.Get(470694)), 1417, A.StringTable.Get(13356), "", "", 0, true, 1);
 			}
 			bentoclient bentoclient = new bentoclient();
 			DataTable dataTable = new DataTable();
@@ -223,15 +223,15 @@ namespace DAL
 					}
 					// The GUID suffix gives every run its own file name, so concurrent runs do not
 					// overwrite each other's intermediate XML.
-					string text = A.StringTable.Get(1337836) + Guid.NewGuid().ToString();
-					XmlFileWriter.DataTableToXml(dataTable, text, true);
+					string lcXmlFileName = A.StringTable.Get(1337836) + Guid.NewGuid().ToString();
+					XmlFileWriter.DataTableToXml(dataTable, lcXmlFileName, true);
 					// The connection is initialised again before the second library call, on the
 					// same objclsLdClasslib.
-					string text2 = DBConnection.Initconnection(CurrUserObj, objclsLdClasslib, "");
+					string lcConnMessage = DBConnection.Initconnection(CurrUserObj, objclsLdClasslib, "");
 					// The formula reads the rows back from disk. The path is getDownloadPath plus
 					// the same name plus a fixed suffix, so it must match where DataTableToXml
 					// wrote the file.
-					dataTable = bentoclient.Bentobensebimtfmovementformula(bllBase.getDownloadPath() + text + A.StringTable.Get(344098), objclsLdClasslib, param.Trasdt.Value, param.tnAdditionalpercentage, param.tnReverseTransfer);
+					dataTable = bentoclient.Bentobensebimtfmovementformula(bllBase.getDownloadPath() + lcXmlFileName + A.StringTable.Get(344098), objclsLdClasslib, param.Trasdt.Value, param.tnAdditionalpercentage, param.tnReverseTransfer);
 					lcErrormessage = objclsLdClasslib.gcErrormessage;
 					if (ErrorHelper.HasError(lcErrormessage))
 					{
@@ -271,27 +271,27 @@ namespace DAL
 		{
 			if (param.tcoption == A.StringTable.Get(1337513))
 			{
-				dalLDClassLibrary dalLDClassLibrary = new dalLDClassLibrary(CurrUserObj);
+				dalLDClassLibrary loHistory = new dalLDClassLibrary(CurrUserObj);
 				string tcFormnm = A.StringTable.Get(469058);
 				string tcKeys = A.StringTable.Get(1337524);
 				DateTime dateTime = Convert.ToDateTime(param.Transferdt);
-				dalLDClassLibrary.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.StringTable.Get(470694)), 2744, A.StringTable.Get(13356), "", "", 0, true, 1);
+				loHistory.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.StringTable.Get(470694)), 2744, A.StringTable.Get(13356), "", "", 0, true, 1);
 			}
 			else
 			{
-				dalLDClassLibrary dalLDClassLibrary2 = new dalLDClassLibrary(CurrUserObj);
+				dalLDClassLibrary loHistory = new dalLDClassLibrary(CurrUserObj);
 				string tcFormnm = A.StringTable.Get(469058);
 				string tcKeys = A.StringTable.Get(1337875);
 				DateTime dateTime = Convert.ToDateTime(param.Transferdt);
-				dalLDClassLibrary2.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.StringTable.Get(470694)), 1417, A.StringTable.Get(13356), "", "", 0, true, 1);
+				loHistory.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.StringTable.Get(470694)), 1417, A.StringTable.Get(13356), "", "", 0, true, 1);
 			}
 			bentoclient bentoclient = new bentoclient();
-			bool flag = false;
+			bool llAdded = false;
 			try
 			{
 				// tlProductwiseentry goes straight to the library and controls whether rows are
 				// entered per product.
-				flag = bentoclient.BentoBenAddition(objclsLdClasslib, tcXmlFile, Convert.ToDateTime(param.Transferdt), Convert.ToDateTime(param.Execdt), param.creason, param.SelectedBseEXchItem.EXCHCODE, param.SelectedBseEXchItem.GROUPCODE, param.SelectedBseEXchItem.VALLAN, tlProductwiseentry);
+				llAdded = bentoclient.BentoBenAddition(objclsLdClasslib, tcXmlFile, Convert.ToDateTime(param.Transferdt), Convert.ToDateTime(param.Execdt), param.creason, param.SelectedBseEXchItem.EXCHCODE, param.SelectedBseEXchItem.GROUPCODE, param.SelectedBseEXchItem.VALLAN, tlProductwiseentry);
 				lcErrormessage = objclsLdClasslib.gcErrormessage;
 				if (ErrorHelper.HasError(lcErrormessage))
 				{
@@ -317,22 +317,22 @@ namespace DAL
 			{
 				// dt is written to a GUID-named file first because every formula takes its input
 				// by file path, not as a table.
-				string text = A.StringTable.Get(1338037) + Guid.NewGuid().ToString();
-				XmlFileWriter.DataTableToXml(dt, text, true);
+				string lcXmlFileName = A.StringTable.Get(1338037) + Guid.NewGuid().ToString();
+				XmlFileWriter.DataTableToXml(dt, lcXmlFileName, true);
 				bentoclient bentoclient = new bentoclient();
 				if (param.Formula == 1)
 				{
 					// Startdt and Enddt must both have values, or .Value throws before the library
 					// is called.
-					dataSet = bentoclient.bentobenformula(param.Startdt.Value, param.Enddt.Value, param.tnIncludemargin, param.tnClearbalance, param.tdSpandate, param.tnIncludecashvar, param.Marketdt, param.tcPledgeecode, param.tcFromdpid, param.tcFromdpcode, param.tnPledgeamount, objclsLdClasslib, bllBase.getDownloadPath() + text + A.StringTable.Get(344098), param.tdFinupto, param.tnMinimumamount, param.tnIncludebenmargin, param.tcIncludesebimtf);
+					dataSet = bentoclient.bentobenformula(param.Startdt.Value, param.Enddt.Value, param.tnIncludemargin, param.tnClearbalance, param.tdSpandate, param.tnIncludecashvar, param.Marketdt, param.tcPledgeecode, param.tcFromdpid, param.tcFromdpcode, param.tnPledgeamount, objclsLdClasslib, bllBase.getDownloadPath() + lcXmlFileName + A.StringTable.Get(344098), param.tdFinupto, param.tnMinimumamount, param.tnIncludebenmargin, param.tcIncludesebimtf);
 				}
 				else if (param.Formula == 2)
 				{
-					dataSet = bentoclient.bentobenexchangepledgeformula(param.Startdt.Value, param.Enddt.Value, param.Marketdt, param.tcPledgeecode, param.tcFromdpid, param.tcFromdpcode, param.tnPledgeamount, objclsLdClasslib, bllBase.getDownloadPath() + text + A.StringTable.Get(344098), param.tnIncludebenmargin, param.tcIncludesebimtf, param.tdPledgedate);
+					dataSet = bentoclient.bentobenexchangepledgeformula(param.Startdt.Value, param.Enddt.Value, param.Marketdt, param.tcPledgeecode, param.tcFromdpid, param.tcFromdpcode, param.tnPledgeamount, objclsLdClasslib, bllBase.getDownloadPath() + lcXmlFileName + A.StringTable.Get(344098), param.tnIncludebenmargin, param.tcIncludesebimtf, param.tdPledgedate);
 				}
 				else if (param.Formula == 3)
 				{
-					dataSet = bentoclient.bentobenexchangeunpledgeformula(param.Startdt.Value, param.Enddt.Value, param.Marketdt, param.tcPledgeecode, param.tcFromdpid, param.tcFromdpcode, param.tnPledgeamount, objclsLdClasslib, bllBase.getDownloadPath() + text + A.StringTable.Get(344098), param.tnIncludebenmargin, param.tcIncludesebimtf, param.tdPledgedate);
+					dataSet = bentoclient.bentobenexchangeunpledgeformula(param.Startdt.Value, param.Enddt.Value, param.Marketdt, param.tcPledgeecode, param.tcFromdpid, param.tcFromdpcode, param.tnPledgeamount, objclsLdClasslib, bllBase.getDownloadPath() + lcXmlFileName + A.StringTable.Get(344098), param.tnIncludebenmargin, param.tcIncludesebimtf, param.tdPledgedate);
 				}
 				lcErrormessage = objclsLdClasslib.gcErrormessage;
 				if (ErrorHelper.HasError(lcErrormessage))

@@ -112,7 +112,7 @@ namespace DAL
 			{
 				// The pledge object is disposed even on failure, through IDisposable.
 				DBConnection.Kill(objclsLdClasslib);
-				((IDisposable)pledge).Dispose();
+				pledge.Dispose();
 				pledge = null;
 			}
 			return dataTable;
@@ -175,7 +175,7 @@ namespace DAL
 			finally
 			{
 				DBConnection.Kill(objclsLdClasslib);
-				((IDisposable)pledge).Dispose();
+				pledge.Dispose();
 				pledge = null;
 			}
 			return lcErrormessage;

@@ -32,8 +32,7 @@ namespace DAL
 			{
 				tckotak = "";
 				var lcFromDate = "edmy{" + tdTransactionDate.ToString("dd/MMM/yyyy") + "}";
-				dalLDClassLibrary obj1 = new dalLDClassLibrary(CurrUserObj);
-				obj1.OptionHistory("4519", lcFromDate, 2418, "DAL", "", "", 0, true, 1);
+				new dalLDClassLibrary(CurrUserObj).OptionHistory("4519", lcFromDate, 2418, "DAL", "", "", 0, true, 1);
 				var objalderia = new Ldcommon.ldclasslibrary();
 				var objldmasters = new Ldcommon.ldclasslibrary();
 				// Access control level 1 or firm FIRM01 fetches in mode 2 and flags tckotak as
@@ -72,8 +71,7 @@ namespace DAL
 			{
 				string lcFromDate = "efdmy{" + tdStartDate.ToString("dd/MMM/yyyy") + "}";
 				string lcToDate = "etdmy{" + tdEndDate.ToString("dd/MMM/yyyy") + "}";
-				dalLDClassLibrary obj1 = new dalLDClassLibrary(CurrUserObj);
-				obj1.OptionHistory("14937", lcFromDate + lcToDate, 4, "DAL", "", "", 0, true, 1);
+				new dalLDClassLibrary(CurrUserObj).OptionHistory("14937", lcFromDate + lcToDate, 4, "DAL", "", "", 0, true, 1);
 				string lcFY = CurrUserObj.FinancialYear;
 				if (!string.IsNullOrWhiteSpace(PreFinancialYear) && PreFinancialYear != CurrUserObj.FinancialYear)
 				{
@@ -115,8 +113,7 @@ namespace DAL
 			try
 			{
 				string lcaFromDate = "eFY{}";
-				dalLDClassLibrary obj1 = new dalLDClassLibrary(CurrUserObj);
-				obj1.OptionHistory("14937", lcaFromDate, 4, "DAL", "", "", 0, true, 1);
+				new dalLDClassLibrary(CurrUserObj).OptionHistory("14937", lcaFromDate, 4, "DAL", "", "", 0, true, 1);
 				var objInspection = new Inspection.Inspectionofbooksofaccounts();
 
 				lcfil = objInspection.ExportInspBookofAccounts(_ldCommon, tcFilepath, tcxmlfilename, out tcBookAcFile);

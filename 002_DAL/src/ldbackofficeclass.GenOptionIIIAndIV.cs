@@ -14,7 +14,7 @@ public partial class ldbackofficeclass : DalDispose
 {
 	public DataTable getGenOptionIII(string tcClientCode, ldclasslibrary loldclasslibrary)
 	{
-		if (((DbConnection)(object)loldclasslibrary.gcConn).State != ConnectionState.Open)
+		if (loldclasslibrary.gcConn.State != ConnectionState.Open)
 		{
 			loldclasslibrary.gcErrormessage = gencls.GetString(1315);
 			return null;
@@ -22,9 +22,9 @@ public partial class ldbackofficeclass : DalDispose
 		if (Environment.Is64BitOperatingSystem && !Environment.Is64BitProcess)
 		{
 			loldclasslibrary.gcErrormessage = gencls.GetString(1519);
-			if (((DbConnection)(object)loldclasslibrary.gcConn).State == ConnectionState.Open)
+			if (loldclasslibrary.gcConn.State == ConnectionState.Open)
 			{
-				((DbConnection)(object)loldclasslibrary.gcConn).Close();
+				loldclasslibrary.gcConn.Close();
 			}
 			return null;
 		}
@@ -115,9 +115,9 @@ public partial class ldbackofficeclass : DalDispose
 			int num = loldclasslibrary.moDataadapter.Fill(dataTable);
 			if (dataTable.Rows.Count == 0)
 			{
-				if (((DbConnection)(object)loldclasslibrary.gcConn).State == ConnectionState.Open)
+				if (loldclasslibrary.gcConn.State == ConnectionState.Open)
 				{
-					((DbConnection)(object)loldclasslibrary.gcConn).Close();
+					loldclasslibrary.gcConn.Close();
 				}
 				loldclasslibrary.gcErrormessage = gencls.GetString(37352);
 				return null;
@@ -139,7 +139,7 @@ public partial class ldbackofficeclass : DalDispose
 
 	public DataTable getGenOptionIV(string tcClientCode, ldclasslibrary loldclasslibrary)
 	{
-		if (((DbConnection)(object)loldclasslibrary.gcConn).State != ConnectionState.Open)
+		if (loldclasslibrary.gcConn.State != ConnectionState.Open)
 		{
 			loldclasslibrary.gcErrormessage = gencls.GetString(1315);
 			return null;
@@ -147,9 +147,9 @@ public partial class ldbackofficeclass : DalDispose
 		if (Environment.Is64BitOperatingSystem && !Environment.Is64BitProcess)
 		{
 			loldclasslibrary.gcErrormessage = gencls.GetString(1519);
-			if (((DbConnection)(object)loldclasslibrary.gcConn).State == ConnectionState.Open)
+			if (loldclasslibrary.gcConn.State == ConnectionState.Open)
 			{
-				((DbConnection)(object)loldclasslibrary.gcConn).Close();
+				loldclasslibrary.gcConn.Close();
 			}
 			return null;
 		}
@@ -232,9 +232,9 @@ public partial class ldbackofficeclass : DalDispose
 			int num = loldclasslibrary.moDataadapter.Fill(dataTable);
 			if (dataTable.Rows.Count == 0)
 			{
-				if (((DbConnection)(object)loldclasslibrary.gcConn).State == ConnectionState.Open)
+				if (loldclasslibrary.gcConn.State == ConnectionState.Open)
 				{
-					((DbConnection)(object)loldclasslibrary.gcConn).Close();
+					loldclasslibrary.gcConn.Close();
 				}
 				loldclasslibrary.gcErrormessage = gencls.GetString(37352);
 				return null;
@@ -256,7 +256,7 @@ public partial class ldbackofficeclass : DalDispose
 
 	public DataTable getGenOptionIVGrid(string tcClientCode, ldclasslibrary loldclasslibrary)
 	{
-		if (((DbConnection)(object)loldclasslibrary.gcConn).State != ConnectionState.Open)
+		if (loldclasslibrary.gcConn.State != ConnectionState.Open)
 		{
 			loldclasslibrary.gcErrormessage = gencls.GetString(1315);
 			return null;
@@ -264,9 +264,9 @@ public partial class ldbackofficeclass : DalDispose
 		if (Environment.Is64BitOperatingSystem && !Environment.Is64BitProcess)
 		{
 			loldclasslibrary.gcErrormessage = gencls.GetString(1519);
-			if (((DbConnection)(object)loldclasslibrary.gcConn).State == ConnectionState.Open)
+			if (loldclasslibrary.gcConn.State == ConnectionState.Open)
 			{
-				((DbConnection)(object)loldclasslibrary.gcConn).Close();
+				loldclasslibrary.gcConn.Close();
 			}
 			return null;
 		}
@@ -287,9 +287,9 @@ public partial class ldbackofficeclass : DalDispose
 			int num = loldclasslibrary.moDataadapter.Fill(dataTable);
 			if (dataTable.Rows.Count == 0)
 			{
-				if (((DbConnection)(object)loldclasslibrary.gcConn).State == ConnectionState.Open)
+				if (loldclasslibrary.gcConn.State == ConnectionState.Open)
 				{
-					((DbConnection)(object)loldclasslibrary.gcConn).Close();
+					loldclasslibrary.gcConn.Close();
 				}
 				loldclasslibrary.gcErrormessage = gencls.GetString(37352);
 				return null;

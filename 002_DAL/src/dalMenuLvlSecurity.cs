@@ -365,8 +365,7 @@ namespace DAL
             int charCount = utf8Decode.GetCharCount(todecode_byte, 0, todecode_byte.Length);
             char[] decoded_char = new char[charCount];
             utf8Decode.GetChars(todecode_byte, 0, todecode_byte.Length, decoded_char, 0);
-            string result = new String(decoded_char);
-            return result;
+            return new String(decoded_char);
         }
         //----------------USED FOR INSERT UPDATE MENUS MASTER----------------
         public string UpdateInsertMenus(string[] lcRestrict, string[] lcmenuprompt, int[] lnitemmenu, string[] lclevelname, int[] lnmenuorderno, int[] lnasluniqueid, string[] lcaspopt, string lcoperator, string lcFirm)

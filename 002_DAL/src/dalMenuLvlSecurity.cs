@@ -327,7 +327,7 @@ namespace DAL
                     qrpsst += ") ";
                     qrpsst = qrpsst + "VALUES ('" + SqlText(lcfirmnumber) + "', upper('" + SqlText(username) + "'), lower('" + SqlText(username) + "'), '" + SqlText(lcroleps) + "', " + mobnum + ", lower('" + SqlText(emid) + "'))";
                     comm.CommandText = qrpsst;
-                    int result1 = comm.ExecuteNonQuery();
+                    int lnRows = comm.ExecuteNonQuery();
                 }
 
 
@@ -396,7 +396,7 @@ namespace DAL
                         string psDelete = @"DELETE FROM modmainmenu WHERE firmnumber = '" + SqlText(item.ToString()) + "' AND UPPER(restrict) = UPPER('" + SqlText(lcoperator.Trim()) + "') ";
                         cmdinsert.CommandText = psDelete;
                         cmdinsert.ArrayBindCount = 1;
-                        int result1int = cmdinsert.ExecuteNonQuery();
+                        int lnRows = cmdinsert.ExecuteNonQuery();
                     }
 
                     strInsert = string.Empty;
@@ -661,7 +661,7 @@ namespace DAL
                         cmdinsert.Parameters.Add(arymenuorder_no);
                         cmdinsert.Parameters.Add(aryasl_unique_id);
                         cmdinsert.Parameters.Add(arycaspopt);
-                        int result1 = cmdinsert.ExecuteNonQuery();
+                        int lnRows = cmdinsert.ExecuteNonQuery();
                     }
                 }
                 dbTrans.Commit();
@@ -717,7 +717,7 @@ namespace DAL
                     lcsqlA += ") ";
                     lcsqlA = lcsqlA + "VALUES ('" + SqlText(item.ToString().Trim()) + "', '" + SqlText(items.ToString()) + "', '" + allowclient + "', '" + allowusr2save + "', '" + regloginno + "', '" + SqlText(regedno) + "', '" + SqlText(deviceinfo) + "')";
                     cmdinsert.CommandText = lcsqlA;
-                    int result1 = cmdinsert.ExecuteNonQuery();
+                    int lnRows = cmdinsert.ExecuteNonQuery();
                 }
             }
 

@@ -21,7 +21,7 @@ namespace DAL
             try
             {
                 string lcMethodName = string.Empty;
-                string result = tcOutputlocation.DirPath;
+                string lcDirPath = tcOutputlocation.DirPath;
                 // No separator is added between this folder and the file name, so tcResponcefile
                 // must begin with one for the path to resolve.
                 string sourcepath = AppDomain.CurrentDomain.BaseDirectory.ToString() + "LDOutPut\\UCCRESPONCE";
@@ -29,9 +29,9 @@ namespace DAL
                               sourcepath + tcResponcefile, tcResponcefile, moProc);
                 // The upload reports failure through gcErrormessage rather than by throwing, so it
                 // is checked here before any procedure runs.
-                string result1 = moProc.gcErrormessage;
-                if (ErrorHelper.HasError(result1))
-                    throw new Exception(result1);
+                string lcUploadError = moProc.gcErrormessage;
+                if (ErrorHelper.HasError(lcUploadError))
+                    throw new Exception(lcUploadError);
 
                 // tlKraucc overrides the exchange code; the agency procedure runs whatever
                 // tcExchOperation holds.
@@ -78,7 +78,7 @@ namespace DAL
                     moDB.AddInParameter(moCmd, "ParFileName", DbType.String, tcResponcefile);
                     // The procedure receives the caller's directory path, not the local folder the
                     // file was uploaded from.
-                    moDB.AddInParameter(moCmd, "ParFilepath", DbType.String, result);
+                    moDB.AddInParameter(moCmd, "ParFilepath", DbType.String, lcDirPath);
 
                     int out_Execute = moDB.ExecuteNonQuery(moCmd);
                     lcOut = "Successs";

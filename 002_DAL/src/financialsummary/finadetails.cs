@@ -27,7 +27,7 @@ namespace DAL.financialsummary
                 using (OracleCommand loCommand = loLdcommon.gcConn.CreateCommand())
                 {
                     loCommand.CommandText = "SELECT FIRMNUMBER, OPENING, AMOUNT FROM LEDGER WHERE PARTYCODE = :PARTYCODE";
-                    loCommand.Parameters.Add("PARTYCODE", (object)tcClientcode);
+                    loCommand.Parameters.Add("PARTYCODE", tcClientcode);
                     using (OracleDataAdapter loAdapter = new OracleDataAdapter(loCommand))
                         loAdapter.Fill(loLedger);
                 }

@@ -234,7 +234,7 @@ namespace DAL
 
                 if (!string.IsNullOrWhiteSpace(tcOutCursor))
                 {
-                    ((OracleCommand)(object)loCommand).Parameters.Add(tcOutCursor, OracleDbType.RefCursor, System.Data.ParameterDirection.Output);
+                    ((OracleCommand)loCommand).Parameters.Add(tcOutCursor, OracleDbType.RefCursor, System.Data.ParameterDirection.Output);
                     DataSet loDs = loLDDatabase.ExecuteDataSet(loCommand);
                     if (loDs != null && loDs.Tables.Count > 0 && loDs.Tables[0] != null) loResponse = loDs.Tables[0];
 

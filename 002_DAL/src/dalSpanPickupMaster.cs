@@ -47,8 +47,7 @@ namespace DAL
             DataSet tnAngleDataSet = null;
             try
             {
-                Ldcommon.ldclasslibrary cobj1 = new Ldcommon.ldclasslibrary();
-                tnAngleDataSet = cobj1.getExchangemaster(tnDatasessionid, tnAngleselection, loDB);
+                tnAngleDataSet = new Ldcommon.ldclasslibrary().getExchangemaster(tnDatasessionid, tnAngleselection, loDB);
                 loError = loDB.gcErrormessage;
                 if (ErrorHelper.HasError(loError))
                 {

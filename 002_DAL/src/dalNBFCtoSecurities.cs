@@ -355,7 +355,7 @@ namespace DAL
                 dtbalanceDetails = objnbfc.SecuritiestoNbfc(nbfc.SecurityFirmNumber, objcls,
                                                                                     nbfc.NBFCFundTrasnferPOABankCode
                                                                                    , icfuture
-                                                                                    , nbfc.FinancialUpto, (int)nbfc.IgnorePaisa);
+                                                                                    , nbfc.FinancialUpto, nbfc.IgnorePaisa);
 
                 errormessage = objcls.gcErrormessage;
                 if (ErrorHelper.HasError(errormessage))

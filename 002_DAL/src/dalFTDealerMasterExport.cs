@@ -756,7 +756,7 @@ namespace DAL
                         db.AddInParameter(dbCmd, "@cEnddate", DbType.Date, mMappingParamSC.DENDDATE);
                         db.AddInParameter(dbCmd, "@nProcessId", DbType.Int32, pnProcessidid);
                         db.AddInParameter(dbCmd, "@nModified", DbType.Int32, mMappingParamSC.NMODIFIEDDATA);
-                        int result1 = db.ExecuteNonQuery(dbCmd);
+                        int resultClient = db.ExecuteNonQuery(dbCmd);
                         ftpservertransfer.WebRequestput.Serverfiledownload("", mMappingParamSC.FileName1, "", outputpath + mMappingParamSC.FileName1, oLdCommon);
                         result = oLdCommon.gcErrormessage;
                         if (ErrorHelper.HasError(result))
@@ -780,7 +780,7 @@ namespace DAL
                         db.AddInParameter(dbCmd, "@cStartdate", DbType.Date, mMappingParamSC.DSTARTDATE);
                         db.AddInParameter(dbCmd, "@cEnddate", DbType.Date, mMappingParamSC.DENDDATE);
                         db.AddInParameter(dbCmd, "@nModified", DbType.Int32, mMappingParamSC.NMODIFIEDDATA);
-                        int result2 = db.ExecuteNonQuery(dbCmd);
+                        int resultBank = db.ExecuteNonQuery(dbCmd);
                         ftpservertransfer.WebRequestput.Serverfiledownload("", mMappingParamSC.FileName2, "", outputpath + mMappingParamSC.FileName2, oLdCommon);
 
 
@@ -805,7 +805,7 @@ namespace DAL
                         db.AddInParameter(dbCmd, "@cLocation", DbType.String, tcOutputlocation.DirPath);
                         db.AddInParameter(dbCmd, "@cFilename", DbType.String, mMappingParamSC.FileName1);
                         db.AddInParameter(dbCmd, "@dFromDate", DbType.Date, mMappingParamSC.dTransactionDate);
-                        int result3 = db.ExecuteNonQuery(dbCmd);
+                        int resultMaster = db.ExecuteNonQuery(dbCmd);
                         ftpservertransfer.WebRequestput.Serverfiledownload("", mMappingParamSC.FileName1, "", outputpath + mMappingParamSC.FileName1, oLdCommon);
                         result = oLdCommon.gcErrormessage;
                         if (ErrorHelper.HasError(result))
@@ -832,7 +832,7 @@ namespace DAL
                         db.AddInParameter(dbCmd, "@cEnddate", DbType.Date, mMappingParamSC.DENDDATE);
                         db.AddInParameter(dbCmd, "@nProcessId", DbType.Int32, pnProcessidid);
                         db.AddInParameter(dbCmd, "@nModified", DbType.Int32, mMappingParamSC.NMODIFIEDDATA);
-                        int result4 = db.ExecuteNonQuery(dbCmd);
+                        int resultBroker = db.ExecuteNonQuery(dbCmd);
                         ftpservertransfer.WebRequestput.Serverfiledownload("", mMappingParamSC.FileName1, "", outputpath + mMappingParamSC.FileName1, oLdCommon);
                         result = oLdCommon.gcErrormessage;
                         if (ErrorHelper.HasError(result))
@@ -865,7 +865,7 @@ namespace DAL
                         // receives NACTIVECLIENT.
                         db.AddInParameter(dbCmd, "@dExchentiredate", DbType.Int32, mMappingParamSC.NENTIREDEALER);
                         db.AddInParameter(dbCmd, "@cEntiredealereclusion", DbType.Int32, mMappingParamSC.NACTIVECLIENT);
-                        int result5 = db.ExecuteNonQuery(dbCmd);
+                        int resultExchange = db.ExecuteNonQuery(dbCmd);
                         ftpservertransfer.WebRequestput.Serverfiledownload("", mMappingParamSC.FileName1, "", outputpath + mMappingParamSC.FileName1, oLdCommon);
                         result = oLdCommon.gcErrormessage;
                         if (ErrorHelper.HasError(result))
@@ -911,7 +911,7 @@ namespace DAL
                         db.AddInParameter(dbCmd, "@nEntireDate", DbType.Int32, mMappingParamSC.NENTIREDATE);
                         db.AddInParameter(dbCmd, "@cStartdate", DbType.Date, mMappingParamSC.DSTARTDATE);
                         db.AddInParameter(dbCmd, "@cEnddate", DbType.Date, mMappingParamSC.DENDDATE);
-                        int result6 = db.ExecuteNonQuery(dbCmd);
+                        int resultBrokerInt = db.ExecuteNonQuery(dbCmd);
                         ftpservertransfer.WebRequestput.Serverfiledownload("", mMappingParamSC.FileName1, "", outputpath + mMappingParamSC.FileName1, oLdCommon);
                         result = oLdCommon.gcErrormessage;
                         if (ErrorHelper.HasError(result))

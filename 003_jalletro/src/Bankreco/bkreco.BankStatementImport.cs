@@ -69,13 +69,13 @@ namespace Bankreco
                     }
                     else
                     {
-                        // flag is passed to CopyFiletoServer unchanged. Only PNB with EXCELBANK3,
+                        // lnFileformat is passed to CopyFiletoServer unchanged. Only PNB with EXCELBANK3,
                         // EXCELBANK1 or EXCELBANK5, and UNIONBANK2 with any file type other than
                         // EXCELBANK8, set it to 1. Every other routine gets 0.
-                        int flag = 0;
+                        int lnFileformat = 0;
                         // This holds the name of the database import routine. It stays empty when
                         // no branch below assigns one.
-                        string text = string.Empty;
+                        string lcImportprocedure = string.Empty;
                         // The bank code is matched exactly as given: it is neither trimmed nor
                         // case-folded. "BPI " or "bpi" therefore falls to the default branch. The
                         // file type, by contrast, is trimmed before every comparison.
@@ -86,14 +86,14 @@ namespace Bankreco
                                     // A null tcFiletype throws here and in every branch that trims
                                     // it. The catch block below turns that into a null result with
                                     // a logged error.
-                                    string text4 = tcFiletype.Trim();
-                                    if (text4 == "BPI-119")
+                                    string lcFiletype = tcFiletype.Trim();
+                                    if (lcFiletype == "BPI-119")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_RURALCOLE";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_RURALCOLE";
                                     }
-                                    else if (text4 == "COLET")
+                                    else if (lcFiletype == "COLET")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_RURALCOLE";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_RURALCOLE";
                                     }
                                     else
                                     {
@@ -109,28 +109,28 @@ namespace Bankreco
                             // PNBREMIT, DEUTSCHE, AUB, VETERANS, PHILPOST, the ROBINSON codes and
                             // ALLBANK.
                             case "UNIONBANK":
-                                text = "dbo.SP_IMPORT_BANKSTMT_UNIONBK";
+                                lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_UNIONBK";
                                 break;
                             // Under BPIFOREX, file type BPI-199 maps to the BPIREGULAR routine,
                             // not the FOREX one.
                             case "BPIFOREX":
                                 {
-                                    string text4 = tcFiletype.Trim();
-                                    if (text4 == "BPI-199")
+                                    string lcFiletype = tcFiletype.Trim();
+                                    if (lcFiletype == "BPI-199")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_BPIREGULAR";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_BPIREGULAR";
                                     }
-                                    else if (text4 == "BPI-68")
+                                    else if (lcFiletype == "BPI-68")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_BPIFOREX";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_BPIFOREX";
                                     }
-                                    else if (text4 == "BPI-93")
+                                    else if (lcFiletype == "BPI-93")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_BPIFOREX";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_BPIFOREX";
                                     }
-                                    else if (text4 == "BPI-69")
+                                    else if (lcFiletype == "BPI-69")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_BPIFOREX";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_BPIFOREX";
                                     }
                                     else
                                     {
@@ -145,18 +145,18 @@ namespace Bankreco
                                     break;
                                 }
                             case "CWT":
-                                text = "dbo.SP_IMPORT_BANKSTMT_CWT";
+                                lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_CWT";
                                 break;
                             case "BPI":
                                 {
-                                    string text4 = tcFiletype.Trim();
-                                    if (text4 == "REGULAR")
+                                    string lcFiletype = tcFiletype.Trim();
+                                    if (lcFiletype == "REGULAR")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_BPIREGULAR";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_BPIREGULAR";
                                     }
-                                    else if (text4 == "BPI-119")
+                                    else if (lcFiletype == "BPI-119")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_BPIREGULAR";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_BPIREGULAR";
                                     }
                                     else
                                     {
@@ -166,14 +166,14 @@ namespace Bankreco
                                 }
                             case "BPIBOULEVARD":
                                 {
-                                    string text4 = tcFiletype.Trim();
-                                    if (text4 == "EXCELBANK8")
+                                    string lcFiletype = tcFiletype.Trim();
+                                    if (lcFiletype == "EXCELBANK8")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_BPIBOULEVARD";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_BPIBOULEVARD";
                                     }
-                                    else if (text4 == "BPI-119")
+                                    else if (lcFiletype == "BPI-119")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_BPIBOULEVARD";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_BPIBOULEVARD";
                                     }
                                     else
                                     {
@@ -182,21 +182,21 @@ namespace Bankreco
                                     break;
                                 }
                             case "CSBACASA":
-                                text = "dbo.SP_IMPORT_BANKSTMT_CSBACASA";
+                                lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_CSBACASA";
                                 break;
                             case "ANDROMEDA":
-                                text = "dbo.SP_IMPORT_BANKSTMT_ANDROMEDA";
+                                lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_ANDROMEDA";
                                 break;
                             case "BPIHOMELOANS":
                                 {
-                                    string text4 = tcFiletype.Trim();
-                                    if (text4 == "COLET")
+                                    string lcFiletype = tcFiletype.Trim();
+                                    if (lcFiletype == "COLET")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_BPIHOMELOANS";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_BPIHOMELOANS";
                                     }
-                                    else if (text4 == "BPI-69")
+                                    else if (lcFiletype == "BPI-69")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_BPIHOMELOANS";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_BPIHOMELOANS";
                                     }
                                     else
                                     {
@@ -206,14 +206,14 @@ namespace Bankreco
                                 }
                             case "SECURITYBANK":
                                 {
-                                    string text4 = tcFiletype.Trim();
-                                    if (text4 == "EXCELBANK8")
+                                    string lcFiletype = tcFiletype.Trim();
+                                    if (lcFiletype == "EXCELBANK8")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_SECURITYBANK_1";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_SECURITYBANK_1";
                                     }
-                                    else if (text4 == "COLET")
+                                    else if (lcFiletype == "COLET")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_SECURITYBANK";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_SECURITYBANK";
                                     }
                                     else
                                     {
@@ -223,14 +223,14 @@ namespace Bankreco
                                 }
                             case "HONGLEONG":
                                 {
-                                    string text4 = tcFiletype.Trim();
-                                    if (text4 == "BPI-68")
+                                    string lcFiletype = tcFiletype.Trim();
+                                    if (lcFiletype == "BPI-68")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_HONGLEONG";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_HONGLEONG";
                                     }
-                                    else if (text4 == "BPI-69")
+                                    else if (lcFiletype == "BPI-69")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_HONGLEONG";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_HONGLEONG";
                                     }
                                     else
                                     {
@@ -239,18 +239,18 @@ namespace Bankreco
                                     break;
                                 }
                             case "NATIONWIDE":
-                                text = "dbo.SP_IMPORT_BANKSTMT_NATIONWIDE";
+                                lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_NATIONWIDE";
                                 break;
                             case "HOMECREDIT":
                                 {
-                                    string text4 = tcFiletype.Trim();
-                                    if (text4 == "BPI-119")
+                                    string lcFiletype = tcFiletype.Trim();
+                                    if (lcFiletype == "BPI-119")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_HOMECREDIT";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_HOMECREDIT";
                                     }
-                                    else if (text4 == "BPI-68")
+                                    else if (lcFiletype == "BPI-68")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_HOMECREDIT";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_HOMECREDIT";
                                     }
                                     else
                                     {
@@ -259,32 +259,32 @@ namespace Bankreco
                                     break;
                                 }
                             case "PNBREMIT":
-                                text = "dbo.SP_IMPORT_BANKSTMT_PNBREMIT";
+                                lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_PNBREMIT";
                                 break;
                             // PNB is the only bank where one code maps to two routines by file
                             // type. EXCELBANK3 uses PNB3; REGULAR, EXCELBANK1 and EXCELBANK5 use
                             // PNB.
                             case "PNB":
                                 {
-                                    string text4 = tcFiletype.Trim();
-                                    if (text4 == "REGULAR")
+                                    string lcFiletype = tcFiletype.Trim();
+                                    if (lcFiletype == "REGULAR")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_PNB";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_PNB";
                                     }
-                                    else if (text4 == "EXCELBANK3")
+                                    else if (lcFiletype == "EXCELBANK3")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_PNB3";
-                                        flag = 1;
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_PNB3";
+                                        lnFileformat = 1;
                                     }
-                                    else if (text4 == "EXCELBANK1")
+                                    else if (lcFiletype == "EXCELBANK1")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_PNB";
-                                        flag = 1;
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_PNB";
+                                        lnFileformat = 1;
                                     }
-                                    else if (text4 == "EXCELBANK5")
+                                    else if (lcFiletype == "EXCELBANK5")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_PNB";
-                                        flag = 1;
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_PNB";
+                                        lnFileformat = 1;
                                     }
                                     else
                                     {
@@ -294,14 +294,14 @@ namespace Bankreco
                                 }
                             case "RCBC":
                                 {
-                                    string text4 = tcFiletype.Trim();
-                                    if (text4 == "EXCELBANK12")
+                                    string lcFiletype = tcFiletype.Trim();
+                                    if (lcFiletype == "EXCELBANK12")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_RCBC";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_RCBC";
                                     }
-                                    else if (text4 == "COLET")
+                                    else if (lcFiletype == "COLET")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_RCBC";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_RCBC";
                                     }
                                     else
                                     {
@@ -313,18 +313,18 @@ namespace Bankreco
                             // the routine name empty.
                             case "BDO":
                                 {
-                                    string text4 = tcFiletype.Trim();
-                                    if (text4 == "COLET")
+                                    string lcFiletype = tcFiletype.Trim();
+                                    if (lcFiletype == "COLET")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_BDO";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_BDO";
                                     }
-                                    else if (text4 == "EXCELBANK1")
+                                    else if (lcFiletype == "EXCELBANK1")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_BDOSAVE";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_BDOSAVE";
                                     }
-                                    else if (text4 == "EXCELBANK4")
+                                    else if (lcFiletype == "EXCELBANK4")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_BDO";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_BDO";
                                     }
                                     else
                                     {
@@ -334,18 +334,18 @@ namespace Bankreco
                                 }
                             case "EASTWEST":
                                 {
-                                    string text4 = tcFiletype.Trim();
-                                    if (text4 == "COLET")
+                                    string lcFiletype = tcFiletype.Trim();
+                                    if (lcFiletype == "COLET")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_EASTWEST";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_EASTWEST";
                                     }
-                                    else if (text4 == "REGULAR")
+                                    else if (lcFiletype == "REGULAR")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_EASTWEST";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_EASTWEST";
                                     }
-                                    else if (text4 == "EXCELBANK")
+                                    else if (lcFiletype == "EXCELBANK")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_EASTWEST";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_EASTWEST";
                                     }
                                     else
                                     {
@@ -355,14 +355,14 @@ namespace Bankreco
                                 }
                             case "CHINABANK":
                                 {
-                                    string text4 = tcFiletype.Trim();
-                                    if (text4 == "EXCELBANK12")
+                                    string lcFiletype = tcFiletype.Trim();
+                                    if (lcFiletype == "EXCELBANK12")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_CHINABANK";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_CHINABANK";
                                     }
-                                    else if (text4 == "COLET")
+                                    else if (lcFiletype == "COLET")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_CHINABANK";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_CHINABANK";
                                     }
                                     else
                                     {
@@ -374,48 +374,48 @@ namespace Bankreco
                             // RCBC routine. This is the same routine the RCBC code uses.
                             case "RCBCSAVINGS":
                                 {
-                                    string text4 = tcFiletype.Trim();
-                                    if (text4 == "REGULAR")
+                                    string lcFiletype = tcFiletype.Trim();
+                                    if (lcFiletype == "REGULAR")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_RCBC";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_RCBC";
                                     }
-                                    else if (text4 == "BPI-68")
+                                    else if (lcFiletype == "BPI-68")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_RCBC";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_RCBC";
                                     }
-                                    else if (text4 == "BPI-69")
+                                    else if (lcFiletype == "BPI-69")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_RCBC";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_RCBC";
                                     }
-                                    else if (text4 == "BPI-93")
+                                    else if (lcFiletype == "BPI-93")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_RCBC";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_RCBC";
                                     }
                                     else
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_RCBC";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_RCBC";
                                     }
                                     break;
                                 }
                             case "DEUTSCHE":
-                                text = "dbo.SP_IMPORT_BANKSTMT_DEUTSCHE";
+                                lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_DEUTSCHE";
                                 break;
                             case "AUB":
-                                text = "dbo.SP_IMPORT_BANKSTMT_AUB";
+                                lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_AUB";
                                 break;
                             case "VETERANS":
-                                text = "dbo.SP_IMPORT_BANKSTMT_VETERANS";
+                                lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_VETERANS";
                                 break;
                             case "PREBANKMAKATI":
                                 {
-                                    string text4 = tcFiletype.Trim();
-                                    if (text4 == "EXCELBANK8")
+                                    string lcFiletype = tcFiletype.Trim();
+                                    if (lcFiletype == "EXCELBANK8")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_PREBANKMAKATI";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_PREBANKMAKATI";
                                     }
-                                    else if (text4 == "COLET")
+                                    else if (lcFiletype == "COLET")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_PREBANKMAKATI";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_PREBANKMAKATI";
                                     }
                                     else
                                     {
@@ -427,14 +427,14 @@ namespace Bankreco
                             // maps every file type to one routine.
                             case "MBTC":
                                 {
-                                    string text4 = tcFiletype.Trim();
-                                    if (text4 == "EXCELBANK3")
+                                    string lcFiletype = tcFiletype.Trim();
+                                    if (lcFiletype == "EXCELBANK3")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_MBTC3";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_MBTC3";
                                     }
-                                    else if (text4 == "COLET")
+                                    else if (lcFiletype == "COLET")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_MBTC";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_MBTC";
                                     }
                                     else
                                     {
@@ -446,27 +446,27 @@ namespace Bankreco
                             // type does not change the outcome.
                             case "METROBANK":
                                 {
-                                    string text4 = tcFiletype.Trim();
-                                    if (text4 == "EXCELBANK3")
+                                    string lcFiletype = tcFiletype.Trim();
+                                    if (lcFiletype == "EXCELBANK3")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_METROBANK";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_METROBANK";
                                     }
                                     else
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_METROBANK";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_METROBANK";
                                     }
                                     break;
                                 }
                             case "LANDBANK":
                                 {
-                                    string text4 = tcFiletype.Trim();
-                                    if (text4 == "COLET")
+                                    string lcFiletype = tcFiletype.Trim();
+                                    if (lcFiletype == "COLET")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_LANDBANK";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_LANDBANK";
                                     }
-                                    else if (text4 == "REGULAR")
+                                    else if (lcFiletype == "REGULAR")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_LANDBANK";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_LANDBANK";
                                     }
                                     else
                                     {
@@ -475,45 +475,45 @@ namespace Bankreco
                                     break;
                                 }
                             case "PHILPOST":
-                                text = "dbo.SP_IMPORT_BANKSTMT_PHILPOST";
+                                lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_PHILPOST";
                                 break;
                             // Both branches under UCPB assign the same routine, so the file type
                             // does not change the outcome.
                             case "UCPB":
                                 {
-                                    string text4 = tcFiletype.Trim();
-                                    if (text4 == "EXCELBANK")
+                                    string lcFiletype = tcFiletype.Trim();
+                                    if (lcFiletype == "EXCELBANK")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_UCPB";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_UCPB";
                                     }
                                     else
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_UCPB";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_UCPB";
                                     }
                                     break;
                                 }
                             case "ROBINSON":
-                                text = "dbo.SP_IMPORT_BANKSTMT_ROBINSON";
+                                lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_ROBINSON";
                                 break;
                             case "ROBINSON1":
-                                text = "dbo.SP_IMPORT_BANKSTMT_ROBINSON1";
+                                lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_ROBINSON1";
                                 break;
                             // ROBINSON2 shares the ROBINSON1 routine.
                             case "ROBINSON2":
-                                text = "dbo.SP_IMPORT_BANKSTMT_ROBINSON1";
+                                lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_ROBINSON1";
                                 break;
                             // An unmatched file type under RIZBANK sets an error message and
                             // leaves the routine name empty.
                             case "RIZBANK":
                                 {
-                                    string text4 = tcFiletype.Trim();
-                                    if (text4 == "COLET")
+                                    string lcFiletype = tcFiletype.Trim();
+                                    if (lcFiletype == "COLET")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_RIZBANK";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_RIZBANK";
                                     }
-                                    else if (text4 == "REGULAR")
+                                    else if (lcFiletype == "REGULAR")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_RIZBANK";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_RIZBANK";
                                     }
                                     else
                                     {
@@ -522,21 +522,21 @@ namespace Bankreco
                                     break;
                                 }
                             case "ALLBANK":
-                                text = "dbo.SP_IMPORT_BANKSTMT_ALLBANK";
+                                lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_ALLBANK";
                                 break;
-                            // UNIONBANK2 uses the same routine as UNIONBANK. Only the flag
+                            // UNIONBANK2 uses the same routine as UNIONBANK. Only lnFileformat
                             // differs: it is 0 for EXCELBANK8 and 1 for every other file type.
                             case "UNIONBANK2":
                                 {
-                                    string text4 = tcFiletype.Trim();
-                                    if (text4 == "EXCELBANK8")
+                                    string lcFiletype = tcFiletype.Trim();
+                                    if (lcFiletype == "EXCELBANK8")
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_UNIONBK";
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_UNIONBK";
                                     }
                                     else
                                     {
-                                        text = "dbo.SP_IMPORT_BANKSTMT_UNIONBK";
-                                        flag = 1;
+                                        lcImportprocedure = "dbo.SP_IMPORT_BANKSTMT_UNIONBK";
+                                        lnFileformat = 1;
                                     }
                                     break;
                                 }
@@ -555,7 +555,7 @@ namespace Bankreco
                         // with "No". The Length guard keeps Substring from throwing
                         // on a message shorter than two characters. Text already in the message
                         // before this call also counts toward the test.
-                        if (string.IsNullOrEmpty(text) || (loLdcommon.gcErrormessage.Length >= 2 && loLdcommon.gcErrormessage.Substring(0, 2) == "No"))
+                        if (string.IsNullOrEmpty(lcImportprocedure) || (loLdcommon.gcErrormessage.Length >= 2 && loLdcommon.gcErrormessage.Substring(0, 2) == "No"))
                         {
                             if (loLdcommon.gcConn.State == ConnectionState.Open)
                             {
@@ -567,14 +567,14 @@ namespace Bankreco
                         {
                             // These placeholders are replaced by the out arguments of
                             // CopyFiletoServer.
-                            DataTable dataTable = new DataTable();
-                            DataTable dataTable2 = new DataTable();
-                            DataSet dataSet = new DataSet();
+                            DataTable loTemplatedatatable = new DataTable();
+                            DataTable loFlatfiledatatable = new DataTable();
+                            DataSet loResultset = new DataSet();
                             // Along with the chosen routine name and flag, the literal "1" is
                             // passed, and both dates and names are passed through unchanged. A
                             // false return means the copy or import failed. CopyFiletoServer is
                             // expected to have written the reason to gcErrormessage.
-                            if (CopyFiletoServer(tcLdbankcode, tcFilename, tcBankacctnumber, text, loLdcommon, out dataTable, out dataTable2, flag, tdValuedate, tcOrignalfilename, "1", tcIgnoreCMS) == !true)
+                            if (CopyFiletoServer(tcLdbankcode, tcFilename, tcBankacctnumber, lcImportprocedure, loLdcommon, out loTemplatedatatable, out loFlatfiledatatable, lnFileformat, tdValuedate, tcOrignalfilename, "1", tcIgnoreCMS) == !true)
                             {
                                 if (loLdcommon.gcConn.State == ConnectionState.Open)
                                 {
@@ -587,13 +587,13 @@ namespace Bankreco
                                 // The table order is part of the result. Tables[0] is the first
                                 // out table and Tables[1] the second, and callers index them by
                                 // position.
-                                dataSet.Tables.Add(dataTable);
-                                dataSet.Tables.Add(dataTable2);
+                                loResultset.Tables.Add(loTemplatedatatable);
+                                loResultset.Tables.Add(loFlatfiledatatable);
                                 if (loLdcommon.gcConn.State == ConnectionState.Open)
                                 {
                                     loLdcommon.gcConn.Close();
                                 }
-                                result = dataSet;
+                                result = loResultset;
                             }
                         }
                     }
@@ -603,7 +603,7 @@ namespace Bankreco
             {
                 // This stays 0 when the stack trace has no line marker. It also stays 0 when the
                 // marker is found only at index 0.
-                int num2 = 0;
+                int lnLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, "ライン"))
                 {
                     if (Regex.Match(ex.StackTrace, "ライン").Index > 0)
@@ -611,7 +611,7 @@ namespace Bankreco
                         // The number is read from the text that starts six characters past the
                         // marker's position. Only the leading integer there is parsed; if there
                         // is none, the value stays 0.
-                        int.TryParse(Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf("ライン", 0) + 6), "^\\s*-?\\d+").Value, out num2);
+                        int.TryParse(Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf("ライン", 0) + 6), "^\\s*-?\\d+").Value, out lnLinenumber);
                     }
                 }
                 // The message combines the exception text, this method's name and the parsed line
@@ -625,7 +625,7 @@ namespace Bankreco
                     "MethodName:",
                     MethodBase.GetCurrentMethod().Name,
                     " Line Number ",
-                    num2
+                    lnLinenumber
                 });
                 // The connection is closed before logging, so WriteToErrorLog runs with gcConn
                 // closed.

@@ -360,15 +360,15 @@ namespace Shortage
                 int ln_varcnt;
                 string lv_receivemess;
                 string lcRecnum;
-                DataTable dt;
+                DataTable loControlno;
                 if (ln_cntrec != 0)
                 {
                     lcQuery = string.Empty;
-                    dt = new DataTable();
+                    loControlno = new DataTable();
                     lcQuery = "Select generate_shortage_delivery_reccontrolno() Cpid from dual";
                     loLdcommon.moDataadapter = new OracleDataAdapter(lcQuery, loLdcommon.gcConn);
-                    loLdcommon.moDataadapter.Fill(dt);
-                    In_cpcnt = Convert.ToInt32(dt.Rows[0]["Cpid"]);
+                    loLdcommon.moDataadapter.Fill(loControlno);
+                    In_cpcnt = Convert.ToInt32(loControlno.Rows[0]["Cpid"]);
                     lv_receivemess = In_cpcnt.ToString().Trim().PadLeft(5, '0');
                     string lv_remark = string.Empty;
                     string lv_acbody = string.Empty;
@@ -427,11 +427,11 @@ namespace Shortage
 
                                 lv_remark = Convert.ToString(loRow["speciyn"]);
                                 lcQuery = string.Empty;
-                                dt = new DataTable();
+                                loControlno = new DataTable();
                                 lcQuery = "Select generate_shortage_delivery_reccontrolno() Cpid from dual";
                                 loLdcommon.moDataadapter = new OracleDataAdapter(lcQuery, loLdcommon.gcConn);
-                                loLdcommon.moDataadapter.Fill(dt);
-                                In_cpcnt = Convert.ToInt32(dt.Rows[0]["Cpid"]);
+                                loLdcommon.moDataadapter.Fill(loControlno);
+                                In_cpcnt = Convert.ToInt32(loControlno.Rows[0]["Cpid"]);
                                 lv_receivemess = In_cpcnt.ToString().Trim().PadLeft(5, '0');
                                 ExchFile = lcPath + @"\MF" + lcScripcode.Trim() + "_" + (Convert.ToString(loRow["speciyn"]) == "" ? "" : "") + (Convert.ToInt16(loRow["pcode"]) == 0 ? "_D2C_" : "_C2C_") + tdTransactiondate.ToString("yyyyMMdd") + "_" + lv_receivemess;
                                 try
@@ -567,7 +567,7 @@ namespace Shortage
                 int ln_his_serial_num = 1;
                 if (ln_cntrec != 0)
                 {
-                    DataTable dt1 = loAldeRia.getslipbook(1, 1, "", "Select * from " + tcExchangecode + ".SLIPBOOK", "", loLdcommon);
+                    DataTable loSlipbook = loAldeRia.getslipbook(1, 1, "", "Select * from " + tcExchangecode + ".SLIPBOOK", "", loLdcommon);
                     if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                     {
                         if (loLdcommon.gcConn.State == ConnectionState.Open)
@@ -578,7 +578,7 @@ namespace Shortage
                         return null;
                     }
 
-                    if (dt1.Rows.Count == 0)
+                    if (loSlipbook.Rows.Count == 0)
                     {
                         loLdcommon.gcErrormessage = "No stamping details found, cannot import the file";
                         if (loLdcommon.gcConn.State == ConnectionState.Open)
@@ -589,8 +589,8 @@ namespace Shortage
                         return null;
                     }
 
-                    ln_his_serial_num = Convert.ToInt32(dt1.Rows[0]["Slipfirmno"]) + Convert.ToInt32(dt1.Rows[0]["Slipcontrol"]);
-                    dt1.Rows[0]["Slipcontrol"] = Convert.ToInt32(dt1.Rows[0]["Slipcontrol"]) + 1;
+                    ln_his_serial_num = Convert.ToInt32(loSlipbook.Rows[0]["Slipfirmno"]) + Convert.ToInt32(loSlipbook.Rows[0]["Slipcontrol"]);
+                    loSlipbook.Rows[0]["Slipcontrol"] = Convert.ToInt32(loSlipbook.Rows[0]["Slipcontrol"]) + 1;
                     OracleCommand lcCmd = loLdcommon.gcConn.CreateCommand();
                     lcCmd.CommandType = CommandType.Text;
                     OracleTransaction txn = null;
@@ -599,12 +599,12 @@ namespace Shortage
                     lcCmd.CommandText = "update slipbook ";
                     lcCmd.CommandText += " set slipcontrol = :1 ";
                     lcCmd.CommandText += "where firmno = :2 and operation = :3 and slipbookid = :4 and exccode = :5 and booktype = :6";
-                    lcCmd.Parameters.Add("1", (object)Convert.ToInt32(dt1.Rows[0]["Slipcontrol"]));
-                    lcCmd.Parameters.Add(":2", (object)loLdcommon.gcFirmnumber);
-                    lcCmd.Parameters.Add(":3", dt1.Rows[0]["Operation"]);
-                    lcCmd.Parameters.Add(":4", dt1.Rows[0]["Slipbookid"]);
-                    lcCmd.Parameters.Add(":5", dt1.Rows[0]["exccode"]);
-                    lcCmd.Parameters.Add(":6", dt1.Rows[0]["Booktype"]);
+                    lcCmd.Parameters.Add("1", (object)Convert.ToInt32(loSlipbook.Rows[0]["Slipcontrol"]));
+                    lcCmd.Parameters.Add(":2", loLdcommon.gcFirmnumber);
+                    lcCmd.Parameters.Add(":3", loSlipbook.Rows[0]["Operation"]);
+                    lcCmd.Parameters.Add(":4", loSlipbook.Rows[0]["Slipbookid"]);
+                    lcCmd.Parameters.Add(":5", loSlipbook.Rows[0]["exccode"]);
+                    lcCmd.Parameters.Add(":6", loSlipbook.Rows[0]["Booktype"]);
                     lcCmd.ExecuteNonQuery();
                     txn.Commit();
 
@@ -672,20 +672,20 @@ namespace Shortage
 
                                 ln_dealrowno = 1;
                                 ln_totval = 0;
-                                ln_his_serial_num = Convert.ToInt32(dt1.Rows[0]["Slipfirmno"]) + Convert.ToInt32(dt1.Rows[0]["Slipcontrol"]);
-                                dt1.Rows[0]["Slipcontrol"] = Convert.ToInt32(dt1.Rows[0]["Slipcontrol"]) + 1;
+                                ln_his_serial_num = Convert.ToInt32(loSlipbook.Rows[0]["Slipfirmno"]) + Convert.ToInt32(loSlipbook.Rows[0]["Slipcontrol"]);
+                                loSlipbook.Rows[0]["Slipcontrol"] = Convert.ToInt32(loSlipbook.Rows[0]["Slipcontrol"]) + 1;
                                 txn = loLdcommon.gcConn.BeginTransaction();
                                 lcCmd.Transaction = txn;
                                 lcCmd.CommandText = "update slipbook ";
                                 lcCmd.CommandText += " set slipcontrol = :1 ";
                                 lcCmd.CommandText += "where firmno = :2 and operation = :3 and slipbookid = :4 and exccode = :5 and booktype = :6";
                                 lcCmd.Parameters.Clear();
-                                lcCmd.Parameters.Add("1", (object)Convert.ToInt32(dt1.Rows[0]["Slipcontrol"]));
-                                lcCmd.Parameters.Add(":2", (object)loLdcommon.gcFirmnumber);
-                                lcCmd.Parameters.Add(":3", dt1.Rows[0]["Operation"]);
-                                lcCmd.Parameters.Add(":4", dt1.Rows[0]["Slipbookid"]);
-                                lcCmd.Parameters.Add(":5", dt1.Rows[0]["exccode"]);
-                                lcCmd.Parameters.Add(":6", dt1.Rows[0]["Booktype"]);
+                                lcCmd.Parameters.Add("1", (object)Convert.ToInt32(loSlipbook.Rows[0]["Slipcontrol"]));
+                                lcCmd.Parameters.Add(":2", loLdcommon.gcFirmnumber);
+                                lcCmd.Parameters.Add(":3", loSlipbook.Rows[0]["Operation"]);
+                                lcCmd.Parameters.Add(":4", loSlipbook.Rows[0]["Slipbookid"]);
+                                lcCmd.Parameters.Add(":5", loSlipbook.Rows[0]["exccode"]);
+                                lcCmd.Parameters.Add(":6", loSlipbook.Rows[0]["Booktype"]);
                                 lcCmd.ExecuteNonQuery();
                                 txn.Commit();
                                 ExchFile = lcPath + "" + tcExchangecode.Trim() + @"\PRHA000001" + (tnAngleselection == 1 || tnAngleselection == 2 ? "" : "") + (Convert.ToString(loRow["speciyn"]) == "" ? "" : "") + (Convert.ToInt16(loRow["pcode"]) == 0 ? "_D2C_" : "_C2C_") + Path.GetRandomFileName() + ".DAT";

@@ -174,7 +174,7 @@ namespace Inspection
                 // name, one parameter of each name fills every occurrence. Without it, ODP.NET
                 // binds by position and would need one parameter per occurrence, in order.
                 loDataadapter.SelectCommand.BindByName = true;
-                loDataadapter.SelectCommand.Parameters.Add("FIRMNO", (object)loLdcommon.gcFirmnumber);
+                loDataadapter.SelectCommand.Parameters.Add("FIRMNO", loLdcommon.gcFirmnumber);
                 loDataadapter.SelectCommand.Parameters.Add("YEARNO", (object)loLdcommon.gnFinancialyear);
                 // The adapter is kept on loLdcommon, so after this call the shared object refers
                 // to this query and its parameters.

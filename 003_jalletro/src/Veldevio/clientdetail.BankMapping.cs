@@ -173,9 +173,9 @@ namespace Veldevio
                 loLdcommon.moDataadapter = new OracleDataAdapter(tcSQLStmt, loLdcommon.gcConn);
                 loLdcommon.moDataadapter.SelectCommand.BindByName = true;
                 if (string.IsNullOrEmpty(tcFirmfilter))
-                    loLdcommon.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("tcFirmnumber", (object)loLdcommon.gcFirmnumber ?? string.Empty));
+                    loLdcommon.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("tcFirmnumber", loLdcommon.gcFirmnumber ?? string.Empty));
                 if (tnEntireclients == 0)
-                    loLdcommon.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("tcClientcode", (object)tcClientcode ?? string.Empty));
+                    loLdcommon.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("tcClientcode", tcClientcode ?? string.Empty));
                 tnDummy = loLdcommon.moDataadapter.Fill(tblClientList);
 
                 if (tblClientList.Rows.Count == 0)

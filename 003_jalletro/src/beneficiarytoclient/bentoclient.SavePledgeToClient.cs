@@ -364,7 +364,7 @@ namespace beneficiarytoclient
                         loSaveCommand.Parameters.Add("pnSri", loDtPledgeReq.Rows[lni1]["cSrNo"]);
                         loSaveCommand.Parameters.Add("pcAccountCode", loDtPledgeReq.Rows[lni1]["cAccountCode"]);
                         loSaveCommand.Parameters.Add("pcPriname", loDtPledgeReq.Rows[lni1]["cPriname"]);
-                        loSaveCommand.Parameters.Add("pnFirmId", (object)loLdcommon.gcFirmnumber);
+                        loSaveCommand.Parameters.Add("pnFirmId", loLdcommon.gcFirmnumber);
                         loSaveCommand.Parameters.Add("pdRecoveryDate", loDtPledgeReq.Rows[lni1]["dReqdate"]);
                         // Loan code and loan number are right-padded with spaces to 10 characters;
                         // for example, "AB12" becomes "AB12" followed by 6 spaces. Longer values

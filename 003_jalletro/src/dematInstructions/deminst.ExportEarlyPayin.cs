@@ -202,12 +202,12 @@ namespace dematInstructions
                     // Parameters are cleared first because the same command object is reused for
                     // every counter update in this method.
                     cmd.Parameters.Clear();
-                    cmd.Parameters.Add(ldAppResource._2127714, (object)Convert.ToDouble(loSearchRow[ldAppResource._2124558]));
-                    cmd.Parameters.Add(ldAppResource._532319, (object)loLdcommon.gcFirmnumber);
-                    cmd.Parameters.Add(ldAppResource._532338, (object)Convert.ToString(loSearchRow[ldAppResource._21543]));
-                    cmd.Parameters.Add(ldAppResource._532357, (object)Convert.ToDouble(loSearchRow[ldAppResource._2125029]));
-                    cmd.Parameters.Add(ldAppResource._532376, (object)Convert.ToString(loSearchRow[ldAppResource._2125052]));
-                    cmd.Parameters.Add(ldAppResource._2125071, (object)Convert.ToString(loSearchRow[ldAppResource._21448]));
+                    cmd.Parameters.Add(ldAppResource._2127714, Convert.ToDouble(loSearchRow[ldAppResource._2124558]));
+                    cmd.Parameters.Add(ldAppResource._532319, loLdcommon.gcFirmnumber);
+                    cmd.Parameters.Add(ldAppResource._532338, Convert.ToString(loSearchRow[ldAppResource._21543]));
+                    cmd.Parameters.Add(ldAppResource._532357, Convert.ToDouble(loSearchRow[ldAppResource._2125029]));
+                    cmd.Parameters.Add(ldAppResource._532376, Convert.ToString(loSearchRow[ldAppResource._2125052]));
+                    cmd.Parameters.Add(ldAppResource._2125071, Convert.ToString(loSearchRow[ldAppResource._21448]));
 
                     cmd.ExecuteNonQuery();
                     loTrans.Commit();
@@ -300,12 +300,12 @@ namespace dematInstructions
                             cmd.CommandText += ldAppResource._2127562;
 
                             cmd.Parameters.Clear();
-                            cmd.Parameters.Add(ldAppResource._2127714, (object)Convert.ToDouble(loSearchRow[ldAppResource._2124558]));
-                            cmd.Parameters.Add(ldAppResource._532319, (object)loLdcommon.gcFirmnumber);
-                            cmd.Parameters.Add(ldAppResource._532338, (object)Convert.ToString(loSearchRow[ldAppResource._21543]));
-                            cmd.Parameters.Add(ldAppResource._532357, (object)Convert.ToDouble(loSearchRow[ldAppResource._2125029]));
-                            cmd.Parameters.Add(ldAppResource._532376, (object)Convert.ToString(loSearchRow[ldAppResource._2125052]));
-                            cmd.Parameters.Add(ldAppResource._2125071, (object)Convert.ToString(loSearchRow[ldAppResource._21448]));
+                            cmd.Parameters.Add(ldAppResource._2127714, Convert.ToDouble(loSearchRow[ldAppResource._2124558]));
+                            cmd.Parameters.Add(ldAppResource._532319, loLdcommon.gcFirmnumber);
+                            cmd.Parameters.Add(ldAppResource._532338, Convert.ToString(loSearchRow[ldAppResource._21543]));
+                            cmd.Parameters.Add(ldAppResource._532357, Convert.ToDouble(loSearchRow[ldAppResource._2125029]));
+                            cmd.Parameters.Add(ldAppResource._532376, Convert.ToString(loSearchRow[ldAppResource._2125052]));
+                            cmd.Parameters.Add(ldAppResource._2125071, Convert.ToString(loSearchRow[ldAppResource._21448]));
 
                             cmd.ExecuteNonQuery();
                             loTrans.Commit();
@@ -914,12 +914,12 @@ namespace dematInstructions
                     cmd.CommandText += ldAppResource._2127562;
 
                     cmd.Parameters.Clear();
-                    cmd.Parameters.Add(ldAppResource._2127714, (object)Convert.ToDouble(loSearchRow[ldAppResource._2124558]));
-                    cmd.Parameters.Add(ldAppResource._532319, (object)loLdcommon.gcFirmnumber);
-                    cmd.Parameters.Add(ldAppResource._532338, (object)Convert.ToString(loSearchRow[ldAppResource._21543]));
-                    cmd.Parameters.Add(ldAppResource._532357, (object)Convert.ToDouble(loSearchRow[ldAppResource._2125029]));
-                    cmd.Parameters.Add(ldAppResource._532376, (object)Convert.ToString(loSearchRow[ldAppResource._2125052]));
-                    cmd.Parameters.Add(ldAppResource._2125071, (object)Convert.ToString(loSearchRow[ldAppResource._21448]));
+                    cmd.Parameters.Add(ldAppResource._2127714, Convert.ToDouble(loSearchRow[ldAppResource._2124558]));
+                    cmd.Parameters.Add(ldAppResource._532319, loLdcommon.gcFirmnumber);
+                    cmd.Parameters.Add(ldAppResource._532338, Convert.ToString(loSearchRow[ldAppResource._21543]));
+                    cmd.Parameters.Add(ldAppResource._532357, Convert.ToDouble(loSearchRow[ldAppResource._2125029]));
+                    cmd.Parameters.Add(ldAppResource._532376, Convert.ToString(loSearchRow[ldAppResource._2125052]));
+                    cmd.Parameters.Add(ldAppResource._2125071, Convert.ToString(loSearchRow[ldAppResource._21448]));
 
                     cmd.ExecuteNonQuery();
                     loTrans.Commit();
@@ -1039,12 +1039,12 @@ namespace dematInstructions
                     cmd.CommandText += ldAppResource._2127562;
 
                     cmd.Parameters.Clear();
-                    cmd.Parameters.Add(ldAppResource._2127714, (object)Convert.ToDouble(loSearchRow[ldAppResource._2124558]));
-                    cmd.Parameters.Add(ldAppResource._532319, (object)loLdcommon.gcFirmnumber);
-                    cmd.Parameters.Add(ldAppResource._532338, (object)Convert.ToString(loSearchRow[ldAppResource._21543]));
-                    cmd.Parameters.Add(ldAppResource._532357, (object)Convert.ToDouble(loSearchRow[ldAppResource._2125029]));
-                    cmd.Parameters.Add(ldAppResource._532376, (object)Convert.ToString(loSearchRow[ldAppResource._2125052]));
-                    cmd.Parameters.Add(ldAppResource._2125071, (object)Convert.ToString(loSearchRow[ldAppResource._21448]));
+                    cmd.Parameters.Add(ldAppResource._2127714, Convert.ToDouble(loSearchRow[ldAppResource._2124558]));
+                    cmd.Parameters.Add(ldAppResource._532319, loLdcommon.gcFirmnumber);
+                    cmd.Parameters.Add(ldAppResource._532338, Convert.ToString(loSearchRow[ldAppResource._21543]));
+                    cmd.Parameters.Add(ldAppResource._532357, Convert.ToDouble(loSearchRow[ldAppResource._2125029]));
+                    cmd.Parameters.Add(ldAppResource._532376, Convert.ToString(loSearchRow[ldAppResource._2125052]));
+                    cmd.Parameters.Add(ldAppResource._2125071, Convert.ToString(loSearchRow[ldAppResource._21448]));
 
                     cmd.ExecuteNonQuery();
                     loTrans.Commit();
@@ -1161,12 +1161,12 @@ namespace dematInstructions
                             cmd.CommandText += ldAppResource._2127562;
 
                             cmd.Parameters.Clear();
-                            cmd.Parameters.Add(ldAppResource._2127714, (object)Convert.ToDouble(loSearchRow[ldAppResource._2124558]));
-                            cmd.Parameters.Add(ldAppResource._532319, (object)loLdcommon.gcFirmnumber);
-                            cmd.Parameters.Add(ldAppResource._532338, (object)Convert.ToString(loSearchRow[ldAppResource._21543]));
-                            cmd.Parameters.Add(ldAppResource._532357, (object)Convert.ToDouble(loSearchRow[ldAppResource._2125029]));
-                            cmd.Parameters.Add(ldAppResource._532376, (object)Convert.ToString(loSearchRow[ldAppResource._2125052]));
-                            cmd.Parameters.Add(ldAppResource._2125071, (object)Convert.ToString(loSearchRow[ldAppResource._21448]));
+                            cmd.Parameters.Add(ldAppResource._2127714, Convert.ToDouble(loSearchRow[ldAppResource._2124558]));
+                            cmd.Parameters.Add(ldAppResource._532319, loLdcommon.gcFirmnumber);
+                            cmd.Parameters.Add(ldAppResource._532338, Convert.ToString(loSearchRow[ldAppResource._21543]));
+                            cmd.Parameters.Add(ldAppResource._532357, Convert.ToDouble(loSearchRow[ldAppResource._2125029]));
+                            cmd.Parameters.Add(ldAppResource._532376, Convert.ToString(loSearchRow[ldAppResource._2125052]));
+                            cmd.Parameters.Add(ldAppResource._2125071, Convert.ToString(loSearchRow[ldAppResource._21448]));
 
                             cmd.ExecuteNonQuery();
                             loTrans.Commit();

@@ -191,7 +191,7 @@ namespace exportdemat
                 // not set, so ODP.NET binds these by position, and their order must follow the
                 // placeholders in the statement.
                 loDataCommand.Parameters.Add("Ser0001", (object)Convert.ToInt32(loSmst.Rows[0]["serialno"]));
-                loDataCommand.Parameters.Add("Fir0004", (object)loLdcommon.gcFirmnumber);
+                loDataCommand.Parameters.Add("Fir0004", loLdcommon.gcFirmnumber);
                 loDataCommand.Parameters.Add("Exc0001", loSmst.Rows[0]["exchangecode"]);
                 loDataCommand.Parameters.Add("Fin0001", loSmst.Rows[0]["finyear"]);
                 loDataCommand.Parameters.Add("Boo0001", loSmst.Rows[0]["booktypecode"]);
@@ -238,13 +238,13 @@ namespace exportdemat
                 loSelectCommand = loLdcommon.gcConn.CreateCommand();
                 loSelectCommand.BindByName = true;
                 loSelectCommand.CommandText = lcRetval;
-                loSelectCommand.Parameters.Add("firmnumber", (object)loLdcommon.gcFirmnumber);
-                loSelectCommand.Parameters.Add("exchangecode", (object)tcExchangecode);
-                loSelectCommand.Parameters.Add("booktypecode", (object)tcBooktypecode);
+                loSelectCommand.Parameters.Add("firmnumber", loLdcommon.gcFirmnumber);
+                loSelectCommand.Parameters.Add("exchangecode", tcExchangecode);
+                loSelectCommand.Parameters.Add("booktypecode", tcBooktypecode);
                 loSelectCommand.Parameters.Add("vallan", (object)tnVallan);
-                loSelectCommand.Parameters.Add("executiondate", (object)tdExecutiondate.Date);
-                loSelectCommand.Parameters.Add("processedflag", (object)lcProcessedflag);
-                loSelectCommand.Parameters.Add("depository", (object)tcDepository);
+                loSelectCommand.Parameters.Add("executiondate", tdExecutiondate.Date);
+                loSelectCommand.Parameters.Add("processedflag", lcProcessedflag);
+                loSelectCommand.Parameters.Add("depository", tcDepository);
                 loLdcommon.moDataadapter = new OracleDataAdapter(loSelectCommand);
                 loLdcommon.moDataadapter.Fill(loTrnp);
 
@@ -472,7 +472,7 @@ namespace exportdemat
                     loDataCommand.CommandText = loDataCommand.CommandText + " where firmnumber = :firmnumber and exchangecode = :exchangecode";
                     loDataCommand.CommandText = loDataCommand.CommandText + " and finyear = :finyear and booktypecode = :booktypecode and bookcode = :bookcode";
                     loDataCommand.Parameters.Add("Ser0001", (object)Convert.ToInt32(loSmst.Rows[0]["serialno"]));
-                    loDataCommand.Parameters.Add("Fir0004", (object)loLdcommon.gcFirmnumber);
+                    loDataCommand.Parameters.Add("Fir0004", loLdcommon.gcFirmnumber);
                     loDataCommand.Parameters.Add("Exc0001", loSmst.Rows[0]["exchangecode"]);
                     loDataCommand.Parameters.Add("Fin0001", loSmst.Rows[0]["finyear"]);
                     loDataCommand.Parameters.Add("Boo0001", loSmst.Rows[0]["booktypecode"]);
@@ -646,7 +646,7 @@ namespace exportdemat
                 loDataCommand.CommandText = loDataCommand.CommandText + " where firmnumber = :firmnumber and exchangecode = :exchangecode";
                 loDataCommand.CommandText = loDataCommand.CommandText + " and finyear = :finyear and booktypecode = :booktypecode and bookcode = :bookcode";
                 loDataCommand.Parameters.Add("Ser0001", (object)Convert.ToInt32(loSmst.Rows[0]["serialno"]));
-                loDataCommand.Parameters.Add("Fir0004", (object)loLdcommon.gcFirmnumber);
+                loDataCommand.Parameters.Add("Fir0004", loLdcommon.gcFirmnumber);
                 loDataCommand.Parameters.Add("Exc0001", loSmst.Rows[0]["exchangecode"]);
                 loDataCommand.Parameters.Add("Fin0001", loSmst.Rows[0]["finyear"]);
                 loDataCommand.Parameters.Add("Boo0001", loSmst.Rows[0]["booktypecode"]);
@@ -668,13 +668,13 @@ namespace exportdemat
                 loSelectCommand = loLdcommon.gcConn.CreateCommand();
                 loSelectCommand.BindByName = true;
                 loSelectCommand.CommandText = lcRetval;
-                loSelectCommand.Parameters.Add("firmnumber", (object)loLdcommon.gcFirmnumber);
-                loSelectCommand.Parameters.Add("exchangecode", (object)tcExchangecode);
-                loSelectCommand.Parameters.Add("booktypecode", (object)tcBooktypecode);
+                loSelectCommand.Parameters.Add("firmnumber", loLdcommon.gcFirmnumber);
+                loSelectCommand.Parameters.Add("exchangecode", tcExchangecode);
+                loSelectCommand.Parameters.Add("booktypecode", tcBooktypecode);
                 loSelectCommand.Parameters.Add("vallan", (object)tnVallan);
-                loSelectCommand.Parameters.Add("executiondate", (object)tdExecutiondate.Date);
-                loSelectCommand.Parameters.Add("processedflag", (object)lcProcessedflag);
-                loSelectCommand.Parameters.Add("depository", (object)tcDepository);
+                loSelectCommand.Parameters.Add("executiondate", tdExecutiondate.Date);
+                loSelectCommand.Parameters.Add("processedflag", lcProcessedflag);
+                loSelectCommand.Parameters.Add("depository", tcDepository);
                 loLdcommon.moDataadapter = new OracleDataAdapter(loSelectCommand);
                 loLdcommon.moDataadapter.Fill(loBenp);
 
@@ -742,7 +742,7 @@ namespace exportdemat
                 loDataCommand.CommandText = loDataCommand.CommandText + " where firmnumber = :firmnumber and exchangecode = :exchangecode";
                 loDataCommand.CommandText = loDataCommand.CommandText + " and finyear = :finyear and booktypecode = :booktypecode and bookcode = :bookcode";
                 loDataCommand.Parameters.Add("Ser0001", (object)Convert.ToInt32(loSmst.Rows[0]["serialno"]));
-                loDataCommand.Parameters.Add("Fir0004", (object)loLdcommon.gcFirmnumber);
+                loDataCommand.Parameters.Add("Fir0004", loLdcommon.gcFirmnumber);
                 loDataCommand.Parameters.Add("Exc0001", loSmst.Rows[0]["exchangecode"]);
                 loDataCommand.Parameters.Add("Fin0001", loSmst.Rows[0]["finyear"]);
                 loDataCommand.Parameters.Add("Boo0001", loSmst.Rows[0]["booktypecode"]);

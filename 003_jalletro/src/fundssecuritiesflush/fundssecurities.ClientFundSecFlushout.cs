@@ -1371,7 +1371,7 @@ namespace fundssecuritiesflush
                 lnResult = 0;
                 if (Regex.IsMatch(ex.StackTrace, ProtectedStrings.Get(23252)))
                 {
-                    if (Microsoft.VisualBasic.Conversion.Val((object)Regex.Match(ex.StackTrace, ProtectedStrings.Get(23252)).Index) > 0)
+                    if (Microsoft.VisualBasic.Conversion.Val(Regex.Match(ex.StackTrace, ProtectedStrings.Get(23252)).Index) > 0)
                     {
                         lnResult = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ProtectedStrings.Get(23263), 0) + 6));
                     }

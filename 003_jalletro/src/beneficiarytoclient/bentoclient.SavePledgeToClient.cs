@@ -386,8 +386,7 @@ namespace beneficiarytoclient
                 // On success the error message is cleared, so an earlier failure's text does not
                 // remain.
                 loLdcommon.gcErrormessage = "";
-                var functionReturnValue = "1";
-                return functionReturnValue;
+                return "1";
             }
             catch (Exception loEx)
             {

@@ -40,7 +40,7 @@ namespace dalvezo
                 }
             }
             StreamReader loSW = null;
-            StreamWriter loSW1 = null;
+            StreamWriter loStreamwriter = null;
             try
             {
                 if (System.IO.File.Exists(tcYesbankXmlfile) == false)
@@ -91,7 +91,7 @@ namespace dalvezo
                 DataSet lodataset = new DataSet();
                 lodataset.ReadXml(tcYesbankXmlfile);
                 DataTable lodata = lodataset.Tables[0];
-                DataTable lodata1 = new DataTable();
+                DataTable loSeriesdata = new DataTable();
                 string lcFilepath = string.Empty;
                 if (tcFilepath.Trim() == "")
                 {
@@ -106,7 +106,7 @@ namespace dalvezo
                 // random part is what keeps morning and afternoon runs apart.
                 string lcFilename = System.IO.Path.GetRandomFileName() + ".dat";
                 lcFilename = lcFilepath + @"\" + tcCashbankcode.Trim() + "." + DateTime.Now.ToString("ddMMyyyyhhmmss") + "." + lcFilename;
-                loSW1 = new StreamWriter(lcFilename);
+                loStreamwriter = new StreamWriter(lcFilename);
                 int lnrowtotal = lodata.Rows.Count;
                 int lnrowinserted = 0;
                 int lnrow = 0;
@@ -126,7 +126,7 @@ namespace dalvezo
                     if (string.IsNullOrEmpty(Convert.ToString(lodata.Rows[lnrow]["INSTR_ID"])) == false)
                     {
                         lcSqlstring = string.Empty;
-                        lodata1.Clear();
+                        loSeriesdata.Clear();
                         lcSqlstring = "select tranunkid, srno from ivoucherseries where firmnumber = :firmnumber ";
                         lcSqlstring += "and financialyear = :financialyear and seriescode = :seriescode and unicode = :unicode";
                         Oracle.ManagedDataAccess.Client.OracleCommand loCommand = new Oracle.ManagedDataAccess.Client.OracleCommand(lcSqlstring, loLdcommon.gcConn);
@@ -136,14 +136,14 @@ namespace dalvezo
                         loCommand.Parameters.Add("seriescode", tcSeriescode);
                         loCommand.Parameters.Add("unicode", tcSeriestag);
                         loLdcommon.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(loCommand);
-                        loLdcommon.moDataadapter.Fill(lodata1);
+                        loLdcommon.moDataadapter.Fill(loSeriesdata);
                         // A missing series row aborts the whole batch and returns null. Rows built
                         // so far are dropped, though the trace file keeps the lines already
                         // written.
-                        if (lodata1.Rows.Count == 0)
+                        if (loSeriesdata.Rows.Count == 0)
                         {
                             loLdcommon.gcErrormessage = "\n Trantunkid does not exists \n";
-                            loSW1.Close();
+                            loStreamwriter.Close();
                             if (loLdcommon.gcConn.State == ConnectionState.Open)
                             {
                                 loLdcommon.gcConn.Close();
@@ -152,7 +152,7 @@ namespace dalvezo
                         }
                         // SRNO is read again for every record but never written back here, so each
                         // record is offset by the number of records already built in this run.
-                        lnsrno = Convert.ToInt32(lodata1.Rows[0]["SRNO"]) + lnrowinserted;
+                        lnsrno = Convert.ToInt32(loSeriesdata.Rows[0]["SRNO"]) + lnrowinserted;
 
                         string lcsrnostr = (lnsrno + 1).ToString().Trim();
                         // Builds the number as "NEFT", the series code padded to 5 characters,
@@ -167,7 +167,7 @@ namespace dalvezo
                         string lcpyrNarration = "CONTOSO PAYOUT";
                         int lntdsperc = 0;
 
-                        DataTable lodata2 = new DataTable();
+                        DataTable loBeneficiarydata = new DataTable();
                         lcSqlstring = "Select BENEFICIARYNAME , NVL(BANKACCOUNTNUMBER,0) as BANKACCOUNTNUMBER from imaster where masterType = 'CAMA' ";
                         lcSqlstring += "and activestat = '1' ";
                         lcSqlstring = lcSqlstring + "and firmnumber = :firmnumber ";
@@ -179,15 +179,15 @@ namespace dalvezo
                         loCommand.Parameters.Add("mastercode", Convert.ToString(lodata.Rows[lnrow]["INSTR_ID"]));
                         loCommand.Parameters.Add("exchangecode", tcExchangecode);
                         loLdcommon.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(loCommand);
-                        loLdcommon.moDataadapter.Fill(lodata2);
+                        loLdcommon.moDataadapter.Fill(loBeneficiarydata);
                         // The beneficiary name defaults to the exchange code. It is replaced only
                         // when the CAMA account number is 0 (NVL maps null to 0) and an active
                         // BENE master exists for the same code.
                         string lcbeneficiaryname = tcExchangecode;
                         // A missing active CAMA master is treated like an account number of 0.
-                        if (lodata2.Rows.Count == 0 || Convert.ToDecimal(lodata2.Rows[0]["BANKACCOUNTNUMBER"]) == 0)
+                        if (loBeneficiarydata.Rows.Count == 0 || Convert.ToDecimal(loBeneficiarydata.Rows[0]["BANKACCOUNTNUMBER"]) == 0)
                         {
-                            lodata2.Clear();
+                            loBeneficiarydata.Clear();
                             lcSqlstring = "Select beneficiaryname , bankaccountnumber from imaster where masterType = 'BENE' ";
                             lcSqlstring += "and activestat = '1' ";
                             lcSqlstring = lcSqlstring + "and firmnumber = :firmnumber ";
@@ -197,10 +197,10 @@ namespace dalvezo
                             loCommand.Parameters.Add("firmnumber", loLdcommon.gcFirmnumber);
                             loCommand.Parameters.Add("mastercode", Convert.ToString(lodata.Rows[lnrow]["INSTR_ID"]));
                             loLdcommon.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(loCommand);
-                            loLdcommon.moDataadapter.Fill(lodata2);
-                            if (lodata2.Rows.Count != 0)
+                            loLdcommon.moDataadapter.Fill(loBeneficiarydata);
+                            if (loBeneficiarydata.Rows.Count != 0)
                             {
-                                lcbeneficiaryname = Convert.ToString(lodata2.Rows[0]["beneficiaryname"]);
+                                lcbeneficiaryname = Convert.ToString(loBeneficiarydata.Rows[0]["beneficiaryname"]);
                             }
                         }
 
@@ -258,7 +258,7 @@ namespace dalvezo
                         lodatarow["TRFONETAG"] = tnPurpose;
 
                         lodatatable.Rows.Add(lodatarow);
-                        loSW1.WriteLine("Instruction Id : " + Convert.ToString(lcinstruction_unique_no));
+                        loStreamwriter.WriteLine("Instruction Id : " + Convert.ToString(lcinstruction_unique_no));
                         lnrowinserted = lnrowinserted + 1;
                     }
                     lnrow = lnrow + 1;
@@ -266,9 +266,9 @@ namespace dalvezo
 
                 // The trace file must be closed before its length and write time are read for the
                 // import log.
-                if (!(loSW1 == null))
+                if (!(loStreamwriter == null))
                 {
-                    loSW1.Close();
+                    loStreamwriter.Close();
                 }
                 // The log gets the file size and write time of the trace file, not of the source
                 // XML.
@@ -296,9 +296,9 @@ namespace dalvezo
                 {
                     loSW.Close();
                 }
-                if (!(loSW1 == null))
+                if (!(loStreamwriter == null))
                 {
-                    loSW1.Close();
+                    loStreamwriter.Close();
                 }
                 loLdcommon.gcErrormessage = "Error : " + ex.Message + Environment.NewLine + " Method Name : " + System.Reflection.MethodBase.GetCurrentMethod().Name + ", Line Number : " + lintLinenum;
                 loLdcommon.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, ex.StackTrace, loLdcommon.gcErrormessage, loLdcommon.gcFirmnumber, loLdcommon.gcUserid, "");

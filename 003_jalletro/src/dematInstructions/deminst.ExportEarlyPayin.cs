@@ -57,7 +57,7 @@ namespace dematInstructions
             int lcSlipNumber = 0;
             double lnTotalQty = 0;
             DataRow loSearchRow;
-            DataRow loRow200;
+            DataRow loFilerow;
             OracleCommand cmd = loLdcommon.gcConn.CreateCommand();
             OracleTransaction loTrans = null;
 
@@ -221,9 +221,9 @@ namespace dematInstructions
                                 ldAppResource._7717723 + tdExecutiondate.ToString(ldAppResource._5905102) + ldAppResource._443404;
                     lcOutFileName = lcFilePath + lcSpeednumber;
 
-                    loRow200 = loDatatable.NewRow();
-                    loRow200[ldAppResource._443436] = lcOutFileName;
-                    loDatatable.Rows.Add(loRow200);
+                    loFilerow = loDatatable.NewRow();
+                    loFilerow[ldAppResource._443436] = lcOutFileName;
+                    loDatatable.Rows.Add(loFilerow);
 
                     // The header's record count is taken from the first row's count column, not
                     // counted here. The detail lines must agree with it.
@@ -316,9 +316,9 @@ namespace dematInstructions
                                         ldAppResource._7717723 + tdExecutiondate.ToString(ldAppResource._5905102) + ldAppResource._443404;
                             lcOutFileName = lcFilePath + lcSpeednumber;
 
-                            loRow200 = loDatatable.NewRow();
-                            loRow200[ldAppResource._443436] = lcOutFileName;
-                            loDatatable.Rows.Add(loRow200);
+                            loFilerow = loDatatable.NewRow();
+                            loFilerow[ldAppResource._443436] = lcOutFileName;
+                            loDatatable.Rows.Add(loFilerow);
 
                             lnSpeedeSequence = Convert.ToInt32(loDeliveryTrans.Rows[lox][ldAppResource._7717736]);
 
@@ -550,9 +550,9 @@ namespace dematInstructions
                                     ldAppResource._7723641 + tdExecutiondate.ToString(ldAppResource._228108) + ldAppResource._2126589;
                             lcOutFileName = lcFilePath + lcSpeednumber;
 
-                            loRow200 = loDatatable.NewRow();
-                            loRow200[ldAppResource._443436] = lcOutFileName;
-                            loDatatable.Rows.Add(loRow200);
+                            loFilerow = loDatatable.NewRow();
+                            loFilerow[ldAppResource._443436] = lcOutFileName;
+                            loDatatable.Rows.Add(loFilerow);
                             // The header count is the total number of query rows, because this
                             // variant writes every row to one file.
                             lnSpeedeSequence = ExportDataset.Rows.Count;
@@ -703,9 +703,9 @@ namespace dematInstructions
                                     ldAppResource._7724138;
                             lcOutFileName = lcFilePath + lcSpeednumber;
 
-                            loRow200 = loDatatable.NewRow();
-                            loRow200[ldAppResource._443436] = lcOutFileName;
-                            loDatatable.Rows.Add(loRow200);
+                            loFilerow = loDatatable.NewRow();
+                            loFilerow[ldAppResource._443436] = lcOutFileName;
+                            loDatatable.Rows.Add(loFilerow);
                             lnSettlementNo = Convert.ToInt32(ExportDataset.Rows[0][ldAppResource._23093]);
                             loStreamWriter = new StreamWriter(lcOutFileName);
                             lcSettlementSuffix = string.Empty;
@@ -726,9 +726,9 @@ namespace dematInstructions
                                             ldAppResource._7724138;
                                     lcOutFileName = lcFilePath + lcSpeednumber;
 
-                                    loRow200 = loDatatable.NewRow();
-                                    loRow200[ldAppResource._443436] = lcOutFileName;
-                                    loDatatable.Rows.Add(loRow200);
+                                    loFilerow = loDatatable.NewRow();
+                                    loFilerow[ldAppResource._443436] = lcOutFileName;
+                                    loDatatable.Rows.Add(loFilerow);
                                     lnSettlementNo = Convert.ToInt32(ExportDataset.Rows[lox][ldAppResource._23093]);
                                     loStreamWriter = new StreamWriter(lcOutFileName);
                                 }
@@ -775,9 +775,9 @@ namespace dematInstructions
                                          + tdExecutiondate.ToString(ldAppResource._568801) + lnFileCount.ToString().PadLeft(2, '0') + ldAppResource._7724151;
                         lcOutFileName = lcFilePath + lcSpeednumber;
 
-                        loRow200 = loDatatable.NewRow();
-                        loRow200[ldAppResource._443436] = lcOutFileName;
-                        loDatatable.Rows.Add(loRow200);
+                        loFilerow = loDatatable.NewRow();
+                        loFilerow[ldAppResource._443436] = lcOutFileName;
+                        loDatatable.Rows.Add(loFilerow);
 
                         // Each file holds at most 75 detail lines. The header states how many
                         // lines the file will hold, taken from the group's total and capped at 75.
@@ -820,9 +820,9 @@ namespace dematInstructions
                                              + tdExecutiondate.ToString(ldAppResource._568801) + lnFileCount.ToString().PadLeft(2, '0') + ldAppResource._7724151;
                                 lcOutFileName = lcFilePath + lcSpeednumber;
 
-                                loRow200 = loDatatable.NewRow();
-                                loRow200[ldAppResource._443436] = lcOutFileName;
-                                loDatatable.Rows.Add(loRow200);
+                                loFilerow = loDatatable.NewRow();
+                                loFilerow[ldAppResource._443436] = lcOutFileName;
+                                loDatatable.Rows.Add(loFilerow);
 
                                 loStreamWriter = new StreamWriter(lcOutFileName);
                                 lnRecordNumber = 1;
@@ -931,9 +931,9 @@ namespace dematInstructions
                                 ldAppResource._588692 + tdExecutiondate.ToString(ldAppResource._568801) + ldAppResource._443404;
                     lcOutFileName = lcFilePath + lcSpeednumber;
 
-                    loRow200 = loDatatable.NewRow();
-                    loRow200[ldAppResource._443436] = lcOutFileName;
-                    loDatatable.Rows.Add(loRow200);
+                    loFilerow = loDatatable.NewRow();
+                    loFilerow[ldAppResource._443436] = lcOutFileName;
+                    loDatatable.Rows.Add(loFilerow);
                     loStreamWriter = new StreamWriter(lcOutFileName);
                     lnRecordNumber = 1;
 
@@ -1055,9 +1055,9 @@ namespace dematInstructions
                                 ldAppResource._7717723 + tdExecutiondate.ToString(ldAppResource._568801) + ldAppResource._443404;
                     lcOutFileName = lcFilePath + lcSpeednumber;
 
-                    loRow200 = loDatatable.NewRow();
-                    loRow200[ldAppResource._443436] = lcOutFileName;
-                    loDatatable.Rows.Add(loRow200);
+                    loFilerow = loDatatable.NewRow();
+                    loFilerow[ldAppResource._443436] = lcOutFileName;
+                    loDatatable.Rows.Add(loFilerow);
                     loStreamWriter = new StreamWriter(lcOutFileName);
                     lcCmCode = Convert.ToString(loDeliveryTrans.Rows[0][ldAppResource._23580]);
                     lnSpeedeSequence = Convert.ToInt32(loDeliveryTrans.Rows[0][ldAppResource._7717736]);
@@ -1178,9 +1178,9 @@ namespace dematInstructions
                                         ldAppResource._7717723 + tdExecutiondate.ToString(ldAppResource._568801) + ldAppResource._443404;
                              lcOutFileName = lcFilePath + lcSpeednumber;
 
-                            loRow200 = loDatatable.NewRow();
-                            loRow200[ldAppResource._443436] = lcOutFileName;
-                            loDatatable.Rows.Add(loRow200);
+                            loFilerow = loDatatable.NewRow();
+                            loFilerow[ldAppResource._443436] = lcOutFileName;
+                            loDatatable.Rows.Add(loFilerow);
 
                             loStreamWriter = new StreamWriter(lcOutFileName);
                             lcCmCode = Convert.ToString(loDeliveryTrans.Rows[lox][ldAppResource._23580]);

@@ -98,28 +98,28 @@ namespace sebimtf
 							}
 							if (loLdcommon.gnFamilyfilter == 1 | loLdcommon.gnSubFamilyfilter == 1 | loLdcommon.gnDealerfilter == 1 | loLdcommon.gnTeamleaderfilter == 1 | loLdcommon.gnIntroducerfilter == 1 | loLdcommon.gnRelationshipfilter == 1 | loLdcommon.gnCurDealerfilter == 1)
 							{
-								int fi01 = 0;
+								int lnIndex = 0;
                                 FQrybranchfam += (Myy.My1ecd6205f0034182900bc074bc527669);
-                                fi01 = 0;
-                                while (fi01 <= loLdcommon.gaSubbranchcode.Length - 1)
+                                lnIndex = 0;
+                                while (lnIndex <= loLdcommon.gaSubbranchcode.Length - 1)
 								{
 									if (loLdcommon.gnFamilyfilter == 1)
-										FQrybranchfam = FQrybranchfam + (Myy.My527f89a411e342eca5aa489a9c220804) + SqlText(loLdcommon.gaSubbranchcode[fi01]) + (Myy.Myddb85b1777644eebb93463b0330dd9ee);
+										FQrybranchfam = FQrybranchfam + (Myy.My527f89a411e342eca5aa489a9c220804) + SqlText(loLdcommon.gaSubbranchcode[lnIndex]) + (Myy.Myddb85b1777644eebb93463b0330dd9ee);
 									else if (loLdcommon.gnSubFamilyfilter == 1)
-										FQrybranchfam = FQrybranchfam + (Myy.My78e1d29eb8a540a585041acd4a4a610d) + SqlText(loLdcommon.gaSubbranchcode[fi01]) + (Myy.Myddb85b1777644eebb93463b0330dd9ee);
+										FQrybranchfam = FQrybranchfam + (Myy.My78e1d29eb8a540a585041acd4a4a610d) + SqlText(loLdcommon.gaSubbranchcode[lnIndex]) + (Myy.Myddb85b1777644eebb93463b0330dd9ee);
 									else if (loLdcommon.gnDealerfilter == 1)
-										FQrybranchfam = FQrybranchfam + (Myy.My23f7e13f8987483fb809d5bb3e1e7a69) + SqlText(loLdcommon.gaSubbranchcode[fi01]) + (Myy.Myddb85b1777644eebb93463b0330dd9ee);
+										FQrybranchfam = FQrybranchfam + (Myy.My23f7e13f8987483fb809d5bb3e1e7a69) + SqlText(loLdcommon.gaSubbranchcode[lnIndex]) + (Myy.Myddb85b1777644eebb93463b0330dd9ee);
 									else if (loLdcommon.gnCurDealerfilter == 1)
-										FQrybranchfam = FQrybranchfam + (Myy.Myc24f40f8b37f4369a2ac5e19a13d31ab) + SqlText(loLdcommon.gaSubbranchcode[fi01]) + (Myy.Myddb85b1777644eebb93463b0330dd9ee);
+										FQrybranchfam = FQrybranchfam + (Myy.Myc24f40f8b37f4369a2ac5e19a13d31ab) + SqlText(loLdcommon.gaSubbranchcode[lnIndex]) + (Myy.Myddb85b1777644eebb93463b0330dd9ee);
 									else if (loLdcommon.gnTeamleaderfilter == 1)
-										FQrybranchfam = FQrybranchfam + (Myy.My723b0488964541198dba20cccc5ea162) + SqlText(loLdcommon.gaSubbranchcode[fi01]) + (Myy.Myddb85b1777644eebb93463b0330dd9ee);
+										FQrybranchfam = FQrybranchfam + (Myy.My723b0488964541198dba20cccc5ea162) + SqlText(loLdcommon.gaSubbranchcode[lnIndex]) + (Myy.Myddb85b1777644eebb93463b0330dd9ee);
 									else if (loLdcommon.gnIntroducerfilter == 1)
-										FQrybranchfam = FQrybranchfam + (Myy.My091b3388fb404588a7ecd123f1584cc6) + SqlText(loLdcommon.gaSubbranchcode[fi01]) + (Myy.Myddb85b1777644eebb93463b0330dd9ee);
+										FQrybranchfam = FQrybranchfam + (Myy.My091b3388fb404588a7ecd123f1584cc6) + SqlText(loLdcommon.gaSubbranchcode[lnIndex]) + (Myy.Myddb85b1777644eebb93463b0330dd9ee);
 									else
-										FQrybranchfam = FQrybranchfam + (Myy.Myd205244b5b1b4b2399cdf8f03e64f64f) + SqlText(loLdcommon.gaSubbranchcode[fi01]) + (Myy.Myddb85b1777644eebb93463b0330dd9ee);
-									if (fi01 + 1 <= loLdcommon.gaSubbranchcode.Length - 1)
+										FQrybranchfam = FQrybranchfam + (Myy.Myd205244b5b1b4b2399cdf8f03e64f64f) + SqlText(loLdcommon.gaSubbranchcode[lnIndex]) + (Myy.Myddb85b1777644eebb93463b0330dd9ee);
+									if (lnIndex + 1 <= loLdcommon.gaSubbranchcode.Length - 1)
 									{
-										if (loLdcommon.gaSubbranchcode[fi01 + 1].Trim() != string.Empty)
+										if (loLdcommon.gaSubbranchcode[lnIndex + 1].Trim() != string.Empty)
 											FQrybranchfam += (Myy.My7bc536e249be4c3b9c507459f0108bdc);
 										else
 										{
@@ -127,7 +127,7 @@ namespace sebimtf
 											break;
 										}
 									}
-									fi01++;
+									lnIndex++;
 								}
 							}
 						}

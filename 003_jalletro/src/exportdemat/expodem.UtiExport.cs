@@ -32,7 +32,7 @@ namespace exportdemat
             string lcRetval;
             int lnStartserialno, lnEndserialno;
             string lcMessage, lcCondition, lcFilter, lcExecutiondate, lcStatus;
-            StreamWriter tw1 = null;
+            StreamWriter loStreamwriter = null;
             string lcFilepath, lcOthersettlementno;
             double ctqty;
             string lcFiletemp;
@@ -533,7 +533,7 @@ namespace exportdemat
                                 // recorded in loMstm so the caller can find it. No file is created
                                 // for a category with no rows.
                                 lcFiletemp = lcFilepath + "\\" + Path.GetRandomFileName() + ".txt";
-                                tw1 = new StreamWriter(lcFiletemp);
+                                loStreamwriter = new StreamWriter(lcFiletemp);
                                 drRow = loMstm.NewRow();
                                 drRow["filename"] = lcFiletemp;
                                 loMstm.Rows.Add(drRow);
@@ -542,7 +542,7 @@ namespace exportdemat
                                 // dpcode, 8 of exchange dpid, a 5-digit record count, the
                                 // execution date and time, and the current HHmm. dpcode must be at
                                 // least 6 characters and dpid at least 8, or Substring throws.
-                                tw1.WriteLine(tcDpid.Trim().ToUpper() +
+                                loStreamwriter.WriteLine(tcDpid.Trim().ToUpper() +
                                               lnExportingrecords.ToString().Trim().PadLeft(7, '0') +
                                               Convert.ToString(loExcp.Rows[0]["dpcode"]).Substring(0, 6) +
                                               Convert.ToString(loExcp.Rows[0]["dpid"]).Substring(0, 8).ToUpper() +
@@ -581,7 +581,7 @@ namespace exportdemat
                                 switch (lnCategory)
                                 {
                                     case 1:
-                                        tw1.WriteLine(lcLineno + "21" + lcRecord +
+                                        loStreamwriter.WriteLine(lcLineno + "21" + lcRecord +
                                                       new string(' ', 8) + new string(' ', 8) + new string(' ', 8) +
                                                       lcSettlement +
                                                       new string(' ', 8) + new string(' ', 2) + new string(' ', 7) + new string('0', 5) +
@@ -589,7 +589,7 @@ namespace exportdemat
                                                       new string('0', 18) + new string(' ', 25));
                                         break;
                                     case 2:
-                                        tw1.WriteLine(lcLineno + "22" + lcRecord +
+                                        loStreamwriter.WriteLine(lcLineno + "22" + lcRecord +
                                                       Convert.ToString(drDet["dpid"]) +
                                                       Convert.ToString(drDet["clientid"]).Trim().PadLeft(8, '0') +
                                                       new string(' ', 8) +
@@ -599,7 +599,7 @@ namespace exportdemat
                                                       new string('0', 18) + new string(' ', 25));
                                         break;
                                     case 3:
-                                        tw1.WriteLine(lcLineno + "23" + lcRecord +
+                                        loStreamwriter.WriteLine(lcLineno + "23" + lcRecord +
                                                       new string(' ', 8) + new string(' ', 8) + new string(' ', 8) +
                                                       lcSettlement +
                                                       new string(' ', 8) +
@@ -610,7 +610,7 @@ namespace exportdemat
                                                       new string('0', 18) + new string(' ', 25));
                                         break;
                                     case 4:
-                                        tw1.WriteLine(lcLineno + "24" + lcRecord +
+                                        loStreamwriter.WriteLine(lcLineno + "24" + lcRecord +
                                                       "IN000000" + new string(' ', 8) + new string(' ', 8) +
                                                       lcSettlement +
                                                       new string(' ', 8) + new string(' ', 2) + new string(' ', 7) + new string('0', 5) +
@@ -629,7 +629,7 @@ namespace exportdemat
                     // "SL" prefix in gcErrormessage.
                     if (lnLinecount != 1)
                     {
-                        tw1.Close();
+                        loStreamwriter.Close();
                         loLdcommon.gcErrormessage = "SL0000329S";
                     }
                 }
@@ -784,14 +784,14 @@ namespace exportdemat
 
                 #region "beneficiary file"
                 lcFiletemp = lcFilepath + "\\" + Path.GetRandomFileName() + ".txt";
-                tw1 = new StreamWriter(lcFiletemp);
+                loStreamwriter = new StreamWriter(lcFiletemp);
                 drRow = loMstm.NewRow();
                 drRow["filename"] = lcFiletemp;
                 loMstm.Rows.Add(drRow);
                 lnLinecount = 1;
                 // Beneficiary header: a 7-digit batch number, record type 11, dpcode, the trimmed
                 // exchange dpid, a fixed marker, the record count and the execution timestamp.
-                tw1.WriteLine(lnExportingrecords.ToString().Trim().PadLeft(7, '0') +
+                loStreamwriter.WriteLine(lnExportingrecords.ToString().Trim().PadLeft(7, '0') +
                               "11" +
                               Convert.ToString(loExcp.Rows[0]["dpcode"]).Substring(0, 6) +
                               Convert.ToString(loExcp.Rows[0]["dpid"]).Trim().ToUpper() +
@@ -835,7 +835,7 @@ namespace exportdemat
                     else
                         lnClubqty = Convert.ToDouble(loBenp.Rows[lnBenrow]["quantity"]);
 
-                    tw1.WriteLine(lnExportingrecords.ToString().Trim().PadLeft(7, '0') +
+                    loStreamwriter.WriteLine(lnExportingrecords.ToString().Trim().PadLeft(7, '0') +
                                   "12" +
                                   lnLinecount.ToString().Trim().PadLeft(5, '0') +
                                   "904" +
@@ -866,7 +866,7 @@ namespace exportdemat
                     // trailers carry the total quantity twice, formatted as in the detail lines.
                     if (tcDpid == "P00087")
                     {
-                        tw1.WriteLine(lnExportingrecords.ToString().Trim().PadLeft(7, '0') +
+                        loStreamwriter.WriteLine(lnExportingrecords.ToString().Trim().PadLeft(7, '0') +
                                       "13" +
                                       new string('0', 15) + new string('0', 15) + new string('0', 15) +
                                       ctqty.ToString().Trim().PadLeft(12, '0') + "000" +
@@ -878,7 +878,7 @@ namespace exportdemat
                     }
                     else
                     {
-                        tw1.WriteLine(lnExportingrecords.ToString().Trim().PadLeft(7, '0') +
+                        loStreamwriter.WriteLine(lnExportingrecords.ToString().Trim().PadLeft(7, '0') +
                                       "13" +
                                       new string('0', 15) + new string('0', 15) + new string('0', 15) +
                                       ctqty.ToString().Trim().PadLeft(12, '0') + "000" +
@@ -888,7 +888,7 @@ namespace exportdemat
                                       new string(' ', 30) +
                                       ctqty.ToString().Trim().PadLeft(12, '0') + "000");
                     }
-                    tw1.Close();
+                    loStreamwriter.Close();
                     loLdcommon.gcErrormessage = "SL0000329S";
                 }
                 #endregion

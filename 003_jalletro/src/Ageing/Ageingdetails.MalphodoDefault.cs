@@ -29,7 +29,7 @@ namespace Ageing
             DateTime FirstCashDate, FirstFODate, SecondCashDate, ThirdCashDate, FourthCashDate, FifthCashDate, SixthCashDate,
 			         SevenCashDate, EightCashDate, NineCashDate, TenCashDate, ElevenCashDate, TwelveCashDate;
 			DataTable loDataset;
-			DataTable loDataset1;
+			DataTable loDatelookup;
 			String lcCashCondition;
 			var lnIndex  = 0;
 			String lcOldsettlementno;
@@ -164,7 +164,7 @@ namespace Ageing
                 Int16 lnSettlementCycle = Convert.ToInt16(loDataset.Rows[0]["I_SettlementCycle"]);
 				loDataset.Clear();
 				
-				loDataset1 = new DataTable();				
+				loDatelookup = new DataTable();				
 				loString = string.Empty;
 				loString += "Select min(TRD_SETTLEMENTDATE+1) Date1 FROM ";
 				loString += "(SELECT TRD_SETTLEMENTDATE FROM ";
@@ -192,17 +192,17 @@ namespace Ageing
 				loString = loString + "WHERE ROWNUM <= " + (tnTotaldays1 + 1).ToString() + " ";
 				loLdcommon.moDataadapter = new OracleDataAdapter(loString, loLdcommon.gcConn);
 				loLdcommon.moDataadapter.SelectCommand.Parameters.Add("pFirmcode", OracleDbType.Varchar2).Value = (object)loLdcommon.gcFirmnumber ?? DBNull.Value;
-                loLdcommon.moDataadapter.Fill(loDataset1);
-				if(loDataset1.Rows.Count != 0 && loDataset1.Rows[0]["Date1"] != DBNull.Value)
+                loLdcommon.moDataadapter.Fill(loDatelookup);
+				if(loDatelookup.Rows.Count != 0 && loDatelookup.Rows[0]["Date1"] != DBNull.Value)
 				{
-					FirstFODate      = Convert.ToDateTime(loDataset1.Rows[0]["Date1"]);
+					FirstFODate      = Convert.ToDateTime(loDatelookup.Rows[0]["Date1"]);
 					// Only the first query sets the FO pay-in date and only the second sets the
 					// cash pay-in date. Buckets three to twelve feed just the ageing string.
 					tcFopayindate =  FirstFODate.ToString("yyyy/MM/dd");
 				}
 				// Fill appends to any rows already present. Clearing after each query keeps
 				// Rows[0] from still holding the previous bucket's result.
-				loDataset1.Clear();
+				loDatelookup.Clear();
 	
 				loString = string.Empty;
 				loString = string.Empty;
@@ -226,13 +226,13 @@ namespace Ageing
 				loString = loString + "WHERE ROWNUM <= " + (tnTotaldays2 + 1).ToString() + " ";
 				loLdcommon.moDataadapter = new OracleDataAdapter(loString, loLdcommon.gcConn);
 				loLdcommon.moDataadapter.SelectCommand.Parameters.Add("pFirmcode", OracleDbType.Varchar2).Value = (object)loLdcommon.gcFirmnumber ?? DBNull.Value;
-                loLdcommon.moDataadapter.Fill(loDataset1);
-				if(loDataset1.Rows.Count != 0 && loDataset1.Rows[0]["Date1"] != DBNull.Value)
+                loLdcommon.moDataadapter.Fill(loDatelookup);
+				if(loDatelookup.Rows.Count != 0 && loDatelookup.Rows[0]["Date1"] != DBNull.Value)
 				{
-					SecondCashDate      = Convert.ToDateTime(loDataset1.Rows[0]["Date1"]);
+					SecondCashDate      = Convert.ToDateTime(loDatelookup.Rows[0]["Date1"]);
 					tcCashpayindate = SecondCashDate.ToString("yyyy/MM/dd");
 				}
-				loDataset1.Clear();
+				loDatelookup.Clear();
 
 				loString = string.Empty;
 				loString += "Select min(TRD_SETTLEMENTDATE+1) Date1 FROM ";
@@ -255,12 +255,12 @@ namespace Ageing
 				loString = loString + "WHERE ROWNUM <= " + (tnTotaldays3 + 1).ToString() + " ";
 				loLdcommon.moDataadapter = new OracleDataAdapter(loString, loLdcommon.gcConn);
 				loLdcommon.moDataadapter.SelectCommand.Parameters.Add("pFirmcode", OracleDbType.Varchar2).Value = (object)loLdcommon.gcFirmnumber ?? DBNull.Value;
-                loLdcommon.moDataadapter.Fill(loDataset1);
-				if(loDataset1.Rows.Count != 0 && loDataset1.Rows[0]["Date1"] != DBNull.Value)
+                loLdcommon.moDataadapter.Fill(loDatelookup);
+				if(loDatelookup.Rows.Count != 0 && loDatelookup.Rows[0]["Date1"] != DBNull.Value)
 				{
-					ThirdCashDate      = Convert.ToDateTime(loDataset1.Rows[0]["Date1"]);
+					ThirdCashDate      = Convert.ToDateTime(loDatelookup.Rows[0]["Date1"]);
 				}
-				loDataset1.Clear();
+				loDatelookup.Clear();
 
 				loString = string.Empty;
 				loString = string.Empty;
@@ -284,12 +284,12 @@ namespace Ageing
 				loString = loString + "WHERE ROWNUM <= " + (tnTotaldays4 + 1).ToString() + " ";
 				loLdcommon.moDataadapter = new OracleDataAdapter(loString, loLdcommon.gcConn);
 				loLdcommon.moDataadapter.SelectCommand.Parameters.Add("pFirmcode", OracleDbType.Varchar2).Value = (object)loLdcommon.gcFirmnumber ?? DBNull.Value;
-                loLdcommon.moDataadapter.Fill(loDataset1);
-				if(loDataset1.Rows.Count != 0 && loDataset1.Rows[0]["Date1"] != DBNull.Value)
+                loLdcommon.moDataadapter.Fill(loDatelookup);
+				if(loDatelookup.Rows.Count != 0 && loDatelookup.Rows[0]["Date1"] != DBNull.Value)
 				{
-					FourthCashDate      = Convert.ToDateTime(loDataset1.Rows[0]["Date1"]);
+					FourthCashDate      = Convert.ToDateTime(loDatelookup.Rows[0]["Date1"]);
 				}
-				loDataset1.Clear();
+				loDatelookup.Clear();
 
 				loString = string.Empty;
 				loString += "Select min(TRD_SETTLEMENTDATE+1) Date1 FROM ";
@@ -312,12 +312,12 @@ namespace Ageing
 				loString = loString + "WHERE ROWNUM <= " + (tnTotaldays5 + 1).ToString() + " ";
 				loLdcommon.moDataadapter = new OracleDataAdapter(loString, loLdcommon.gcConn);
 				loLdcommon.moDataadapter.SelectCommand.Parameters.Add("pFirmcode", OracleDbType.Varchar2).Value = (object)loLdcommon.gcFirmnumber ?? DBNull.Value;
-                loLdcommon.moDataadapter.Fill(loDataset1);
-				if(loDataset1.Rows.Count != 0 && loDataset1.Rows[0]["Date1"] != DBNull.Value)
+                loLdcommon.moDataadapter.Fill(loDatelookup);
+				if(loDatelookup.Rows.Count != 0 && loDatelookup.Rows[0]["Date1"] != DBNull.Value)
 				{
-					FifthCashDate      = Convert.ToDateTime(loDataset1.Rows[0]["Date1"]);
+					FifthCashDate      = Convert.ToDateTime(loDatelookup.Rows[0]["Date1"]);
 				}
-				loDataset1.Clear();
+				loDatelookup.Clear();
 
 				loString = string.Empty;
 				loString = string.Empty;
@@ -341,12 +341,12 @@ namespace Ageing
 				loString = loString + "WHERE ROWNUM <= " + (tnTotaldays6 + 1).ToString() + " ";
 				loLdcommon.moDataadapter = new OracleDataAdapter(loString, loLdcommon.gcConn);
 				loLdcommon.moDataadapter.SelectCommand.Parameters.Add("pFirmcode", OracleDbType.Varchar2).Value = (object)loLdcommon.gcFirmnumber ?? DBNull.Value;
-                loLdcommon.moDataadapter.Fill(loDataset1);
-				if(loDataset1.Rows.Count != 0 && loDataset1.Rows[0]["Date1"] != DBNull.Value)
+                loLdcommon.moDataadapter.Fill(loDatelookup);
+				if(loDatelookup.Rows.Count != 0 && loDatelookup.Rows[0]["Date1"] != DBNull.Value)
 				{
-					SixthCashDate      = Convert.ToDateTime(loDataset1.Rows[0]["Date1"]);
+					SixthCashDate      = Convert.ToDateTime(loDatelookup.Rows[0]["Date1"]);
 				}
-				loDataset1.Clear();
+				loDatelookup.Clear();
 
 				loString = string.Empty;
 				loString += "Select min(TRD_SETTLEMENTDATE+1) Date1 FROM ";
@@ -369,12 +369,12 @@ namespace Ageing
 				loString = loString + "WHERE ROWNUM <= " + (tnTotaldays7 + 1).ToString() + " ";
 				loLdcommon.moDataadapter = new OracleDataAdapter(loString, loLdcommon.gcConn);
 				loLdcommon.moDataadapter.SelectCommand.Parameters.Add("pFirmcode", OracleDbType.Varchar2).Value = (object)loLdcommon.gcFirmnumber ?? DBNull.Value;
-                loLdcommon.moDataadapter.Fill(loDataset1);
-				if(loDataset1.Rows.Count != 0 && loDataset1.Rows[0]["Date1"] != DBNull.Value)
+                loLdcommon.moDataadapter.Fill(loDatelookup);
+				if(loDatelookup.Rows.Count != 0 && loDatelookup.Rows[0]["Date1"] != DBNull.Value)
 				{
-					SevenCashDate      = Convert.ToDateTime(loDataset1.Rows[0]["Date1"]);
+					SevenCashDate      = Convert.ToDateTime(loDatelookup.Rows[0]["Date1"]);
 				}
-				loDataset1.Clear();
+				loDatelookup.Clear();
 
 				loString = string.Empty;
 				loString = string.Empty;
@@ -398,12 +398,12 @@ namespace Ageing
 				loString = loString + "WHERE ROWNUM <= " + (tnTotaldays8 + 1).ToString() + " ";
 				loLdcommon.moDataadapter = new OracleDataAdapter(loString, loLdcommon.gcConn);
 				loLdcommon.moDataadapter.SelectCommand.Parameters.Add("pFirmcode", OracleDbType.Varchar2).Value = (object)loLdcommon.gcFirmnumber ?? DBNull.Value;
-                loLdcommon.moDataadapter.Fill(loDataset1);
-				if(loDataset1.Rows.Count != 0 && loDataset1.Rows[0]["Date1"] != DBNull.Value)
+                loLdcommon.moDataadapter.Fill(loDatelookup);
+				if(loDatelookup.Rows.Count != 0 && loDatelookup.Rows[0]["Date1"] != DBNull.Value)
 				{
-					EightCashDate      = Convert.ToDateTime(loDataset1.Rows[0]["Date1"]);
+					EightCashDate      = Convert.ToDateTime(loDatelookup.Rows[0]["Date1"]);
 				}
-				loDataset1.Clear();
+				loDatelookup.Clear();
 
 				loString = string.Empty;
 				loString += "Select min(TRD_SETTLEMENTDATE+1) Date1 FROM ";
@@ -426,12 +426,12 @@ namespace Ageing
 				loString = loString + "WHERE ROWNUM <= " + (tnTotaldays9 + 1).ToString() + " ";
 				loLdcommon.moDataadapter = new OracleDataAdapter(loString, loLdcommon.gcConn);
 				loLdcommon.moDataadapter.SelectCommand.Parameters.Add("pFirmcode", OracleDbType.Varchar2).Value = (object)loLdcommon.gcFirmnumber ?? DBNull.Value;
-                loLdcommon.moDataadapter.Fill(loDataset1);
-				if(loDataset1.Rows.Count != 0 && loDataset1.Rows[0]["Date1"] != DBNull.Value)
+                loLdcommon.moDataadapter.Fill(loDatelookup);
+				if(loDatelookup.Rows.Count != 0 && loDatelookup.Rows[0]["Date1"] != DBNull.Value)
 				{
-					NineCashDate      = Convert.ToDateTime(loDataset1.Rows[0]["Date1"]);
+					NineCashDate      = Convert.ToDateTime(loDatelookup.Rows[0]["Date1"]);
 				}
-				loDataset1.Clear();
+				loDatelookup.Clear();
 
 				loString = string.Empty;
 				loString = string.Empty;
@@ -455,12 +455,12 @@ namespace Ageing
 				loString = loString + "WHERE ROWNUM <= " + (tnTotaldays10 + 1).ToString() + " ";
 				loLdcommon.moDataadapter = new OracleDataAdapter(loString, loLdcommon.gcConn);
 				loLdcommon.moDataadapter.SelectCommand.Parameters.Add("pFirmcode", OracleDbType.Varchar2).Value = (object)loLdcommon.gcFirmnumber ?? DBNull.Value;
-                loLdcommon.moDataadapter.Fill(loDataset1);
-				if(loDataset1.Rows.Count != 0 && loDataset1.Rows[0]["Date1"] != DBNull.Value)
+                loLdcommon.moDataadapter.Fill(loDatelookup);
+				if(loDatelookup.Rows.Count != 0 && loDatelookup.Rows[0]["Date1"] != DBNull.Value)
 				{
-					TenCashDate      = Convert.ToDateTime(loDataset1.Rows[0]["Date1"]);
+					TenCashDate      = Convert.ToDateTime(loDatelookup.Rows[0]["Date1"]);
 				}
-				loDataset1.Clear();
+				loDatelookup.Clear();
 
 				loString = string.Empty;
 				loString += "Select min(TRD_SETTLEMENTDATE+1) Date1 FROM ";
@@ -483,12 +483,12 @@ namespace Ageing
 				loString = loString + "WHERE ROWNUM <= " + (tnTotaldays11 + 1).ToString() + " ";
 				loLdcommon.moDataadapter = new OracleDataAdapter(loString, loLdcommon.gcConn);
 				loLdcommon.moDataadapter.SelectCommand.Parameters.Add("pFirmcode", OracleDbType.Varchar2).Value = (object)loLdcommon.gcFirmnumber ?? DBNull.Value;
-                loLdcommon.moDataadapter.Fill(loDataset1);
-				if(loDataset1.Rows.Count != 0 && loDataset1.Rows[0]["Date1"] != DBNull.Value)
+                loLdcommon.moDataadapter.Fill(loDatelookup);
+				if(loDatelookup.Rows.Count != 0 && loDatelookup.Rows[0]["Date1"] != DBNull.Value)
 				{
-					ElevenCashDate      = Convert.ToDateTime(loDataset1.Rows[0]["Date1"]);
+					ElevenCashDate      = Convert.ToDateTime(loDatelookup.Rows[0]["Date1"]);
 				}
-				loDataset1.Clear();
+				loDatelookup.Clear();
 
 				loString = string.Empty;
 				loString = string.Empty;
@@ -512,10 +512,10 @@ namespace Ageing
 				loString = loString + "WHERE ROWNUM <= " + (tnTotaldays12 + 1).ToString() + " ";
 				loLdcommon.moDataadapter = new OracleDataAdapter(loString, loLdcommon.gcConn);
 				loLdcommon.moDataadapter.SelectCommand.Parameters.Add("pFirmcode", OracleDbType.Varchar2).Value = (object)loLdcommon.gcFirmnumber ?? DBNull.Value;
-                loLdcommon.moDataadapter.Fill(loDataset1);
-				if(loDataset1.Rows.Count != 0 && loDataset1.Rows[0]["Date1"] != DBNull.Value)
+                loLdcommon.moDataadapter.Fill(loDatelookup);
+				if(loDatelookup.Rows.Count != 0 && loDatelookup.Rows[0]["Date1"] != DBNull.Value)
 				{
-					TwelveCashDate      = Convert.ToDateTime(loDataset1.Rows[0]["Date1"]);
+					TwelveCashDate      = Convert.ToDateTime(loDatelookup.Rows[0]["Date1"]);
 				}
 				loString = string.Empty;
 				// Twelve yyyy/MM/dd dates, FO boundary first, each followed by ';' including the
@@ -536,7 +536,7 @@ namespace Ageing
 			}
 
 			// Check the payin status
-			loDataset1 = new DataTable();
+			loDatelookup = new DataTable();
 			loString = "SELECT ";
 			loString += "COALESCE(CP.I_PAYINMETHOD, 0) PAYINMETHOD ";
 			loString += "FROM COMPANY CP ";
@@ -548,10 +548,10 @@ namespace Ageing
 			loLdcommon.moDataadapter.SelectCommand.BindByName = true;
 			loLdcommon.moDataadapter.SelectCommand.Parameters.Add("pFirmcode", OracleDbType.Varchar2).Value = (object)loLdcommon.gcFirmnumber ?? DBNull.Value;
 			loLdcommon.moDataadapter.SelectCommand.Parameters.Add("pFinancialyear", OracleDbType.Varchar2).Value = (object)loLdcommon.gcFinancialyear ?? DBNull.Value;
-                loLdcommon.moDataadapter.Fill(loDataset1);
+                loLdcommon.moDataadapter.Fill(loDatelookup);
 			// No COMPANY row for this firm and financial year means no pay-in method, so the
 			// method returns null.
-			if (loDataset1.Rows.Count == 0)
+			if (loDatelookup.Rows.Count == 0)
 			{
 				loLdcommon.gcErrormessage = "Payin Method  not Exist";
 				if (loLdcommon.gcConn.State == ConnectionState.Open) loLdcommon.gcConn.Close();
@@ -561,7 +561,7 @@ namespace Ageing
 
 			// Convert.ToUInt32 throws on a negative value, which ends in the catch and a null
 			// result. COALESCE turns a missing method into 0, which falls to the default branch.
-			switch (Convert.ToUInt32(loDataset1.Rows[0]["PAYINMETHOD"]))
+			switch (Convert.ToUInt32(loDatelookup.Rows[0]["PAYINMETHOD"]))
 			{
 				// lcCashCondition is never put into SQL; it is only copied into the C_TOTALREQ
 				// strings. Methods 2, 6, 7, 10 and 11 add '6' to the default '3','5', and method 5

@@ -56,12 +56,12 @@ namespace BLL
             }
             catch (Exception exception)
             {
-                int num = 0;
+                int lineNumber = 0;
                 dynamic trace = new StackTrace(exception, true);
                 // In an exception's stack trace, the last frame is the outermost one, which is
-                // this method. num therefore holds the line in this method where the failing call
+                // this method. lineNumber therefore holds the line in this method where the failing call
                 // began.
-                num = trace.GetFrame(trace.FrameCount - 1).GetFileLineNumber();
+                lineNumber = trace.GetFrame(trace.FrameCount - 1).GetFileLineNumber();
             }
             finally
             {
@@ -92,11 +92,11 @@ namespace BLL
                 {
                     node = source;
                     XmlNode item = null;
-                    string text = null;
+                    string prefix = null;
                     item = node.SelectSingleNode(StringTable.GetString(720615));
                     // This prefix starts with the separator. It is built once per outer node and
                     // reused in every line made from that node's children.
-                    text = StringTable.GetString(34794) + item[StringTable.GetString(720635)].InnerText;
+                    prefix = StringTable.GetString(34794) + item[StringTable.GetString(720635)].InnerText;
                     XmlNodeList childList = null;
                     XmlNode child = null;
                     childList = node.SelectNodes(StringTable.GetString(720648));
@@ -105,7 +105,7 @@ namespace BLL
                         child = childSource;
                         string input = "";
                         input = input + StringTable.GetString(721713);
-                        input = (input + text) + StringTable.GetString(720655);
+                        input = (input + prefix) + StringTable.GetString(720655);
                         input = input + StringTable.GetString(720660);
                         input = input + StringTable.GetString(34794) + child[StringTable.GetString(720665)].InnerText;
                         // Every futures line carries the same trade date, taken from
@@ -135,9 +135,9 @@ namespace BLL
             }
             catch (Exception exception)
             {
-                int num2 = 0;
+                int lineNumber = 0;
                 StackTrace trace = new StackTrace(exception, true);
-                num2 = trace.GetFrame(trace.FrameCount - 1).GetFileLineNumber();
+                lineNumber = trace.GetFrame(trace.FrameCount - 1).GetFileLineNumber();
             }
             finally
             {

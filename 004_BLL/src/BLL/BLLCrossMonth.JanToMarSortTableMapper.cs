@@ -27,10 +27,9 @@ namespace BLL
         // the counter moves on by one for the next call. If SortIndex is 5 on entry, RowId becomes
         // 5 and SortIndex becomes 6. Every call advances the counter, so mapping the same row
         // twice gives it two different numbers.
-        int num1 = SortIndex;
-        SortIndex = num1 + 1;
-        int num3 = num1;
-        familyCrossMonth.RowId = num3;
+        int rowId = SortIndex;
+        SortIndex = rowId + 1;
+        familyCrossMonth.RowId = rowId;
         // crossMonth and familyCrossMonth name the same object, so the write through crossMonth
         // lands on the returned record.
         getFamilyCrossMonth crossMonth = familyCrossMonth;
@@ -38,8 +37,7 @@ namespace BLL
         // bllBase.Double converts the cell. A missing column and a real zero therefore look the
         // same in the record. Each column name is resolved through StringTable twice, once for the
         // test and once for the read, so both must resolve to the same name.
-        double num4 = SortTable.Columns.Contains(StringTable.Get(1357612)) ? bllBase.Double(row[StringTable.Get(1357612)]) : 0.0;
-        crossMonth.NJANNORMALBROK = num4;
+        crossMonth.NJANNORMALBROK = SortTable.Columns.Contains(StringTable.Get(1357612)) ? bllBase.Double(row[StringTable.Get(1357612)]) : 0.0;
         familyCrossMonth.NJANNORMALTURNOVER = SortTable.Columns.Contains(StringTable.Get(1357641)) ? bllBase.Double(row[StringTable.Get(1357641)]) : 0.0;
         familyCrossMonth.NJANNORMALREFUND = SortTable.Columns.Contains(StringTable.Get(1357678)) ? bllBase.Double(row[StringTable.Get(1357678)]) : 0.0;
         // Trade counts are held as double like every other figure, not as an integer type.

@@ -10,56 +10,56 @@ namespace BLL
     {
         public Model.clsZipFile BradeLinfindemexport(string lcFileName, DateTime tdStartdate, string tcBenholdingxmlfile, string tcExchangecode, DateTime tdVoucherdate, DateTime tdTodaydate, DateTime tdPoadate, DateTime tdMarketdate, string tcDatacriteria, int tnClearstocks, int tnCollateraladd, int tnApplyhaircut, short tnConsideralldone, int tnScripvarmargin, List<string> fileName, out int tnBatchnumber, DateTime tdIlliquiddate, int tnIgnoreSebimtfproduct, int tnPledgeignore, DateTime tdPledgedate, int tnExcludeFutureoffmarket, int tnIgnorecusaaccount, DateTime tdPayindate)
 		{
-			string text = Reports.StringTable.Get(684231);
-			new DAL.dalLDClassLibrary(CurrUserObj).OptionHistory("BLLClientLedger", text, 1833, "Exe", "", "", 0, true, 1);
+			string historyNote = Reports.StringTable.Get(684231);
+			new DAL.dalLDClassLibrary(CurrUserObj).OptionHistory("BLLClientLedger", historyNote, 1833, "Exe", "", "", 0, true, 1);
 			tnBatchnumber = 0;
-			DataTable dataTable = new DAL.dalLDClassLibrary(CurrUserObj).LD_DataTable("select isnull(max(b2b),0)+1 as b2b_counter from b2bbatch_no (nolock)", true);
-			if (dataTable != null && dataTable.Rows.Count > 0)
+			DataTable batchTable = new DAL.dalLDClassLibrary(CurrUserObj).LD_DataTable("select isnull(max(b2b),0)+1 as b2b_counter from b2bbatch_no (nolock)", true);
+			if (batchTable != null && batchTable.Rows.Count > 0)
 			{
-				tnBatchnumber = Convert.ToInt32(dataTable.Rows[0][0]);
+				tnBatchnumber = Convert.ToInt32(batchTable.Rows[0][0]);
 			}
 			Model.ListContainerObj listContainerObj = new Model.ListContainerObj();
-			List<Model.BenTransfer> list = new List<Model.BenTransfer>();
-			string fileName2 = bllBase.getFileName();
+			List<Model.BenTransfer> uploadedTransfers = new List<Model.BenTransfer>();
+			string xmlFileName = bllBase.getFileName();
 			if (!string.IsNullOrWhiteSpace(lcFileName))
 			{
-				byte[] array = ConvertFileToByteArr(ResolveDownloadFile(bllBase.getDownloadPath("", false), lcFileName));
-				array = Compressor.getUncompressByteArray(array, "");
-				listContainerObj = (Serialization.Server.Deserialize(array) as Model.ListContainerObj);
-				list = (listContainerObj[0] as List<Model.BenTransfer>);
+				byte[] fileBytes = ConvertFileToByteArr(ResolveDownloadFile(bllBase.getDownloadPath("", false), lcFileName));
+				fileBytes = Compressor.getUncompressByteArray(fileBytes, "");
+				listContainerObj = (Serialization.Server.Deserialize(fileBytes) as Model.ListContainerObj);
+				uploadedTransfers = (listContainerObj[0] as List<Model.BenTransfer>);
 				fileName = (listContainerObj[1] as List<string>);
 			}
-			XmlFileWriter.ListToXml<Model.BenTransfer>(list, fileName2);
-			List<Model.ClientBreakUp> list2 = new List<Model.ClientBreakUp>();
-			List<Model.StockPickup> list3 = new List<Model.StockPickup>();
-			List<Model.BenTransfer> list4 = new List<Model.BenTransfer>();
-			List<Model.ListContainer> list5 = new List<Model.ListContainer>();
-			DataSet dataSet = new DAL.DALClientLedger(CurrUserObj).BradeLinfindemexport(tdStartdate, bllBase.getDownloadPath("", false), fileName[0], fileName2 + ".xml", tcExchangecode, fileName[1], tdVoucherdate, tdTodaydate, tdPoadate, tdMarketdate, tcDatacriteria, tnClearstocks, tnCollateraladd, tnApplyhaircut, (int)tnConsideralldone, tnScripvarmargin, tnBatchnumber, tdIlliquiddate, tnIgnoreSebimtfproduct, tnPledgeignore, tdPledgedate, tnExcludeFutureoffmarket, tnIgnorecusaaccount, tdPayindate);
-			dataSet.WriteXml(bllBase.getDownloadPath("", false) + "BradeLinfindemexport" + "_Clisum_Sch.xml", XmlWriteMode.WriteSchema);
-			if (dataSet != null)
+			XmlFileWriter.ListToXml<Model.BenTransfer>(uploadedTransfers, xmlFileName);
+			List<Model.ClientBreakUp> clientBreakUps = new List<Model.ClientBreakUp>();
+			List<Model.StockPickup> stockPickups = new List<Model.StockPickup>();
+			List<Model.BenTransfer> benTransfers = new List<Model.BenTransfer>();
+			List<Model.ListContainer> containers = new List<Model.ListContainer>();
+			DataSet exportData = new DAL.DALClientLedger(CurrUserObj).BradeLinfindemexport(tdStartdate, bllBase.getDownloadPath("", false), fileName[0], xmlFileName + ".xml", tcExchangecode, fileName[1], tdVoucherdate, tdTodaydate, tdPoadate, tdMarketdate, tcDatacriteria, tnClearstocks, tnCollateraladd, tnApplyhaircut, (int)tnConsideralldone, tnScripvarmargin, tnBatchnumber, tdIlliquiddate, tnIgnoreSebimtfproduct, tnPledgeignore, tdPledgedate, tnExcludeFutureoffmarket, tnIgnorecusaaccount, tdPayindate);
+			exportData.WriteXml(bllBase.getDownloadPath("", false) + "BradeLinfindemexport" + "_Clisum_Sch.xml", XmlWriteMode.WriteSchema);
+			if (exportData != null)
 			{
-				if (dataSet.Tables[0] != null && dataSet.Tables[0].Rows.Count != 0)
+				if (exportData.Tables[0] != null && exportData.Tables[0].Rows.Count != 0)
 				{
-					list2 = ToClientBreakUps(dataSet.Tables[0]);
+					clientBreakUps = ToClientBreakUps(exportData.Tables[0]);
 				}
-				if (dataSet.Tables["Table1"] != null && dataSet.Tables["Table1"].Rows.Count != 0)
+				if (exportData.Tables["Table1"] != null && exportData.Tables["Table1"].Rows.Count != 0)
 				{
-					list3 = ToStockPickups(dataSet.Tables["Table1"]);
+					stockPickups = ToStockPickups(exportData.Tables["Table1"]);
 				}
-				if (dataSet.Tables["Table2"] != null && dataSet.Tables["Table2"].Rows.Count != 0)
+				if (exportData.Tables["Table2"] != null && exportData.Tables["Table2"].Rows.Count != 0)
 				{
-					list4 = ToBenTransfers(dataSet.Tables["Table2"]);
+					benTransfers = ToBenTransfers(exportData.Tables["Table2"]);
 				}
 			}
-			text = Reports.StringTable.Get(684496);
-			new DAL.dalLDClassLibrary(CurrUserObj).OptionHistory("BLLClientLedger", text, 1833, "Exe", "", "", 0, true, 1);
-			list5 = Compressor.AddCollection(new byte[][]
+			historyNote = Reports.StringTable.Get(684496);
+			new DAL.dalLDClassLibrary(CurrUserObj).OptionHistory("BLLClientLedger", historyNote, 1833, "Exe", "", "", 0, true, 1);
+			containers = Compressor.AddCollection(new byte[][]
 			{
-				Compressor.ExeByte<List<Model.ClientBreakUp>>(list2, ""),
-				Compressor.ExeByte<List<Model.StockPickup>>(list3, ""),
-				Compressor.ExeByte<List<Model.BenTransfer>>(list4, "")
+				Compressor.ExeByte<List<Model.ClientBreakUp>>(clientBreakUps, ""),
+				Compressor.ExeByte<List<Model.StockPickup>>(stockPickups, ""),
+				Compressor.ExeByte<List<Model.BenTransfer>>(benTransfers, "")
 			});
-			return Compressor.Execute<List<Model.ListContainer>>(list5, true, false, "");
+			return Compressor.Execute<List<Model.ListContainer>>(containers, true, false, "");
 		}
 
 		private static string ResolveDownloadFile(string basePath, string fileName)
@@ -279,35 +279,35 @@ namespace BLL
 			Model.clsZipFile result;
 			try
 			{
-				string text = "DalLDClassLibrary-Dalclifundsecflushout";
-				new DAL.dalLDClassLibrary(CurrUserObj).OptionHistory("BLLClientLedger", text, 1833, "Exe", "", "", 0, true, 1);
+				string historyNote = "DalLDClassLibrary-Dalclifundsecflushout";
+				new DAL.dalLDClassLibrary(CurrUserObj).OptionHistory("BLLClientLedger", historyNote, 1833, "Exe", "", "", 0, true, 1);
 				DataSet zoomData = new DAL.DALClientLedger(CurrUserObj).Dalclifundsecflushout(tnDatasessionid, tcBackend, tcMainstring, tcSubstring, tcLedgerFilter, tdTodaydate, tnAngleselection, tcClientFilter, tcCollateralFilter, tcDbfalias, tnScripvarmargin, tnClearbalance, tnEntireexchange, tdMarketdate, tdPoadate, tdMaxdate, tnIgnoreIlliquid, tnCloseout, tnAdditionalmargin, tcDatacriteria, CurrUserObj.FinancialYear, tnChargeInterest, tnCreditInterest, tdIntstartdate, tdIntenddate, tnIncludemargin, tnExcludefo, tnSetoff, tcExchangecode, tnChargeabove, tcClientcode, tcBranchcode, tnIgnoreHaircut, tdIlliquiddate, tnIgnoreSebimtfproduct, tdPayindate);
 				string fileName = bllBase.getFileName();
-				List<Model.Turnover> list = FillgetTurnoverZoom(zoomData.Tables["Turnover"]);
-				List<Model.Interest> list2 = FillgetInterestZoom(zoomData.Tables["Interest"]);
-				List<Model.Netstock> list3 = FillgetNetstockZoom(zoomData.Tables["Netstock"]);
-				List<Model.Reldate> list4 = FillgetReldateZoom(zoomData.Tables["Reldate"]);
-				List<Model.Spanbreak> list5 = FillgetSpanbreakZoom(zoomData.Tables["Spanbreak"]);
-				List<Model.Chargemargin> list6 = FillgetChargemarginZoom(zoomData.Tables["Chargemargin"]);
-				List<Model.OtherthanShares> list7 = FillgetOtherthanSharesZoom(zoomData.Tables["Othershare"]);
-				List<Model.Collshares> list8 = FillgetCollsharesZoom(zoomData.Tables["Collshares"]);
-				List<Model.Ledgerbal> list9 = FillgetLedgerbalZoom(zoomData.Tables["ledgerbal"]);
-				List<Model.ListContainer> list10 = new List<Model.ListContainer>();
-				list10 = Compressor.AddCollection(new byte[][]
+				List<Model.Turnover> turnovers = FillgetTurnoverZoom(zoomData.Tables["Turnover"]);
+				List<Model.Interest> interests = FillgetInterestZoom(zoomData.Tables["Interest"]);
+				List<Model.Netstock> netstocks = FillgetNetstockZoom(zoomData.Tables["Netstock"]);
+				List<Model.Reldate> reldates = FillgetReldateZoom(zoomData.Tables["Reldate"]);
+				List<Model.Spanbreak> spanbreaks = FillgetSpanbreakZoom(zoomData.Tables["Spanbreak"]);
+				List<Model.Chargemargin> chargemargins = FillgetChargemarginZoom(zoomData.Tables["Chargemargin"]);
+				List<Model.OtherthanShares> otherthanShares = FillgetOtherthanSharesZoom(zoomData.Tables["Othershare"]);
+				List<Model.Collshares> collshares = FillgetCollsharesZoom(zoomData.Tables["Collshares"]);
+				List<Model.Ledgerbal> ledgerbals = FillgetLedgerbalZoom(zoomData.Tables["ledgerbal"]);
+				List<Model.ListContainer> containers = new List<Model.ListContainer>();
+				containers = Compressor.AddCollection(new byte[][]
 				{
-					Compressor.ExeByte<List<Model.Turnover>>(list, ""),
-					Compressor.ExeByte<List<Model.Interest>>(list2, ""),
-					Compressor.ExeByte<List<Model.Netstock>>(list3, ""),
-					Compressor.ExeByte<List<Model.Reldate>>(list4, ""),
-					Compressor.ExeByte<List<Model.Spanbreak>>(list5, ""),
-					Compressor.ExeByte<List<Model.Chargemargin>>(list6, ""),
-					Compressor.ExeByte<List<Model.OtherthanShares>>(list7, ""),
-					Compressor.ExeByte<List<Model.Collshares>>(list8, ""),
-					Compressor.ExeByte<List<Model.Ledgerbal>>(list9, "")
+					Compressor.ExeByte<List<Model.Turnover>>(turnovers, ""),
+					Compressor.ExeByte<List<Model.Interest>>(interests, ""),
+					Compressor.ExeByte<List<Model.Netstock>>(netstocks, ""),
+					Compressor.ExeByte<List<Model.Reldate>>(reldates, ""),
+					Compressor.ExeByte<List<Model.Spanbreak>>(spanbreaks, ""),
+					Compressor.ExeByte<List<Model.Chargemargin>>(chargemargins, ""),
+					Compressor.ExeByte<List<Model.OtherthanShares>>(otherthanShares, ""),
+					Compressor.ExeByte<List<Model.Collshares>>(collshares, ""),
+					Compressor.ExeByte<List<Model.Ledgerbal>>(ledgerbals, "")
 				});
-				text = "DalLDClassLibrary-Dalclifundsecflushout1";
-				new DAL.dalLDClassLibrary(CurrUserObj).OptionHistory("BLLClientLedger", text, 1833, "Exe", "", "", 0, true, 1);
-				result = Compressor.Execute<List<Model.ListContainer>>(list10, true, false, "");
+				historyNote = "DalLDClassLibrary-Dalclifundsecflushout1";
+				new DAL.dalLDClassLibrary(CurrUserObj).OptionHistory("BLLClientLedger", historyNote, 1833, "Exe", "", "", 0, true, 1);
+				result = Compressor.Execute<List<Model.ListContainer>>(containers, true, false, "");
 			}
 			catch (Exception ex)
 			{

@@ -44,20 +44,20 @@ namespace BLL
                 List<Model.LevelBrokSC> _SumOfObjectLeveBrok = new List<LevelBrokSC>();
                 // Split always returns at least one element, so [0] is valid even for an empty
                 // string. A null tcBooktypecode throws here.
-                string[] strArray = tcBooktypecode.Split('|');
+                string[] bookTypeCodes = tcBooktypecode.Split('|');
                 string fileName = bllBase.getFileName();
-                DataTable dataTable5 = new DataTable();
+                DataTable dtReport = new DataTable();
                 if (OptType == "LEV")
                 {
                     dtTrades = new DAL.DALGetBrokerage(CurrUserObj)
-                        .getBrokerage(tnEntireexchange, tcExchangecode, tnEntirebooktype, strArray[0], tnStartsettlement, tnEndSettlement, tdStartdate, tdEnddate
+                        .getBrokerage(tnEntireexchange, tcExchangecode, tnEntirebooktype, bookTypeCodes[0], tnStartsettlement, tnEndSettlement, tdStartdate, tdEnddate
                                                                   , tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend, tcDbfalias, tcMainstring
                                                                   , tcSubstring, tcTransactiontype, tnEntireZone, tcZonefilter, tnEntireregion, tcRegionfilter
                                                                   , tnEntirebranch, tcBranchfilter, lcFirmFilter, tnEntireproduct, tcProductfilter, OptType, "");
                     // No sort is set for LEV, so this copy keeps the rows in the order they were
                     // loaded.
-                    dataTable5 = dtTrades.DefaultView.ToTable();
-                    _SumOfObjectLeveBrok = FillLeveleBrok(dataTable5);
+                    dtReport = dtTrades.DefaultView.ToTable();
+                    _SumOfObjectLeveBrok = FillLeveleBrok(dtReport);
                 }
 
                 if (OptType == "CLI" || OptType == "REFUND" || OptType == "GROSS" || OptType == "REFUND1" || OptType == "DETAILS")
@@ -68,38 +68,38 @@ namespace BLL
                     // tell them apart.
                     if (OptType == "GROSS")
                         dtTrades = new DAL.DALGetBrokerage(CurrUserObj)
-                            .getSubbrokerGrossRefundcompare(tnEntireexchange, tcExchangecode, tnEntirebooktype, strArray[0], tnStartsettlement, tnEndSettlement, tdStartdate, tdEnddate
+                            .getSubbrokerGrossRefundcompare(tnEntireexchange, tcExchangecode, tnEntirebooktype, bookTypeCodes[0], tnStartsettlement, tnEndSettlement, tdStartdate, tdEnddate
                                                                   , tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend, tcDbfalias, tcMainstring
                                                                   , tcSubstring, tcTransactiontype, tnEntireZone, tcZonefilter, tnEntireregion, tcRegionfilter
                                                                   , tnEntirebranch, tcBranchfilter, lcFirmFilter, tnEntireproduct, tcProductfilter, tcStartclientname, tcEndclientname);
                     else
                         dtTrades = new DAL.DALGetBrokerage(CurrUserObj)
-                            .getBrokerage(tnEntireexchange, tcExchangecode, tnEntirebooktype, strArray[0], tnStartsettlement, tnEndSettlement, tdStartdate, tdEnddate
+                            .getBrokerage(tnEntireexchange, tcExchangecode, tnEntirebooktype, bookTypeCodes[0], tnStartsettlement, tnEndSettlement, tdStartdate, tdEnddate
                                                                   , tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend, tcDbfalias, tcMainstring
                                                                   , tcSubstring, tcTransactiontype, tnEntireZone, tcZonefilter, tnEntireregion, tcRegionfilter
                                                                   , tnEntirebranch, tcBranchfilter, lcFirmFilter, tnEntireproduct, tcProductfilter, OptType, "");
                     // This assigns the same table, not a copy, and no sort is applied for these
                     // report kinds.
-                    dataTable5 = dtTrades;
+                    dtReport = dtTrades;
                     if (OptType == "CLI")
                     {
-                        _SumOfObjectBrok = FillClientWiseBrok(dataTable5);
+                        _SumOfObjectBrok = FillClientWiseBrok(dtReport);
                     }
                     if (OptType == "DETAILS")
                     {
-                        _SumOfObjectBrok = FillClientWiseBrokCustom(dataTable5);
+                        _SumOfObjectBrok = FillClientWiseBrokCustom(dtReport);
                     }
                     if (OptType == "REFUND")
                     {
-                        _SumOfObjectBrok = FillRefundBrok(dataTable5);
+                        _SumOfObjectBrok = FillRefundBrok(dtReport);
                     }
                     if (OptType == "GROSS")
                     {
-                        _SumOfObjectBrok = FillGrossRefund(dataTable5);
+                        _SumOfObjectBrok = FillGrossRefund(dtReport);
                     }
                     if (OptType == "REFUND1")
                     {
-                        _SumOfObjectBrok = FillRefundBrokClientDetails(dataTable5);
+                        _SumOfObjectBrok = FillRefundBrokClientDetails(dtReport);
                     }
                 }
 
@@ -107,7 +107,7 @@ namespace BLL
                 {
 
                     dtTrades = new DAL.DALGetBrokerage(CurrUserObj)
-                        .getBrokerage(tnEntireexchange, tcExchangecode, tnEntirebooktype, strArray[0], tnStartsettlement, tnEndSettlement, tdStartdate, tdEnddate
+                        .getBrokerage(tnEntireexchange, tcExchangecode, tnEntirebooktype, bookTypeCodes[0], tnStartsettlement, tnEndSettlement, tdStartdate, tdEnddate
                                                                   , tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend, tcDbfalias, tcMainstring
                                                                   , tcSubstring, tcTransactiontype, tnEntireZone, tcZonefilter, tnEntireregion, tcRegionfilter
                                                                   , tnEntirebranch, tcBranchfilter, lcFirmFilter, tnEntireproduct, tcProductfilter, OptType, "");
@@ -125,13 +125,13 @@ namespace BLL
 
                     // ToTable copies the rows in view order. Because the Fill methods read rows in
                     // sequence, the sort decides the order of the packed list.
-                    dataTable5 = dtTrades.DefaultView.ToTable();
-                    _SumOfObjectSpc = FillScripWiseBrok(dataTable5);
+                    dtReport = dtTrades.DefaultView.ToTable();
+                    _SumOfObjectSpc = FillScripWiseBrok(dtReport);
                 }
                 if (OptType == "TER")
                 {
                     dtTrades = new DAL.DALGetBrokerage(CurrUserObj)
-                        .getBrokerage(tnEntireexchange, tcExchangecode, tnEntirebooktype, strArray[0], tnStartsettlement, tnEndSettlement, tdStartdate, tdEnddate
+                        .getBrokerage(tnEntireexchange, tcExchangecode, tnEntirebooktype, bookTypeCodes[0], tnStartsettlement, tnEndSettlement, tdStartdate, tdEnddate
                                                                   , tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend, tcDbfalias, tcMainstring
                                                                   , tcSubstring, tcTransactiontype, tnEntireZone, tcZonefilter, tnEntireregion, tcRegionfilter
                                                                   , tnEntirebranch, tcBranchfilter, lcFirmFilter, tnEntireproduct, tcProductfilter, OptType, "");
@@ -158,17 +158,17 @@ namespace BLL
                         dtTrades.DefaultView.Sort = "YDPARTYPCT";
                     }
 
-                    dataTable5 = dtTrades.DefaultView.ToTable();
+                    dtReport = dtTrades.DefaultView.ToTable();
                     // FillTerminalWiseBrok orders again by YDTERMINALID. LINQ OrderBy is stable,
                     // so the view sort chosen above only decides the order of rows that share a
                     // terminal id.
-                    _SumOfObjectTer = FillTerminalWiseBrok(dataTable5);
+                    _SumOfObjectTer = FillTerminalWiseBrok(dtReport);
                 }
 
                 if (OptType == "SUBBROKER")
                 {
                     dtTrades = new DAL.DALGetBrokerage(CurrUserObj)
-                        .getBrokerage(tnEntireexchange, tcExchangecode, tnEntirebooktype, strArray[0], tnStartsettlement, tnEndSettlement, tdStartdate, tdEnddate
+                        .getBrokerage(tnEntireexchange, tcExchangecode, tnEntirebooktype, bookTypeCodes[0], tnStartsettlement, tnEndSettlement, tdStartdate, tdEnddate
                                                                   , tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend, tcDbfalias, tcMainstring
                                                                   , tcSubstring, tcTransactiontype, tnEntireZone, tcZonefilter, tnEntireregion, tcRegionfilter
                                                                   , tnEntirebranch, tcBranchfilter, lcFirmFilter, tnEntireproduct, tcProductfilter, OptType, "");
@@ -233,14 +233,14 @@ namespace BLL
                         dtTrades.DefaultView.Sort = StringTable.Get(736972);
                     }
 
-                    dataTable5 = dtTrades.DefaultView.ToTable();
-                    _SumOfObjectSett = FillSettlementWiseBrok(dataTable5);
+                    dtReport = dtTrades.DefaultView.ToTable();
+                    _SumOfObjectSett = FillSettlementWiseBrok(dtReport);
                 }
 
                 if (OptType == "BDW")
                 {
                     dtTrades = new DAL.DALGetBrokerage(CurrUserObj)
-                        .getBrokerage(tnEntireexchange, tcExchangecode, tnEntirebooktype, strArray[0], tnStartsettlement, tnEndSettlement, tdStartdate, tdEnddate
+                        .getBrokerage(tnEntireexchange, tcExchangecode, tnEntirebooktype, bookTypeCodes[0], tnStartsettlement, tnEndSettlement, tdStartdate, tdEnddate
                                                                   , tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend, tcDbfalias, tcMainstring
                                                                   , tcSubstring, tcTransactiontype, tnEntireZone, tcZonefilter, tnEntireregion, tcRegionfilter
                                                                   , tnEntirebranch, tcBranchfilter, lcFirmFilter, tnEntireproduct, tcProductfilter, OptType, "");
@@ -266,13 +266,13 @@ namespace BLL
                         dtTrades.DefaultView.Sort = "YDPARTYPCT";
                     }
 
-                    dataTable5 = dtTrades.DefaultView.ToTable();
-                    _SumOfObjectDaily = FillDailyWiseBrok(dataTable5);
+                    dtReport = dtTrades.DefaultView.ToTable();
+                    _SumOfObjectDaily = FillDailyWiseBrok(dtReport);
                 }
-                // If OptType matches no branch, dataTable5 is still the empty table made above.
+                // If OptType matches no branch, dtReport is still the empty table made above.
                 // The XML dump and the schema copy then hold no rows, and all six packed lists are
                 // empty.
-                XmlFileWriter.DataTableToXml(dataTable5, "/getBrokerage.xml", true);
+                XmlFileWriter.DataTableToXml(dtReport, "/getBrokerage.xml", true);
 
                 List<ListContainer> lstcon = new List<ListContainer>();
                 // The consumer finds each list by its position, so the order must stay the same:
@@ -281,12 +281,12 @@ namespace BLL
                 lstcon = Compressor.AddCollection(new byte[][] { Compressor.ExeByte(_SumOfObjectBrok, ""), Compressor.ExeByte(_SumOfObjectTer, ""), Compressor.ExeByte(_SumOfObjectSpc, ""), Compressor.ExeByte(_SumOfObjectSett, ""), Compressor.ExeByte(_SumOfObjectDaily, ""), Compressor.ExeByte(_SumOfObjectLeveBrok, "") });
                 Model.clsZipFile lclsZipFile = new Model.clsZipFile();
                 lclsZipFile = Compressor.Execute(lstcon, true, false, "");
-                dataTable5.TableName = "LDDATA";
+                dtReport.TableName = "LDDATA";
                 // The schema copy takes the package's file name up to its first '.' and adds
                 // ".xyz", so "abc.zip" gives "abc.xyz". A name with no '.' makes IndexOf return
                 // -1, and Remove(-1) then throws ArgumentOutOfRangeException after the package has
                 // already been built.
-                dataTable5.WriteXml(bllBase.getDownloadPath("", false) + lclsZipFile.ZipName.Remove(lclsZipFile.ZipName.IndexOf('.')) + ".xyz", XmlWriteMode.WriteSchema);
+                dtReport.WriteXml(bllBase.getDownloadPath("", false) + lclsZipFile.ZipName.Remove(lclsZipFile.ZipName.IndexOf('.')) + ".xyz", XmlWriteMode.WriteSchema);
                 return lclsZipFile;
             }
             catch (Exception ex)

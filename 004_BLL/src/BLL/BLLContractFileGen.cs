@@ -104,7 +104,7 @@ namespace BLL
         public string CreateZip(List<string> arr, string lcFileName = "Contract_Merge_File")
         {
             string zipPath = lcFileName + bllBase.getFileName();
-            clsZipFile obj = Compressor.createZip(zipPath, arr.ToArray());
+            clsZipFile zipFile = Compressor.createZip(zipPath, arr.ToArray());
             return zipPath;
         }
 
@@ -246,10 +246,10 @@ namespace BLL
                 string testlist = string.Empty;
                 string exchangegroup2_ = string.Empty;
                 string exchangegroup_ = string.Empty;
-                foreach (getSettlementMaster obj2 in lstBookSettle)
+                foreach (getSettlementMaster bookSettlement in lstBookSettle)
                 {
-                    string testlist_ = string.Format(Reports.StringTable.Get(365433), obj2.EXCHCODE, obj2.GROUPCODE);
-                    if (obj2.GROUPCODE == "PEM")
+                    string testlist_ = string.Format(Reports.StringTable.Get(365433), bookSettlement.EXCHCODE, bookSettlement.GROUPCODE);
+                    if (bookSettlement.GROUPCODE == "PEM")
                         exchangegroup_ += testlist_;
                     else
                         exchangegroup2_ += testlist_;
@@ -262,13 +262,13 @@ namespace BLL
                     return null;
                 }
 
-                foreach (getSettlementMaster obj5 in lstFinalSett)
+                foreach (getSettlementMaster finalSettlement in lstFinalSett)
                 {
                     string separator = " , ";
-                    if (!exchangecodelist.Contains(obj5.EXCHCODE))
-                        exchangecodelist = exchangecodelist + obj5.EXCHCODE + separator;
-                    if (!operationlist.Contains(obj5.OPERATION))
-                        operationlist = operationlist + obj5.OPERATION + separator;
+                    if (!exchangecodelist.Contains(finalSettlement.EXCHCODE))
+                        exchangecodelist = exchangecodelist + finalSettlement.EXCHCODE + separator;
+                    if (!operationlist.Contains(finalSettlement.OPERATION))
+                        operationlist = operationlist + finalSettlement.OPERATION + separator;
                 }
 
                 for (int i = 0; i < 1; i++)
@@ -444,24 +444,24 @@ namespace BLL
                 string exchangegroup2_ = string.Empty;
                 string exchangegroup_ = string.Empty;
 
-                foreach (getSettlementMaster obj2 in lstBookSettle)
+                foreach (getSettlementMaster bookSettlement in lstBookSettle)
                 {
-                    string testlist_ = string.Format(Reports.StringTable.Get(365433), obj2.EXCHCODE, obj2.GROUPCODE);
+                    string testlist_ = string.Format(Reports.StringTable.Get(365433), bookSettlement.EXCHCODE, bookSettlement.GROUPCODE);
 
-                    if (obj2.GROUPCODE == "PEM")
+                    if (bookSettlement.GROUPCODE == "PEM")
                         exchangegroup_ += testlist_;
                     else
                         exchangegroup2_ += testlist_;
                     testlist += testlist_;
                 }
 
-                foreach (getSettlementMaster obj5 in lstFinalSett)
+                foreach (getSettlementMaster finalSettlement in lstFinalSett)
                 {
                     string separator = " , ";
-                    if (!exchangecodelist.Contains(obj5.EXCHCODE))
-                        exchangecodelist = exchangecodelist + obj5.EXCHCODE + separator;
-                    if (!operationlist.Contains(obj5.OPERATION))
-                        operationlist = operationlist + obj5.OPERATION + separator;
+                    if (!exchangecodelist.Contains(finalSettlement.EXCHCODE))
+                        exchangecodelist = exchangecodelist + finalSettlement.EXCHCODE + separator;
+                    if (!operationlist.Contains(finalSettlement.OPERATION))
+                        operationlist = operationlist + finalSettlement.OPERATION + separator;
                 }
 
                 for (int i = 0; i < 1; i++)
@@ -620,14 +620,13 @@ namespace BLL
             finally
             {
             }
-            var list = lstClient.GroupBy(test => new { test.lcClientCode, test.lcClientName, test.dtStartDate })
+            return lstClient.GroupBy(test => new { test.lcClientCode, test.lcClientName, test.dtStartDate })
             .Select(grp => new ContractFileGenerationSc()
             {
                 lcClientCode = grp.Key.lcClientCode,
                 lcClientName = grp.Key.lcClientName,
                 dtStartDate = grp.Key.dtStartDate
             }).OrderBy(x => x.lcClientName).ToList();
-            return list;
         }
         public clsZipFile derivativescontract(string tcExchangecode, string tcBooktypecode, string tcGroupName, int tnSettlement, string tcClientfilter, DateTime tdTransactiondate, int tnPrintbouncedcontract, int tnOnlyfailures,
                                               int tnAnglselection, bool tlContbillcombine, string tcExchangeOperation, string tcScripfilter, int tnSortorder, int tnEntirecontract, double tnStartcontractno,

@@ -238,14 +238,14 @@ namespace BLL
                     // own.
                     if (Option.Contains("wealth spectrum") || Option.Contains("Wealth Spectrum V5.2"))
                     {
-                        dalHoldingStatement obj = new dalHoldingStatement(CurrUserObj);
+                        dalHoldingStatement loHoldingDal = new dalHoldingStatement(CurrUserObj);
                         // Result set 1 feeds the equity trade file, and result set 2 feeds the
                         // derivatives file built further down.
-                        loRetObj = obj.getWealthSpectrum(1, tdStartdate, Option);
-                        obj = new dalHoldingStatement(CurrUserObj);
-                        loRetObj1 = obj.getWealthSpectrum(2, tdStartdate, Option);
-                        obj.Dispose();
-                        obj = null;
+                        loRetObj = loHoldingDal.getWealthSpectrum(1, tdStartdate, Option);
+                        loHoldingDal = new dalHoldingStatement(CurrUserObj);
+                        loRetObj1 = loHoldingDal.getWealthSpectrum(2, tdStartdate, Option);
+                        loHoldingDal.Dispose();
+                        loHoldingDal = null;
                         // V5.2 writes CSV files and returns them zipped. The other Wealth Spectrum
                         // option returns serialized lists instead.
                         if (Option.Contains("Wealth Spectrum V5.2"))
@@ -314,23 +314,23 @@ namespace BLL
                         }
                         else
                         {
-                            List<ModWealthSpectrun1> list1 = new List<ModWealthSpectrun1>();
-                            List<ModWealthSpectrun2> list2 = new List<ModWealthSpectrun2>();
+                            List<ModWealthSpectrun1> lstWealthSpectrum1 = new List<ModWealthSpectrun1>();
+                            List<ModWealthSpectrun2> lstWealthSpectrum2 = new List<ModWealthSpectrun2>();
 
                             if (loRetObj != null && loRetObj.Rows.Count > 0)
-                                list1 = GetListOfWealthSpectrum1(loRetObj);
+                                lstWealthSpectrum1 = GetListOfWealthSpectrum1(loRetObj);
 
                             if (loRetObj1 != null && loRetObj1.Rows.Count > 0)
-                                list2 = GetListOfWealthSpectrum2(loRetObj1);
+                                lstWealthSpectrum2 = GetListOfWealthSpectrum2(loRetObj1);
                             // This path fails when both lists are empty. The Margin and
                             // reconciliation paths instead return empty collections.
-                            if (list1.Count == 0 && list2.Count == 0) throw new Exception("No records found.");
+                            if (lstWealthSpectrum1.Count == 0 && lstWealthSpectrum2.Count == 0) throw new Exception("No records found.");
 
-                            // list1 is added before list2, and the receiver reads them in that
+                            // lstWealthSpectrum1 is added before lstWealthSpectrum2, and the receiver reads them in that
                             // order.
                             loContainer = Compressor.AddCollection(
-                                Compressor.ExeByte(list1),
-                                Compressor.ExeByte(list2));
+                                Compressor.ExeByte(lstWealthSpectrum1),
+                                Compressor.ExeByte(lstWealthSpectrum2));
                             return Compressor.Execute(loContainer);
                         }
                     }

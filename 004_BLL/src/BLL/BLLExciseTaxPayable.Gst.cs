@@ -101,27 +101,27 @@ namespace BLL
         }
         /// <summary>
         /// The CSV file must be fully written before createZip runs, because the archive is built
-        /// from that file path. str is the archive target, and the CSV is named from
+        /// from that file path. zipPath is the archive target, and the CSV is named from
         /// bllBase.getFileName with ".csv" added.
         /// </summary>
-        private void ExportCsvZip(DataTable dt, string str)
+        private void ExportCsvZip(DataTable dt, string zipPath)
         {
             string path = bllBase.getDownloadPath("", false);
             string strFileName = string.Empty;
             string cField = string.Empty;
             string dField = string.Empty;
-            string str1 = string.Empty;
+            string cessField = string.Empty;
             // The file name is appended directly to the download path, so the path is used exactly
             // as returned as the folder prefix.
             strFileName = bllBase.getFileName() + ".csv";
             cField = "Client Code";
             dField = "Brokerage Amount";
-            str1 = "Cess Amount";
+            cessField = "Cess Amount";
             // The positional arguments pass fixed column captions such as "Client Code" and
             // "Brokerage Amount". Their order has to match the CreateCSVFile parameter list.
-            var file = bllCommon.CreateCSVFile(dt, "", path + strFileName, cField, dField, str1, "Scrip Code", "NSCCL Vat On Liquidity", true, "", "Sett Type", "", false, false, "", false);
+            var file = bllCommon.CreateCSVFile(dt, "", path + strFileName, cField, dField, cessField, "Scrip Code", "NSCCL Vat On Liquidity", true, "", "Sett Type", "", false, false, "", false);
 
-            Compressor.createZip(str, new[] { path + strFileName });
+            Compressor.createZip(zipPath, new[] { path + strFileName });
         }
         private List<GSTPayableSC> ToGstPayableList(DataTable dt)
         {

@@ -204,11 +204,11 @@ namespace BLL
                     return lstFiles;
                 FileInfo f1 = new FileInfo(cPPafilename);
                 string fname = f1.Name;
-                string[] text = System.IO.File.ReadAllLines(cPPafilename);
+                string[] lines = System.IO.File.ReadAllLines(cPPafilename);
                 int i = 1;
                 int takeCount = fnumber;
-                IEnumerable<string> data = text.Take(takeCount);
-                IEnumerable<string> text2 = text.Skip(takeCount);
+                IEnumerable<string> data = lines.Take(takeCount);
+                IEnumerable<string> remainingLines = lines.Skip(takeCount);
                 while (data.Take(1).Count() > 0)
                 {
                     string finame = bllBase.getDownloadPath("") + fname + "_" + i.ToString() + ".txt";
@@ -256,8 +256,8 @@ namespace BLL
                             outputFile.WriteLine(str);
                         }
                     }
-                    data = text2.Take(takeCount);
-                    text2 = text2.Skip(takeCount);
+                    data = remainingLines.Take(takeCount);
+                    remainingLines = remainingLines.Skip(takeCount);
                     i++;
                 }
                 return lstFiles;

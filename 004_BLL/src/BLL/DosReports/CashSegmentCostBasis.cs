@@ -147,11 +147,11 @@ namespace BLL.DosReports
                             // Option E groups by scrip. A group is one scrip code and name pair,
                             // so the same code under two spellings of the name prints as two
                             // groups.
-                            var result1 = from item1 in DosBillSumm
+                            var scripKeys = from item1 in DosBillSumm
                                          group item1 by new { item1.CSCRIPCODE, item1.CSCRIPNAME } into grouped
                                          select grouped.Key;
 
-                            foreach (var item in result1)
+                            foreach (var item in scripKeys)
                             {
                                 // lst is a field because PrintDetail reads it rather than taking a
                                 // parameter, so it must be set before every PrintDetail call.
@@ -171,11 +171,11 @@ namespace BLL.DosReports
                         {
                             // Other options group by client code and name pair, in the order of
                             // first appearance in DosBillSumm.
-                            var result1 = from item1 in DosBillSumm
+                            var clientKeys = from item1 in DosBillSumm
                                          group item1 by new { item1.CCLIENTCODE, item1.CCLIENTNAME } into grouped
                                          select grouped.Key;
 
-                            foreach (var item in result1)
+                            foreach (var item in clientKeys)
                             {
                                 lst = null;
                                 // ClientCode is cleared so the page-one header below is printed

@@ -35,9 +35,9 @@ namespace BLL
 
         public void PrintBody(System.Data.DataTable loDataTable, string OptionName, string DateTime)
         {
-            // The third argument must hold "runDate|runTime". If it has no '|', strArray[1] throws
+            // The third argument must hold "runDate|runTime". If it has no '|', runDateTime[1] throws
             // IndexOutOfRangeException at the first heading.
-            string[] strArray = DateTime.Split(new char[] { '|' });
+            string[] runDateTime = DateTime.Split(new char[] { '|' });
             if (OptionName.Equals("RFile"))
             {
                 base.lnPageno = 0;
@@ -51,7 +51,7 @@ namespace BLL
                     // With OptionName "RFile", PrintFileHeading takes its last branch. That sets
                     // the width to 108 and prints the FTRFILE heading, so the closing rule below
                     // is 108 dashes.
-                    this.PrintFileHeading(strArray[0], strArray[1], OptionName);
+                    this.PrintFileHeading(runDateTime[0], runDateTime[1], OptionName);
                     // If tnPageskip comes back as 1 after the heading, the line and page counters
                     // restart at 10 and 1 for this copy.
                     if (base.tnPageskip == 1)
@@ -70,17 +70,17 @@ namespace BLL
                             this.PrintPageBreak();
                             base.lnPageno++;
                             base.lnPlineno = 10;
-                            this.PrintFileHeading(strArray[0], strArray[1], OptionName);
+                            this.PrintFileHeading(runDateTime[0], runDateTime[1], OptionName);
                         }
                         // The trailing space is added before padding. A code of 9 or more
                         // characters therefore pushes the following columns right rather than
                         // being cut.
-                        string str = string.Format("{0} ", System.Convert.ToString(row["CLIENTCODE"])).PadRight(10);
-                        str = string.Format("{0}{1}", str, System.Convert.ToString(row["CSCRIPCODE"]).Length > 40 ? System.Convert.ToString(row["CSCRIPCODE"]).PadRight(40) : System.Convert.ToString(row["CSCRIPCODE"]).PadRight(40));
-                        str = string.Format("{0}{1}", str, System.Convert.ToString(row["SDEPNAME"]).PadRight(12));
-                        str = string.Format("{0}{1}", str, System.Convert.ToString(row["NQTY"]).PadLeft(15));
-                        str = str + Environment.NewLine;
-                        base.WritetoFile(base.lnSameLine, str);
+                        string rFileLine = string.Format("{0} ", System.Convert.ToString(row["CLIENTCODE"])).PadRight(10);
+                        rFileLine = string.Format("{0}{1}", rFileLine, System.Convert.ToString(row["CSCRIPCODE"]).Length > 40 ? System.Convert.ToString(row["CSCRIPCODE"]).PadRight(40) : System.Convert.ToString(row["CSCRIPCODE"]).PadRight(40));
+                        rFileLine = string.Format("{0}{1}", rFileLine, System.Convert.ToString(row["SDEPNAME"]).PadRight(12));
+                        rFileLine = string.Format("{0}{1}", rFileLine, System.Convert.ToString(row["NQTY"]).PadLeft(15));
+                        rFileLine = rFileLine + Environment.NewLine;
+                        base.WritetoFile(base.lnSameLine, rFileLine);
                         base.lnPlineno++;
                     }
                     base.WritetoFile(1, new string('-', this.lineWidth) + "\n");
@@ -88,8 +88,8 @@ namespace BLL
             }
             else
             {
-                string str2;
-                string str4;
+                string dFileLine;
+                string totalLine;
                 System.DateTime time;
                 if (OptionName.Equals("DFile"))
                 {
@@ -102,7 +102,7 @@ namespace BLL
                     {
                         base.lnPlineno = 10;
                         base.tnPageskip = 0;
-                        this.PrintFileHeading(strArray[0], strArray[1], OptionName);
+                        this.PrintFileHeading(runDateTime[0], runDateTime[1], OptionName);
                         if (base.tnPageskip == 1)
                         {
                             base.lnPlineno = 10;
@@ -116,19 +116,19 @@ namespace BLL
                                 this.PrintPageBreak();
                                 base.lnPageno++;
                                 base.lnPlineno = 10;
-                                this.PrintFileHeading(strArray[0], strArray[1], OptionName);
+                                this.PrintFileHeading(runDateTime[0], runDateTime[1], OptionName);
                             }
-                            str2 = string.Format("{0} ", System.Convert.ToString(loDataRow["CLIENTCODE"])).PadRight(10);
-                            str2 = string.Format("{0}{1}", str2, System.Convert.ToString(loDataRow["CLIENTNAME"]).PadRight(10));
+                            dFileLine = string.Format("{0} ", System.Convert.ToString(loDataRow["CLIENTCODE"])).PadRight(10);
+                            dFileLine = string.Format("{0}{1}", dFileLine, System.Convert.ToString(loDataRow["CLIENTNAME"]).PadRight(10));
                             // The scrip code is cut to 40 characters so that the quantity column
                             // always starts at the same offset.
-                            str2 = string.Format("{0}{1}", str2, (System.Convert.ToString(loDataRow["CSCRIPCODE"]).Length > 40) ? System.Convert.ToString(loDataRow["CSCRIPCODE"]).Substring(0, 40).PadRight(40) : System.Convert.ToString(loDataRow["CSCRIPCODE"]).PadRight(40));
-                            str2 = string.Format("{0}{1}", str2, System.Convert.ToString(loDataRow["NQTY"]).PadRight(7));
-                            str2 = string.Format("{0}{1}", str2, loDataRow["DREQUESTDATE"]).PadRight(10);
-                            str2 = string.Format("{0}{1}", str2, loDataRow["DAPPROVEDATE"]).PadRight(10);
-                            str2 = string.Format("{0}{1}", str2, System.Convert.ToString(loDataRow["SDEPNAME"]).PadLeft(8));
-                            str2 = str2 + Environment.NewLine;
-                            base.WritetoFile(base.lnSameLine, str2);
+                            dFileLine = string.Format("{0}{1}", dFileLine, (System.Convert.ToString(loDataRow["CSCRIPCODE"]).Length > 40) ? System.Convert.ToString(loDataRow["CSCRIPCODE"]).Substring(0, 40).PadRight(40) : System.Convert.ToString(loDataRow["CSCRIPCODE"]).PadRight(40));
+                            dFileLine = string.Format("{0}{1}", dFileLine, System.Convert.ToString(loDataRow["NQTY"]).PadRight(7));
+                            dFileLine = string.Format("{0}{1}", dFileLine, loDataRow["DREQUESTDATE"]).PadRight(10);
+                            dFileLine = string.Format("{0}{1}", dFileLine, loDataRow["DAPPROVEDATE"]).PadRight(10);
+                            dFileLine = string.Format("{0}{1}", dFileLine, System.Convert.ToString(loDataRow["SDEPNAME"]).PadLeft(8));
+                            dFileLine = dFileLine + Environment.NewLine;
+                            base.WritetoFile(base.lnSameLine, dFileLine);
                             base.lnPlineno++;
                         }
                         base.WritetoFile(1, new string('-', this.lineWidth) + "\n");
@@ -145,7 +145,7 @@ namespace BLL
                     {
                         base.lnPlineno = 10;
                         base.tnPageskip = 0;
-                        this.PrintFileHeading(strArray[0], strArray[1], OptionName);
+                        this.PrintFileHeading(runDateTime[0], runDateTime[1], OptionName);
                         if (base.tnPageskip == 1)
                         {
                             base.lnPlineno = 10;
@@ -159,19 +159,19 @@ namespace BLL
                                 this.PrintPageBreak();
                                 base.lnPageno++;
                                 base.lnPlineno = 10;
-                                this.PrintFileHeading(strArray[0], strArray[1], OptionName);
+                                this.PrintFileHeading(runDateTime[0], runDateTime[1], OptionName);
                             }
                             string scripCode = System.Convert.ToString(loDataRow["CSCRIPCODE"]);
-                            string str3 = string.Format("{0} ", System.Convert.ToString(loDataRow["CLIENTCODE"])).PadLeft(10);
+                            string rkFileLine = string.Format("{0} ", System.Convert.ToString(loDataRow["CLIENTCODE"])).PadLeft(10);
                             // 0x23 is 35. The scrip code is cut to 35 characters and right-aligned
                             // within them.
-                            str3 = string.Format("{0}{1}", str3, ((scripCode.Length > 0x23) ? scripCode.Substring(0, 0x23) : scripCode).PadLeft(0x23));
-                            str3 = string.Format("{0}{1}", str3, System.Convert.ToString(loDataRow["NQTY"]).PadLeft(10));
-                            str3 = string.Format("{0}{1}", str3, System.Convert.ToString(loDataRow["SDEPNAME"]).PadLeft(13));
-                            str3 = string.Format("{0}{1}", str3, loDataRow["DAPPROVEDATE"]).PadLeft(20);
-                            str3 = string.Format("{0}{1}", str3, System.Convert.ToString(loDataRow["SCLIENTBANKAC"]).PadLeft(30));
-                            str3 = str3 + Environment.NewLine;
-                            base.WritetoFile(base.lnSameLine, str3);
+                            rkFileLine = string.Format("{0}{1}", rkFileLine, ((scripCode.Length > 0x23) ? scripCode.Substring(0, 0x23) : scripCode).PadLeft(0x23));
+                            rkFileLine = string.Format("{0}{1}", rkFileLine, System.Convert.ToString(loDataRow["NQTY"]).PadLeft(10));
+                            rkFileLine = string.Format("{0}{1}", rkFileLine, System.Convert.ToString(loDataRow["SDEPNAME"]).PadLeft(13));
+                            rkFileLine = string.Format("{0}{1}", rkFileLine, loDataRow["DAPPROVEDATE"]).PadLeft(20);
+                            rkFileLine = string.Format("{0}{1}", rkFileLine, System.Convert.ToString(loDataRow["SCLIENTBANKAC"]).PadLeft(30));
+                            rkFileLine = rkFileLine + Environment.NewLine;
+                            base.WritetoFile(base.lnSameLine, rkFileLine);
                             base.lnPlineno++;
                         }
                         base.WritetoFile(1, new string('-', this.lineWidth) + "\n");
@@ -179,7 +179,7 @@ namespace BLL
                 }
                 else
                 {
-                    string str6 = string.Empty;
+                    string bFileLine = string.Empty;
                     // The file is opened once, before the copies, as in the other reports; the run
                     // date is fetched again for every copy.
                     base.GetOptionSelect(false, "");
@@ -212,8 +212,8 @@ namespace BLL
                                 // value is cut. For example, a 3-character BANKBRANCH becomes 4
                                 // characters with a trailing space. The fields are separated by
                                 // '|'.
-                                str6 = row["BENEFICIARYID"].ToString().PadRight(10).Substring(0, 10) + "|" + row["BENEFICIARYNAME"].ToString().PadRight(30).Substring(0, 0x1e) + "|" + row["BANKBRANCH"].ToString().PadRight(4).Substring(0, 4) + "|" + row["TERMCODE"].ToString().PadRight(15).Substring(0, 15) + "|" + row["ALTACCTYPE"].ToString().PadRight(2).Substring(0, 2) + "|" + row["COUNTRY"].ToString().PadRight(4).Substring(0, 4) + "|" + row["REGION"].ToString().PadRight(2).Substring(0, 2) + "|" + row["COUNTRYCODE"].ToString().PadRight(2).Substring(0, 2) + "\r\n";
-                                base.WritetoFile(base.lnSameLine, str6);
+                                bFileLine = row["BENEFICIARYID"].ToString().PadRight(10).Substring(0, 10) + "|" + row["BENEFICIARYNAME"].ToString().PadRight(30).Substring(0, 0x1e) + "|" + row["BANKBRANCH"].ToString().PadRight(4).Substring(0, 4) + "|" + row["TERMCODE"].ToString().PadRight(15).Substring(0, 15) + "|" + row["ALTACCTYPE"].ToString().PadRight(2).Substring(0, 2) + "|" + row["COUNTRY"].ToString().PadRight(4).Substring(0, 4) + "|" + row["REGION"].ToString().PadRight(2).Substring(0, 2) + "|" + row["COUNTRYCODE"].ToString().PadRight(2).Substring(0, 2) + "\r\n";
+                                base.WritetoFile(base.lnSameLine, bFileLine);
                             }
                             else
                             {
@@ -241,8 +241,8 @@ namespace BLL
                                 columns[11] = "";
                                 columns[12] = row["SDEPNAME"].ToString().PadRight(15).Substring(0, 15);
                                 columns[13] = "\r\n";
-                                str6 = string.Concat(columns);
-                                base.WritetoFile(base.lnSameLine, str6);
+                                bFileLine = string.Concat(columns);
+                                base.WritetoFile(base.lnSameLine, bFileLine);
                             }
                             base.lnPlineno++;
                             // Only the transfer rows add to the totals. RRKFile beneficiary rows
@@ -259,8 +259,8 @@ namespace BLL
                         // and 10 for F/F. The totals use default double formatting, without the
                         // grouping used in the rows. Totals are cleared after each page total and
                         // after each copy's final total.
-                        str4 = "TOTAL                                                                                                                              ".PadRight(133) + this.totalCValue.ToString().PadLeft(13) + this.totalFValue.ToString().PadLeft(10) + "\r\n";
-                        base.WritetoFile(base.lnSameLine, str4);
+                        totalLine = "TOTAL                                                                                                                              ".PadRight(133) + this.totalCValue.ToString().PadLeft(13) + this.totalFValue.ToString().PadLeft(10) + "\r\n";
+                        base.WritetoFile(base.lnSameLine, totalLine);
                         base.WritetoFile(base.lnSameLine, new string('-', 0xab));
                         this.totalFValue = 0.0;
                         this.totalCValue = 0.0;
@@ -290,8 +290,8 @@ namespace BLL
             base.WritetoFile(base.lnSameLine, new string('-', 0xab));
             // This builds the same TOTAL line layout as the end of PrintBody, 133 + 13 + 10
             // characters.
-            string str = "TOTAL                                                                                                                              ".PadRight(133) + this.totalCValue.ToString().PadLeft(13) + this.totalFValue.ToString().PadLeft(10) + "\r\n";
-            base.WritetoFile(base.lnSameLine, str);
+            string totalLine = "TOTAL                                                                                                                              ".PadRight(133) + this.totalCValue.ToString().PadLeft(13) + this.totalFValue.ToString().PadLeft(10) + "\r\n";
+            base.WritetoFile(base.lnSameLine, totalLine);
             base.WritetoFile(base.lnSameLine, new string('-', 0xab));
             // The totals are reset only after they have been printed, so each page total covers
             // only that page's rows.
@@ -463,8 +463,8 @@ namespace BLL
                     // Every field is padded and then cut to a fixed width: client code 13, client
                     // name 29, scrip code 13, scrip name 29, quantity 17, percentage 8 and issue
                     // size 19. With the leading space, each row is 129 characters.
-                    string str8 = " " + Convert.ToString(chCode).Trim().PadRight(13).Substring(0, 13) + Convert.ToString(chClientName).Trim().PadRight(30).Substring(0, 0x1d) + Convert.ToString(scYScripCode).Trim().PadRight(14).Substring(0, 13) + Convert.ToString(scYScripName).Trim().PadRight(30).Substring(0, 0x1d) + Convert.ToString(tradedQty).ToString().PadLeft(0x11).Substring(0, 0x11) + Convert.ToString(percentage).ToString().Trim().PadLeft(8).Substring(0, 8) + Convert.ToString(commencement).ToString().Trim().PadLeft(0x13).Substring(0, 0x13) + "\r\n";
-                    base.WritetoFile(base.lnSameLine, str8);
+                    string rowLine = " " + Convert.ToString(chCode).Trim().PadRight(13).Substring(0, 13) + Convert.ToString(chClientName).Trim().PadRight(30).Substring(0, 0x1d) + Convert.ToString(scYScripCode).Trim().PadRight(14).Substring(0, 13) + Convert.ToString(scYScripName).Trim().PadRight(30).Substring(0, 0x1d) + Convert.ToString(tradedQty).ToString().PadLeft(0x11).Substring(0, 0x11) + Convert.ToString(percentage).ToString().Trim().PadLeft(8).Substring(0, 8) + Convert.ToString(commencement).ToString().Trim().PadLeft(0x13).Substring(0, 0x13) + "\r\n";
+                    base.WritetoFile(base.lnSameLine, rowLine);
                     base.lnPlineno++;
                 }
                 base.WritetoFile(1, new string('-', this.lineWidth) + "\n");
@@ -503,7 +503,7 @@ namespace BLL
                         base.lnPlineno = 10;
                         this.PrintDormantHeading(RunDate, RunTime);
                     }
-                    string str = string.Empty;
+                    string rowLine = string.Empty;
                     string clientCode = lsc.CLIENTCODE;
                     // The client name is the only field that is cut to its width. A longer code,
                     // branch or term code widens that row. Null string fields throw at PadRight or
@@ -516,16 +516,16 @@ namespace BLL
                     string futuresLastDate = lsc.DFUTURESLASTDATE.PadRight(10);
                     // The row is 106 characters when no field overflows: 10 + 30 + 6 + 10 + 10 +
                     // 15 + 10 + 15.
-                    str = string.Format("{0} ", clientCode).PadRight(10);
-                    str = string.Format("{0}{1}", str, clientName);
-                    str = string.Format("{0}{1}", str, bankCode);
-                    str = string.Format("{0}{1}", str, id);
-                    str = string.Format("{0}{1}", str, cashLastDate);
-                    str = string.Format("{0}{1}", str, ncashTotalValue);
-                    str = string.Format("{0}{1}", str, futuresLastDate);
-                    str = string.Format("{0}{1}", str, Convert.ToString(lsc.NFUTURESTOTALVALUE).PadLeft(15));
-                    str = str + Environment.NewLine;
-                    base.WritetoFile(base.lnSameLine, str);
+                    rowLine = string.Format("{0} ", clientCode).PadRight(10);
+                    rowLine = string.Format("{0}{1}", rowLine, clientName);
+                    rowLine = string.Format("{0}{1}", rowLine, bankCode);
+                    rowLine = string.Format("{0}{1}", rowLine, id);
+                    rowLine = string.Format("{0}{1}", rowLine, cashLastDate);
+                    rowLine = string.Format("{0}{1}", rowLine, ncashTotalValue);
+                    rowLine = string.Format("{0}{1}", rowLine, futuresLastDate);
+                    rowLine = string.Format("{0}{1}", rowLine, Convert.ToString(lsc.NFUTURESTOTALVALUE).PadLeft(15));
+                    rowLine = rowLine + Environment.NewLine;
+                    base.WritetoFile(base.lnSameLine, rowLine);
                     base.lnPlineno++;
                 }
                 base.WritetoFile(1, new string('-', this.lineWidth) + "\n");

@@ -212,13 +212,13 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails
                                 // headers, rows and spacer lines before the next break.
                                 this.lnPlineno = 17;
                             }
-                            string str3 = string.Empty;
+                            string headerLine = string.Empty;
                             if (_DelSharesDematCriteria.FormType == Model.FormTypeName.OMDELMCX)
-                                str3 = string.Format("CLIENT CODE:{0} CLIENT NAME: {1}", _listNotionalDeliveryEntity_[0].ClientCode, _listNotionalDeliveryEntity_[0].ClientName);
+                                headerLine = string.Format("CLIENT CODE:{0} CLIENT NAME: {1}", _listNotionalDeliveryEntity_[0].ClientCode, _listNotionalDeliveryEntity_[0].ClientName);
                             else
-                                str3 = string.Format("CLIENT CODE:{0} CLIENT NAME: {1} BR CODE: {2}", _listNotionalDeliveryEntity_[0].ClientCode, _listNotionalDeliveryEntity_[0].ClientName, _listNotionalDeliveryEntity_[0].BrCode);
+                                headerLine = string.Format("CLIENT CODE:{0} CLIENT NAME: {1} BR CODE: {2}", _listNotionalDeliveryEntity_[0].ClientCode, _listNotionalDeliveryEntity_[0].ClientName, _listNotionalDeliveryEntity_[0].BrCode);
 
-                            this.WritetoFile(this.lnSameLine, str3);
+                            this.WritetoFile(this.lnSameLine, headerLine);
                             // The header counts as two lines: the header text itself and the line
                             // break that the first row's output starts after.
                             this.lnPlineno = this.lnPlineno + 2;
@@ -241,15 +241,15 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails
                                 // In non-regular mode every row starts with the condensed-mode
                                 // sequence. A printer that was reset by a page eject then still
                                 // prints the row condensed.
-                                string str4 = tcReportselect != "Regular" ? lcCondensemode : "";
+                                string rowPrefix = tcReportselect != "Regular" ? lcCondensemode : "";
                                 if (lcOperator == "=")
                                 {
-                                    string text4;
+                                    string rowLine;
                                     // Each text column is trimmed, padded, then cut to a fixed
                                     // width, which keeps the '|' separators aligned. For example,
                                     // a scrip code "INFY" becomes "INFY" plus six spaces, and a
                                     // 14-character code is cut to its first 10 characters.
-                                    text4 = str4 + current.ScripCode.Trim().PadRight(11).Substring(0, 10)
+                                    rowLine = rowPrefix + current.ScripCode.Trim().PadRight(11).Substring(0, 10)
                                         + "|" + current.ScripName.Trim().PadRight(21).Substring(0, 20)
                                         + "|" + current.ExchangeName.Trim().PadRight(5).Substring(0, 5)
                                         + "|" + current.BookType.Trim().PadRight(7).Substring(0, 6)
@@ -270,17 +270,17 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails
 
                                     // Each row carries its own CRLF, and the line counter is
                                     // advanced by exactly one per row below.
-                                    text4 += "\r\n";
-                                    this.WritetoFile(this.lnSameLine, text4);
+                                    rowLine += "\r\n";
+                                    this.WritetoFile(this.lnSameLine, rowLine);
                                 }
                                 else
                                 {
-                                    string text4;
+                                    string rowLine;
 
                                     // Without "=" the product code is not printed, and DelQty is
                                     // one character wider (11 instead of 10). This keeps the row
                                     // in line with the wider non-"=" heading.
-                                    text4 = str4 + current.ScripCode.Trim().PadRight(11).Substring(0, 10)
+                                    rowLine = rowPrefix + current.ScripCode.Trim().PadRight(11).Substring(0, 10)
                                             + "|" + current.ScripName.Trim().PadRight(21).Substring(0, 20)
                                             + "|" + current.ExchangeName.Trim().PadRight(5).Substring(0, 5)
                                             + "|" + current.BookType.Trim().PadRight(7).Substring(0, 6)
@@ -298,8 +298,8 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails
                                             + "|" + Convert.ToString(current.Mismatch == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.Mismatch))).Trim().PadLeft(10).Substring(0, 10)
                                             + "|";
 
-                                    text4 += "\r\n";
-                                    this.WritetoFile(this.lnSameLine, text4);
+                                    rowLine += "\r\n";
+                                    this.WritetoFile(this.lnSameLine, rowLine);
                                 }
                                 this.lnPlineno++;
 
@@ -395,9 +395,9 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails
                             }
                             // The scrip block header is followed by two counted lines, the same as
                             // the client header in the client report.
-                            string str3 = string.Format("SCR01P CODE:{0} SCRIP NAME: {1}", _listNotionalDeliveryEntity_[0].ScripCode, _listNotionalDeliveryEntity_[0].ScripName);
+                            string headerLine = string.Format("SCR01P CODE:{0} SCRIP NAME: {1}", _listNotionalDeliveryEntity_[0].ScripCode, _listNotionalDeliveryEntity_[0].ScripName);
 
-                            this.WritetoFile(this.lnSameLine, str3);
+                            this.WritetoFile(this.lnSameLine, headerLine);
                             this.lnPlineno = this.lnPlineno + 2;
 
                             foreach (Model.NotionalProfitLossDerEntity current in _listNotionalDeliveryEntity_)
@@ -412,11 +412,11 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails
                                     this.lnPlineno = 17;
                                 }
 
-                                string str4 = tcReportselect != "Regular" ? lcCondensemode : "";
+                                string rowPrefix = tcReportselect != "Regular" ? lcCondensemode : "";
 
                                 if (lcOperator == "=")
                                 {
-                                    string text4 = str4 + current.ClientCode.Trim().PadRight(11).Substring(0, 10)
+                                    string rowLine = rowPrefix + current.ClientCode.Trim().PadRight(11).Substring(0, 10)
                                             + "|" + current.ClientName.Trim().PadRight(21).Substring(0, 20)
                                             + "|" + current.ExchangeName.Trim().PadRight(5).Substring(0, 5)
                                             + "|" + current.BookType.Trim().PadRight(7).Substring(0, 6)
@@ -434,15 +434,15 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails
                                             + "|" + Convert.ToString(current.ActOutward == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.ActOutward))).Trim().PadLeft(10).Substring(0, 10)
                                             + "|" + Convert.ToString(current.Mismatch == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.Mismatch))).Trim().PadLeft(10).Substring(0, 10)
                                             + "|";
-                                    text4 += "\r\n";
-                                    this.WritetoFile(this.lnSameLine, text4);
+                                    rowLine += "\r\n";
+                                    this.WritetoFile(this.lnSameLine, rowLine);
                                 }
                                 else
                                 {
                                     // This non-"=" row widens the book type to 10 characters
                                     // instead of 6, so its columns differ from the client-wise
                                     // non-"=" row.
-                                    string text4 = str4 + current.ClientCode.Trim().PadRight(11).Substring(0, 10)
+                                    string rowLine = rowPrefix + current.ClientCode.Trim().PadRight(11).Substring(0, 10)
                                             + "|" + current.ClientName.Trim().PadRight(21).Substring(0, 20)
                                             + current.ExchangeName.Trim().PadRight(5).Substring(0, 5)
                                             + "|" + current.BookType.Trim().PadRight(11).Substring(0, 10)
@@ -459,8 +459,8 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails
                                             + "|" + Convert.ToString(current.ActOutward == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.ActOutward))).Trim().PadLeft(10).Substring(0, 10)
                                             + "|" + Convert.ToString(current.Mismatch == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.Mismatch))).Trim().PadLeft(10).Substring(0, 10)
                                             + "|";
-                                    text4 += "\r\n";
-                                    this.WritetoFile(this.lnSameLine, text4);
+                                    rowLine += "\r\n";
+                                    this.WritetoFile(this.lnSameLine, rowLine);
                                 }
 
                                 // Unlike the client report, this loop does not break the page
@@ -555,9 +555,9 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails
                                 this.PrintHeading(_DelSharesDematCriteria);
                                 this.lnPlineno = 17;
                             }
-                            string str3 = string.Format("SCR01P CODE:{0} SCRIP NAME: {1}", _listNotionalDeliveryEntity_[0].COMPCODE, _listNotionalDeliveryEntity_[0].SHORTSCRIP);
+                            string headerLine = string.Format("SCR01P CODE:{0} SCRIP NAME: {1}", _listNotionalDeliveryEntity_[0].COMPCODE, _listNotionalDeliveryEntity_[0].SHORTSCRIP);
 
-                            this.WritetoFile(this.lnSameLine, str3);
+                            this.WritetoFile(this.lnSameLine, headerLine);
                             this.lnPlineno = this.lnPlineno + 2;
 
                             foreach (DelSharesDematEntity current in _listNotionalDeliveryEntity_)
@@ -572,9 +572,9 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails
                                     this.lnPlineno = 17;
                                 }
 
-                                string str4 = tcReportselect != "Regular" ? lcCondensemode : "";
+                                string rowPrefix = tcReportselect != "Regular" ? lcCondensemode : "";
 
-                                string text4 = str4 + current.OOWNCODE.Trim().PadRight(11).Substring(0, 10)
+                                string rowLine = rowPrefix + current.OOWNCODE.Trim().PadRight(11).Substring(0, 10)
                                             + "|" + current.CLIENTNAME.Trim().PadRight(21).Substring(0, 21)
                                             + "|" + current.EXCHCODE.Trim().PadRight(5).Substring(0, 5)
                                             + "|" + current.BOOKTYPE.Trim().PadRight(11).Substring(0, 10)
@@ -588,8 +588,8 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails
                                             + "|" + Convert.ToString(current.RECQTY == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.RECQTY))).Trim().PadLeft(10).Substring(0, 10)
                                             + "|" + Convert.ToString(current.GIVQTY == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.GIVQTY))).Trim().PadLeft(10).Substring(0, 10)
                                             + "|";
-                                text4 += "\r\n";
-                                this.WritetoFile(this.lnSameLine, text4);
+                                rowLine += "\r\n";
+                                this.WritetoFile(this.lnSameLine, rowLine);
 
                                 this.lnPlineno = this.lnPlineno + 1;
                             }
@@ -730,9 +730,9 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails
                                         // earlier than the delivery-shares reports.
                                         this.lnPlineno = 16;
                                     }
-                                    string str3 = string.Empty;
-                                    str3 = string.Format("SCR01P CODE:{0} SCRIP NAME: {1}", _listNotionalDeliveryEntity_[0].CSCRIPCODE, _listNotionalDeliveryEntity_[0].CSCRIPNAME);
-                                    this.WritetoFile(this.lnSameLine, str3);
+                                    string headerLine = string.Empty;
+                                    headerLine = string.Format("SCR01P CODE:{0} SCRIP NAME: {1}", _listNotionalDeliveryEntity_[0].CSCRIPCODE, _listNotionalDeliveryEntity_[0].CSCRIPNAME);
+                                    this.WritetoFile(this.lnSameLine, headerLine);
                                     // The scrip header here counts as one line.
                                     this.lnPlineno = this.lnPlineno + 1;
                                     string OOWNCODE = string.Empty;
@@ -752,12 +752,12 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails
                                             PrintHeading_ClientWise(OptionType);
                                             this.lnPlineno = 16;
                                         }
-                                        string str4 = string.Empty;
+                                        string rowLine = string.Empty;
 
                                         // Every row starts with '|', so the first column lines up
                                         // under the heading's first separator position, not under
                                         // column zero.
-                                        str4 = "|" + current.OOWNCODE.Trim().PadRight(11).Substring(0, 10)
+                                        rowLine = "|" + current.OOWNCODE.Trim().PadRight(11).Substring(0, 10)
                                                 + "|" + current.CCLIENTNAME.Trim().PadRight(20).Substring(0, 20)
                                                 + "|" + Convert.ToString(current.EXCHCODE).Trim().PadRight(5).Substring(0, 5)
                                                 + "|" + Convert.ToString(current.BOOKTYPE).Trim().PadRight(10).Substring(0, 10)
@@ -773,8 +773,8 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails
                                                 + "|" + Convert.ToString(current.NCDSLGIVQTY == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.NCDSLGIVQTY))).Trim().PadLeft(10).Substring(0, 10)
                                                 + "|" + Convert.ToString(current.NPAYTOTAL == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.NPAYTOTAL))).Trim().PadLeft(10).Substring(0, 10)
                                                 + "|";
-                                        str4 += "\r\n";
-                                        this.WritetoFile(this.lnSameLine, str4);
+                                        rowLine += "\r\n";
+                                        this.WritetoFile(this.lnSameLine, rowLine);
                                         this.lnPlineno++;
                                     }
                                     this.WritetoFile(this.lnSameLine, "\r\n");
@@ -822,9 +822,9 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails
                                         this.lnPlineno = 16;
                                     }
 
-                                    string str3 = string.Empty;
-                                    str3 = string.Format("SCR01P CODE:{0} SCRIP NAME: {1}", _listNotionalDeliveryEntity_[0].CSCRIPCODE, _listNotionalDeliveryEntity_[0].CSCRIPNAME);
-                                    this.WritetoFile(this.lnSameLine, str3);
+                                    string headerLine = string.Empty;
+                                    headerLine = string.Format("SCR01P CODE:{0} SCRIP NAME: {1}", _listNotionalDeliveryEntity_[0].CSCRIPCODE, _listNotionalDeliveryEntity_[0].CSCRIPNAME);
+                                    this.WritetoFile(this.lnSameLine, headerLine);
                                     this.lnPlineno = this.lnPlineno + 1;
                                     string OOWNCODE = string.Empty;
 
@@ -842,9 +842,9 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails
                                             this.lnPlineno = 16;
                                         }
 
-                                        string str4 = string.Empty;
+                                        string rowLine = string.Empty;
 
-                                        str4 = "|" + current.OOWNCODE.Trim().PadRight(11).Substring(0, 10)
+                                        rowLine = "|" + current.OOWNCODE.Trim().PadRight(11).Substring(0, 10)
                                                 + "|" + current.CCLIENTNAME.Trim().PadRight(20).Substring(0, 20)
                                                 + "|" + Convert.ToString(current.EXCHCODE).Trim().PadRight(5).Substring(0, 5)
                                                 + "|" + Convert.ToString(current.BOOKTYPE).Trim().PadRight(10).Substring(0, 10)
@@ -860,8 +860,8 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails
                                                 + "|" + Convert.ToString(current.NCDSLGIVQTY == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.NCDSLGIVQTY))).Trim().PadLeft(10).Substring(0, 10)
                                                 + "|" + Convert.ToString(current.NPAYTOTAL == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.NPAYTOTAL))).Trim().PadLeft(10).Substring(0, 10)
                                                 + "|";
-                                        str4 += "\r\n";
-                                        this.WritetoFile(this.lnSameLine, str4);
+                                        rowLine += "\r\n";
+                                        this.WritetoFile(this.lnSameLine, rowLine);
                                         this.lnPlineno++;
                                     }
                                     this.WritetoFile(this.lnSameLine, "\r\n");
@@ -910,18 +910,18 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails
                                         PrintHeading_ClientWise(OptionType);
                                         this.lnPlineno = 16;
                                     }
-                                    string str3 = string.Empty;
+                                    string headerLine = string.Empty;
                                     // The BSE header adds mobile and branch code. The name is
                                     // padded to 40 and the mobile to 12, so both columns align.
                                     // Mobile must not be null.
                                     if (OptionType == "BSE")
-                                        str3 = string.Format("{0}| {1}| {2}| {3}", _listNotionalDeliveryEntity_[0].OOWNCODE, _listNotionalDeliveryEntity_[0].CCLIENTNAME.PadRight(40),
+                                        headerLine = string.Format("{0}| {1}| {2}| {3}", _listNotionalDeliveryEntity_[0].OOWNCODE, _listNotionalDeliveryEntity_[0].CCLIENTNAME.PadRight(40),
                                                _listNotionalDeliveryEntity_[0].Mobile.PadRight(12), _listNotionalDeliveryEntity_[0].BrCode) + Environment.NewLine;
                                     else
-                                        str3 = string.Format("{0}| {1}", _listNotionalDeliveryEntity_[0].OOWNCODE, _listNotionalDeliveryEntity_[0].CCLIENTNAME) + Environment.NewLine;
+                                        headerLine = string.Format("{0}| {1}", _listNotionalDeliveryEntity_[0].OOWNCODE, _listNotionalDeliveryEntity_[0].CCLIENTNAME) + Environment.NewLine;
                                     // The header already ends in Environment.NewLine, so it is
                                     // counted as one line.
-                                    this.WritetoFile(this.lnSameLine, str3);
+                                    this.WritetoFile(this.lnSameLine, headerLine);
                                     this.lnPlineno = this.lnPlineno + 1;
                                     string OOWNCODE = string.Empty;
 
@@ -938,10 +938,10 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails
                                             PrintHeading_ClientWise(OptionType);
                                             this.lnPlineno = 16;
                                         }
-                                        string str4 = string.Empty;
+                                        string rowLine = string.Empty;
                                         // Client-grouped rows print the scrip in the first two
                                         // columns, because the client appears only in the header.
-                                        str4 = "|" + current.CSCRIPCODE.Trim().PadRight(11).Substring(0, 10)
+                                        rowLine = "|" + current.CSCRIPCODE.Trim().PadRight(11).Substring(0, 10)
                                                 + "|" + current.CSCRIPNAME.Trim().PadRight(20).Substring(0, 20)
                                                 + "|" + Convert.ToString(current.EXCHCODE).Trim().PadRight(5).Substring(0, 5)
                                                 + "|" + Convert.ToString(current.BOOKTYPE).Trim().PadRight(10).Substring(0, 10)
@@ -957,8 +957,8 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails
                                                 + "|" + Convert.ToString(current.NCDSLGIVQTY == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.NCDSLGIVQTY))).Trim().PadLeft(10).Substring(0, 10)
                                                 + "|" + Convert.ToString(current.NPAYTOTAL == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.NPAYTOTAL))).Trim().PadLeft(10).Substring(0, 10)
                                                 + "|";
-                                        str4 += "\r\n";
-                                        this.WritetoFile(this.lnSameLine, str4);
+                                        rowLine += "\r\n";
+                                        this.WritetoFile(this.lnSameLine, rowLine);
                                         this.lnPlineno++;
                                     }
                                     this.WritetoFile(this.lnSameLine, "\r\n");
@@ -1005,13 +1005,13 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails
                                         this.lnPlineno = 16;
                                     }
 
-                                    string str3 = string.Empty;
+                                    string headerLine = string.Empty;
                                     if (OptionType == "BSE")
-                                        str3 = string.Format("{0}| {1}| {2}| {3}", _listNotionalDeliveryEntity_[0].OOWNCODE, _listNotionalDeliveryEntity_[0].CCLIENTNAME.PadRight(40),
+                                        headerLine = string.Format("{0}| {1}| {2}| {3}", _listNotionalDeliveryEntity_[0].OOWNCODE, _listNotionalDeliveryEntity_[0].CCLIENTNAME.PadRight(40),
                                                _listNotionalDeliveryEntity_[0].Mobile.PadRight(12), _listNotionalDeliveryEntity_[0].BrCode) + Environment.NewLine;
                                     else
-                                        str3 = string.Format("{0}| {1}", _listNotionalDeliveryEntity_[0].OOWNCODE, _listNotionalDeliveryEntity_[0].CCLIENTNAME) + Environment.NewLine;
-                                    this.WritetoFile(this.lnSameLine, str3);
+                                        headerLine = string.Format("{0}| {1}", _listNotionalDeliveryEntity_[0].OOWNCODE, _listNotionalDeliveryEntity_[0].CCLIENTNAME) + Environment.NewLine;
+                                    this.WritetoFile(this.lnSameLine, headerLine);
                                     this.lnPlineno = this.lnPlineno + 1;
                                     string OOWNCODE = string.Empty;
 
@@ -1029,9 +1029,9 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails
                                             this.lnPlineno = 16;
                                         }
 
-                                        string str4 = string.Empty;
+                                        string rowLine = string.Empty;
 
-                                        str4 = "|" + current.CSCRIPCODE.Trim().PadRight(11).Substring(0, 10)
+                                        rowLine = "|" + current.CSCRIPCODE.Trim().PadRight(11).Substring(0, 10)
                                                         + "|" + current.CSCRIPNAME.Trim().PadRight(20).Substring(0, 20)
                                                         + "|" + Convert.ToString(current.EXCHCODE).Trim().PadRight(5).Substring(0, 5)
                                                         + "|" + Convert.ToString(current.BOOKTYPE).Trim().PadRight(10).Substring(0, 10)
@@ -1047,8 +1047,8 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails
                                                         + "|" + Convert.ToString(current.NCDSLGIVQTY == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.NCDSLGIVQTY))).Trim().PadLeft(10).Substring(0, 10)
                                                         + "|" + Convert.ToString(current.NPAYTOTAL == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.NPAYTOTAL))).Trim().PadLeft(10).Substring(0, 10)
                                                         + "|";
-                                        str4 += "\r\n";
-                                        this.WritetoFile(this.lnSameLine, str4);
+                                        rowLine += "\r\n";
+                                        this.WritetoFile(this.lnSameLine, rowLine);
                                         this.lnPlineno++;
                                     }
                                     this.WritetoFile(this.lnSameLine, "\r\n");

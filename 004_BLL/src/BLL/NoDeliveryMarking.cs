@@ -132,7 +132,7 @@ namespace BLL
 
                 byte[] byteData = Compressor.ConvertFileToByteArr(ResolveDownloadFile(bllBase.getDownloadPath(string.Empty, false), NoDelMarking.Replace(".zip", (""))));
 
-                string str = bllBase.getDownloadPath(bllBase.getFileName());
+                string extractedPath = bllBase.getDownloadPath(bllBase.getFileName());
                 using (MemoryStream ms = new MemoryStream(byteData))
                 {
                     ZipInputStream s = new ZipInputStream(ms);
@@ -153,7 +153,7 @@ namespace BLL
                         Stream zipStream = zf.GetInputStream(entry);
 
                         // Manipulate the output filename here as desired.
-                        string fullZipToPath = Path.Combine(str);
+                        string fullZipToPath = Path.Combine(extractedPath);
 
                         using (FileStream streamWriter = File.Create(fullZipToPath))
                         {
@@ -163,14 +163,14 @@ namespace BLL
                     }
                 }
 
-                byte[] resi = Compressor.ConvertFileToByteArr(str);
-                List<NoDeliveryMarkingMod> data1 = new List<NoDeliveryMarkingMod>();
-                data1 = (List<NoDeliveryMarkingMod>)(Serialization.Server.Deserialize(resi));
+                byte[] resi = Compressor.ConvertFileToByteArr(extractedPath);
+                List<NoDeliveryMarkingMod> markings = new List<NoDeliveryMarkingMod>();
+                markings = (List<NoDeliveryMarkingMod>)(Serialization.Server.Deserialize(resi));
 
                 //removing the duplicated part from the data.
 
                 IEqualityComparer<NoDeliveryMarkingMod> comparer = new ListComparer();
-                List<NoDeliveryMarkingMod> result = data1.Distinct(comparer).ToList();
+                List<NoDeliveryMarkingMod> result = markings.Distinct(comparer).ToList();
 
                 switch (lcOptionName)
                 {
@@ -205,90 +205,90 @@ namespace BLL
                     }
                 }
 
-                for (int i = 0; i < data1.Count; i++)
+                for (int i = 0; i < markings.Count; i++)
                 {
-                    CscripCodeList.Add(data1[i].CSCRIPCODE);
-                    CExchangeList.Add(data1[i].CEXCHANGE);
-                    CBookTypeCodeList.Add(data1[i].CBOOKTYPECODE);
-                    NValAllanList.Add(data1[i].NVALLAN);
+                    CscripCodeList.Add(markings[i].CSCRIPCODE);
+                    CExchangeList.Add(markings[i].CEXCHANGE);
+                    CBookTypeCodeList.Add(markings[i].CBOOKTYPECODE);
+                    NValAllanList.Add(markings[i].NVALLAN);
 
                     switch (lcOptionName)
                     {
                         case "NoDeliveryMarking":
-                            CSellMarginTypeList.Add(data1[i].CNODELIVERY);
+                            CSellMarginTypeList.Add(markings[i].CNODELIVERY);
                             break;
                         case "MtmHavalaRate":
-                            BuyMarginPreValue.Add(data1[i].NBUYERMARGIN);
-                            SellMarginPreValue.Add(data1[i].NSELLERMARGIN);
+                            BuyMarginPreValue.Add(markings[i].NBUYERMARGIN);
+                            SellMarginPreValue.Add(markings[i].NSELLERMARGIN);
                             break;
                         case "MtmMktRate":
-                            ValuePre.Add(data1[i].NHAVALARATE);
-                            BuyMarginPreValue.Add(data1[i].NBUYERMARGIN);
-                            SellMarginPreValue.Add(data1[i].NSELLERMARGIN);
+                            ValuePre.Add(markings[i].NHAVALARATE);
+                            BuyMarginPreValue.Add(markings[i].NBUYERMARGIN);
+                            SellMarginPreValue.Add(markings[i].NSELLERMARGIN);
                             break;
                         case "VolatilityRate":
-                            VolBuyPerList.Add(data1[i].NVOLBUYPER);
-                            ValuePre.Add(data1[i].NHAVALARATE);
-                            BuyMarginPreValue.Add(data1[i].NBUYERMARGIN);
-                            SellMarginPreValue.Add(data1[i].NSELLERMARGIN);
+                            VolBuyPerList.Add(markings[i].NVOLBUYPER);
+                            ValuePre.Add(markings[i].NHAVALARATE);
+                            BuyMarginPreValue.Add(markings[i].NBUYERMARGIN);
+                            SellMarginPreValue.Add(markings[i].NSELLERMARGIN);
                             break;
                     }
 
 
-                    CBookType.Add(data1[i].CBOOKTYPE);
+                    CBookType.Add(markings[i].CBOOKTYPE);
                 }
 
-                List<Model.StringArr> data2 = new List<Model.StringArr>();
+                List<Model.StringArr> columnArrays = new List<Model.StringArr>();
 
-                data2.Add(new StringArr() { strArr = CscripCodeList });
-                data2.Add(new StringArr() { strArr = CExchangeList });
-                data2.Add(new StringArr() { strArr = CBookTypeCodeList });
-                data2.Add(new StringArr() { IntArr = NValAllanList });
+                columnArrays.Add(new StringArr() { strArr = CscripCodeList });
+                columnArrays.Add(new StringArr() { strArr = CExchangeList });
+                columnArrays.Add(new StringArr() { strArr = CBookTypeCodeList });
+                columnArrays.Add(new StringArr() { IntArr = NValAllanList });
 
                 switch (lcOptionName)
                 {
                     case "NoDeliveryMarking":
-                        data2.Add(new StringArr() { strArr = CSellMarginTypeList });
+                        columnArrays.Add(new StringArr() { strArr = CSellMarginTypeList });
                         break;
                     case "MtmHavalaRate":
-                        data2.Add(new StringArr() { doublearr = BuyMarginPreValue });
-                        data2.Add(new StringArr() { doublearr = SellMarginPreValue });
+                        columnArrays.Add(new StringArr() { doublearr = BuyMarginPreValue });
+                        columnArrays.Add(new StringArr() { doublearr = SellMarginPreValue });
 
                         break;
                     case "MtmMktRate":
-                        data2.Add(new StringArr() { doublearr = ValuePre });
-                        data2.Add(new StringArr() { doublearr = BuyMarginPreValue });
-                        data2.Add(new StringArr() { doublearr = SellMarginPreValue });
+                        columnArrays.Add(new StringArr() { doublearr = ValuePre });
+                        columnArrays.Add(new StringArr() { doublearr = BuyMarginPreValue });
+                        columnArrays.Add(new StringArr() { doublearr = SellMarginPreValue });
 
                         break;
                     case "VolatilityRate":
-                        data2.Add(new StringArr() { doublearr = VolBuyPerList });
-                        data2.Add(new StringArr() { doublearr = ValuePre });
-                        data2.Add(new StringArr() { doublearr = BuyMarginPreValue });
-                        data2.Add(new StringArr() { doublearr = SellMarginPreValue });
+                        columnArrays.Add(new StringArr() { doublearr = VolBuyPerList });
+                        columnArrays.Add(new StringArr() { doublearr = ValuePre });
+                        columnArrays.Add(new StringArr() { doublearr = BuyMarginPreValue });
+                        columnArrays.Add(new StringArr() { doublearr = SellMarginPreValue });
 
                         break;
                 }
-                data2.Add(new StringArr() { strArr = CBookType });
+                columnArrays.Add(new StringArr() { strArr = CBookType });
 
                 switch (lcOptionName)
                 {
                     case "NoDeliveryMarking":
-                        savemessage = new DAL.dalNoDeliveryMarking(CurrUserObj).UpdateNoDeliMark(data2[0].strArr.ToArray(), data2[1].strArr.ToArray(),
-                            data2[2].strArr.ToArray(), data2[3].IntArr.ToArray(),data2[4].strArr.ToArray());
+                        savemessage = new DAL.dalNoDeliveryMarking(CurrUserObj).UpdateNoDeliMark(columnArrays[0].strArr.ToArray(), columnArrays[1].strArr.ToArray(),
+                            columnArrays[2].strArr.ToArray(), columnArrays[3].IntArr.ToArray(),columnArrays[4].strArr.ToArray());
                         break;
                     case "MtmHavalaRate":
-                        savemessage = new DAL.dalNoDeliveryMarking(CurrUserObj).UpdateDailymarginRate(data2[0].strArr.ToArray(), data2[1].strArr.ToArray(),
-                            data2[2].strArr.ToArray(), data2[3].IntArr.ToArray(), data2[4].doublearr.ToArray(), data2[5].doublearr.ToArray());
+                        savemessage = new DAL.dalNoDeliveryMarking(CurrUserObj).UpdateDailymarginRate(columnArrays[0].strArr.ToArray(), columnArrays[1].strArr.ToArray(),
+                            columnArrays[2].strArr.ToArray(), columnArrays[3].IntArr.ToArray(), columnArrays[4].doublearr.ToArray(), columnArrays[5].doublearr.ToArray());
                         break;
                     case "MtmMktRate":
-                        savemessage = new DAL.dalNoDeliveryMarking(CurrUserObj).UpdateHavalaMktRate(data2[0].strArr.ToArray(), data2[1].strArr.ToArray(),
-                            data2[2].strArr.ToArray(), data2[3].IntArr.ToArray(), data2[4].doublearr.ToArray(), data2[5].doublearr.ToArray(), data2[6].doublearr.ToArray());
+                        savemessage = new DAL.dalNoDeliveryMarking(CurrUserObj).UpdateHavalaMktRate(columnArrays[0].strArr.ToArray(), columnArrays[1].strArr.ToArray(),
+                            columnArrays[2].strArr.ToArray(), columnArrays[3].IntArr.ToArray(), columnArrays[4].doublearr.ToArray(), columnArrays[5].doublearr.ToArray(), columnArrays[6].doublearr.ToArray());
                         break;
                     case "VolatilityRate":
-                        savemessage = new DAL.dalNoDeliveryMarking(CurrUserObj).UpdateVolatilityRate(data2[0].strArr.ToArray(), data2[1].strArr.ToArray(),
-                            data2[2].strArr.ToArray(), data2[3].IntArr.ToArray(), data2[4].doublearr.ToArray(), data2[5].doublearr.ToArray(), data2[6].doublearr.ToArray(),
-                            data2[7].doublearr.ToArray());
+                        savemessage = new DAL.dalNoDeliveryMarking(CurrUserObj).UpdateVolatilityRate(columnArrays[0].strArr.ToArray(), columnArrays[1].strArr.ToArray(),
+                            columnArrays[2].strArr.ToArray(), columnArrays[3].IntArr.ToArray(), columnArrays[4].doublearr.ToArray(), columnArrays[5].doublearr.ToArray(), columnArrays[6].doublearr.ToArray(),
+                            columnArrays[7].doublearr.ToArray());
                         break;
                 }
 

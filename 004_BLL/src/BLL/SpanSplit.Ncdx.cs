@@ -17,8 +17,8 @@ namespace BLL
 			{
 				checked
 				{
-					XmlNodeList xpath = (XmlNodeList)null;
-					XmlNode xpath2 = (XmlNode)null;
+					XmlNodeList xpath = null;
+					XmlNode xpath2 = null;
 					xpath = moXmlDocument_NCDX.SelectNodes(StringTable.Get(720700));
 					IEnumerator enumerator = xpath.GetEnumerator();
 					try
@@ -27,7 +27,7 @@ namespace BLL
 						{
 							XmlNode xmlNode = (XmlNode)enumerator.Current;
 							xpath2 = xmlNode;
-							XmlNode xmlNode2 = (XmlNode)null;
+							XmlNode xmlNode2 = null;
 							string text = null;
 							string text2 = null;
 							// text and text2 are read once per outer node and repeated on every
@@ -35,7 +35,7 @@ namespace BLL
 							xmlNode2 = xpath2.SelectSingleNode(StringTable.Get(720615));
 							text = xmlNode2[StringTable.Get(720626)].InnerText;
 							text2 = StringTable.Get(34794) + xmlNode2[StringTable.Get(720635)].InnerText;
-							XmlNodeList xmlNodeList = (XmlNodeList)null;
+							XmlNodeList xmlNodeList = null;
 							XmlNode xmlNode3 = null;
 							xmlNodeList = xpath2.SelectNodes(StringTable.Get(720797));
 							IEnumerator enumerator2 = xmlNodeList.GetEnumerator();
@@ -47,7 +47,7 @@ namespace BLL
 									xmlNode3 = xmlNode4;
 									string text3 = null;
 									text3 = StringTable.Get(34794) + xmlNode3[StringTable.Get(720665)].InnerText;
-									XmlNodeList xmlNodeList2 = (XmlNodeList)null;
+									XmlNodeList xmlNodeList2 = null;
 									XmlNode xmlNode5 = null;
 									xmlNodeList2 = xmlNode3.SelectNodes(StringTable.Get(720810));
 									IEnumerator enumerator3 = xmlNodeList2.GetEnumerator();
@@ -72,16 +72,16 @@ namespace BLL
 											value = value + StringTable.Get(34794) + xmlNode5[StringTable.Get(720680)].InnerText;
 											XmlNode xmlNode7 = xmlNode5.SelectSingleNode(StringTable.Get(720670));
 											value += StringTable.Get(34794);
-											int num = 0;
-											while (num <= xmlNode7.ChildNodes.Count - 1)
+											int childIndex = 0;
+											while (childIndex <= xmlNode7.ChildNodes.Count - 1)
 											{
 												// Child 0 is skipped. Every later child's inner XML
 												// is appended, each followed by a separator.
-												if (num > 0)
+												if (childIndex > 0)
 												{
-													value = value + xmlNode7.ChildNodes.Item(num).InnerXml + StringTable.Get(34794);
+													value = value + xmlNode7.ChildNodes.Item(childIndex).InnerXml + StringTable.Get(34794);
 												}
-												num++;
+												childIndex++;
 											}
 											value += StringTable.Get(720675);
 											XmlNodeList xmlNodeList3 = null;
@@ -274,10 +274,10 @@ namespace BLL
 									string text = string.Empty;
 									// A non-numeric value throws a FormatException, which ends the
 									// whole thread through the catch block.
-									int num = Convert.ToInt32(xmlNode2[StringTable.Get(721446)][StringTable.Get(721455)].InnerText);
+									int nodeNumber = Convert.ToInt32(xmlNode2[StringTable.Get(721446)][StringTable.Get(721455)].InnerText);
 									string text2 = xmlNode2[StringTable.Get(721446)][StringTable.Get(721312)].InnerText;
 									string text3 = xmlNode2[StringTable.Get(721317)][StringTable.Get(721144)].InnerText;
-									XmlNodeList xmlNodeList2 = (XmlNodeList)null;
+									XmlNodeList xmlNodeList2 = null;
 									xmlNodeList2 = xmlNode.SelectNodes(StringTable.Get(721460));
 									IEnumerator enumerator3 = xmlNodeList2.GetEnumerator();
 									try
@@ -285,15 +285,15 @@ namespace BLL
 										while (enumerator3.MoveNext())
 										{
 											XmlNode xmlNode3 = (XmlNode)enumerator3.Current;
-											// Only the first node whose number equals num is used,
+											// Only the first node whose number equals nodeNumber is used,
 											// because the loop breaks after it.
-											if (Convert.ToInt32(xmlNode3[StringTable.Get(721455)].InnerText) == num)
+											if (Convert.ToInt32(xmlNode3[StringTable.Get(721455)].InnerText) == nodeNumber)
 											{
 												XmlNodeList xmlNodeList3 = null;
 												xmlNodeList3 = moXmlDocument_NCDX.SelectNodes(StringTable.Get(720518));
-												ArrayList arrayList = new ArrayList();
-												string text4 = xmlNode3[StringTable.Get(721491)].InnerText;
-												string text5 = xmlNode3[StringTable.Get(721498)].InnerText;
+												ArrayList dates = new ArrayList();
+												string rangeStart = xmlNode3[StringTable.Get(721491)].InnerText;
+												string rangeEnd = xmlNode3[StringTable.Get(721498)].InnerText;
 												IEnumerator enumerator4 = xmlNodeList3.GetEnumerator();
 												try
 												{
@@ -308,12 +308,12 @@ namespace BLL
 																while (enumerator5.MoveNext())
 																{
 																	XmlNode xmlNode5 = (XmlNode)enumerator5.Current;
-																	string text6 = xmlNode5[StringTable.Get(720665)].InnerText;
-																	// arrayList is never cleared between matching nodes.
+																	string date = xmlNode5[StringTable.Get(720665)].InnerText;
+																	// dates is never cleared between matching nodes.
 																	// If a second node matches text2, its dates are
 																	// added after the earlier ones and all of them are
 																	// paired again.
-																	arrayList.Add(text6);
+																	dates.Add(date);
 																}
 															}
 															finally
@@ -324,42 +324,42 @@ namespace BLL
 																	disposable.Dispose();
 																}
 															}
-															int num2 = 0;
-															string text7 = string.Empty;
+															int firstIndex = 0;
+															string firstDate = string.Empty;
 															// Pair numbering restarts at 1 for each node that
 															// matches text2.
-															int num3 = 1;
+															int pairNumber = 1;
 															// This forms every pair (i, j) with i < j, in
 															// document order. For example, dates A, B and C that
 															// are all in range give (A,B,1), (A,C,2) and
 															// (B,C,3).
-															while (num2 < arrayList.Count)
+															while (firstIndex < dates.Count)
 															{
 																// An empty list writes no pairs for this node.
-																text7 = arrayList[num2].ToString();
-																int num4 = num2 + 1;
-																while (num4 <= arrayList.Count - 1)
+																firstDate = dates[firstIndex].ToString();
+																int secondIndex = firstIndex + 1;
+																while (secondIndex <= dates.Count - 1)
 																{
 																	// Only the first date of a pair is checked against
 																	// the range. The second date can fall outside it.
 																	// Convert.ToDateTime parses with the current
 																	// culture, and a value it cannot parse throws and
 																	// ends the thread.
-																	if (Convert.ToDateTime(text7) >= Convert.ToDateTime(text4) && Convert.ToDateTime(text7) <= Convert.ToDateTime(text5))
+																	if (Convert.ToDateTime(firstDate) >= Convert.ToDateTime(rangeStart) && Convert.ToDateTime(firstDate) <= Convert.ToDateTime(rangeEnd))
 																	{
 																		string value = text2;
 																		value = value + StringTable.Get(34794) + text3;
-																		value = value + StringTable.Get(34794) + text7;
-																		value = value + StringTable.Get(34794) + arrayList[num4].ToString();
-																		value = value + StringTable.Get(34794) + Conversions.ToString(num3);
+																		value = value + StringTable.Get(34794) + firstDate;
+																		value = value + StringTable.Get(34794) + dates[secondIndex].ToString();
+																		value = value + StringTable.Get(34794) + Conversions.ToString(pairNumber);
 																		value += StringTable.Get(34794);
 																		moSpreadThread_NCDX_StreamWriter.WriteLine(value);
-																		num3++;
+																		pairNumber++;
 																	}
-																	num4++;
+																	secondIndex++;
 																}
-																num2++;
-																if (num2 >= arrayList.Count)
+																firstIndex++;
+																if (firstIndex >= dates.Count)
 																{
 																	break;
 																}

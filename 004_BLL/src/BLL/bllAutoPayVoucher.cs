@@ -23,25 +23,25 @@ public class bllAutoPayVoucher : BllDisposable
 		dalAutoPayVoucher dalAutoPayVoucher = new dalAutoPayVoucher(CurrUserObj);
 		byte[] buffer = Compressor.ConvertFileToByteArr(GetDownloadFilePath(tcXmlFile));
 		byte[] uncompressByteArray = Compressor.getUncompressByteArray(buffer);
-		List<ListContainer> list = Server.Deserialize(uncompressByteArray) as List<ListContainer>;
-		List<ModAutoPayVoucher> tlPayAutoVouchers = Server.Deserialize(Compressor.getUncompressByteArray(list[0].ListItem)) as List<ModAutoPayVoucher>;
-		List<DefaultBankDetails> list2 = Server.Deserialize(Compressor.getUncompressByteArray(list[1].ListItem)) as List<DefaultBankDetails>;
-		List<DefaultBankDetails> list3 = Server.Deserialize(Compressor.getUncompressByteArray(list[2].ListItem)) as List<DefaultBankDetails>;
-		string text = string.Empty;
-		string text2 = string.Empty;
+		List<ListContainer> containers = Server.Deserialize(uncompressByteArray) as List<ListContainer>;
+		List<ModAutoPayVoucher> tlPayAutoVouchers = Server.Deserialize(Compressor.getUncompressByteArray(containers[0].ListItem)) as List<ModAutoPayVoucher>;
+		List<DefaultBankDetails> clientBankDetails = Server.Deserialize(Compressor.getUncompressByteArray(containers[1].ListItem)) as List<DefaultBankDetails>;
+		List<DefaultBankDetails> bankDetails = Server.Deserialize(Compressor.getUncompressByteArray(containers[2].ListItem)) as List<DefaultBankDetails>;
+		string clientBankFile = string.Empty;
+		string bankFile = string.Empty;
 		DataTable dt = new DataTable();
-		if (list2 == null)
+		if (clientBankDetails == null)
 		{
-			list2 = new List<DefaultBankDetails>();
+			clientBankDetails = new List<DefaultBankDetails>();
 		}
-		if (list3 == null)
+		if (bankDetails == null)
 		{
-			list3 = new List<DefaultBankDetails>();
-			list3.Add(new DefaultBankDetails
+			bankDetails = new List<DefaultBankDetails>();
+			bankDetails.Add(new DefaultBankDetails
 			{
 				BankName = "Own Account"
 			});
-			list3.Add(new DefaultBankDetails
+			bankDetails.Add(new DefaultBankDetails
 			{
 				BankName = "Client Acc"
 			});
@@ -50,42 +50,42 @@ public class bllAutoPayVoucher : BllDisposable
 		{
 			tcCliTransferfile = GetDownloadFilePath(tcCliTransferfile);
 		}
-		dt = XmlFileWriter.ListToDataTable(list2);
+		dt = XmlFileWriter.ListToDataTable(clientBankDetails);
 		dt.TableName = "Table2";
 		dt.Columns["IntDisvar1"].ColumnName = "BANK_NAME";
 		dt.Columns["recodtrf_branchman_intrbcode"].ColumnName = "BANK_CODE";
 		dt.Columns["recodtrf_cashman_vchcsecode"].ColumnName = "CASH_CODE";
 		dt.Columns["CHQ_AUTO_PICK"].ColumnName = "AUTO_CHQ_PICK";
 		dt.Columns["CHQ_AUTO_PDC_PICK"].ColumnName = "AUTO_CHQ_PDC_PICK";
-		text = $"{bllBase.getDownloadPath()}CLIENT_BANK_DETAILS{Guid.NewGuid().ToString()}.XML";
-		dt.WriteXml(text, XmlWriteMode.WriteSchema);
-		dt = XmlFileWriter.ListToDataTable(list3);
+		clientBankFile = $"{bllBase.getDownloadPath()}CLIENT_BANK_DETAILS{Guid.NewGuid().ToString()}.XML";
+		dt.WriteXml(clientBankFile, XmlWriteMode.WriteSchema);
+		dt = XmlFileWriter.ListToDataTable(bankDetails);
 		dt.TableName = "Table1";
 		dt.Columns["IntDisvar1"].ColumnName = "BANK_NAME";
 		dt.Columns["recodtrf_branchman_intrbcode"].ColumnName = "BANK_CODE";
 		dt.Columns["recodtrf_cashman_vchcsecode"].ColumnName = "CASH_CODE";
-		text2 = $"{bllBase.getDownloadPath("")}BANK_DETAILS{Guid.NewGuid().ToString()}.XML";
-		dt.WriteXml(text2, XmlWriteMode.WriteSchema);
-		string tcXmlFile2 = "PAYAUTO_" + bllBase.getFileName();
+		bankFile = $"{bllBase.getDownloadPath("")}BANK_DETAILS{Guid.NewGuid().ToString()}.XML";
+		dt.WriteXml(bankFile, XmlWriteMode.WriteSchema);
+		string payAutoXmlFile = "PAYAUTO_" + bllBase.getFileName();
 		dt = XmlFileWriter.ListToDataTable(tlPayAutoVouchers);
 		dt.Columns["CBRCODE"].ColumnName = "RESULT";
-		XmlFileWriter.DataTableToXml(dt, tcXmlFile2, true);
-		DataTable paymentImportDetails = dalAutoPayVoucher.Payautosave(tdVoucherdate, tdStartdate, tcXmlFile2 + ".XML", tcSeriescode, tcSeriestag, tcNarrationline1, tcNarrationline2, tcNarrationline3, tcNarrationline4, tcCashbankcode, tcExchangecode, tnCqddno, tlAutoBankpickup, text, text2, tnRtgsgeneratechequeno, tcCliTransferfile, tnProducbreakup, tnPaymentpurpose);
-		byte[] array = null;
+		XmlFileWriter.DataTableToXml(dt, payAutoXmlFile, true);
+		DataTable paymentImportDetails = dalAutoPayVoucher.Payautosave(tdVoucherdate, tdStartdate, payAutoXmlFile + ".XML", tcSeriescode, tcSeriestag, tcNarrationline1, tcNarrationline2, tcNarrationline3, tcNarrationline4, tcCashbankcode, tcExchangecode, tnCqddno, tlAutoBankpickup, clientBankFile, bankFile, tnRtgsgeneratechequeno, tcCliTransferfile, tnProducbreakup, tnPaymentpurpose);
+		byte[] fileBytes = null;
 		if (paymentImportDetails != null && paymentImportDetails.Rows.Count > 0 && File.Exists(paymentImportDetails.Rows[0]["Filepath"].ToString()))
 		{
-			array = new BLLClientLedger(CurrUserObj).ConvertFileToByteArr(paymentImportDetails.Rows[0]["Filepath"].ToString());
+			fileBytes = new BLLClientLedger(CurrUserObj).ConvertFileToByteArr(paymentImportDetails.Rows[0]["Filepath"].ToString());
 		}
 		clsZipFile result = new clsZipFile();
-		result.ZipStream = array;
+		result.ZipStream = fileBytes;
 		dalAutoPayVoucher.Dispose();
 		dalAutoPayVoucher = null;
 		buffer = null;
 		uncompressByteArray = null;
-		DisposeGenericList(ref list);
+		DisposeGenericList(ref containers);
 		DisposeGenericList(ref tlPayAutoVouchers);
-		DisposeGenericList(ref list2);
-		DisposeGenericList(ref list3);
+		DisposeGenericList(ref clientBankDetails);
+		DisposeGenericList(ref bankDetails);
 		return result;
 	}
 
@@ -94,11 +94,11 @@ public class bllAutoPayVoucher : BllDisposable
 		new dalLDClassLibrary(CurrUserObj).OptionHistory("BLL.bllAutoPayVoucher.payauto", "bllAutoPayVoucher - Log :" + Convert.ToString(SeariesCode));
 		byte[] buffer = Compressor.ConvertFileToByteArr(GetDownloadFilePath(tcFileName));
 		byte[] uncompressByteArray = Compressor.getUncompressByteArray(buffer);
-		List<ModAutoPayVoucher> list = Server.Deserialize(uncompressByteArray) as List<ModAutoPayVoucher>;
-		clsZipFile result = GeneratePayAutoVoucherRTGSFile(SeariesCode, VouchNo, VouchDate, BankCode, Exchange, ChequNo, list, out ResultVal);
+		List<ModAutoPayVoucher> vouchers = Server.Deserialize(uncompressByteArray) as List<ModAutoPayVoucher>;
+		clsZipFile result = GeneratePayAutoVoucherRTGSFile(SeariesCode, VouchNo, VouchDate, BankCode, Exchange, ChequNo, vouchers, out ResultVal);
 		buffer = null;
 		uncompressByteArray = null;
-		DisposeGenericList(ref list);
+		DisposeGenericList(ref vouchers);
 		return result;
 	}
 
@@ -106,53 +106,52 @@ public class bllAutoPayVoucher : BllDisposable
 	{
 		FileStream fileStream = null;
 		StreamWriter streamWriter = null;
-		string text = DateTime.Now.ToString("dd-MM-yyyy-hh-mm-ss") + ".Resultdata";
-		fileStream = new FileStream(bllBase.getDownloadPath("") + text, FileMode.OpenOrCreate, FileAccess.ReadWrite);
+		string resultFileName = DateTime.Now.ToString("dd-MM-yyyy-hh-mm-ss") + ".Resultdata";
+		fileStream = new FileStream(bllBase.getDownloadPath("") + resultFileName, FileMode.OpenOrCreate, FileAccess.ReadWrite);
 		streamWriter = new StreamWriter(fileStream);
 		foreach (ModAutoPayVoucher tlPayAutoVoucher in tlPayAutoVouchers)
 		{
 			tnVoucherno++;
-			string text2 = string.Format("{0}{1}", tcSeriescode.PadRight(5, ' '), tnVoucherno.ToString().PadLeft(7, '0'));
-			tlPayAutoVoucher.CVOUCHERNO = text2;
-			string text3 = text2 + "μ";
-			text3 = text3 + tdVoucherdate.ToString("ddMMyyyy") + "μ";
-			text3 = text3 + tcBankcode + "μ";
-			text3 = text3 + tcExchange + "μ";
-			text3 = text3 + tlPayAutoVoucher.CBRCODE + "μ";
-			string text4 = text3 + tnChequeno++ + "μ";
-			text3 = text4 + Math.Abs(tlPayAutoVoucher.NVOUAMOUNT) + "μ";
-			text3 += "N/A";
-			text3 += "μN/A";
-			text3 = text3 + tlPayAutoVoucher.CCLIENTCODE + "μ";
-			text3 = text3 + Math.Abs(tlPayAutoVoucher.NVOUAMOUNT) + "μ";
-			text3 += "NEFT";
-			text3 = text3 + tlPayAutoVoucher.CNARRAT1 + "μ";
-			text3 = text3 + tlPayAutoVoucher.CNARRAT2 + "μ";
-			text3 = text3 + tlPayAutoVoucher.CNARRAT3 + "μ";
-			text3 = text3 + tlPayAutoVoucher.CNARRAT4 + "μ";
-			text3 += "Y";
-			text3 += "Y";
-			text3 += "μ";
-			text3 += "μ";
-			text3 += "μ";
-			text3 += "μ";
-			text3 += "Y";
-			text3 += "μ";
-			text3 += "Y";
-			text3 += "N";
-			text3 += "N";
-			text3 += "N";
-			streamWriter.WriteLine(text3);
+			string voucherNumber = string.Format("{0}{1}", tcSeriescode.PadRight(5, ' '), tnVoucherno.ToString().PadLeft(7, '0'));
+			tlPayAutoVoucher.CVOUCHERNO = voucherNumber;
+			string line = voucherNumber + "μ";
+			line = line + tdVoucherdate.ToString("ddMMyyyy") + "μ";
+			line = line + tcBankcode + "μ";
+			line = line + tcExchange + "μ";
+			line = line + tlPayAutoVoucher.CBRCODE + "μ";
+			line = line + tnChequeno++ + "μ" + Math.Abs(tlPayAutoVoucher.NVOUAMOUNT) + "μ";
+			line += "N/A";
+			line += "μN/A";
+			line = line + tlPayAutoVoucher.CCLIENTCODE + "μ";
+			line = line + Math.Abs(tlPayAutoVoucher.NVOUAMOUNT) + "μ";
+			line += "NEFT";
+			line = line + tlPayAutoVoucher.CNARRAT1 + "μ";
+			line = line + tlPayAutoVoucher.CNARRAT2 + "μ";
+			line = line + tlPayAutoVoucher.CNARRAT3 + "μ";
+			line = line + tlPayAutoVoucher.CNARRAT4 + "μ";
+			line += "Y";
+			line += "Y";
+			line += "μ";
+			line += "μ";
+			line += "μ";
+			line += "μ";
+			line += "Y";
+			line += "μ";
+			line += "Y";
+			line += "N";
+			line += "N";
+			line += "N";
+			streamWriter.WriteLine(line);
 		}
 		streamWriter.Close();
 		fileStream.Close();
 		string tcFileName = "AutoClientPayment1.DAT";
 		int b = 0;
 		List<PayDetFundTransBankSel> tlPaymentImport = null;
-		DataTable dt = new DALPaymentImport(CurrUserObj).CopytoServer(text, bllCommon.filedirectory(CurrUserObj), tcFileName, out b, bllBase.getDownloadPath("") + text, tlPaymentImport);
+		DataTable dt = new DALPaymentImport(CurrUserObj).CopytoServer(resultFileName, bllCommon.filedirectory(CurrUserObj), tcFileName, out b, bllBase.getDownloadPath("") + resultFileName, tlPaymentImport);
 		EnumerableRowCollection<DataRow> source = dt.AsEnumerable();
-		int num = source.Where((DataRow y) => y.Field<short>("INTCRDR") == 0).Count();
-		if (num > 0)
+		int errorCount = source.Where((DataRow y) => y.Field<short>("INTCRDR") == 0).Count();
+		if (errorCount > 0)
 		{
 			foreach (var group in source.GroupBy((DataRow y) => y.Field<string>("CVOUCHERNO")))
 			{
@@ -173,9 +172,9 @@ public class bllAutoPayVoucher : BllDisposable
 		}
 		else
 		{
-			foreach (ModAutoPayVoucher tlPayAutoVoucher2 in tlPayAutoVouchers)
+			foreach (ModAutoPayVoucher tlPayAutoVoucher in tlPayAutoVouchers)
 			{
-				tlPayAutoVoucher2.CSTATUS = "All Data Imported SuccessFully...";
+				tlPayAutoVoucher.CSTATUS = "All Data Imported SuccessFully...";
 			}
 			lcResultval = "All Data Imported SuccessFully...";
 		}
@@ -189,21 +188,21 @@ public class bllAutoPayVoucher : BllDisposable
 		byte[] buffer = Compressor.ConvertFileToByteArr(GetDownloadFilePath(tcBranchFile));
 		byte[] uncompressByteArray = Compressor.getUncompressByteArray(buffer);
 		List<GetBranchMaster> tclBranch = Server.Deserialize(uncompressByteArray) as List<GetBranchMaster>;
-		DataTable dataTable = XmlFileWriter.ListToDataTable(tclBranch);
-		dataTable.TableName = "Table";
-		dataTable.Columns["BRMCSYSKEY"].ColumnName = "TAXBRNCODE";
-		dataTable.Columns["INVADDR"].ColumnName = "BRANCH_ADDRESS";
-		dataTable.AcceptChanges();
+		DataTable branchTable = XmlFileWriter.ListToDataTable(tclBranch);
+		branchTable.TableName = "Table";
+		branchTable.Columns["BRMCSYSKEY"].ColumnName = "TAXBRNCODE";
+		branchTable.Columns["INVADDR"].ColumnName = "BRANCH_ADDRESS";
+		branchTable.AcceptChanges();
 		tcBranchFile = $"{bllBase.getDownloadPath()}Branch{Guid.NewGuid().ToString()}.XML";
-		dataTable.WriteXml(tcBranchFile, XmlWriteMode.WriteSchema);
-		DataTable dataTable2 = new dalAutoPayVoucher(CurrUserObj).payauto(tdVoucherdate, tdEffectivedate, tdLastdate, tnDatasessionid, tnIgnoreamount, tcSeriescode, tcBackend, tnSeriescorrelate, tcExchangecode, tcBooktype, tcBooktypecode, tnSettlement, tnSettleselect, tnVoucherno, tcCqddno, tcClientcategory, tcBankcode, tnIncludefobal, tcBranchFile, tnClearbalance, tnIncludemargin, tnEntirebank, tcClientbankcode, tcNarrationline1, tcNarrationline2, tcNarrationline3, tcNarrationline4, tcCashsettlementfilter, tnEntireOperation, tcOperationcode, tnIgnoreAdhoc, tnProducbreakup, tnIgnoreNriclient, tnNRILogic, tnIgnoresebimtf);
+		branchTable.WriteXml(tcBranchFile, XmlWriteMode.WriteSchema);
+		DataTable payments = new dalAutoPayVoucher(CurrUserObj).payauto(tdVoucherdate, tdEffectivedate, tdLastdate, tnDatasessionid, tnIgnoreamount, tcSeriescode, tcBackend, tnSeriescorrelate, tcExchangecode, tcBooktype, tcBooktypecode, tnSettlement, tnSettleselect, tnVoucherno, tcCqddno, tcClientcategory, tcBankcode, tnIncludefobal, tcBranchFile, tnClearbalance, tnIncludemargin, tnEntirebank, tcClientbankcode, tcNarrationline1, tcNarrationline2, tcNarrationline3, tcNarrationline4, tcCashsettlementfilter, tnEntireOperation, tcOperationcode, tnIgnoreAdhoc, tnProducbreakup, tnIgnoreNriclient, tnNRILogic, tnIgnoresebimtf);
 		if (bllBase.WriteXmlFlag())
 		{
-			XmlFileWriter.DataTableToXml(dataTable2, "AUTO_CLIENT_PAYMENT.XML", true);
+			XmlFileWriter.DataTableToXml(payments, "AUTO_CLIENT_PAYMENT.XML", true);
 		}
 		lcFirstex = getDefaultExchangeCode(tcExchangecode, out lcSecondex);
-		clsZipFile result = Compressor.Execute(FillAutoPayVoucher(dataTable2));
-		DisposeDataTable(ref dataTable2);
+		clsZipFile result = Compressor.Execute(FillAutoPayVoucher(payments));
+		DisposeDataTable(ref payments);
 		return result;
 	}
 
@@ -222,85 +221,85 @@ public class bllAutoPayVoucher : BllDisposable
 	private string getDefaultExchangeCode(string lcExchangeCode, out string lcExchangeCodeCM)
 	{
 		DataSet exchangeDetails = new dalLDClassLibrary(CurrUserObj).GetExchangeDetails(0, 2);
-		DataTable dataTable = exchangeDetails.Tables[0];
-		int num = 1;
-		string text = string.Empty;
+		DataTable exchangeTable = exchangeDetails.Tables[0];
+		int lnDefaultIndex = 1;
+		string lcDefaultExchange = string.Empty;
 		lcExchangeCodeCM = string.Empty;
-		for (int i = 0; i <= dataTable.Rows.Count - 1; i++)
+		for (int i = 0; i <= exchangeTable.Rows.Count - 1; i++)
 		{
-			if (Convert.ToString(dataTable.Rows[i]["DEFEXCHANGE"]).Trim() != "0")
+			if (Convert.ToString(exchangeTable.Rows[i]["DEFEXCHANGE"]).Trim() != "0")
 			{
-				switch (num)
+				switch (lnDefaultIndex)
 				{
 				case 1:
-					text = dataTable.Rows[i]["EXCHANGECODE"].ToString();
+					lcDefaultExchange = exchangeTable.Rows[i]["EXCHANGECODE"].ToString();
 					break;
 				case 2:
-					lcExchangeCodeCM = dataTable.Rows[i]["EXCHANGECODE"].ToString();
+					lcExchangeCodeCM = exchangeTable.Rows[i]["EXCHANGECODE"].ToString();
 					break;
 				}
-				num++;
+				lnDefaultIndex++;
 			}
 		}
-		DisposeDataTable(ref dataTable);
+		DisposeDataTable(ref exchangeTable);
 		DisposeDataSet(ref exchangeDetails);
-		return text;
+		return lcDefaultExchange;
 	}
 
 	public clsZipFile AutoPayVoucherDetails(out string FinUptoDate)
 	{
 		DataTable dataTable = null;
-		List<ListContainer> list = new List<ListContainer>();
+		List<ListContainer> containers = new List<ListContainer>();
 		int tnDatasessionid = 0;
 		string tcFieldname = "SERIESCODE,SERIESNAME,CONFY,CONFMONTH,CONFYEAR";
 		int tnRequesttype = 2;
 		string tcFiltercond = string.Empty;
-		string text = string.Empty;
+		string tcSubstring = string.Empty;
 		string tcUserid = "A";
 		FinUptoDate = new dalLDClassLibrary(CurrUserObj).NextTradedDate(DateTime.Today, 2);
-		dataTable = new dalLDClassLibrary(CurrUserObj).getSeriesmaster(tnRequesttype, tnDatasessionid, tcFiltercond, tcFieldname, text, tcUserid);
-		List<getSeriesmaster> list2 = bllCommon.FillgetSeriesmasterSC(dataTable);
+		dataTable = new dalLDClassLibrary(CurrUserObj).getSeriesmaster(tnRequesttype, tnDatasessionid, tcFiltercond, tcFieldname, tcSubstring, tcUserid);
+		List<getSeriesmaster> seriesList = bllCommon.FillgetSeriesmasterSC(dataTable);
 		tnRequesttype = 1;
 		tcFieldname = string.Empty;
-		dataTable = new dalLDClassLibrary(CurrUserObj).GetBranchMaster(tnRequesttype, tnDatasessionid, tcFiltercond, tcFieldname, text, tcUserid);
-		List<GetBranchMaster> list3 = bllCommon.FillGetBranchMasterSC(dataTable);
+		dataTable = new dalLDClassLibrary(CurrUserObj).GetBranchMaster(tnRequesttype, tnDatasessionid, tcFiltercond, tcFieldname, tcSubstring, tcUserid);
+		List<GetBranchMaster> branches = bllCommon.FillGetBranchMasterSC(dataTable);
 		tnRequesttype = 35;
 		tcFieldname = "CLIENTCODE,introducercode";
 		string tcFilename = "CLIENT,FAMILY";
 		tcFiltercond = "CLIENTSTATUS IN ('A','R')";
 		tnDatasessionid = 0;
-		dataTable = new dalLDClassLibrary(CurrUserObj).getClientlisttable(tnRequesttype, tnDatasessionid, tcFiltercond, tcFilename, tcFieldname, text, tcUserid);
-		List<getClientlisttable> list4 = bllCommon.FillgetClientListTableSC(dataTable);
+		dataTable = new dalLDClassLibrary(CurrUserObj).getClientlisttable(tnRequesttype, tnDatasessionid, tcFiltercond, tcFilename, tcFieldname, tcSubstring, tcUserid);
+		List<getClientlisttable> clients = bllCommon.FillgetClientListTableSC(dataTable);
 		tnRequesttype = 1;
 		tcFieldname = string.Empty;
-		dataTable = new dalLDClassLibrary(CurrUserObj).GetNarrationDetails(tnRequesttype, tnDatasessionid, tcFiltercond, tcFieldname, text, tcUserid);
-		List<getNarrationmaster> list5 = bllCommon.FillgetNarrationmasterSC(dataTable);
+		dataTable = new dalLDClassLibrary(CurrUserObj).GetNarrationDetails(tnRequesttype, tnDatasessionid, tcFiltercond, tcFieldname, tcSubstring, tcUserid);
+		List<getNarrationmaster> narrations = bllCommon.FillgetNarrationmasterSC(dataTable);
 		DataSet exchangeDetails = new dalLDClassLibrary(CurrUserObj).GetExchangeDetails(0, 2);
-		List<getExchangemaster> list6 = bllCommon.FillgetExchangemasterSC(exchangeDetails.Tables[0]);
+		List<getExchangemaster> exchanges = bllCommon.FillgetExchangemasterSC(exchangeDetails.Tables[0]);
 		DataTable cSeriesCode = exchangeDetails.Tables[0].DefaultView.ToTable(distinct: true, "Exchangecode", "Defexchange");
 		cSeriesCode.DefaultView.Sort = "Defexchange ASC";
 		cSeriesCode = cSeriesCode.DefaultView.ToTable();
-		List<getExchangemaster> list7 = bllCommon.FillgetExchangemasterSC(cSeriesCode);
+		List<getExchangemaster> sortedExchanges = bllCommon.FillgetExchangemasterSC(cSeriesCode);
 		tcFieldname = "BankName,BankCode,BranchName,ACCOUNTNO,BankStatus,COMPANYFLAG,ACCKEY,BANKKEY,MICRCODE,ADDRESS1,ADDRESS2,ADDRESS3,ADDRESS4,FILEPATH,CPNPATH";
-		text = string.Empty;
-		dataTable = new dalLDClassLibrary(CurrUserObj).getBankmaster(tnRequesttype, tnDatasessionid, tcFiltercond, tcFieldname, text, 1);
+		tcSubstring = string.Empty;
+		dataTable = new dalLDClassLibrary(CurrUserObj).getBankmaster(tnRequesttype, tnDatasessionid, tcFiltercond, tcFieldname, tcSubstring, 1);
 		dataTable = dataTable.DefaultView.ToTable(distinct: true, "Branch_code", "ACCOUNTNO");
-		List<getClientlisttable> list8 = FillClientBankDetails(dataTable);
-		dataTable = new dalLDClassLibrary(CurrUserObj).getDefaultBank(list2[0].SERIESCODE);
-		List<DefaultBankDetails> list9 = bllCommon.FillDefaultBankmasterSC(dataTable);
+		List<getClientlisttable> clientBanks = FillClientBankDetails(dataTable);
+		dataTable = new dalLDClassLibrary(CurrUserObj).getDefaultBank(seriesList[0].SERIESCODE);
+		List<DefaultBankDetails> defaultBanks = bllCommon.FillDefaultBankmasterSC(dataTable);
 		dataTable = new dalLDClassLibrary(CurrUserObj).getrecpurposecode();
 		List<Purposecode> tlPurposecode = bllCommon.FillPurposecode(dataTable);
-		list = Compressor.AddCollection(Compressor.ExeByte(list2), Compressor.ExeByte(list3), Compressor.ExeByte(list4), Compressor.ExeByte(list5), Compressor.ExeByte(list7), Compressor.ExeByte(list8), Compressor.ExeByte(list6), Compressor.ExeByte(list9), Compressor.ExeByte(tlPurposecode));
-		clsZipFile result = Compressor.Execute(list);
+		containers = Compressor.AddCollection(Compressor.ExeByte(seriesList), Compressor.ExeByte(branches), Compressor.ExeByte(clients), Compressor.ExeByte(narrations), Compressor.ExeByte(sortedExchanges), Compressor.ExeByte(clientBanks), Compressor.ExeByte(exchanges), Compressor.ExeByte(defaultBanks), Compressor.ExeByte(tlPurposecode));
+		clsZipFile result = Compressor.Execute(containers);
 		DisposeDataTable(ref dataTable);
-		DisposeGenericList(ref list2);
-		DisposeGenericList(ref list3);
-		DisposeGenericList(ref list4);
-		DisposeGenericList(ref list5);
-		DisposeGenericList(ref list6);
-		DisposeGenericList(ref list8);
-		DisposeGenericList(ref list7);
-		DisposeGenericList(ref list9);
+		DisposeGenericList(ref seriesList);
+		DisposeGenericList(ref branches);
+		DisposeGenericList(ref clients);
+		DisposeGenericList(ref narrations);
+		DisposeGenericList(ref exchanges);
+		DisposeGenericList(ref clientBanks);
+		DisposeGenericList(ref sortedExchanges);
+		DisposeGenericList(ref defaultBanks);
 		DisposeGenericList(ref tlPurposecode);
 		return result;
 	}

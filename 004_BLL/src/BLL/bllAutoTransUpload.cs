@@ -56,20 +56,20 @@ namespace BLL
                 {
                     try
                     {
-                        DataTable dataTable2 = new dalMarginMoney(CurrUserObj).getExchfilename("", DateTime.Now, roleName, "", "", "", 0);
-                        if (dataTable2 != null && dataTable2.Rows.Count > 0)
+                        DataTable exchFileTable = new dalMarginMoney(CurrUserObj).getExchfilename("", DateTime.Now, roleName, "", "", "", 0);
+                        if (exchFileTable != null && exchFileTable.Rows.Count > 0)
                         {
-                            foreach (DataRow dataRow2 in dataTable2.Rows)
+                            foreach (DataRow fileRow in exchFileTable.Rows)
                             {
-                                string exchangeCode = dataRow2.Field<string>("cexchcode").Trim();
-                                string bookTypeCode = dataRow2.Field<string>("cbooktypecode").Trim();
+                                string exchangeCode = fileRow.Field<string>("cexchcode").Trim();
+                                string bookTypeCode = fileRow.Field<string>("cbooktypecode").Trim();
                                 if (exchangeCode == "NSE" && bookTypeCode == "FX")
                                     bookTypeCode = "AP";
                                 ModSettleExchMast modSettleExchMast = settleExchMastList.Where(x => x.CEXCHANGE.Trim() == exchangeCode && x.CBOOKTYPECODE == bookTypeCode).FirstOrDefault();
                                 if (modSettleExchMast != null)
                                 {
-                                    modSettleExchMast.CFILENAME = modSettleExchMast.tcMainFile = dataRow2.Field<string>("cfilename").Trim();
-                                    modSettleExchMast.CFILETYPE = dataRow2.Field<string>("cfiletype").Trim();
+                                    modSettleExchMast.CFILENAME = modSettleExchMast.tcMainFile = fileRow.Field<string>("cfilename").Trim();
+                                    modSettleExchMast.CFILETYPE = fileRow.Field<string>("cfiletype").Trim();
                                 }
                             }
                         }
@@ -92,8 +92,7 @@ namespace BLL
                     }
                 }
                 roleName = strRoleName == "PUSH_OG" ? "FT_OG_UCI_Info" : "FT_OG_UCI_Info_CMP";
-                DataTable dt2 = new dalLDClassLibrary(CurrUserObj).getSampleFileFields(roleName);
-                loSampleFiles = bllCommon.FillSampleFiles(dt2);
+                loSampleFiles = bllCommon.FillSampleFiles(new dalLDClassLibrary(CurrUserObj).getSampleFileFields(roleName));
             }
             return Compressor.Execute<List<ModSettleExchMast>>(settleExchMastList, true, false, "");
         }

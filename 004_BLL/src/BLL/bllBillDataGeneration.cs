@@ -37,17 +37,17 @@ namespace BLL
             string _memotable = FunctionsDb.STR_NARRATIONTABLE;
 
             dt = new dalLDClassLibrary(CurrUserObj).GetNarrationDetails(Flag, seriestype, main_filter, sub_filter, currtablename, _memotable);
-            List<getNarrationmaster> obj1 = bllCommon.FillgetNarrationmasterSC(dt);
+            List<getNarrationmaster> narrationList = bllCommon.FillgetNarrationmasterSC(dt);
 
             sub_filter = "WHERE cComSerFileTag = '" + lcSeriesTag.Replace("'", "''") + "' ";
             dt = new dalLDClassLibrary(CurrUserObj).getSeriesmaster(Flag, seriestype, main_filter, sub_filter, currtablename, _memotable);
-            List<getSeriesmaster> obj2 = bllCommon.FillgetSeriesmasterSC(dt);
+            List<getSeriesmaster> seriesList = bllCommon.FillgetSeriesmasterSC(dt);
 
 
             List<Model.ListContainer> ls = new List<ListContainer>();
             ls = Compressor.AddCollection(new byte[][] {
-                Compressor.ExeByte<List<getNarrationmaster>>(obj1, string.Empty),
-                Compressor.ExeByte<List<getSeriesmaster>>(obj2, string.Empty)
+                Compressor.ExeByte<List<getNarrationmaster>>(narrationList, string.Empty),
+                Compressor.ExeByte<List<getSeriesmaster>>(seriesList, string.Empty)
             });
             return Compressor.Execute<List<ListContainer>>(ls);
         }

@@ -17,11 +17,11 @@ namespace BLL
 		public Model.clsZipFile GetBrokerageSharingView(int? vRecordnumber,bool AllRecords,out int vCount,Boolean SearchRecord, string lcOownCode, string tcOptionType, out string[] RoleButton)
         {
             string returnType = string.Empty;
-            string[] strArray1 = tcOptionType.Split(new string[] { "|" }, StringSplitOptions.None);
-            if (strArray1.Length >= 2)
+            string[] optionParts = tcOptionType.Split(new string[] { "|" }, StringSplitOptions.None);
+            if (optionParts.Length >= 2)
             {
-                tcOptionType = strArray1[0];
-                returnType = strArray1[1];
+                tcOptionType = optionParts[0];
+                returnType = optionParts[1];
                 lcOownCode = lcOownCode + "|" + returnType;
             }
             int rolecode = (returnType == "INTEREST") ? 3071 : 1831;
@@ -164,9 +164,9 @@ namespace BLL
         public Model.clsZipFile GetBrokerageSharingBrowse(string tcMainstring, string tcSubstring, string tcOptiontype, ref string p_Error)
         {
             string returnType = string.Empty;
-            string[] strArray1 = tcOptiontype.Split(new string[] { "|" }, StringSplitOptions.None);
-            if (strArray1.Length >= 2)
-                returnType = strArray1[1];
+            string[] optionParts = tcOptiontype.Split(new string[] { "|" }, StringSplitOptions.None);
+            if (optionParts.Length >= 2)
+                returnType = optionParts[1];
             string s_OptionType = (returnType == "INTEREST") ? "Interest Sharing" + "_" + tcOptiontype : "Brokerage Sharing" + "_" + tcOptiontype;
             string tcOptiondesc = "View";
             int rolecode = (returnType == "INTEREST") ? 3071 : 1831;
@@ -233,10 +233,10 @@ namespace BLL
             try
             {
                 string returnType = string.Empty;
-                string[] strArray1 = tcfilename.Split(new string[] { "|" }, StringSplitOptions.None);
-                if (strArray1.Length >= 2)
+                string[] fileNameParts = tcfilename.Split(new string[] { "|" }, StringSplitOptions.None);
+                if (fileNameParts.Length >= 2)
                 {
-                    returnType = strArray1[1];
+                    returnType = fileNameParts[1];
                 }
                 string s_OptionType = ((returnType == "INTEREST") ? "Interest Sharing" : "Brokerage Sharing") + (tnFileType == 0 ? "_Pdf" : (tnFileType == 1) ? "_Dos" : (tnFileType == 2) ? "_Xls" : "");
                 string tcOptiondesc = "View";

@@ -43,7 +43,7 @@ namespace BLL
                 int Continuseries = 0;
                 string Dealercode = string.Empty;
                 string HODcode = string.Empty;
-                string lcdText2 = string.Empty;
+                string lcdtNxmvString = string.Empty;
                 string lcdtMainString = string.Empty;
                 string lcXmvFilePath = string.Empty;
                 string lcNxmvFilePath = string.Empty;
@@ -118,7 +118,7 @@ namespace BLL
                                     loNarration4 = !string.IsNullOrWhiteSpace(row.cNarration4) ? row.cNarration4 : loNarration4;
                                 }
                             }
-                            lcdtMainString = lcdtMainString + loLastChqNo + ",," + (RevDtEntDt ? row.CB_DATE.ToString("dd/MM/yyyy") : DateTime.Today.ToString("dd/MM/yyyy")) + ",," + ccboCbcode + ",," + row.EXCHANGE.Trim() + ",," + row.BRANCHCODE.Trim() + ",," + (!string.IsNullOrWhiteSpace(row.CHEQUE) ? ("" + row.CHEQUE) : "") + ",," + ((double)row.CREDIT).ToString("#########0.00", CultureInfo.InvariantCulture) + ",," + row.CBOOWNCODE.Trim() + ",," + ((double)row.CREDIT).ToString("#########0.00", CultureInfo.InvariantCulture) + ",," + loNarration1.ToString() + ",," + loNarration2.ToString() + ",," + loNarration3.ToString() + ",," + loNarration4.ToString() + ",," + (string.IsNullOrWhiteSpace(lcCbNum) ? "*" : lcCbNum.ToString()) + ",," + Convert.ToString(row.NPRODUCTCODE) + ",," + 0 + "," + 0 + Reports.StringTable.Get(475449) + row.Cutrnumber + "," + "0;" + "\n";
+                            lcdtMainString = lcdtMainString + loLastChqNo + ",," + (RevDtEntDt ? row.CB_DATE.ToString("dd/MM/yyyy") : DateTime.Today.ToString("dd/MM/yyyy")) + ",," + ccboCbcode + ",," + row.EXCHANGE.Trim() + ",," + row.BRANCHCODE.Trim() + ",," + (!string.IsNullOrWhiteSpace(row.CHEQUE) ? ("" + row.CHEQUE) : "") + ",," + row.CREDIT.ToString("#########0.00", CultureInfo.InvariantCulture) + ",," + row.CBOOWNCODE.Trim() + ",," + row.CREDIT.ToString("#########0.00", CultureInfo.InvariantCulture) + ",," + loNarration1.ToString() + ",," + loNarration2.ToString() + ",," + loNarration3.ToString() + ",," + loNarration4.ToString() + ",," + (string.IsNullOrWhiteSpace(lcCbNum) ? "*" : lcCbNum.ToString()) + ",," + Convert.ToString(row.NPRODUCTCODE) + ",," + 0 + "," + 0 + Reports.StringTable.Get(475449) + row.Cutrnumber + "," + "0;" + "\n";
                         }
                         lcXmvFilePath = bllBase.getDownloadPath("", false) + ExpSeries;
                         using (StreamWriter outFile = new StreamWriter(lcXmvFilePath))
@@ -174,13 +174,13 @@ namespace BLL
                                     loNarration4 = !string.IsNullOrWhiteSpace(row.cNarration4) ? row.cNarration4 : loNarration4;
                                 }
                             }
-                            lcdText2 = lcdText2 + loLastChqNo + ",," + (RevDtEntDt ? row.CB_DATE.ToString("dd/MM/yyyy") : DateTime.Today.ToString("dd/MM/yyyy")) + ",," + ccboCbcode + ",," + row.EXCHANGE.Trim() + ",," + row.BRANCHCODE.Trim() + ",," + "" + row.CHEQUE + "" + ",," + ((double)row.DEBIT).ToString("#########0.00", CultureInfo.InvariantCulture) + ",," + row.CBOOWNCODE.Trim() + ",," + ((double)row.DEBIT).ToString("#########0.00", CultureInfo.InvariantCulture) + ",," + loNarration1.ToString() + ",," + loNarration2.ToString() + ",," + loNarration3.ToString() + ",," + loNarration4.ToString() + ",," + (string.IsNullOrWhiteSpace(lcCbNum) ? "*" : lcCbNum.ToString()) + ",," + Convert.ToString(row.NPRODUCTCODE) + ",," + ",,," + row.Cutrnumber + ",,0;" + "\n";
+                            lcdtNxmvString = lcdtNxmvString + loLastChqNo + ",," + (RevDtEntDt ? row.CB_DATE.ToString("dd/MM/yyyy") : DateTime.Today.ToString("dd/MM/yyyy")) + ",," + ccboCbcode + ",," + row.EXCHANGE.Trim() + ",," + row.BRANCHCODE.Trim() + ",," + "" + row.CHEQUE + "" + ",," + row.DEBIT.ToString("#########0.00", CultureInfo.InvariantCulture) + ",," + row.CBOOWNCODE.Trim() + ",," + row.DEBIT.ToString("#########0.00", CultureInfo.InvariantCulture) + ",," + loNarration1.ToString() + ",," + loNarration2.ToString() + ",," + loNarration3.ToString() + ",," + loNarration4.ToString() + ",," + (string.IsNullOrWhiteSpace(lcCbNum) ? "*" : lcCbNum.ToString()) + ",," + Convert.ToString(row.NPRODUCTCODE) + ",," + ",,," + row.Cutrnumber + ",,0;" + "\n";
                         }
                         lcNxmvFilePath = bllBase.getDownloadPath("", false) + lcOppositeJVNUMCHK;
                         using (StreamWriter outFile = new StreamWriter(lcNxmvFilePath))
                         {
-                            byte[] encodedText = Encoding.UTF8.GetBytes(lcdText2);
-                            outFile.Write(lcdText2);
+                            byte[] encodedText = Encoding.UTF8.GetBytes(lcdtNxmvString);
+                            outFile.Write(lcdtNxmvString);
                         }
                     }
                     else if (row.JVNUMCHK == string.Empty)
@@ -604,10 +604,10 @@ namespace BLL
                     obCBankSummaryDos.gcFinancialyear = CurrUserObj.FinancialYear;
                     obCBankSummaryDos.gcFirmname = CurrUserObj.CompanyName;
                     obCBankSummaryDos.lcDateFrom = ltManagerFilter;
-                    bool flag = true;
-                    bool flag2 = true;
-                    obCBankSummaryDos.gcSetUpRunDate = flag;
-                    obCBankSummaryDos.gcSetUpRunTime = flag2;
+                    bool llRunDate = true;
+                    bool llRunTime = true;
+                    obCBankSummaryDos.gcSetUpRunDate = llRunDate;
+                    obCBankSummaryDos.gcSetUpRunTime = llRunTime;
                     obCBankSummaryDos.tcReportselect = p_XmlFileName;
                     obCBankSummaryDos.tcOutputfile = (lcDosFileName == string.Empty) ? "CashBankRegi.Csm" : (lcDosFileName + ".prn");
                     obCBankSummaryDos.tnTotcopies = tnCopies;

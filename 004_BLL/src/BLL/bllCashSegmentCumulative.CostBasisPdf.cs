@@ -35,10 +35,10 @@ namespace BLL
 				}
 				return Compressor.Execute(this.FillCashSegmentCostPrice(dtOutputFromBefore), true, false, "");
 			}
-			catch (Exception num)
+			catch (Exception ex)
 			{
-				// Rethrowing with "throw num" resets the stack trace to this frame.
-				throw num;
+				// Rethrowing with "throw ex" resets the stack trace to this frame.
+				throw ex;
 			}
 			finally
 			{
@@ -192,9 +192,9 @@ namespace BLL
                     // Each single-client output gets its own name, so calls do not overwrite one
                     // another.
                     string sFileName = string.Format("cashSegmentCostBasis_single_Out{0}.xml", new object[] { Guid.NewGuid().ToString() });
-                    string str3 = bllBase.getDownloadPath("", false) + sFileName;
-                    dtOutputFromBefore.WriteXml(str3, XmlWriteMode.WriteSchema);
-                    lstPath.Add(str3);
+                    string sFilePath = bllBase.getDownloadPath("", false) + sFileName;
+                    dtOutputFromBefore.WriteXml(sFilePath, XmlWriteMode.WriteSchema);
+                    lstPath.Add(sFilePath);
                 }
                 else
                 {
@@ -222,7 +222,7 @@ namespace BLL
                         string guId = Guid.NewGuid().ToString();
                         XmlFileWriter.FileWrite("JalvotiaDMApi/BLL/logFile.txt", DateTime.Now.ToString() + "----------------------What exactly the system is going to do----------------------");
                         List<Task> lstQueue = new List<Task>();
-                        string str7 = "";
+                        string sNameFilter = "";
                         int code = 65;
                         int k = 0;
                         // Runs 27 passes in sequence: codes 65 to 90 give a one-letter prefix
@@ -234,11 +234,11 @@ namespace BLL
                             {
                                 code = Convert.ToInt32(code);
                                 if (code == 91)
-                                    str7 = "%";
+                                    sNameFilter = "%";
                                 else
-                                    str7 = "'" + ((char)code).ToString() + "%";
+                                    sNameFilter = "'" + ((char)code).ToString() + "%";
                                 cashSegmentDal = new DAL.dalCashSegmentCumulative(CurrUserObj);
-                                dtOutputFromBefore = cashSegmentDal.getCashSegmentCostBasisDB(tnEntireExchange, tcEXchangeCode, tnEntirebooktype, tcBooktypeCode, tnStartsettlement, tnEndsettlement, tdStartdate, tdEnddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend, tcClientfilter, str7, tchavingfilter, tcFirmFilter, tnMarkethistory, tdMarketdate, tcProductfilter, tnShowpendingtrades, 1);
+                                dtOutputFromBefore = cashSegmentDal.getCashSegmentCostBasisDB(tnEntireExchange, tcEXchangeCode, tnEntirebooktype, tcBooktypeCode, tnStartsettlement, tnEndsettlement, tdStartdate, tdEnddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend, tcClientfilter, sNameFilter, tchavingfilter, tcFirmFilter, tnMarkethistory, tdMarketdate, tcProductfilter, tnShowpendingtrades, 1);
                                 dtOutputFromBefore.TableName = "Table1";
 
                                 string sFileName = string.Format("cashSegmentCostBasis_Out_{0}{1}.xml", new object[]
@@ -246,22 +246,22 @@ namespace BLL
                              k,
                              guId
                                 });
-                                string str10 = bllBase.getDownloadPath("", false) + sFileName;
-                                dtOutputFromBefore.WriteXml(str10, XmlWriteMode.WriteSchema);
+                                string sFilePath = bllBase.getDownloadPath("", false) + sFileName;
+                                dtOutputFromBefore.WriteXml(sFilePath, XmlWriteMode.WriteSchema);
 
                                 // Get Assigned To
                                 cashSegmentDal = new DAL.dalCashSegmentCumulative(CurrUserObj);
-                                DataTable assignedTo = cashSegmentDal.getClientListDB(20, "", str7, tcFirmFilter);
+                                DataTable assignedTo = cashSegmentDal.getClientListDB(20, "", sNameFilter, tcFirmFilter);
                                 // The client list for the same letter filter is saved beside the
                                 // report under the report's name with an "_assignedTo" suffix.
                                 XmlFileWriter.DataTableToXml(assignedTo, sFileName.Replace(".xml", "_assignedTo.xml").Replace(".xml", ""), true);
-                                lstPath.Add(str10);
+                                lstPath.Add(sFilePath);
 
                                 // k counts only successful passes, so file indices run from 0 with
                                 // no gaps even when a letter fails.
                                 k++;
                             }
-                            catch (Exception ex3)
+                            catch (Exception ex)
                             {
                                 // On failure the pass is recorded in a text file and the loop
                                 // moves to the next letter; k is not advanced, so the next
@@ -274,7 +274,7 @@ namespace BLL
                                 }), string.Format("{0}\n{1}", new object[]
                                 {
                              Convert.ToChar(k),
-                             ex3.Message + System.Environment.NewLine + ex3.StackTrace
+                             ex.Message + System.Environment.NewLine + ex.StackTrace
                                 }));
                             }
                             code++;

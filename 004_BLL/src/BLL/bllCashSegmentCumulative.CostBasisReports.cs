@@ -56,14 +56,14 @@ namespace BLL
                             if ((OptType == "1")||(OptType == "Excel_New")||(OptType=="OptToTxt") || (OptType=="FileName") || (OptType=="FileName_New") || (OptType == "OptToTxtSFTP") || (OptType == "Excel"))
                             {
                                 startchar = i * 3;
-                                string regymex = @"^[" + ((char)('A' + startchar)) + @"][0-9]";
-                                regymex += "|^[" + ((char)('A' + startchar + 1)) + @"][0-9]";
-                                if (i != 8) regymex += "|^[" + ((char)('A' + startchar + 2)) + @"][0-9][0-9]"; else regymex += @"|^[0-9]{3,}";
+                                string regexFilter = @"^[" + ((char)('A' + startchar)) + @"][0-9]";
+                                regexFilter += "|^[" + ((char)('A' + startchar + 1)) + @"][0-9]";
+                                if (i != 8) regexFilter += "|^[" + ((char)('A' + startchar + 2)) + @"][0-9][0-9]"; else regexFilter += @"|^[0-9]{3,}";
                                 if (EntireClients == 1)
                                 {
-                                    objclientcode = regymex;
-                                    objclientcode_prev = regymex;
-                                    tcSubstring = regymex;
+                                    objclientcode = regexFilter;
+                                    objclientcode_prev = regexFilter;
+                                    tcSubstring = regexFilter;
                                 }
 
                             }
@@ -116,8 +116,8 @@ namespace BLL
                     dtcashsegment.TableName = "General";
                     SwapColumnNames(ref dtcashsegment);
 
-                    String onemxc = string.Format(@"CashSeg_SubTotal{0}{1}.{2}", OptType, 0, FileExt);
-                    String onemxc1 = string.Format("{0}//{1}", bllBase.getDownloadPath(), onemxc);
+                    String newFileName = string.Format(@"CashSeg_SubTotal{0}{1}.{2}", OptType, 0, FileExt);
+                    String newFileNamewithFilePath = string.Format("{0}//{1}", bllBase.getDownloadPath(), newFileName);
                     if (OptType == "FileName_New")
                     {
                         DataTable oclnt = new BLL.bllCashSegmentCumulative(this.CurrUserObj).getClientList(19, string.Empty, string.Empty, tcFirmFilter);
@@ -138,17 +138,17 @@ namespace BLL
                             }
                         }
                     }
-                    if (OptType == "1" || OptType == "Bridge" || OptType == "Excel_New" || OptType == "FileName" || OptType == "FileName_New") dtcashsegment.WriteXml(onemxc1, XmlWriteMode.WriteSchema);
+                    if (OptType == "1" || OptType == "Bridge" || OptType == "Excel_New" || OptType == "FileName" || OptType == "FileName_New") dtcashsegment.WriteXml(newFileNamewithFilePath, XmlWriteMode.WriteSchema);
                     else if (OptType == "OptToTxt" || OptType == "OptToTxtPath" || OptType == "OptToTxtSFTP")
                     {
                         if (OptType == "OptToTxtPath" || OptType == "OptToTxtSFTP")
                         {
                             if (!FileExt.Contains(".txt") && !FileExt.Contains(@"\"))
-                                onemxc1 =bllBase.getDownloadPath() + FileExt + @"\";
+                                newFileNamewithFilePath =bllBase.getDownloadPath() + FileExt + @"\";
                             else
-                                onemxc1 = FileExt;
+                                newFileNamewithFilePath = FileExt;
                         }
-                        WriteClientListReport(tcSubstring, tcFirmFilter, dtcashsegment, onemxc1);
+                        WriteClientListReport(tcSubstring, tcFirmFilter, dtcashsegment, newFileNamewithFilePath);
                     }
                 }
                 return dtcashsegment;

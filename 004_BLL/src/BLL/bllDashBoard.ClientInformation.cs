@@ -67,15 +67,15 @@ namespace BLL
         }
 
         /// <summary>
-        /// dt2 must not be null, because Rows is read before any check. An empty table returns an
+        /// dtDailyHits must not be null, because Rows is read before any check. An empty table returns an
         /// empty list.
         /// </summary>
-        private List<modDailyHitView> ToDailyHitViews(DataTable dt2)
+        private List<modDailyHitView> ToDailyHitViews(DataTable dtDailyHits)
         {
             List<modDailyHitView> listHistory = new List<modDailyHitView>();
-            if (dt2.Rows.Count > 0)
+            if (dtDailyHits.Rows.Count > 0)
             {
-                listHistory = dt2.Rows.Cast<DataRow>().Select(dr => new modDailyHitView
+                listHistory = dtDailyHits.Rows.Cast<DataRow>().Select(dr => new modDailyHitView
                 {
                     UserName = bllBase.String(dr["UserName"]),
                     IpAddress = bllBase.String(dr["IpAddress"]),
@@ -417,11 +417,11 @@ namespace BLL
         /// case-sensitive, so "yes" or "y" gives false. A missing column gives false instead of
         /// throwing.
         /// </summary>
-        private bool HasFlagValue(string text1, DataTable dtPreferences, DataRow drPreferences)
+        private bool HasFlagValue(string columnName, DataTable dtPreferences, DataRow drPreferences)
         {
-            if (dtPreferences.Columns.Contains(text1))
+            if (dtPreferences.Columns.Contains(columnName))
             {
-                if (bllBase.String(drPreferences[text1]) == "Yes" || bllBase.String(drPreferences[text1]) == "YES" || bllBase.String(drPreferences[text1]) == "Y")
+                if (bllBase.String(drPreferences[columnName]) == "Yes" || bllBase.String(drPreferences[columnName]) == "YES" || bllBase.String(drPreferences[columnName]) == "Y")
                 {
                     return true;
                 }

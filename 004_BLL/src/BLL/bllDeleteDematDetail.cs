@@ -95,17 +95,17 @@ namespace BLL
 				// The delegate is built once and reused for every task. Each task gets its own
 				// index through the state argument, so the tasks do not share the changing loop
 				// variable.
-				Task item2 = Task.Factory.StartNew(action ?? (action = delegate(object index)
+				Task task = Task.Factory.StartNew(action ?? (action = delegate(object index)
 				{
-					int num = (int)index;
+					int rowIndex = (int)index;
 					// Only rows ticked by the client are processed. Unticked rows go back with
 					// whatever ErrorFlag they arrived with.
-					if (lstExch[num].Nselect)
+					if (lstExch[rowIndex].Nselect)
 					{
-						this.ExqryDeleteDetails(lstExch[num], OptionName);
+						this.ExqryDeleteDetails(lstExch[rowIndex], OptionName);
 					}
 				}), i);
-				tasklist.Add(item2);
+				tasklist.Add(task);
 			}
 			// ExqryDeleteDetails catches its own exceptions, so a failure usually shows up in
 			// ErrorFlag. This catch only sees exceptions that escape it.
@@ -213,7 +213,7 @@ namespace BLL
 
 		public string ExProcDelDemEntry(List<getSettlementMaster> _listselected, string tctransaction, DateTime tdTransactionDate)
 		{
-			string text = string.Empty;
+			string message = string.Empty;
 			// An empty list makes no calls and returns an empty string.
 			foreach (getSettlementMaster item in _listselected)
 			{
@@ -228,18 +228,18 @@ namespace BLL
 				value.idstartdate = item.SELECTOPDATE.ToString("yyyy-MM-dd");
 				value.idenddate = item.SELECTCLDATE.ToString("yyyy-MM-dd");
 				value.ictransactiontype = tctransaction;
-				string text2 = new dalDeleteDematDetail(this.CurrUserObj).ExProcDelDemEntry(value);
+				string procResult = new dalDeleteDematDetail(this.CurrUserObj).ExProcDelDemEntry(value);
 				// History is written before the result is checked, so a failed settlement is still
 				// recorded.
 				new dalLDClassLibrary(this.CurrUserObj).OptionHistory("BILL PROCESSES", "Delete Demat for " + tctransaction + " Transaction date " + tdTransactionDate.ToString("dd/MM/yyyy"), 799, Reports.StringTable.Get(109942), item.EXCHCODE, item.GROUPCODE, Convert.ToInt32(item.VALLAN), true, 1);
 				// Processing stops at the first error. Settlements already handled stay deleted.
-				if (ErrorHelper.HasError(text2, out text))
+				if (ErrorHelper.HasError(procResult, out message))
 				{
-					throw new Exception(text);
+					throw new Exception(message);
 				}
 			}
-			// This returns the text from the last HasError check.
-			return text;
+			// This returns the message from the last HasError check.
+			return message;
 		}
 
 		public clsZipFile OpPayDate(string Firmnumber, string exchangecode, string Gcode, string Spinedit, string finansYear)

@@ -166,10 +166,10 @@ namespace BLL
                                 // The file name is the pledge type, an underscore and the
                                 // execution date as ddMMMyyyy. Both tables share one execution
                                 // date, so their names differ only by pledge type.
-                                var lstParam1 = PledgeType + "_" + ExecutionDate.ToString("ddMMMyyyy");
-                                var lstParam2 = ".xlsx";
+                                var baseFileName = PledgeType + "_" + ExecutionDate.ToString("ddMMMyyyy");
+                                var fileExtension = ".xlsx";
 
-                                string fmFullFileName = string.Format("{0}{1}{2}", bllBase.getDownloadPath(), lstParam1, lstParam2);
+                                string fmFullFileName = string.Format("{0}{1}{2}", bllBase.getDownloadPath(), baseFileName, fileExtension);
 
                                 dtFiltered = PrepareExportTable(dtFiltered);
                                 System.Data.DataSet dsPledge = new System.Data.DataSet();
@@ -178,11 +178,11 @@ namespace BLL
                                 // The workbook is written to disk. The same path is then added to
                                 // the zip list.
                                 bool bExecuted = new SolvoRa.bll.Helper.ExcelGenerator().CreateFII(fmFullFileName, dsPledge, false, ws_name, null, null, true, 0, false);
-                                fileNames.Add(bllBase.getDownloadPath() + lstParam1 + lstParam2);
+                                fileNames.Add(bllBase.getDownloadPath() + baseFileName + fileExtension);
                                 memoryStream = null;
                                 System.Collections.Generic.List<Model.PoaMarginPledgeRequestSC> lstPledgees = new System.Collections.Generic.List<Model.PoaMarginPledgeRequestSC>();
-                                var result16 = new bllAccountOpeningLetter(CurrUserObj).getPledgeLetters(PledgeType);
-                                byte[] fileData = result16[0];
+                                var pledgeLetters = new bllAccountOpeningLetter(CurrUserObj).getPledgeLetters(PledgeType);
+                                byte[] fileData = pledgeLetters[0];
                                 // The first template returned for the pledge type becomes the
                                 // mail-merge source document.
                                 memoryStream = new MemoryStream(fileData);
@@ -248,8 +248,8 @@ namespace BLL
                                 dsPledge = null;
                                 if (lstPledgees != lstAllPldgees && lstPledgees != lstFinalPldgees) lstPledgees.Clear();
                                 lstPledgees = null;
-                                result16.Clear();
-                                result16 = null;
+                                pledgeLetters.Clear();
+                                pledgeLetters = null;
                                 fileData = null;
                                 memoryStream.Dispose();
                                 memoryStream = null;
@@ -264,22 +264,22 @@ namespace BLL
                 }
                 // The zip holds every path collected so far, the Excel sheets and the PDF letters.
                 zipFiles.Add(Compressor.createZip(bllBase.getFileName(), fileNames.ToArray()));
-                Model.clsZipFile param1 = new Model.clsZipFile();
+                Model.clsZipFile pledgeZip = new Model.clsZipFile();
                 if (dsPledgeFile != null && dsPledgeFile.Tables.Count > 0)
                 {
-                    string param2 = bllBase.getFileName();
-                    XmlFileWriter.DataSetToXml(dsPledgeFile, param2);
-                    param1 = Compressor.createZip(param2, bllBase.getDownloadPath() + param2 + ".xml");
+                    string pledgeFileName = bllBase.getFileName();
+                    XmlFileWriter.DataSetToXml(dsPledgeFile, pledgeFileName);
+                    pledgeZip = Compressor.createZip(pledgeFileName, bllBase.getDownloadPath() + pledgeFileName + ".xml");
                 }
 
-                System.Collections.Generic.List<Model.ExchSpanMarginSC> param2a = _listExpDem;
-                containers = Compressor.AddCollection(Compressor.ExeByte(param2a));
+                System.Collections.Generic.List<Model.ExchSpanMarginSC> expDemList = _listExpDem;
+                containers = Compressor.AddCollection(Compressor.ExeByte(expDemList));
                 zipFiles.Add(Compressor.Execute(containers));
                 // The pledge request lists are serialized alongside the input list, so they travel
                 // with the zip output.
                 zipFiles.Add(Compressor.Execute(Compressor.AddCollection(Compressor.ExeByte(lstAllPldgees), Compressor.ExeByte(lstFinalPldgees))));
-                param2a.Clear();
-                param2a = null;
+                expDemList.Clear();
+                expDemList = null;
 
             }
 

@@ -16,7 +16,7 @@ namespace BLL
 
 		private List<string> ReportFile = new List<string>();
 
-		private List<clsZipFile> wc7Wrapper = new List<clsZipFile>();
+		private List<clsZipFile> zipFiles = new List<clsZipFile>();
 
 		public bllImportPhysicalClient(modUser vCurrUserObj)
 		{
@@ -25,8 +25,8 @@ namespace BLL
 
 		public List<clsZipFile> Bankmapping(string tcFilename, string tcFirmnumber, string tcOdinResponsefile, int tnIncludedormant, string tcFormOption, DateTime tdStartdate, DateTime tdEnddate, int tnOnlymodified, int tnIgnoreprovider, int tnProductwisefile, int tnTimeselection, string tcClientcode, int tnEntireClient, int tnIgnoreSuffix)
 		{
-			DataTable dataTable = new DataTable();
-			DataTable dataTable2 = new DataTable();
+			DataTable bankMapTable = new DataTable();
+			DataTable reportFileTable = new DataTable();
 			// An empty or whitespace name is left unchanged and passed on without the folder
 			// prefix.
 			if (!string.IsNullOrWhiteSpace(tcFilename)) tcFilename = CombineWithinFolder(bllBase.getDownloadPath("", false), tcFilename);
@@ -34,19 +34,19 @@ namespace BLL
 			// what it is passed to.
 			if (tcFormOption == StringTable.Get(387946))
 			{
-				dataTable = new dalImportPhysicalClient(CurrUserObj).Bankmapping(bllBase.getDownloadPath("", false), tcFilename, out dataTable2, tcFirmnumber, tcFilename, tnIncludedormant, tcFormOption, tdStartdate, tdEnddate, tnOnlymodified, tnIgnoreprovider, tnProductwisefile, tnTimeselection, tcClientcode, tnEntireClient, tnIgnoreSuffix);
+				bankMapTable = new dalImportPhysicalClient(CurrUserObj).Bankmapping(bllBase.getDownloadPath("", false), tcFilename, out reportFileTable, tcFirmnumber, tcFilename, tnIncludedormant, tcFormOption, tdStartdate, tdEnddate, tnOnlymodified, tnIgnoreprovider, tnProductwisefile, tnTimeselection, tcClientcode, tnEntireClient, tnIgnoreSuffix);
 			}
 			else
 			{
-				dataTable = new dalImportPhysicalClient(CurrUserObj).Bankmapping(bllBase.getDownloadPath("", false), tcFilename, out dataTable2, tcFirmnumber, tcFilename, tnIncludedormant, tcFormOption, tdStartdate, tdEnddate, tnOnlymodified, tnIgnoreprovider, tnProductwisefile, tnTimeselection, tcClientcode, tnEntireClient, tnIgnoreSuffix);
+				bankMapTable = new dalImportPhysicalClient(CurrUserObj).Bankmapping(bllBase.getDownloadPath("", false), tcFilename, out reportFileTable, tcFirmnumber, tcFilename, tnIncludedormant, tcFormOption, tdStartdate, tdEnddate, tnOnlymodified, tnIgnoreprovider, tnProductwisefile, tnTimeselection, tcClientcode, tnEntireClient, tnIgnoreSuffix);
 			}
-			List<ModBankMapDetail> dataList = FillBankMaplist(dataTable);
+			List<ModBankMapDetail> dataList = FillBankMaplist(bankMapTable);
 			// The second table is filled through the out argument. Only when it has rows are its
 			// file paths zipped as a separate package.
-			if (dataTable2 != null && dataTable2.Rows.Count > 0)
+			if (reportFileTable != null && reportFileTable.Rows.Count > 0)
 			{
-				List<string> collection = dataTable2.AsEnumerable().Select((DataRow dr) => (string)dr[StringTable.Get(65798)]).ToList();
-				// ReportFile and wc7Wrapper are instance fields, so repeated calls on the same
+				List<string> collection = reportFileTable.AsEnumerable().Select((DataRow dr) => (string)dr[StringTable.Get(65798)]).ToList();
+				// ReportFile and zipFiles are instance fields, so repeated calls on the same
 				// object build on earlier paths and packages. Each call's list also includes the
 				// packages from earlier calls.
 				ReportFile.AddRange(collection);
@@ -54,17 +54,17 @@ namespace BLL
 				// empty-zip branch is never reached here.
 				if (ReportFile.Count > 0)
 				{
-					wc7Wrapper.Add(Compressor.createZip(bllBase.getFileName(), ReportFile.ToArray()));
+					zipFiles.Add(Compressor.createZip(bllBase.getFileName(), ReportFile.ToArray()));
 				}
 				else
 				{
-					wc7Wrapper.Add(Compressor.createZip(StringTable.Get(10623), Array.Empty<string>()));
+					zipFiles.Add(Compressor.createZip(StringTable.Get(10623), Array.Empty<string>()));
 				}
 			}
 			List<ListContainer> list = new List<ListContainer>();
 			list = Compressor.AddCollection(Compressor.ExeByte(dataList, ""));
-			wc7Wrapper.Add(Compressor.Execute(list, true, false, ""));
-			return wc7Wrapper;
+			zipFiles.Add(Compressor.Execute(list, true, false, ""));
+			return zipFiles;
 		}
 
 		/// <summary>
@@ -134,14 +134,14 @@ namespace BLL
 
 		public string GetImportPhysicalClient(string tcFilename, string tcfirmnumber)
 		{
-			string text = string.Empty;
-			text = new dalImportPhysicalClient(CurrUserObj).CopytoServer(tcFilename, tcfirmnumber, bllCommon.filedirectory(CurrUserObj));
-			string text2 = string.Empty;
-			if (ErrorHelper.HasError(text, out text2))
+			string copyResult = string.Empty;
+			copyResult = new dalImportPhysicalClient(CurrUserObj).CopytoServer(tcFilename, tcfirmnumber, bllCommon.filedirectory(CurrUserObj));
+			string message = string.Empty;
+			if (ErrorHelper.HasError(copyResult, out message))
 			{
-				throw new Exception(text2);
+				throw new Exception(message);
 			}
-			return text2;
+			return message;
 		}
 
 		public clsZipFile getFirmforODIN()
@@ -205,24 +205,24 @@ namespace BLL
 				dataSet = new dalImportPhysicalClient(CurrUserObj).GetODINContact(tcFirmnumber, tcContactfile, tcBlankemailaddress, tcBlankmobilenumber, tdDateofbirth, tnEntiredate, tdStartdate, tdEnddate, bllCommon.filedirectory(CurrUserObj));
 			// The data set must hold at least two tables. Indexing table 0 or 1 throws if the XML
 			// or the data layer returns fewer.
-			List<ODINWebContact> list = Contactlist(dataSet.Tables[0]);
-			List<ODINWebContact> list2 = Contactlist(dataSet.Tables[1]);
+			List<ODINWebContact> contacts = Contactlist(dataSet.Tables[0]);
+			List<ODINWebContact> existingContacts = Contactlist(dataSet.Tables[1]);
 			MyODINWebContact comparer = new MyODINWebContact();
 			// This keeps only the contacts in the first table that have no match in the second,
 			// which makes them the new or changed ones. Except also drops repeats within the first
 			// table, so each contact appears at most once.
-			List<ODINWebContact> list3 = Enumerable.Except(list, list2, comparer).ToList();
+			List<ODINWebContact> changedContacts = Enumerable.Except(contacts, existingContacts, comparer).ToList();
 			// The filter tests for exactly "", but the body tests for whitespace. A value made
 			// only of spaces passes neither the filter nor a later replacement unless the other
 			// field is empty too.
-			foreach (ODINWebContact item in list3.Where((ODINWebContact contact) => contact.Mobile == "" || contact.Email == ""))
+			foreach (ODINWebContact item in changedContacts.Where((ODINWebContact contact) => contact.Mobile == "" || contact.Email == ""))
 			{
 				if (string.IsNullOrWhiteSpace(item.Mobile)) item.Mobile = StringTable.Get(388385);
 				if (string.IsNullOrWhiteSpace(item.Email)) item.Email = StringTable.Get(388406);
 			}
-			List<ListContainer> list4 = new List<ListContainer>();
-			list4 = Compressor.AddCollection(Compressor.ExeByte(list3, ""));
-			return Compressor.Execute(list4, true, false, "");
+			List<ListContainer> containers = new List<ListContainer>();
+			containers = Compressor.AddCollection(Compressor.ExeByte(changedContacts, ""));
+			return Compressor.Execute(containers, true, false, "");
 		}
 
 		/// <summary>

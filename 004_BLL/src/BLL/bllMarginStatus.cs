@@ -48,9 +48,9 @@ namespace BLL
                     for (int li = (int)alfabet; li < 92; li++)
                     {
                         if (li == 91)
-                            lcPath[li - 65] = string.Format(Reports.StringTable.Get(501160) + FileMiddleName + Reports.StringTable.Get(14615), !string.IsNullOrWhiteSpace(fileSaveToPath) ? fileSaveToPath : bllBase.getDownloadPath());
+                            lcPath[li - alfabet] = string.Format(Reports.StringTable.Get(501160) + FileMiddleName + Reports.StringTable.Get(14615), !string.IsNullOrWhiteSpace(fileSaveToPath) ? fileSaveToPath : bllBase.getDownloadPath());
                         else
-                            lcPath[li - 65] = string.Format(Reports.StringTable.Get(501191) + ((char)li).ToString() + Reports.StringTable.Get(31326) + FileMiddleName + Reports.StringTable.Get(14615), !string.IsNullOrWhiteSpace(fileSaveToPath) ? fileSaveToPath : bllBase.getDownloadPath());
+                            lcPath[li - alfabet] = string.Format(Reports.StringTable.Get(501191) + ((char)li).ToString() + Reports.StringTable.Get(31326) + FileMiddleName + Reports.StringTable.Get(14615), !string.IsNullOrWhiteSpace(fileSaveToPath) ? fileSaveToPath : bllBase.getDownloadPath());
                     }
                     return lcPath;
                 }
@@ -90,10 +90,10 @@ namespace BLL
                     };
 
                     List<Task> letterTasks = new List<Task>();
-                    for (int letter = 65; letter < 92; letter += letterStep)
+                    for (int letter = alfabet; letter < 92; letter += letterStep)
                     {
                         bllBase.WriteLog(Reports.StringTable.Get(501241), ((char)letter).ToString());
-                        letterTasks.Add(Task.Factory.StartNew(runLetterReport, (object)letter));
+                        letterTasks.Add(Task.Factory.StartNew(runLetterReport, letter));
                     }
                     try
                     {
@@ -118,9 +118,9 @@ namespace BLL
                 }
                 if (string.IsNullOrWhiteSpace(tcClientfilterInternal) && string.IsNullOrWhiteSpace(tcClientnamefilterInternal))
                 {
-                    for (int li = 65; li < 92; li++)
+                    for (int li = alfabet; li < 92; li++)
                     {
-                        lcPath[li - 65] = string.Format(Reports.StringTable.Get(501191) + ((char)li).ToString() + Reports.StringTable.Get(31326) + FileMiddleName + Reports.StringTable.Get(14615), !string.IsNullOrWhiteSpace(fileSaveToPath) ? fileSaveToPath : bllBase.getDownloadPath());
+                        lcPath[li - alfabet] = string.Format(Reports.StringTable.Get(501191) + ((char)li).ToString() + Reports.StringTable.Get(31326) + FileMiddleName + Reports.StringTable.Get(14615), !string.IsNullOrWhiteSpace(fileSaveToPath) ? fileSaveToPath : bllBase.getDownloadPath());
                     }
                 }
             }

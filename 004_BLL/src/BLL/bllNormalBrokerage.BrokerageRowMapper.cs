@@ -47,23 +47,22 @@ namespace BLL
 				getNormalBrokerage.BROKNAME4 = bllBase.String(row[Reports.StringTable.GetString(986811)], true);
 				getNormalBrokerage.BROKNAME5 = bllBase.String(row[Reports.StringTable.GetString(986811)], true);
 				getNormalBrokerage.BROKNAME6 = bllBase.String(row[Reports.StringTable.GetString(986811)], true);
-				Model.GetNormalBrokerage getNormalBrokerage2 = getNormalBrokerage;
-				string obj;
+				string device;
 				// The device column is the only column checked before it is read. The mapper
 				// accepts tables with or without it, and fills every device field with an empty
 				// string when it is absent. Table must be set before this runs, because the check
 				// reads its column list.
 				if (!this.Table.Columns.Contains(Reports.StringTable.GetString(989291)))
 				{
-					obj = string.Empty;
+					device = string.Empty;
 				}
 				else
 				{
-					obj = bllBase.String(row[Reports.StringTable.GetString(989291)], true);
+					device = bllBase.String(row[Reports.StringTable.GetString(989291)], true);
 				}
 				// The first device field gets the value worked out above. The numbered device
 				// fields below repeat the same column check, so all seven agree for a given table.
-				getNormalBrokerage2.CDEVICE = obj;
+				getNormalBrokerage.CDEVICE = device;
 				getNormalBrokerage.CDEVICE1 = (this.Table.Columns.Contains(Reports.StringTable.GetString(989291))
 					? bllBase.String(row[Reports.StringTable.GetString(989291)], true)
 					: string.Empty);
@@ -107,8 +106,7 @@ namespace BLL
 				getNormalBrokerage.BROKDEFAULT4 = bllBase.String(row[Reports.StringTable.GetString(988057)], true);
 				getNormalBrokerage.BROKDEFAULT5 = bllBase.String(row[Reports.StringTable.GetString(988057)], true);
 				getNormalBrokerage.BROKDEFAULT6 = bllBase.String(row[Reports.StringTable.GetString(988057)], true);
-				Model.GetNormalBrokerage getNormalBrokerage3 = getNormalBrokerage;
-				double num;
+				double nBrokDefault;
 				// The numeric default flag follows from the text flag. It is 1.0 only when the
 				// text read from the default column equals the compared string exactly, and 0.0
 				// for anything else. With a row whose default text matches, NBROKDEFAULT and
@@ -116,81 +114,75 @@ namespace BLL
 				// text that differs only in case, gives 0.0 in all seven.
 				if (bllBase.String(row[Reports.StringTable.GetString(988057)], true) == Reports.StringTable.GetString(14870))
 				{
-					num = 1.0;
+					nBrokDefault = 1.0;
 				}
 				else
 				{
-					num = 0.0;
+					nBrokDefault = 0.0;
 				}
-				getNormalBrokerage3.NBROKDEFAULT = num;
-				Model.GetNormalBrokerage getNormalBrokerage4 = getNormalBrokerage;
-				double num2;
+				getNormalBrokerage.NBROKDEFAULT = nBrokDefault;
+				double nBrokDefault1;
 				// The comparison repeats the one above on the same column, so NBROKDEFAULT1 always
 				// matches NBROKDEFAULT.
 				if (bllBase.String(row[Reports.StringTable.GetString(988057)], true) == Reports.StringTable.GetString(14870))
 				{
-					num2 = 1.0;
+					nBrokDefault1 = 1.0;
 				}
 				else
 				{
-					num2 = 0.0;
+					nBrokDefault1 = 0.0;
 				}
-				getNormalBrokerage4.NBROKDEFAULT1 = num2;
-				Model.GetNormalBrokerage getNormalBrokerage5 = getNormalBrokerage;
-				double num3;
+				getNormalBrokerage.NBROKDEFAULT1 = nBrokDefault1;
+				double nBrokDefault2;
 				if (bllBase.String(row[Reports.StringTable.GetString(988057)], true) == Reports.StringTable.GetString(14870))
 				{
-					num3 = 1.0;
+					nBrokDefault2 = 1.0;
 				}
 				else
 				{
-					num3 = 0.0;
+					nBrokDefault2 = 0.0;
 				}
-				getNormalBrokerage5.NBROKDEFAULT2 = num3;
-				Model.GetNormalBrokerage getNormalBrokerage6 = getNormalBrokerage;
-				double num4;
+				getNormalBrokerage.NBROKDEFAULT2 = nBrokDefault2;
+				double nBrokDefault3;
 				if (bllBase.String(row[Reports.StringTable.GetString(988057)], true) == Reports.StringTable.GetString(14870))
 				{
-					num4 = 1.0;
+					nBrokDefault3 = 1.0;
 				}
 				else
 				{
-					num4 = 0.0;
+					nBrokDefault3 = 0.0;
 				}
-				getNormalBrokerage6.NBROKDEFAULT3 = num4;
-				Model.GetNormalBrokerage getNormalBrokerage7 = getNormalBrokerage;
-				double num5;
+				getNormalBrokerage.NBROKDEFAULT3 = nBrokDefault3;
+				double nBrokDefault4;
 				if (bllBase.String(row[Reports.StringTable.GetString(988057)], true) == Reports.StringTable.GetString(14870))
 				{
-					num5 = 1.0;
+					nBrokDefault4 = 1.0;
 				}
 				else
 				{
-					num5 = 0.0;
+					nBrokDefault4 = 0.0;
 				}
-				getNormalBrokerage7.NBROKDEFAULT4 = num5;
-				Model.GetNormalBrokerage getNormalBrokerage8 = getNormalBrokerage;
-				double num6;
+				getNormalBrokerage.NBROKDEFAULT4 = nBrokDefault4;
+				double nBrokDefault5;
 				if (bllBase.String(row[Reports.StringTable.GetString(988057)], true) == Reports.StringTable.GetString(14870))
 				{
-					num6 = 1.0;
+					nBrokDefault5 = 1.0;
 				}
 				else
 				{
-					num6 = 0.0;
+					nBrokDefault5 = 0.0;
 				}
-				getNormalBrokerage8.NBROKDEFAULT5 = num6;
-				Model.GetNormalBrokerage getNormalBrokerage9 = getNormalBrokerage;
-				double num7;
+				getNormalBrokerage.NBROKDEFAULT5 = nBrokDefault5;
+				double nBrokDefault6;
 				if (bllBase.String(row[Reports.StringTable.GetString(988057)], true) == Reports.StringTable.GetString(14870))
 				{
-					num7 = 1.0;
+					nBrokDefault6 = 1.0;
 				}
 				else
 				{
-					num7 = 0.0;
+					nBrokDefault6 = 0.0;
 				}
-				getNormalBrokerage9.NBROKDEFAULT6 = num7;
+				getNormalBrokerage.NBROKDEFAULT6 = nBrokDefault6;
 				// The minimum, maximum-order and contract charges below each read one column into
 				// seven fields. Each group of seven ends up equal.
 				getNormalBrokerage.MINBROK = bllBase.Double(row[Reports.StringTable.GetString(987985)]);

@@ -110,19 +110,19 @@ namespace BLL
             if (rmscat.tcoptname == "SAVE_RMSSCAN")
             {
                 DataTable data = new DataTable();
-                List<Model.regofsec> list2 = new List<Model.regofsec>();
+                List<Model.regofsec> scanRecords = new List<Model.regofsec>();
                 // The path is resolved through GetDownloadFilePath, so a name pointing outside the
                 // download folder throws ArgumentException before anything is read.
                 byte[] byteArrFile = Compressor.ConvertFileToByteArr(GetDownloadFilePath(rmscat.tcoldchequeno));
                 byte[] uncompressedByteArr = Compressor.getUncompressByteArray(byteArrFile);
-                // The cast uses "as", so content of any other type leaves list2 null rather than
+                // The cast uses "as", so content of any other type leaves scanRecords null rather than
                 // throwing.
-                list2 = Serialization.Server.Deserialize(uncompressedByteArr) as List<Model.regofsec>;
-                string text = bllBase.getDownloadPath() + "/testdocGetscan.xml";
-                XmlFileWriter.ListToXml<Model.regofsec>(list2, "testdocGetscan");
+                scanRecords = Serialization.Server.Deserialize(uncompressedByteArr) as List<Model.regofsec>;
+                string scanXmlPath = bllBase.getDownloadPath() + "/testdocGetscan.xml";
+                XmlFileWriter.ListToXml<Model.regofsec>(scanRecords, "testdocGetscan");
                 // tcoldchequeno is overwritten here, so the data layer receives the path built
                 // above, not the uploaded file name.
-                rmscat.tcoldchequeno = text;
+                rmscat.tcoldchequeno = scanXmlPath;
                 rslt = new DAL.Masters.dalTerminal(CurrUserObj).setrmscatlookup(rmscat, tcUseraction, listselected);
             }
             else

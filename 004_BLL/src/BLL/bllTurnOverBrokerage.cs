@@ -39,21 +39,21 @@ namespace BLL
             }
 
 
-            List<Model.GetTurnOverBrokerage> list = getTurnOverBrokerageListFromTable(ds.Tables[0]);
+            List<Model.GetTurnOverBrokerage> schemeList = getTurnOverBrokerageListFromTable(ds.Tables[0]);
 
-            List<Model.GetTurnOverBrokerageDetails> list1 = null;
+            List<Model.GetTurnOverBrokerageDetails> detailsList = null;
 
             // When the count is zero, slab details are read from table 1 only if table 0 has
-            // scheme rows. Otherwise list1 stays null and is packed as null.
+            // scheme rows. Otherwise detailsList stays null and is packed as null.
             if (vCount > 0)
             {
                 if (ds.Tables.Count == 3)
                 {
-                    list1 = gettTurnOverBrokerageDetailsList(ds.Tables[2]);
+                    detailsList = gettTurnOverBrokerageDetailsList(ds.Tables[2]);
                 }
                 else
                 {
-                    list1 = gettTurnOverBrokerageDetailsList(ds.Tables[1]);
+                    detailsList = gettTurnOverBrokerageDetailsList(ds.Tables[1]);
                 }
             }
             else
@@ -61,7 +61,7 @@ namespace BLL
 
                 if (ds.Tables[0].Rows.Count != 0)
                 {
-                    list1 = gettTurnOverBrokerageDetailsList(ds.Tables[1]);
+                    detailsList = gettTurnOverBrokerageDetailsList(ds.Tables[1]);
                 }
             }
             // The maximum allowed brokerage is loaded on every call, whatever the option type,
@@ -69,12 +69,12 @@ namespace BLL
             DataSet otherDetailsDS = new DAL.dalTurnOverBrokerage(CurrUserObj).GetTurnOverBrokerageOtherDetails();
             List<Model.GetTurnOverMaxBrokAllowed> otherDetailsList = gettTurnOverBrokerageOtherDetailsList(otherDetailsDS.Tables[0]);
 
-            List<Model.ListContainer> nValue = new List<Model.ListContainer>();
+            List<Model.ListContainer> containers = new List<Model.ListContainer>();
             // The order of the packed lists is part of the contract with the reader: schemes
             // first, then slab details, then maximum allowed brokerage. Reordering shifts every
             // consumer.
-            nValue = Compressor.AddCollection(new byte[][] { Compressor.ExeByte<List<Model.GetTurnOverBrokerage>>(list, ""), Compressor.ExeByte<List<Model.GetTurnOverBrokerageDetails>>(list1, ""), Compressor.ExeByte<List<Model.GetTurnOverMaxBrokAllowed>>(otherDetailsList, "") });
-            return Compressor.Execute<List<Model.ListContainer>>(nValue, true, false, "");
+            containers = Compressor.AddCollection(new byte[][] { Compressor.ExeByte<List<Model.GetTurnOverBrokerage>>(schemeList, ""), Compressor.ExeByte<List<Model.GetTurnOverBrokerageDetails>>(detailsList, ""), Compressor.ExeByte<List<Model.GetTurnOverMaxBrokAllowed>>(otherDetailsList, "") });
+            return Compressor.Execute<List<Model.ListContainer>>(containers, true, false, "");
        }
 
         /// <summary>

@@ -19,10 +19,10 @@ namespace BLL
             {
                 base.lnPageno = 0;
                 base.GetOptionSelect(false, "");
-                int num6 = 0;
+                int lnCopy = 0;
                 // Runs tnTotcopies times. If the value is zero or less, nothing is printed, but
                 // the stream is still flushed and closed.
-                while (num6 <= (this.tnTotcopies - 1))
+                while (lnCopy <= (this.tnTotcopies - 1))
                 {
                     base.lnPlineno = 0;
                     // tnPageskip is set to 0 just before it is tested, so the reset in the next
@@ -58,7 +58,7 @@ namespace BLL
                     // A 167-dash rule closes each copy. It matches the width given to GetHeading
                     // and GetPageBreak.
                     this.WritetoFile(1, new string('-', 0xa7) + "\r");
-                    num6++;
+                    lnCopy++;
                 }
                 this.SW.Flush();
                 this.SW.Close();
@@ -93,8 +93,8 @@ namespace BLL
             {
                 base.lnPageno = 0;
                 base.GetOptionSelect(false, "");
-                int num = 0;
-                while (num <= (this.tnTotcopies - 1))
+                int lnCopy = 0;
+                while (lnCopy <= (this.tnTotcopies - 1))
                 {
                     base.lnPlineno = 0;
                     this.tnPageskip = 0;
@@ -123,7 +123,7 @@ namespace BLL
                         base.lnPlineno++;
                     }
                     this.WritetoFile(1, new string('-', 0xa7) + "\r");
-                    num++;
+                    lnCopy++;
                 }
                 this.SW.Flush();
                 this.SW.Close();

@@ -55,23 +55,23 @@ namespace BLL
 
                 // GroupBy keeps first-appearance order, so DP ID sections print in the order the
                 // rows arrive.
-                var result = _listtemp.GroupBy(b => new { b.DPID })
+                var dpidGroups = _listtemp.GroupBy(b => new { b.DPID })
                  .Select(g => new
                  {
                      DPID = g.Key.DPID,
 
                  });
 
-                TotalDPID = result.Count();
+                TotalDPID = dpidGroups.Count();
                 lnPageSerial = 0;
 
-                foreach (var _objdpid in result)
+                foreach (var _objdpid in dpidGroups)
                 {
                     lnQuantity = 1;
                     lnPageSerial = 0;
                     tempI = 0;
                     List<GetBeneficiaryToPool> listofDpidGroup = _listtemp.Where(p => p.DPID.Equals(_objdpid.DPID)).ToList();
-                    var result1 = listofDpidGroup.GroupBy(b => new { b.CEXCHCODE, b.CBOOKTYPE, b.NVALLAN, b.DPID })
+                    var settlementGroups = listofDpidGroup.GroupBy(b => new { b.CEXCHCODE, b.CBOOKTYPE, b.NVALLAN, b.DPID })
                                   .Select(g => new
                                   {
                                       CEXCHCODE = g.Key.CEXCHCODE,
@@ -81,13 +81,13 @@ namespace BLL
 
                                   });
 
-                    foreach (var _obj1 in result1)
+                    foreach (var _objsettlement in settlementGroups)
                     {
                         if (lnPageno > 1)
                             lnPageno++;
                         lnQuantity = 1;
 
-                        List<GetBeneficiaryToPool> tlist = listofDpidGroup.Where(p => p.CEXCHCODE.Equals(_obj1.CEXCHCODE) & p.CBOOKTYPE.Equals(_obj1.CBOOKTYPE) & p.NVALLAN.Equals(_obj1.NVALLAN) & p.DPID.Equals(_objdpid.DPID)).ToList();
+                        List<GetBeneficiaryToPool> tlist = listofDpidGroup.Where(p => p.CEXCHCODE.Equals(_objsettlement.CEXCHCODE) & p.CBOOKTYPE.Equals(_objsettlement.CBOOKTYPE) & p.NVALLAN.Equals(_objsettlement.NVALLAN) & p.DPID.Equals(_objdpid.DPID)).ToList();
                         // The serial is StartSerial plus an offset that counts every group and
                         // every continuation page inside one DP ID. The offset restarts at zero
                         // for each DP ID, so each DP ID's serials begin at its own StartSerial.
@@ -95,7 +95,7 @@ namespace BLL
                         tempI++;
 
 
-                        printheading(tlist, Convert.ToString(_objdpid.DPID), _obj1.CEXCHCODE.ToString(), _obj1.CBOOKTYPE.ToString(), _obj1.NVALLAN.ToString(), Convert.ToString(lnSerial), FinancialYear, ExecutionDate, tcCompnayName);
+                        printheading(tlist, Convert.ToString(_objdpid.DPID), _objsettlement.CEXCHCODE.ToString(), _objsettlement.CBOOKTYPE.ToString(), _objsettlement.NVALLAN.ToString(), Convert.ToString(lnSerial), FinancialYear, ExecutionDate, tcCompnayName);
 
                         // The heading fills the first 10 lines, so body rows start after it.
                         lnPlineno = 10;
@@ -123,7 +123,7 @@ namespace BLL
                                         PageBreak();
                                         lnPageno = lnPageno + 1;
                                         lnPlineno = 10;
-                                        printheading(tlist, Convert.ToString(_objdpid.DPID), _obj1.CEXCHCODE.ToString(), _obj1.CBOOKTYPE.ToString(), _obj1.NVALLAN.ToString(), Convert.ToString(lnSerial), FinancialYear, ExecutionDate, tcCompnayName);
+                                        printheading(tlist, Convert.ToString(_objdpid.DPID), _objsettlement.CEXCHCODE.ToString(), _objsettlement.CBOOKTYPE.ToString(), _objsettlement.NVALLAN.ToString(), Convert.ToString(lnSerial), FinancialYear, ExecutionDate, tcCompnayName);
 
 
                                     }
@@ -172,7 +172,7 @@ namespace BLL
                                 // offset used for the first page of each group.
                                 string lcPageSerial = Convert.ToString(Convert.ToInt64(tlist[0].StartSerial) + tempI);
                                 tempI++;
-                                printheading(tlist, Convert.ToString(_objdpid.DPID), _obj1.CEXCHCODE.ToString(), _obj1.CBOOKTYPE.ToString(), _obj1.NVALLAN.ToString(), lcPageSerial, FinancialYear, ExecutionDate, tcCompnayName);
+                                printheading(tlist, Convert.ToString(_objdpid.DPID), _objsettlement.CEXCHCODE.ToString(), _objsettlement.CBOOKTYPE.ToString(), _objsettlement.NVALLAN.ToString(), lcPageSerial, FinancialYear, ExecutionDate, tcCompnayName);
                             }
 
                         }
@@ -209,7 +209,7 @@ namespace BLL
         /// The CDSLU depository gets DP ID and code lines. Other depositories get the pool account
         /// and a criteria-specific title.
         /// </summary>
-        void printheading(List<GetBeneficiaryToPool> ld, string tc, string tcexcode, string tcbooktype, string tcvalan, string tcserial, string tcfy, DateTime td1, string tcmname)
+        void printheading(List<GetBeneficiaryToPool> ld, string tc, string tcexcode, string tcbooktype, string tcvalan, string tcserial, string tcfy, DateTime tdExecutionDate, string tcmname)
         {
 
             string lcHeading = string.Empty;
@@ -274,7 +274,7 @@ namespace BLL
 
             lcHeading = lcHeading + "        VALAN NO :" + tcvalan + lcCrlf;
 
-            lcHeading = lcHeading + "  SEGMENT :" + lcSegment + "      EXECUTION DATE :" + td1.ToString("dd/MM/yyyy");
+            lcHeading = lcHeading + "  SEGMENT :" + lcSegment + "      EXECUTION DATE :" + tdExecutionDate.ToString("dd/MM/yyyy");
 
             lcReportHeading = lcHeading;
             lcDataHeading = lcCrlf;
@@ -316,7 +316,7 @@ namespace BLL
                 tnPageskip = 0;
 
 
-                var result = _listtemp.GroupBy(b => new {  b.CEXCHCODE, b.CBOOKTYPE, b.NVALLAN })
+                var settlementGroups = _listtemp.GroupBy(b => new {  b.CEXCHCODE, b.CBOOKTYPE, b.NVALLAN })
                   .Select(g => new
                   {
                       CEXCHCODE = g.Key.CEXCHCODE,
@@ -324,22 +324,22 @@ namespace BLL
                       NVALLAN = g.Key.NVALLAN
                   });
 
-                TotalExchPerClient = result.Count();
+                TotalExchPerClient = settlementGroups.Count();
 
              
-                foreach (var _obj1 in result)
+                foreach (var _objsettlement in settlementGroups)
                 {
                     lnQuantity = 1;
 
 
-                    List<GetBeneficiaryToPool> llist = _listtemp.Where(p => p.CEXCHCODE.Equals(_obj1.CEXCHCODE) & p.CBOOKTYPE.Equals(_obj1.CBOOKTYPE) & p.NVALLAN.Equals(_obj1.NVALLAN)).ToList();
-                    var tcvalan = getNVALLAN(_obj1.CEXCHCODE.ToString(), _obj1.NVALLAN.ToString(), FinancialYear);
+                    List<GetBeneficiaryToPool> llist = _listtemp.Where(p => p.CEXCHCODE.Equals(_objsettlement.CEXCHCODE) & p.CBOOKTYPE.Equals(_objsettlement.CBOOKTYPE) & p.NVALLAN.Equals(_objsettlement.NVALLAN)).ToList();
+                    var tcvalan = getNVALLAN(_objsettlement.CEXCHCODE.ToString(), _objsettlement.NVALLAN.ToString(), FinancialYear);
 
 
 
-                    headingNSDLBreak(llist, _obj1.CEXCHCODE.ToString(), _obj1.CBOOKTYPE.ToString(), tcvalan,tcCompnayName, TDate);
+                    headingNSDLBreak(llist, _objsettlement.CEXCHCODE.ToString(), _objsettlement.CBOOKTYPE.ToString(), tcvalan,tcCompnayName, TDate);
 
-                    var result1 = llist.GroupBy(b => new { b.CDPCODE,b.CSCRIPNAME })
+                    var scripGroups = llist.GroupBy(b => new { b.CDPCODE,b.CSCRIPNAME })
                       .Select(g => new
                       {
                           CDPCODE = g.Key.CDPCODE,
@@ -347,7 +347,7 @@ namespace BLL
                       });
 
 
-                    foreach (var g in result1)
+                    foreach (var g in scripGroups)
                     {
                         lnTotQuantity = 0;
                         List<GetBeneficiaryToPool> tlist = llist.Where(p => p.CSCRIPNAME.Equals(g.CSCRIPNAME)&& p.CDPCODE.Equals(g.CDPCODE)).ToList();
@@ -357,8 +357,8 @@ namespace BLL
                         {
                             PageBreakBreakup();
                             lnPageno = lnPageno + 1;
-                            tcvalan = getNVALLAN(_obj1.CEXCHCODE.ToString(), _obj1.NVALLAN.ToString(), FinancialYear);
-                            headingNSDLBreak(llist, _obj1.CEXCHCODE.ToString(), _obj1.CBOOKTYPE.ToString(), tcvalan,tcCompnayName, TDate);
+                            tcvalan = getNVALLAN(_objsettlement.CEXCHCODE.ToString(), _objsettlement.NVALLAN.ToString(), FinancialYear);
+                            headingNSDLBreak(llist, _objsettlement.CEXCHCODE.ToString(), _objsettlement.CBOOKTYPE.ToString(), tcvalan,tcCompnayName, TDate);
                             // The breakup heading takes 13 lines, three more than the main layout.
                             lnPlineno = 13;
                         }
@@ -379,16 +379,16 @@ namespace BLL
                             {
                                 PageBreak();
                                 lnPageno = lnPageno + 1;
-                                tcvalan = getNVALLAN(_obj1.CEXCHCODE.ToString(), _obj1.NVALLAN.ToString(), FinancialYear);
-                                headingNSDLBreak(llist, _obj1.CEXCHCODE.ToString(), _obj1.CBOOKTYPE.ToString(), tcvalan,tcCompnayName, TDate);
+                                tcvalan = getNVALLAN(_objsettlement.CEXCHCODE.ToString(), _objsettlement.NVALLAN.ToString(), FinancialYear);
+                                headingNSDLBreak(llist, _objsettlement.CEXCHCODE.ToString(), _objsettlement.CBOOKTYPE.ToString(), tcvalan,tcCompnayName, TDate);
                                 lnPlineno = 13;
 
                             }
-                            var ln1 = tlist[j].NSTKAVAILABLE.ToString("###,###,###,###,###");
-                            var ln2 = tlist[j].NSTKPICKUP.ToString("###,###,###,###,###");
+                            var lcAvailable = tlist[j].NSTKAVAILABLE.ToString("###,###,###,###,###");
+                            var lcPickup = tlist[j].NSTKPICKUP.ToString("###,###,###,###,###");
                             // The client name is padded and cut to exactly 24 characters to keep
                             // the columns aligned.
-                            lcHeading = lcHeading + lcCondensemode + HL + Convert.ToString(tlist[j].CDPCODE).Trim().PadRight(9) + HL + Convert.ToString(tlist[j].CDPID).Trim().PadRight(9) + HL + Convert.ToString(tlist[j].CISINCODE).Trim().PadRight(13) + HL + Convert.ToString(tlist[j].CSCRIPCODE).Trim().PadRight(12) + HL + Convert.ToString(tlist[j].CSCRIPNAME).Trim().PadRight(21) + HL + Convert.ToString(tlist[j].CCLIENTCODE).Trim().PadRight(13) + HL + Convert.ToString(tlist[j].CCLIENTNAME).Trim().PadRight(24).Substring(0, 24) + HL + ln1.Trim().PadLeft(11) + HL + ln2.Trim().PadLeft(10) + lcCrlf;
+                            lcHeading = lcHeading + lcCondensemode + HL + Convert.ToString(tlist[j].CDPCODE).Trim().PadRight(9) + HL + Convert.ToString(tlist[j].CDPID).Trim().PadRight(9) + HL + Convert.ToString(tlist[j].CISINCODE).Trim().PadRight(13) + HL + Convert.ToString(tlist[j].CSCRIPCODE).Trim().PadRight(12) + HL + Convert.ToString(tlist[j].CSCRIPNAME).Trim().PadRight(21) + HL + Convert.ToString(tlist[j].CCLIENTCODE).Trim().PadRight(13) + HL + Convert.ToString(tlist[j].CCLIENTNAME).Trim().PadRight(24).Substring(0, 24) + HL + lcAvailable.Trim().PadLeft(11) + HL + lcPickup.Trim().PadLeft(10) + lcCrlf;
                             // The total sums pickup quantity, not available quantity.
                             lnTotQuantity = lnTotQuantity + tlist[j].NSTKPICKUP;
 
@@ -421,7 +421,7 @@ namespace BLL
         /// <summary>
         /// Also sets the report number used in the breakup heading.
         /// </summary>
-        void headingNSDLBreak(List<GetBeneficiaryToPool> ld, string tcexcode, string tcbooktype, string tcvalan,string tcCompnayName, DateTime tcdate1)
+        void headingNSDLBreak(List<GetBeneficiaryToPool> ld, string tcexcode, string tcbooktype, string tcvalan,string tcCompnayName, DateTime tdDate)
         {
             gcSetUpRunDate = true;
             gcSetUpRunTime = true;
@@ -431,7 +431,7 @@ namespace BLL
 
             lcHeading = lcHeading + "   BOOKTYPE :" + tcexcode.PadRight(15) + "  EXCHANGE CODE :" + tcbooktype + "  VALAN NUMBER :" + tcvalan + lcCrlf;
 
-            lcHeading = lcHeading + "   DATE FROM :" + tcdate1.ToString("dd/MM/yyyy").PadRight(15) + "  TO :" + tcdate1.ToString("dd/MM/yyyy");
+            lcHeading = lcHeading + "   DATE FROM :" + tdDate.ToString("dd/MM/yyyy").PadRight(15) + "  TO :" + tdDate.ToString("dd/MM/yyyy");
 
             lcReportHeading = lcHeading;
             lcDataHeading = lcCondensemode + "   DPID      CLID      SECURITY ID  SYMBOL       SECURITY Name         CLIENT CODE   PARTCLAR NAME            AVAIL QTY   PICKUP QTY";
@@ -460,11 +460,11 @@ namespace BLL
             {
                 if (NVALLAN.ToString().Length < 2)
                 {
-                    string cc1 = FinancialYear.Substring(2, 2);
-                    string cc2 = FinancialYear.Substring(7, 2);
-                    string cc3 = NVALLAN.ToString().Length == 1 ? "0" + Convert.ToString(NVALLAN) : Convert.ToString(NVALLAN);
+                    string lcFromYear = FinancialYear.Substring(2, 2);
+                    string lcToYear = FinancialYear.Substring(7, 2);
+                    string lcVallan = NVALLAN.ToString().Length == 1 ? "0" + Convert.ToString(NVALLAN) : Convert.ToString(NVALLAN);
 
-                    outputString = cc1 + cc2 + cc3;
+                    outputString = lcFromYear + lcToYear + lcVallan;
                 }
                 // With "2023-2024", a two-digit number "45" becomes "2324045". This branch also
                 // runs for one-digit numbers and replaces the result built above.

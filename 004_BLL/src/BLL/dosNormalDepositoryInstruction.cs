@@ -274,20 +274,20 @@ namespace BLL
                 // vallan is not padded and fails the indexing below.
                 if (NVALLAN.Length == 2) NVALLAN = "0" + NVALLAN;
                 if (NVALLAN.Length == 1) NVALLAN = "00" + NVALLAN;
-                string[] str1 = NVALLAN.Select(x => x.ToString()).ToArray();
+                string[] vallanChars = NVALLAN.Select(x => x.ToString()).ToArray();
 
                 // Only the last three characters are kept, so "12345" gives "345".
-                Basevallan = str1[NVALLAN.Length - 3] + str1[NVALLAN.Length - 2] + str1[NVALLAN.Length - 1];
+                Basevallan = vallanChars[NVALLAN.Length - 3] + vallanChars[NVALLAN.Length - 2] + vallanChars[NVALLAN.Length - 1];
 
-                string str = FinancialYear;
+                string finYear = FinancialYear;
 
-                string[] str2 = str.Select(x => x.ToString()).ToArray();
+                string[] yearChars = finYear.Select(x => x.ToString()).ToArray();
 
                 // Takes characters 2, 3, 7 and 8, e.g. "2023-2024" gives "2324", and with vallan
                 // "5" the result is "2324005". FinancialYear must be at least 9 characters long.
-                str = str2[2] + str2[3] + str2[7] + str2[8];
+                finYear = yearChars[2] + yearChars[3] + yearChars[7] + yearChars[8];
 
-                Seg = str + Basevallan;
+                Seg = finYear + Basevallan;
 
                 return Seg;
 

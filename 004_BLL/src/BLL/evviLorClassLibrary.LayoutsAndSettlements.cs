@@ -18,39 +18,39 @@ namespace BLL
     {
         public void OptionHistoryBase(string vMenuName, string vState)
         {
-            int num = int.Parse(Regex.Match(vMenuName, Reports.StringTable.Get(28799)).Value);
+            int aspUniqueId = int.Parse(Regex.Match(vMenuName, Reports.StringTable.Get(28799)).Value);
 
             dataAccess = new dalLDClassLibrary(CurrUserObj);
             DataTable dataTable = null;
 
             try
             {
-                if (num > 0)
+                if (aspUniqueId > 0)
                 {
                     StringBuilder stringBuilder = new StringBuilder();
                     stringBuilder.Append(Reports.StringTable.Get(28806));
                     StringBuilder rs = stringBuilder.AppendFormat(Reports.StringTable.Get(28911),
-                        Convert.ToString(CurrUserObj.FirmNumber)?.Replace("'", "''"), Convert.ToString(CurrUserObj.UserName)?.Replace("'", "''"), num);
+                        Convert.ToString(CurrUserObj.FirmNumber)?.Replace("'", "''"), Convert.ToString(CurrUserObj.UserName)?.Replace("'", "''"), aspUniqueId);
                     dataTable = dataAccess.LD_DataTable(stringBuilder.ToString());
                     if (dataTable != null && dataTable.Rows.Count > 0)
                     {
                         string mainMenu = string.Empty;
-                        string text = Convert.ToString(dataTable.Rows[0][0]).Trim();
+                        string menuTitle = Convert.ToString(dataTable.Rows[0][0]).Trim();
 
                         string[] source = Regex.Split(vState, Reports.StringTable.Get(29053));
                         if (source != null && source.Any())
                         {
-                            mainMenu = text + Reports.StringTable.Get(29084) + string.Join(Reports.StringTable.Get(8730), source) + Reports.StringTable.Get(29111);
+                            mainMenu = menuTitle + Reports.StringTable.Get(29084) + string.Join(Reports.StringTable.Get(8730), source) + Reports.StringTable.Get(29111);
                         }
                         else
                         {
-                            mainMenu = text + Reports.StringTable.Get(29084) + vState + Reports.StringTable.Get(29111);
+                            mainMenu = menuTitle + Reports.StringTable.Get(29084) + vState + Reports.StringTable.Get(29111);
                         }
 
-                        string text2 = Convert.ToString(dataTable.Rows[0][1]).Trim();
+                        string parentMenu = Convert.ToString(dataTable.Rows[0][1]).Trim();
                         dataAccess = new dalLDClassLibrary(CurrUserObj);
 
-                        dataAccess.OptionHistory(text2, mainMenu, num, Reports.StringTable.Get(11423), "", "", 0, true, 1);
+                        dataAccess.OptionHistory(parentMenu, mainMenu, aspUniqueId, Reports.StringTable.Get(11423), "", "", 0, true, 1);
                     }
                 }
             }
@@ -147,8 +147,7 @@ namespace BLL
         {
             byte[] array = Compressor.ConvertFileToByteArr(bllBase.getDownloadPath("", false) + fileName);
             byte[] uncompressedData = Compressor.getUncompressByteArray(array);
-            object obj = Serialization.Server.Deserialize(uncompressedData);
-            LetterLayout oLetter = obj as LetterLayout;
+            LetterLayout oLetter = Serialization.Server.Deserialize(uncompressedData) as LetterLayout;
             dataAccess = new dalLDClassLibrary(CurrUserObj);
 
             return dataAccess.SaveFooterDetail(oLetter);
@@ -158,8 +157,7 @@ namespace BLL
         {
             byte[] array = Compressor.ConvertFileToByteArr(bllBase.getDownloadPath("", false) + fileName);
             byte[] uncompressedData = Compressor.getUncompressByteArray(array);
-            object obj = Serialization.Server.Deserialize(uncompressedData);
-            LetterLayout oLetter = obj as LetterLayout;
+            LetterLayout oLetter = Serialization.Server.Deserialize(uncompressedData) as LetterLayout;
             dataAccess = new dalLDClassLibrary(CurrUserObj);
 
             return dataAccess.UpdateFooterDetail(oLetter);
@@ -208,10 +206,10 @@ namespace BLL
         public clsZipFile getAdvanceSelection()
         {
             dataAccess = new dalLDClassLibrary(CurrUserObj);
-            List<GetFirmMaster> dataTypeList = null;
-            List<GetBranchMaster> dataTypeList2 = null;
-            List<GetRegionMaster> dataTypeList3 = null;
-            List<GetZonalMaster> dataTypeList4 = null;
+            List<GetFirmMaster> firmList = null;
+            List<GetBranchMaster> branchList = null;
+            List<GetRegionMaster> regionList = null;
+            List<GetZonalMaster> zonalList = null;
             List<ListContainer> saveColl = null;
 
             try
@@ -222,27 +220,27 @@ namespace BLL
                 int tnIsCombined = 0;
 
                 dataTable = dataAccess.GetFirmMaster();
-                dataTypeList = bllCommon.FillGetFirmMasterSC(dataTable);
+                firmList = bllCommon.FillGetFirmMasterSC(dataTable);
 
                 dataAccess = new dalLDClassLibrary(CurrUserObj);
                 dataTable = dataAccess.GetBranchMaster(tndatareqtype, tnIsCombined, "", "", "", Reports.StringTable.Get(10962));
-                dataTypeList2 = bllCommon.FillGetBranchMasterSC(dataTable);
+                branchList = bllCommon.FillGetBranchMasterSC(dataTable);
 
                 tndatareqtype = 2;
                 dataAccess = new dalLDClassLibrary(CurrUserObj);
                 dataTable = dataAccess.GetRegionmaster(tndatareqtype, tnIsCombined, "", "", "");
-                dataTypeList3 = bllCommon.FillGetRegionMasterSC(dataTable);
+                regionList = bllCommon.FillGetRegionMasterSC(dataTable);
 
                 dataAccess = new dalLDClassLibrary(CurrUserObj);
                 dataTable = dataAccess.GetZonalMaster(tndatareqtype, tnIsCombined, "", "", "");
-                dataTypeList4 = bllCommon.FillGetZonalMasterSC(dataTable);
+                zonalList = bllCommon.FillGetZonalMasterSC(dataTable);
 
                 saveColl = Compressor.AddCollection(new byte[][]
                 {
-                    Compressor.ExeByte(dataTypeList),
-                    Compressor.ExeByte(dataTypeList2),
-                    Compressor.ExeByte(dataTypeList3),
-                    Compressor.ExeByte(dataTypeList4)
+                    Compressor.ExeByte(firmList),
+                    Compressor.ExeByte(branchList),
+                    Compressor.ExeByte(regionList),
+                    Compressor.ExeByte(zonalList)
                 });
 
                 return Compressor.Execute(saveColl);
@@ -254,10 +252,10 @@ namespace BLL
             finally
             {
                 ReleaseDataAccess();
-                DisposeGenericList(ref dataTypeList2);
-                DisposeGenericList(ref dataTypeList);
-                DisposeGenericList(ref dataTypeList3);
-                DisposeGenericList(ref dataTypeList4);
+                DisposeGenericList(ref branchList);
+                DisposeGenericList(ref firmList);
+                DisposeGenericList(ref regionList);
+                DisposeGenericList(ref zonalList);
                 DisposeGenericList(ref saveColl);
             }
         }
@@ -331,11 +329,11 @@ namespace BLL
             byte[] array = null;
             RoleButton = null;
             string booktypecode = string.Empty;
-            List<getSettlementMaster> dataTypeList = null;
+            List<getSettlementMaster> settlementList = null;
 
             List<ListContainer> saveColl = new List<ListContainer>();
 
-            List<ModSettleExchMast> dataTypeList1 = new List<ModSettleExchMast>();
+            List<ModSettleExchMast> parentBrokList = new List<ModSettleExchMast>();
 
             DataTable dataTable = null;
             try
@@ -385,15 +383,15 @@ namespace BLL
 
                     dataAccess = new dalLDClassLibrary(CurrUserObj);
                     dataTable = dataAccess.getSettlementmaster(0, tnAngleSelection, tcExchangecode, tcBooktypecode, tnSettlement, tdTranDate);
-                    dataTypeList = bllCommon.FillSettlementMasterSC(dataTable);
-                    if (dataTypeList.Where(x => x.Booktypecode == Reports.StringTable.Get(29897)).Count() > 0) dataTypeList1 = new bllAutoTransUpload(CurrUserObj).getParentBrok();
+                    settlementList = bllCommon.FillSettlementMasterSC(dataTable);
+                    if (settlementList.Where(x => x.Booktypecode == Reports.StringTable.Get(29897)).Count() > 0) parentBrokList = new bllAutoTransUpload(CurrUserObj).getParentBrok();
 
                     if (booktypecode == Reports.StringTable.Get(30299))
                     {
                         saveColl = Compressor.AddCollection(new byte[][]
                         {
-                            Compressor.ExeByte(dataTypeList),
-                            Compressor.ExeByte(dataTypeList1)
+                            Compressor.ExeByte(settlementList),
+                            Compressor.ExeByte(parentBrokList)
                         });
 
                         return Compressor.Execute(saveColl);
@@ -407,14 +405,14 @@ namespace BLL
                 {
                     saveColl = Compressor.AddCollection(new byte[][]
                     {
-                        Compressor.ExeByte(dataTypeList),
+                        Compressor.ExeByte(settlementList),
                         array
                     });
 
                     return Compressor.Execute(saveColl);
                 }
 
-                return Compressor.Execute(dataTypeList);
+                return Compressor.Execute(settlementList);
             }
             catch (Exception ex)
             {
@@ -424,9 +422,9 @@ namespace BLL
             {
                 ReleaseDataAccess();
                 DisposeGenericList(ref saveColl);
-                DisposeGenericList(ref dataTypeList1);
+                DisposeGenericList(ref parentBrokList);
                 DisposeDataTable(ref dataTable);
-                DisposeGenericList(ref dataTypeList);
+                DisposeGenericList(ref settlementList);
 
             }
         }
@@ -533,16 +531,14 @@ namespace BLL
                     DataRow[] rows = (from row in dataTableResult.AsEnumerable()
                                             where !string.IsNullOrEmpty(Convert.ToString(row[Reports.StringTable.Get(16109)])) && !Convert.ToBoolean(row[Reports.StringTable.Get(16119)])
                                             select row).ToArray();
-                    DataTable dataTable2 = rows.Length > 0 ? rows.CopyToDataTable() : dataTableResult.Clone();
-                    dataTable = dataTable2;
+                    dataTable = rows.Length > 0 ? rows.CopyToDataTable() : dataTableResult.Clone();
                 }
                 else
                 {
                     DataRow[] rows = (from row in dataTableResult.AsEnumerable()
                                             where Convert.ToBoolean(row[Reports.StringTable.Get(16119)])
                                             select row).ToArray();
-                    DataTable dataTable2 = rows.Length > 0 ? rows.CopyToDataTable() : dataTableResult.Clone();
-                    dataTable = dataTable2;
+                    dataTable = rows.Length > 0 ? rows.CopyToDataTable() : dataTableResult.Clone();
                 }
 
                 return bllCommon.DataTableToJsonObj(dataTable);

@@ -243,17 +243,17 @@ public partial class CommonContractDosBelrorelPrint
                             }
                         }
 
-                        foreach (var item1 in headerEntities)
+                        foreach (var headerEntity in headerEntities)
                         {
 
-                            scratchEntity = item1;
+                            scratchEntity = headerEntity;
 
-                            zoneText = item1.INSTITUTE ? "Y" : "N";
+                            zoneText = headerEntity.INSTITUTE ? "Y" : "N";
 
                             // A contract number of "=" ends the whole method at once. It skips
                             // later rows, later copies and the final closing writes. SW is still
                             // flushed and closed first.
-                            if (item1.ContractNumber.Trim().ToString() == "=")
+                            if (headerEntity.ContractNumber.Trim().ToString() == "=")
                             {
                                 SW.Flush();
                                 SW.Close();
@@ -262,18 +262,18 @@ public partial class CommonContractDosBelrorelPrint
                             // The single | and & evaluate both sides. A new page starts when the
                             // line count reaches linesPerPage, or when the contract changes after
                             // a target contract has been set.
-                            if (lnPlineno >= linesPerPage | (item1.ContractNumber != TargetContractNumber & !String.IsNullOrWhiteSpace(TargetContractNumber)))
+                            if (lnPlineno >= linesPerPage | (headerEntity.ContractNumber != TargetContractNumber & !String.IsNullOrWhiteSpace(TargetContractNumber)))
                             {
                                 // On a contract change, the previous contract's footer is written
                                 // first. The page number is then reset to 0.
-                                if (item1.ContractNumber != TargetContractNumber)
+                                if (headerEntity.ContractNumber != TargetContractNumber)
                                 {
 
                                     WriteContractReport(loDataTable, footerEntities, dataSet);
                                     lnPageno = 0;
                                 }
                                 lnPlineno = 0;
-                                PrintContractPage(loDataTable, item1, dataSet);
+                                PrintContractPage(loDataTable, headerEntity, dataSet);
                                 lcPageno = ((string.IsNullOrEmpty(lcPageno) ? 0 : Convert.ToInt32(lcPageno)) + 1).ToString();
                             }
 
@@ -284,13 +284,13 @@ public partial class CommonContractDosBelrorelPrint
                             {
                                 "Y".PadLeft(rowCount),
                                 "",
-                                item1.Exchange.ToString().Trim(),
+                                headerEntity.Exchange.ToString().Trim(),
                                 " ",
-                                item1.BookType.ToString().Trim(),
+                                headerEntity.BookType.ToString().Trim(),
                                 " ",
-                                item1.SettlementNumber.ToString().Trim(),
+                                headerEntity.SettlementNumber.ToString().Trim(),
                                 " ",
-                                item1.SettleDate.ToString("dd/MM/yyyy"),
+                                headerEntity.SettleDate.ToString("dd/MM/yyyy"),
                                 zoneText
                             });
 
@@ -305,12 +305,12 @@ public partial class CommonContractDosBelrorelPrint
                             // written only at the top of the first page.
                             if (lnPageno == 1 && lnPlineno == 0)
                             {
-                                WriteContractReport(loDataTable, item1, dataSet);
+                                WriteContractReport(loDataTable, headerEntity, dataSet);
                                 WritetoFile(lnSameLine, settingKey);
                                 WritetoFile(1, tc_buysell);
-                                WriteContractEntities(org.Where(x => x.ContractNumber.Trim() == item1.ContractNumber.Trim()).ToList(), loDataTable, dataSet);
+                                WriteContractEntities(org.Where(x => x.ContractNumber.Trim() == headerEntity.ContractNumber.Trim()).ToList(), loDataTable, dataSet);
                             }
-                            WriteContractRow(item1, loDataTable, dataSet);
+                            WriteContractRow(headerEntity, loDataTable, dataSet);
 
                         }
 

@@ -63,7 +63,7 @@ public partial class CommonContractDosLorvoliaPrint
 
                 // If parsing fails, ldrndoff stays 0, so the adjustment is 0 and no round-off line
                 // is printed.
-                bool result = double.TryParse(string.Format("{0:#.00}", amountText), out ldrndoff);
+                bool roundOffParsed = double.TryParse(string.Format("{0:#.00}", amountText), out ldrndoff);
                 // The adjustment is the signed gap to the nearest whole amount, with halves
                 // rounded away from zero. Example: 1234.56 gives +0.44, and 1234.49 gives -0.49.
                 double ldroundoff = Math.Round(ldrndoff, MidpointRounding.AwayFromZero) - ldrndoff;
@@ -89,34 +89,34 @@ public partial class CommonContractDosLorvoliaPrint
                 // earlier value.
                 amountValue21 = 0;
             }
-            int num2 = 0;
+            int netPadWidth = 0;
             if (flagValue01)
             {
                 // Which label the net amount gets depends on whether amountText contains the
                 // marker string. Exactly one branch applies.
                 if (!amountText.Contains(StringTable.Get(12217)))
                 {
-                    num2 = countValue14 - StringTable.Get(930670).Length - countValue01 + 7;
+                    netPadWidth = countValue14 - StringTable.Get(930670).Length - countValue01 + 7;
                     if (CurrUserObj.FirmNumber.ToString() == StringTable.Get(929678))
-                        lineBuffer = StringTable.Get(930670) + amountText.PadLeft(num2) + lcDoubstrikeend;
+                        lineBuffer = StringTable.Get(930670) + amountText.PadLeft(netPadWidth) + lcDoubstrikeend;
                     else
-                        lineBuffer = "".PadLeft(countValue01) + StringTable.Get(930670) + amountText.PadLeft(num2) + lcDoubstrikeend;
+                        lineBuffer = "".PadLeft(countValue01) + StringTable.Get(930670) + amountText.PadLeft(netPadWidth) + lcDoubstrikeend;
                 }
                 else if (amountText.Contains(StringTable.Get(12217)))
                 {
-                    num2 = countValue14 - StringTable.Get(930689).Length - countValue01 + 7;
+                    netPadWidth = countValue14 - StringTable.Get(930689).Length - countValue01 + 7;
                     if (CurrUserObj.FirmNumber.ToString() == StringTable.Get(929678))
-                        lineBuffer = "".PadLeft(Convert.ToInt32(amountValue22) + 3) + StringTable.Get(930689) + amountText.PadLeft(num2) + lcDoubstrikeend;
+                        lineBuffer = "".PadLeft(Convert.ToInt32(amountValue22) + 3) + StringTable.Get(930689) + amountText.PadLeft(netPadWidth) + lcDoubstrikeend;
                     else
-                        lineBuffer = "".PadLeft(countValue01) + StringTable.Get(930689) + amountText.PadLeft(num2) + lcDoubstrikeend;
+                        lineBuffer = "".PadLeft(countValue01) + StringTable.Get(930689) + amountText.PadLeft(netPadWidth) + lcDoubstrikeend;
                 }
                 WritetoFile(1, lineBuffer);
             }
             else
             {
                 double ldbal = 0, ldAmt = 0;
-                bool result = double.TryParse(firstAmountText, out ldbal);
-                bool result1 = double.TryParse(secondAmountText, out ldAmt);
+                bool balParsed = double.TryParse(firstAmountText, out ldbal);
+                bool amtParsed = double.TryParse(secondAmountText, out ldAmt);
                 // If either total fails to parse, it counts as 0. A first total strictly greater
                 // than the second picks the first label. Ties and all other cases take the second
                 // label.

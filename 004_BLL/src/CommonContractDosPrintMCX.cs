@@ -259,7 +259,7 @@ public class CommonContractDosPrintMCX
 				}
 				vertcalPosition = 13;
 				vertcalPosition2 = 13;
-				int num4 = 25;
+				int productCodeWidth = 25;
 				// The settings are cumulative end positions, so each column width is the
 				// difference between two neighbouring positions. For example, a date end of 10 and
 				// a contract end of 25 give a contract-number column 15 characters wide.
@@ -274,7 +274,7 @@ public class CommonContractDosPrintMCX
 				variable_tnCMNTLen = tnCMNTLen - tnSTTLen;
 				// The 25 characters used by the product code field, which sits between the NC and
 				// FC blocks, are subtracted here.
-				variable_BROLen = tnSebiTaxLen - tnCMNTLen - num4;
+				variable_BROLen = tnSebiTaxLen - tnCMNTLen - productCodeWidth;
 				variable_checkPosition = tnTransChargesLen - tnSebiTaxLen;
 				variable_NETLen = tnNETLen - tnTransChargesLen;
 				variable_BROKRATELen = tnbrokrateCHARGESLen - tnNETLen;
@@ -349,7 +349,7 @@ public class CommonContractDosPrintMCX
 				string ncColumns = string.IsNullOrWhiteSpace(variable_ncvalue) ? "".PadLeft(colQty + colValue + vertcalPosition + colStrike + variable_var + variable_endindex) : variable_ncvalue;
 				// The product code is padded and then cut to exactly 25 characters, so the FC
 				// block always starts at the same column.
-				lnVarline = pcode.PadLeft(colPcode) + contractNo.PadLeft(colContractNo) + expiryDate.PadLeft(colExpiry) + ncColumns + "".PadLeft(variable_tnCMNTLen) + productCode.PadRight(num4, ' ').Substring(0, num4) + variable_fcvalue + StringTable.Get(286482);
+				lnVarline = pcode.PadLeft(colPcode) + contractNo.PadLeft(colContractNo) + expiryDate.PadLeft(colExpiry) + ncColumns + "".PadLeft(variable_tnCMNTLen) + productCode.PadRight(productCodeWidth, ' ').Substring(0, productCodeWidth) + variable_fcvalue + StringTable.Get(286482);
 				WritetoFile(lnPlineno, lnVarline);
 				lnPlineno++;
 				// The row counter is checked after every trade line, so a long product group can
@@ -511,8 +511,8 @@ public class CommonContractDosPrintMCX
 			WritetoFile(lnPlineno, panLine);
 			string detailLine = "".PadLeft(tnStatusrowSpace) + loDataRow.Field<string>(StringTable.Get(278138)) + "" + loDataRow.Field<int>(StringTable.Get(278149)).ToString() + "" + loDataRow.Field<string>(StringTable.Get(278166)) + "";
 			WritetoFile(lnPlineno, detailLine);
-			int num5 = tnStatusrowSpace - tnFormatpos;
-			string lastLine = "".PadLeft(tnStatusrowSpace) + StringTable.Get(935376) + loDataRow.Field<string>(StringTable.Get(467482)) + "".PadLeft(num5) + StringTable.Get(935411) + loDataRow.Field<string>(StringTable.Get(481243));
+			int formatPadding = tnStatusrowSpace - tnFormatpos;
+			string lastLine = "".PadLeft(tnStatusrowSpace) + StringTable.Get(935376) + loDataRow.Field<string>(StringTable.Get(467482)) + "".PadLeft(formatPadding) + StringTable.Get(935411) + loDataRow.Field<string>(StringTable.Get(481243));
 			WritetoFile(lnPlineno, lastLine);
 			// This setting adds extra blank lines after the header, before the first trade row.
 			if (pnext26aformatoption != 0)

@@ -354,34 +354,34 @@ public class MultiFirmTrial
                 lcDateFrom = "DATE : " + tdStartdate.ToString("dd/MM/yyyy") + " TO " + tdEnddate.ToString("dd/MM/yyyy") + "]";
             }
             
-            string[] result = tcZonecode.Split(',');
-            List<string> address = new List<string>(result);
+            string[] zoneCodes = tcZonecode.Split(',');
+            List<string> zoneCodeList = new List<string>(zoneCodes);
             string lcZonename = string.Empty;
             // When there are more than two codes, only the first three are shown, followed by
             // ",...". For example, "N,S,E" prints as "N, S, E,..." and "N,S" prints unchanged.
-            if (address.Count > 2)
+            if (zoneCodeList.Count > 2)
             {
-                lcZonename = result[0] + ", " + result[1] + ", " + result[2] + ",...";
+                lcZonename = zoneCodes[0] + ", " + zoneCodes[1] + ", " + zoneCodes[2] + ",...";
             }
             else
             {
                 lcZonename = tcZonecode;
             }
             
-            string[] result1 = tcRegioncode.Split(',');
-            List<string> address1 = new List<string>(result1);
+            string[] regionCodes = tcRegioncode.Split(',');
+            List<string> regionCodeList = new List<string>(regionCodes);
             string lcRegionname = string.Empty;
-            if (address1.Count > 2)
+            if (regionCodeList.Count > 2)
             {
-                lcRegionname = result1[0] + ", " + result1[1] + ", " + result1[2] + ",...";
+                lcRegionname = regionCodes[0] + ", " + regionCodes[1] + ", " + regionCodes[2] + ",...";
             }
             else
             {
                 lcRegionname = tcRegioncode;
             }
             
-            string[] result2 = tcFirmCode.Split(',');
-            List<string> address2 = new List<string>(result2);
+            string[] firmCodes = tcFirmCode.Split(',');
+            List<string> firmCodeList = new List<string>(firmCodes);
             string lcFirm1 = "";
             string lcFirm2 = "";
             string lcFirm3 = "";
@@ -389,12 +389,12 @@ public class MultiFirmTrial
             // Only the first four firm codes are placed above the office columns. If the first
             // code is blank it becomes a single space and the others become empty, so the fixed
             // spacing between them is kept.
-            for (int i = 0; i <= address2.Count - 1; i++)
+            for (int i = 0; i <= firmCodeList.Count - 1; i++)
             {
-                if (i == 0) lcFirm1 = String.IsNullOrWhiteSpace(result2.GetValue(0).ToString()) ? " " : result2.GetValue(0).ToString();
-                else if (i == 1) lcFirm2 = String.IsNullOrWhiteSpace(result2.GetValue(1).ToString()) ? "" : result2.GetValue(1).ToString();
-                else if (i == 2) lcFirm3 = String.IsNullOrWhiteSpace(result2.GetValue(2).ToString()) ? "" : result2.GetValue(2).ToString();
-                else if (i == 3) lcFirm4 = String.IsNullOrWhiteSpace(result2.GetValue(3).ToString()) ? "" : result2.GetValue(3).ToString();
+                if (i == 0) lcFirm1 = String.IsNullOrWhiteSpace(firmCodes.GetValue(0).ToString()) ? " " : firmCodes.GetValue(0).ToString();
+                else if (i == 1) lcFirm2 = String.IsNullOrWhiteSpace(firmCodes.GetValue(1).ToString()) ? "" : firmCodes.GetValue(1).ToString();
+                else if (i == 2) lcFirm3 = String.IsNullOrWhiteSpace(firmCodes.GetValue(2).ToString()) ? "" : firmCodes.GetValue(2).ToString();
+                else if (i == 3) lcFirm4 = String.IsNullOrWhiteSpace(firmCodes.GetValue(3).ToString()) ? "" : firmCodes.GetValue(3).ToString();
             }
             
             // This text is appended to the existing value of lcDateFrom. When the date line above

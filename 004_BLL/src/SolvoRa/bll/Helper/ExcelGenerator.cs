@@ -216,7 +216,7 @@ namespace SolvoRa.bll.Helper
                         Row.Height = 50;
                         // Title lines sit only in the first column and use a taller row height of
                         // 50.
-                        var headerCell = new TextCell(colHeaders[0].ToString(), headerRow, (int)rowIndex);
+                        var headerCell = new TextCell(colHeaders[0].ToString(), headerRow, rowIndex);
                         Row.Append(headerCell);
                         sheetData.Append(Row);
                         rowIndex++;

@@ -10,7 +10,7 @@ namespace DAL
     {
          /// <summary>
          /// Every method in this class follows the same steps. It builds a fresh
-         /// clsClientInformation, passes it cb4c2e49d99991bd941af79c0ce3d649d, then copies that
+         /// clsClientInformation, passes it m_DALInitconnection, then copies that
          /// object's gcErrormessage into lcErrorMsg. It throws a plain
          /// Exception carrying that text, so callers cannot tell failures apart by exception type.
          /// The branch code is passed through unchanged.
@@ -19,11 +19,11 @@ namespace DAL
          {
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
-             dt = objClientInfo.getDealerGroup(cb4c2e49d99991bd941af79c0ce3d649d, cbranchcode);
+             dt = objClientInfo.getDealerGroup(m_DALInitconnection, cbranchcode);
              // The message is copied on every call, success or failure, so
              // lcErrorMsg only ever reflects the most recent call made
              // through this instance.
-             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             lcErrorMsg = m_DALInitconnection.gcErrormessage;
              // Lookup and detail methods test with HasErrorNoDet, while the duplicate checks and
              // InternalCode test with HasError. Keep each method's own check when copying this
              // pattern.
@@ -39,8 +39,8 @@ namespace DAL
          {
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
-             dt = objClientInfo.getRealFamilyGroup(cb4c2e49d99991bd941af79c0ce3d649d, cbranchcode);
-             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             dt = objClientInfo.getRealFamilyGroup(m_DALInitconnection, cbranchcode);
+             lcErrorMsg = m_DALInitconnection.gcErrormessage;
              if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
                  throw new Exception(lcErrorMsg);
              return dt;
@@ -49,8 +49,8 @@ namespace DAL
          {
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
-             dt = objClientInfo.getTeamDealerGroup(cb4c2e49d99991bd941af79c0ce3d649d);
-             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             dt = objClientInfo.getTeamDealerGroup(m_DALInitconnection);
+             lcErrorMsg = m_DALInitconnection.gcErrormessage;
              if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
                  throw new Exception(lcErrorMsg);
              return dt;
@@ -59,8 +59,8 @@ namespace DAL
          {
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
-             dt = objClientInfo.getSourceWealthLookup(cb4c2e49d99991bd941af79c0ce3d649d);
-             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             dt = objClientInfo.getSourceWealthLookup(m_DALInitconnection);
+             lcErrorMsg = m_DALInitconnection.gcErrormessage;
              if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
                  throw new Exception(lcErrorMsg);
              return dt;
@@ -69,8 +69,8 @@ namespace DAL
          {
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
-             dt = objClientInfo.getTaxExemptionCodeLookup(cb4c2e49d99991bd941af79c0ce3d649d);
-             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             dt = objClientInfo.getTaxExemptionCodeLookup(m_DALInitconnection);
+             lcErrorMsg = m_DALInitconnection.gcErrormessage;
              if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
                  throw new Exception(lcErrorMsg);
              return dt;
@@ -79,8 +79,8 @@ namespace DAL
          {
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
-             dt = objClientInfo.getIntroducerGroup(cb4c2e49d99991bd941af79c0ce3d649d);
-             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             dt = objClientInfo.getIntroducerGroup(m_DALInitconnection);
+             lcErrorMsg = m_DALInitconnection.gcErrormessage;
              if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
                  throw new Exception(lcErrorMsg);
              return dt;
@@ -89,8 +89,8 @@ namespace DAL
          {
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
-             dt = objClientInfo.getRelationshipGroup(cb4c2e49d99991bd941af79c0ce3d649d);
-             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             dt = objClientInfo.getRelationshipGroup(m_DALInitconnection);
+             lcErrorMsg = m_DALInitconnection.gcErrormessage;
              if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
                  throw new Exception(lcErrorMsg);
              return dt;
@@ -99,8 +99,8 @@ namespace DAL
          {
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
-             dt = objClientInfo.getPoaCategoryGroup(cb4c2e49d99991bd941af79c0ce3d649d);
-             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             dt = objClientInfo.getPoaCategoryGroup(m_DALInitconnection);
+             lcErrorMsg = m_DALInitconnection.gcErrormessage;
              if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
                  throw new Exception(lcErrorMsg);
              return dt;
@@ -109,8 +109,8 @@ namespace DAL
          {
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
-             dt = objClientInfo.getInvestorGroup(cb4c2e49d99991bd941af79c0ce3d649d);
-             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             dt = objClientInfo.getInvestorGroup(m_DALInitconnection);
+             lcErrorMsg = m_DALInitconnection.gcErrormessage;
              if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
                  throw new Exception(lcErrorMsg);
              return dt;
@@ -119,8 +119,8 @@ namespace DAL
          {
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
-             dt = objClientInfo.getReferenceMaster(cb4c2e49d99991bd941af79c0ce3d649d);
-             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             dt = objClientInfo.getReferenceMaster(m_DALInitconnection);
+             lcErrorMsg = m_DALInitconnection.gcErrormessage;
              if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
                  throw new Exception(lcErrorMsg);
              return dt;
@@ -129,8 +129,8 @@ namespace DAL
          {
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
-             dt = objClientInfo.getRiskProfileMaster(cb4c2e49d99991bd941af79c0ce3d649d);
-             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             dt = objClientInfo.getRiskProfileMaster(m_DALInitconnection);
+             lcErrorMsg = m_DALInitconnection.gcErrormessage;
              if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
                  throw new Exception(lcErrorMsg);
              return dt;
@@ -139,8 +139,8 @@ namespace DAL
          {
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
-             dt = objClientInfo.getAmlProfileMaster(cb4c2e49d99991bd941af79c0ce3d649d);
-             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             dt = objClientInfo.getAmlProfileMaster(m_DALInitconnection);
+             lcErrorMsg = m_DALInitconnection.gcErrormessage;
              if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
                  throw new Exception(lcErrorMsg);
              return dt;
@@ -149,8 +149,8 @@ namespace DAL
          {
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
-             dt = objClientInfo.getSubCategoryCommodity(cb4c2e49d99991bd941af79c0ce3d649d);
-             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             dt = objClientInfo.getSubCategoryCommodity(m_DALInitconnection);
+             lcErrorMsg = m_DALInitconnection.gcErrormessage;
              if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
                  throw new Exception(lcErrorMsg);
              return dt;
@@ -159,8 +159,8 @@ namespace DAL
          {
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
-             dt = objClientInfo.getIncomeGridMaster(cb4c2e49d99991bd941af79c0ce3d649d);
-             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             dt = objClientInfo.getIncomeGridMaster(m_DALInitconnection);
+             lcErrorMsg = m_DALInitconnection.gcErrormessage;
              if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
                  throw new Exception(lcErrorMsg);
              return dt;
@@ -179,8 +179,8 @@ namespace DAL
                 clsClientInformation objClientInfo = new clsClientInformation();
                 // Here the shared object is the last argument, after the client code and DP
                 // details. The lookup calls take it first.
-                dt = objClientInfo.getDematDetails(ClientCode, listDpDetails,cb4c2e49d99991bd941af79c0ce3d649d);
-                lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dt = objClientInfo.getDematDetails(ClientCode, listDpDetails,m_DALInitconnection);
+                lcErrorMsg = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
                     throw new Exception(lcErrorMsg);
                 return dt;
@@ -189,7 +189,7 @@ namespace DAL
              {
                  // This runs after gcErrormessage has been copied out, on both the return path and
                  // the throw path. Code added after this point must not rely on the shared object.
-                 DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                 DBConnection.Kill(m_DALInitconnection);
              }
          }
          /// <summary>
@@ -203,8 +203,8 @@ namespace DAL
              {
                  dt = new DataTable();
                  clsClientInformation objClientInfo = new clsClientInformation();
-                 dt = objClientInfo.CheckDuplicateCode(ClientCode, TerminalCode, cb4c2e49d99991bd941af79c0ce3d649d);
-                 lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                 dt = objClientInfo.CheckDuplicateCode(ClientCode, TerminalCode, m_DALInitconnection);
+                 lcErrorMsg = m_DALInitconnection.gcErrormessage;
                  // This uses HasError rather than HasErrorNoDet, so it can react to a different
                  // set of messages than the lookups do.
                  if (ErrorHelper.HasError(lcErrorMsg))
@@ -213,7 +213,7 @@ namespace DAL
              }
              finally
              {
-                 DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                 DBConnection.Kill(m_DALInitconnection);
              }
          }
          /// <summary>
@@ -230,15 +230,15 @@ namespace DAL
                  // The PAN is upper-cased first, so "abcde1234f" and "ABCDE1234F" are checked as
                  // the same value. A null PanCardNo throws NullReferenceException here, inside the
                  // try, so the Kill in finally still runs.
-                 dt = objClientInfo.CheckDuplicatePanCard(PanCardNo.ToUpper(), cb4c2e49d99991bd941af79c0ce3d649d);
-                 lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                 dt = objClientInfo.CheckDuplicatePanCard(PanCardNo.ToUpper(), m_DALInitconnection);
+                 lcErrorMsg = m_DALInitconnection.gcErrormessage;
                  if (ErrorHelper.HasError(lcErrorMsg))
                      throw new Exception(lcErrorMsg);
                  return dt;
              }
              finally
              {
-                 DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                 DBConnection.Kill(m_DALInitconnection);
              }
          }
          /// <summary>
@@ -252,15 +252,15 @@ namespace DAL
              {
                  dt = new DataTable();
                  clsClientInformation objClientInfo = new clsClientInformation();
-                 dt = objClientInfo.CheckDuplicateMobile(vMobileNo, cb4c2e49d99991bd941af79c0ce3d649d);
-                 lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                 dt = objClientInfo.CheckDuplicateMobile(vMobileNo, m_DALInitconnection);
+                 lcErrorMsg = m_DALInitconnection.gcErrormessage;
                  if (ErrorHelper.HasError(lcErrorMsg))
                      throw new Exception(lcErrorMsg);
                  return dt;
              }
              finally
              {
-                 DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                 DBConnection.Kill(m_DALInitconnection);
              }
          }
          public DataTable CheckDuplicateEmailID(string vEmailID)
@@ -270,15 +270,15 @@ namespace DAL
              {
                  dt = new DataTable();
                  clsClientInformation objClientInfo = new clsClientInformation();
-                 dt = objClientInfo.CheckDuplicateEmail(vEmailID, cb4c2e49d99991bd941af79c0ce3d649d);
-                 lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                 dt = objClientInfo.CheckDuplicateEmail(vEmailID, m_DALInitconnection);
+                 lcErrorMsg = m_DALInitconnection.gcErrormessage;
                  if (ErrorHelper.HasError(lcErrorMsg))
                      throw new Exception(lcErrorMsg);
                  return dt;
              }
              finally
              {
-                 DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                 DBConnection.Kill(m_DALInitconnection);
              }
          }
          /// <summary>
@@ -291,8 +291,8 @@ namespace DAL
              clsClientInformation objClientInfo = new clsClientInformation();
              // Here the shared object comes first, followed by the user action and the client
              // code, in that order.
-             dt = objClientInfo.GetInternalCode(cb4c2e49d99991bd941af79c0ce3d649d, UserAction, clientcode);
-             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             dt = objClientInfo.GetInternalCode(m_DALInitconnection, UserAction, clientcode);
+             lcErrorMsg = m_DALInitconnection.gcErrormessage;
              // The error test runs before the empty-result test. A failed call throws rather than
              // returning null.
              if (ErrorHelper.HasError(lcErrorMsg))
@@ -314,8 +314,8 @@ namespace DAL
              DataSet ds = new DataSet();
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
-             dt = objClientInfo.getFatcadetails(ccliencode, cbranchcode, cb4c2e49d99991bd941af79c0ce3d649d);
-             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             dt = objClientInfo.getFatcadetails(ccliencode, cbranchcode, m_DALInitconnection);
+             lcErrorMsg = m_DALInitconnection.gcErrormessage;
              if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
                  throw new Exception(lcErrorMsg);
              return dt;
@@ -325,8 +325,8 @@ namespace DAL
              DataSet ds = new DataSet();
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
-             dt = objClientInfo.getFatcadetailsI(ccliencode, cbranchcode, cb4c2e49d99991bd941af79c0ce3d649d);
-             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             dt = objClientInfo.getFatcadetailsI(ccliencode, cbranchcode, m_DALInitconnection);
+             lcErrorMsg = m_DALInitconnection.gcErrormessage;
              if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
                  throw new Exception(lcErrorMsg);
              return dt;
@@ -340,8 +340,8 @@ namespace DAL
              DataSet ds = new DataSet();
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
-             dt = objClientInfo.getSecondHolderFatcadetails(ccliencode, cbranchcode, cb4c2e49d99991bd941af79c0ce3d649d);
-             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             dt = objClientInfo.getSecondHolderFatcadetails(ccliencode, cbranchcode, m_DALInitconnection);
+             lcErrorMsg = m_DALInitconnection.gcErrormessage;
              if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
                  throw new Exception(lcErrorMsg);
              return dt;
@@ -355,8 +355,8 @@ namespace DAL
              DataSet ds = new DataSet();
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
-             dt = objClientInfo.getThirdHolderFatcadetails(ccliencode, cbranchcode, cb4c2e49d99991bd941af79c0ce3d649d);
-             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             dt = objClientInfo.getThirdHolderFatcadetails(ccliencode, cbranchcode, m_DALInitconnection);
+             lcErrorMsg = m_DALInitconnection.gcErrormessage;
              if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
                  throw new Exception(lcErrorMsg);
              return dt;
@@ -365,8 +365,8 @@ namespace DAL
          {
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
-             dt = objClientInfo.getLocalISICLookup(cb4c2e49d99991bd941af79c0ce3d649d);
-             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             dt = objClientInfo.getLocalISICLookup(m_DALInitconnection);
+             lcErrorMsg = m_DALInitconnection.gcErrormessage;
              if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
                  throw new Exception(lcErrorMsg);
              return dt;
@@ -375,8 +375,8 @@ namespace DAL
          {
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
-             dt = objClientInfo.getGlobalISICLookup(cb4c2e49d99991bd941af79c0ce3d649d);
-             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             dt = objClientInfo.getGlobalISICLookup(m_DALInitconnection);
+             lcErrorMsg = m_DALInitconnection.gcErrormessage;
              if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
                  throw new Exception(lcErrorMsg);
              return dt;
@@ -386,8 +386,8 @@ namespace DAL
              DataSet ds = new DataSet();
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
-             dt = objClientInfo.getNonIndFatcadetails(ccliencode, cbranchcode, cb4c2e49d99991bd941af79c0ce3d649d);
-             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             dt = objClientInfo.getNonIndFatcadetails(ccliencode, cbranchcode, m_DALInitconnection);
+             lcErrorMsg = m_DALInitconnection.gcErrormessage;
              if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
                  throw new Exception(lcErrorMsg);
              return dt;
@@ -396,8 +396,8 @@ namespace DAL
          {
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
-             dt = objClientInfo.getHolderTypeLookup(cb4c2e49d99991bd941af79c0ce3d649d);
-             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             dt = objClientInfo.getHolderTypeLookup(m_DALInitconnection);
+             lcErrorMsg = m_DALInitconnection.gcErrormessage;
              if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
                  throw new Exception(lcErrorMsg);
              return dt;
@@ -407,8 +407,8 @@ namespace DAL
              DataSet ds = new DataSet();
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
-             dt = objClientInfo.getCentralKycDetails(ccliencode, cbranchcode, cb4c2e49d99991bd941af79c0ce3d649d);
-             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             dt = objClientInfo.getCentralKycDetails(ccliencode, cbranchcode, m_DALInitconnection);
+             lcErrorMsg = m_DALInitconnection.gcErrormessage;
              if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
                  throw new Exception(lcErrorMsg);
              return dt;
@@ -421,8 +421,8 @@ namespace DAL
          {
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
-             dt = objClientInfo.GetUserDefaultDP(cb4c2e49d99991bd941af79c0ce3d649d);
-             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             dt = objClientInfo.GetUserDefaultDP(m_DALInitconnection);
+             lcErrorMsg = m_DALInitconnection.gcErrormessage;
              if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
                  throw new Exception(lcErrorMsg);
              return dt;
@@ -438,15 +438,15 @@ namespace DAL
              {
                  dt = new DataTable();
                  clsClientInformation objClientInfo = new clsClientInformation();
-                 dt = objClientInfo.CheckSubScriptionCode(SubScriptionCode, cb4c2e49d99991bd941af79c0ce3d649d);
-                 lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                 dt = objClientInfo.CheckSubScriptionCode(SubScriptionCode, m_DALInitconnection);
+                 lcErrorMsg = m_DALInitconnection.gcErrormessage;
                  if (ErrorHelper.HasError(lcErrorMsg))
                      throw new Exception(lcErrorMsg);
                  return dt;
              }
              finally
              {
-                 DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                 DBConnection.Kill(m_DALInitconnection);
              }
          }
     }

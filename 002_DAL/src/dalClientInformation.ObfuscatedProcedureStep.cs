@@ -23,7 +23,7 @@ namespace DAL
                     OracleCommand oracleCommand = new OracleCommand();
                     // The connection is reached through the owning instance, so every routine
                     // shares that instance's single connection and transaction.
-                    oracleCommand.Connection = this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.cb4c2e49d99991bd941af79c0ce3d649d.gcConn;
+                    oracleCommand.Connection = this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
                     // The transaction must already be open on the same connection when this runs.
                     // If it is not, the failure lands in the catch block and is only logged, never
                     // thrown.
@@ -72,7 +72,7 @@ namespace DAL
                 try
                 {
                     OracleCommand oracleCommand = new OracleCommand();
-                    oracleCommand.Connection = this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.cb4c2e49d99991bd941af79c0ce3d649d.gcConn;
+                    oracleCommand.Connection = this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
                     oracleCommand.Transaction = this.c9f91649760cd720e926cdcac8e662abe.c92c5c53dbbb01701c457020b166238ea;
                     oracleCommand.CommandType = CommandType.StoredProcedure;
                     oracleCommand.CommandText = A.StringTable.Get(5247295);
@@ -101,7 +101,7 @@ namespace DAL
                 try
                 {
                     OracleCommand oracleCommand = new OracleCommand();
-                    oracleCommand.Connection = this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.cb4c2e49d99991bd941af79c0ce3d649d.gcConn;
+                    oracleCommand.Connection = this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
                     oracleCommand.Transaction = this.c9f91649760cd720e926cdcac8e662abe.c92c5c53dbbb01701c457020b166238ea;
                     oracleCommand.CommandType = CommandType.StoredProcedure;
                     oracleCommand.CommandText = A.StringTable.Get(5247563);
@@ -130,7 +130,7 @@ namespace DAL
                 try
                 {
                     OracleCommand oracleCommand = new OracleCommand();
-                    oracleCommand.Connection = this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.cb4c2e49d99991bd941af79c0ce3d649d.gcConn;
+                    oracleCommand.Connection = this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
                     oracleCommand.Transaction = this.c9f91649760cd720e926cdcac8e662abe.c92c5c53dbbb01701c457020b166238ea;
                     oracleCommand.CommandType = CommandType.StoredProcedure;
                     oracleCommand.CommandText = A.StringTable.Get(5247760);
@@ -156,7 +156,7 @@ namespace DAL
                 try
                 {
                     OracleCommand oracleCommand = new OracleCommand();
-                    oracleCommand.Connection = this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.cb4c2e49d99991bd941af79c0ce3d649d.gcConn;
+                    oracleCommand.Connection = this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
                     oracleCommand.Transaction = this.c9f91649760cd720e926cdcac8e662abe.c92c5c53dbbb01701c457020b166238ea;
                     oracleCommand.CommandType = CommandType.StoredProcedure;
                     oracleCommand.CommandText = A.StringTable.Get(5247897);
@@ -184,7 +184,7 @@ namespace DAL
                 try
                 {
                     OracleCommand oracleCommand = new OracleCommand();
-                    oracleCommand.Connection = this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.cb4c2e49d99991bd941af79c0ce3d649d.gcConn;
+                    oracleCommand.Connection = this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
                     oracleCommand.Transaction = this.c9f91649760cd720e926cdcac8e662abe.c92c5c53dbbb01701c457020b166238ea;
                     oracleCommand.CommandType = CommandType.StoredProcedure;
                     oracleCommand.CommandText = A.StringTable.Get(5248046);
@@ -210,7 +210,7 @@ namespace DAL
                 try
                 {
                     OracleCommand oracleCommand = new OracleCommand();
-                    oracleCommand.Connection = this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.cb4c2e49d99991bd941af79c0ce3d649d.gcConn;
+                    oracleCommand.Connection = this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
                     oracleCommand.Transaction = this.c9f91649760cd720e926cdcac8e662abe.c92c5c53dbbb01701c457020b166238ea;
                     oracleCommand.CommandType = CommandType.StoredProcedure;
                     oracleCommand.CommandText = A.StringTable.Get(5248213);
@@ -235,7 +235,7 @@ namespace DAL
                 try
                 {
                     OracleCommand oracleCommand = new OracleCommand();
-                    oracleCommand.Connection = this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.cb4c2e49d99991bd941af79c0ce3d649d.gcConn;
+                    oracleCommand.Connection = this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
                     oracleCommand.Transaction = this.c9f91649760cd720e926cdcac8e662abe.c92c5c53dbbb01701c457020b166238ea;
                     oracleCommand.CommandType = CommandType.StoredProcedure;
                     oracleCommand.CommandText = A.StringTable.Get(5248380);
@@ -261,7 +261,7 @@ namespace DAL
                 try
                 {
                     OracleCommand oracleCommand = new OracleCommand();
-                    oracleCommand.Connection = this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.cb4c2e49d99991bd941af79c0ce3d649d.gcConn;
+                    oracleCommand.Connection = this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
                     oracleCommand.Transaction = this.c9f91649760cd720e926cdcac8e662abe.c92c5c53dbbb01701c457020b166238ea;
                     oracleCommand.CommandType = CommandType.StoredProcedure;
                     oracleCommand.CommandText = A.StringTable.Get(5248541);
@@ -287,7 +287,7 @@ namespace DAL
                 try
                 {
                     OracleCommand oracleCommand = new OracleCommand();
-                    oracleCommand.Connection = this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.cb4c2e49d99991bd941af79c0ce3d649d.gcConn;
+                    oracleCommand.Connection = this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
                     oracleCommand.Transaction = this.c9f91649760cd720e926cdcac8e662abe.c92c5c53dbbb01701c457020b166238ea;
                     oracleCommand.CommandType = CommandType.StoredProcedure;
                     oracleCommand.CommandText = A.StringTable.Get(5248684);

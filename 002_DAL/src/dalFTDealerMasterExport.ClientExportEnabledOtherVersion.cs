@@ -43,11 +43,11 @@ namespace DAL
                                            Resources.ConstantString_Resource.PARAMETERNODE_OUTPUT_TXT, mMappingParamSC.cExchange);
 
 
-                    odtbl = mctclexportmoney.Clientexportenabled(mMappingParamSC.CFILEPATH, cb4c2e49d99991bd941af79c0ce3d649d, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE, mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CFIRMFILTER, ref cOutEchangeFile, mMappingParamSC.CVERSIONNUMBER, mMappingParamSC.NENTIREDATE, mMappingParamSC.DSTARTDATE, mMappingParamSC.DENDDATE, mMappingParamSC.NMODIFIEDDATA, mMappingParamSC.NMARKETWATCH,mMappingParamSC.NCODEFILTER);
+                    odtbl = mctclexportmoney.Clientexportenabled(mMappingParamSC.CFILEPATH, m_DALInitconnection, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE, mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CFIRMFILTER, ref cOutEchangeFile, mMappingParamSC.CVERSIONNUMBER, mMappingParamSC.NENTIREDATE, mMappingParamSC.DSTARTDATE, mMappingParamSC.DENDDATE, mMappingParamSC.NMODIFIEDDATA, mMappingParamSC.NMARKETWATCH,mMappingParamSC.NCODEFILTER);
                     // The exporter reports errors through gcErrormessage on the shared object, not
                     // through its return value, so the message has to be read straight after the
                     // call.
-                    gcerrormsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                    gcerrormsg = m_DALInitconnection.gcErrormessage;
                 }
 
                 #endregion
@@ -63,9 +63,9 @@ namespace DAL
 
                     // BrilaRix takes cOutEchangeFile as out rather than ref, so its exporter
                     // always overwrites the empty default set above.
-                    odtbl = mctclexportrupee.Clientexportenabled(mMappingParamSC.CFILEPATH, cb4c2e49d99991bd941af79c0ce3d649d, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE, mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CFIRMFILTER, out cOutEchangeFile, mMappingParamSC.CVERSIONNUMBER, mMappingParamSC.NENTIREDATE, mMappingParamSC.DSTARTDATE, mMappingParamSC.DENDDATE, mMappingParamSC.NMODIFIEDDATA, mMappingParamSC.NMARKETWATCH, mMappingParamSC.NCODEFILTER, mMappingParamSC.tnIgnoreprovider, mMappingParamSC.tnUserdefinedfield1, mMappingParamSC.tnUserdefinedfield2, mMappingParamSC.tnProductwisefile, mMappingParamSC.tnUserdefinedfield3,mMappingParamSC.tnExcludeNriclients,mMappingParamSC.tnOnlyNriclients, mMappingParamSC.tnUserdefinedfield4, mMappingParamSC.tnIgnoreSuffix);
+                    odtbl = mctclexportrupee.Clientexportenabled(mMappingParamSC.CFILEPATH, m_DALInitconnection, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE, mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CFIRMFILTER, out cOutEchangeFile, mMappingParamSC.CVERSIONNUMBER, mMappingParamSC.NENTIREDATE, mMappingParamSC.DSTARTDATE, mMappingParamSC.DENDDATE, mMappingParamSC.NMODIFIEDDATA, mMappingParamSC.NMARKETWATCH, mMappingParamSC.NCODEFILTER, mMappingParamSC.tnIgnoreprovider, mMappingParamSC.tnUserdefinedfield1, mMappingParamSC.tnUserdefinedfield2, mMappingParamSC.tnProductwisefile, mMappingParamSC.tnUserdefinedfield3,mMappingParamSC.tnExcludeNriclients,mMappingParamSC.tnOnlyNriclients, mMappingParamSC.tnUserdefinedfield4, mMappingParamSC.tnIgnoreSuffix);
 
-                    gcerrormsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                    gcerrormsg = m_DALInitconnection.gcErrormessage;
 
                 }
 
@@ -81,9 +81,9 @@ namespace DAL
 
                     // The Now branch calls OnlineOffline, not Clientexportenabled, and fixes the
                     // flag after CVERSIONNUMBER to true.
-                    odtbl = mctclexportnow.OnlineOffline(mMappingParamSC.CFILEPATH, cb4c2e49d99991bd941af79c0ce3d649d, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE, mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CFIRMFILTER, ref cOutEchangeFile, mMappingParamSC.CVERSIONNUMBER, true, mMappingParamSC.NENTIREDATE, mMappingParamSC.DSTARTDATE, mMappingParamSC.DENDDATE, mMappingParamSC.NMODIFIEDDATA, mMappingParamSC.NPRODUCTENABLE, mMappingParamSC.NBROKERID, mMappingParamSC.NROLENAME, mMappingParamSC.NROLETYPE, mMappingParamSC.NBRANCHID, mMappingParamSC.NDECIMALPREF, mMappingParamSC.NUSERDEFINED7, mMappingParamSC.isInvestClient, mMappingParamSC.ISBranchID, mMappingParamSC.NMARKETWATCH, mMappingParamSC.NCODEFILTER, mMappingParamSC.tnIgnoreprovider);
+                    odtbl = mctclexportnow.OnlineOffline(mMappingParamSC.CFILEPATH, m_DALInitconnection, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE, mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CFIRMFILTER, ref cOutEchangeFile, mMappingParamSC.CVERSIONNUMBER, true, mMappingParamSC.NENTIREDATE, mMappingParamSC.DSTARTDATE, mMappingParamSC.DENDDATE, mMappingParamSC.NMODIFIEDDATA, mMappingParamSC.NPRODUCTENABLE, mMappingParamSC.NBROKERID, mMappingParamSC.NROLENAME, mMappingParamSC.NROLETYPE, mMappingParamSC.NBRANCHID, mMappingParamSC.NDECIMALPREF, mMappingParamSC.NUSERDEFINED7, mMappingParamSC.isInvestClient, mMappingParamSC.ISBranchID, mMappingParamSC.NMARKETWATCH, mMappingParamSC.NCODEFILTER, mMappingParamSC.tnIgnoreprovider);
 
-                    gcerrormsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                    gcerrormsg = m_DALInitconnection.gcErrormessage;
                 }
 
                 #endregion
@@ -99,9 +99,9 @@ namespace DAL
                     // Symphony and Greek take tnOnlyActiveclients in the slot where the other
                     // exporters take NACTIVECLIENT, and they receive none of the market-watch,
                     // code-filter or product fields.
-                    odtbl = mctclexportsymphony.Clientexportenabled(mMappingParamSC.CFILEPATH, cb4c2e49d99991bd941af79c0ce3d649d, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE, mMappingParamSC.tnOnlyActiveclients, mMappingParamSC.CFIRMFILTER, ref cOutEchangeFile, mMappingParamSC.CVERSIONNUMBER, mMappingParamSC.NENTIREDATE, mMappingParamSC.DSTARTDATE, mMappingParamSC.DENDDATE, mMappingParamSC.NMODIFIEDDATA);
+                    odtbl = mctclexportsymphony.Clientexportenabled(mMappingParamSC.CFILEPATH, m_DALInitconnection, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE, mMappingParamSC.tnOnlyActiveclients, mMappingParamSC.CFIRMFILTER, ref cOutEchangeFile, mMappingParamSC.CVERSIONNUMBER, mMappingParamSC.NENTIREDATE, mMappingParamSC.DSTARTDATE, mMappingParamSC.DENDDATE, mMappingParamSC.NMODIFIEDDATA);
 
-                    gcerrormsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                    gcerrormsg = m_DALInitconnection.gcErrormessage;
                 }
 
                 #endregion
@@ -112,9 +112,9 @@ namespace DAL
                           Resources.ConstantString_Resource.PARAMETERNODE_EXPORTPARAMETER_GREEK_FTCT, 3088,
                           Resources.ConstantString_Resource.PARAMETERNODE_OUTPUT_TXT, mMappingParamSC.cExchange);
 
-                    odtbl = mctclexportgreek.Clientexportenabled(mMappingParamSC.CFILEPATH, cb4c2e49d99991bd941af79c0ce3d649d, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE, mMappingParamSC.tnOnlyActiveclients, mMappingParamSC.CFIRMFILTER, ref cOutEchangeFile, mMappingParamSC.CVERSIONNUMBER, mMappingParamSC.NENTIREDATE, mMappingParamSC.DSTARTDATE, mMappingParamSC.DENDDATE, mMappingParamSC.NMODIFIEDDATA);
+                    odtbl = mctclexportgreek.Clientexportenabled(mMappingParamSC.CFILEPATH, m_DALInitconnection, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE, mMappingParamSC.tnOnlyActiveclients, mMappingParamSC.CFIRMFILTER, ref cOutEchangeFile, mMappingParamSC.CVERSIONNUMBER, mMappingParamSC.NENTIREDATE, mMappingParamSC.DSTARTDATE, mMappingParamSC.DENDDATE, mMappingParamSC.NMODIFIEDDATA);
 
-                    gcerrormsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                    gcerrormsg = m_DALInitconnection.gcErrormessage;
                 }
                 #endregion
 
@@ -156,7 +156,7 @@ namespace DAL
                     if (mMappingParamSC.COPTION == Resources.ConstantString_Resource.PARAMETER_CTCLEXPORT_OPTION_25FILE_CT)
                     {
                         Cumballa_ctclexport mctclexport = new Cumballa_ctclexport();
-                        odtbl = mctclexport.Clientexportenabled(mMappingParamSC.CFILEPATH, cb4c2e49d99991bd941af79c0ce3d649d, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE, mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CFIRMFILTER, out cOutEchangeFile, mMappingParamSC.CVERSIONNUMBER, mMappingParamSC.NENTIREDATE, mMappingParamSC.DSTARTDATE, mMappingParamSC.DENDDATE, mMappingParamSC.NMODIFIEDDATA, mMappingParamSC.NPRODUCTENABLE, mMappingParamSC.NBROKERID, mMappingParamSC.NROLENAME, mMappingParamSC.NROLETYPE, mMappingParamSC.NBRANCHID, mMappingParamSC.NDECIMALPREF, mMappingParamSC.NUSERDEFINED7, mMappingParamSC.isInvestClient, mMappingParamSC.ISBranchID, mMappingParamSC.NMARKETWATCH, mMappingParamSC.NCODEFILTER, mMappingParamSC.tnIgnoreprovider, mMappingParamSC.cFrequency, mMappingParamSC.nSequence, mMappingParamSC.NUSERDEFINED8, mMappingParamSC.tnInludeNRI, mMappingParamSC.tnAutotranpswreset, mMappingParamSC.tnResetansflag, mMappingParamSC.tcEventforsmsandemail);
+                        odtbl = mctclexport.Clientexportenabled(mMappingParamSC.CFILEPATH, m_DALInitconnection, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE, mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CFIRMFILTER, out cOutEchangeFile, mMappingParamSC.CVERSIONNUMBER, mMappingParamSC.NENTIREDATE, mMappingParamSC.DSTARTDATE, mMappingParamSC.DENDDATE, mMappingParamSC.NMODIFIEDDATA, mMappingParamSC.NPRODUCTENABLE, mMappingParamSC.NBROKERID, mMappingParamSC.NROLENAME, mMappingParamSC.NROLETYPE, mMappingParamSC.NBRANCHID, mMappingParamSC.NDECIMALPREF, mMappingParamSC.NUSERDEFINED7, mMappingParamSC.isInvestClient, mMappingParamSC.ISBranchID, mMappingParamSC.NMARKETWATCH, mMappingParamSC.NCODEFILTER, mMappingParamSC.tnIgnoreprovider, mMappingParamSC.cFrequency, mMappingParamSC.nSequence, mMappingParamSC.NUSERDEFINED8, mMappingParamSC.tnInludeNRI, mMappingParamSC.tnAutotranpswreset, mMappingParamSC.tnResetansflag, mMappingParamSC.tcEventforsmsandemail);
 
                     }
                     else
@@ -165,13 +165,13 @@ namespace DAL
                         // The flag after CVERSIONNUMBER is true only for the text and XML options.
                         // Options 3, 4 and unmatched values pass false, while the Now branch above
                         // always passes true.
-                        odtbl = mctclexportnow.Clientexportenabled(mMappingParamSC.CFILEPATH, cb4c2e49d99991bd941af79c0ce3d649d, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE,
+                        odtbl = mctclexportnow.Clientexportenabled(mMappingParamSC.CFILEPATH, m_DALInitconnection, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE,
                                                          mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CFIRMFILTER, ref cOutEchangeFile, mMappingParamSC.CVERSIONNUMBER, (mMappingParamSC.COPTION == Resources.ConstantString_Resource.PARAMETER_CTCLEXPORT_OPTION_TEXTFILE_CT || mMappingParamSC.COPTION == Resources.ConstantString_Resource.PARAMETER_CTCLEXPORT_OPTION_XMLFILE_CT),
                                                           mMappingParamSC.NENTIREDATE, mMappingParamSC.DSTARTDATE, mMappingParamSC.DENDDATE, mMappingParamSC.NMODIFIEDDATA, mMappingParamSC.NPRODUCTENABLE, mMappingParamSC.NBROKERID, mMappingParamSC.NROLENAME, mMappingParamSC.NROLETYPE, mMappingParamSC.NBRANCHID, mMappingParamSC.NDECIMALPREF, mMappingParamSC.NUSERDEFINED7,
                                                           mMappingParamSC.isInvestClient, mMappingParamSC.ISBranchID, mMappingParamSC.NMARKETWATCH, mMappingParamSC.NCODEFILTER, mMappingParamSC.tnIgnoreprovider, mMappingParamSC.cFrequency, mMappingParamSC.nSequence, mMappingParamSC.NUSERDEFINED8, mMappingParamSC.tnInludeNRI, mMappingParamSC.tnAutotranpswreset, mMappingParamSC.tnResetansflag, mMappingParamSC.tcEventforsmsandemail, mMappingParamSC.tnUserdefined9);
                     }
 
-                    gcerrormsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                    gcerrormsg = m_DALInitconnection.gcErrormessage;
                 }
 
                 // The error message is checked before the row count, so an exporter failure
@@ -200,7 +200,7 @@ namespace DAL
             {
                 // This runs on every path, success or throw, so the connection is released
                 // whichever exporter ran.
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
                 mctclexportmoney.Dispose();
                 mctclexportmoney = null;
                 mctclexportsymphony.Dispose();

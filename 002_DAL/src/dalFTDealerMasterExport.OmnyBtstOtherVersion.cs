@@ -32,7 +32,7 @@ namespace DAL
 
                     nowprideren.now_prideren_ctclexport objctclexport = new nowprideren.now_prideren_ctclexport();
                     // In this branch the ELTALIO flag passed here is always true.
-                    dt = objctclexport.Dealerinfo(cb4c2e49d99991bd941af79c0ce3d649d, mMappingParamSC.CFILEPATH, mMappingParamSC.NENTIREDEALERCODE, mMappingParamSC.CFROMDEALERCODE, mMappingParamSC.CTODEALERCODE, mMappingParamSC.CVERSIONNUMBER, mMappingParamSC.COPTION.Contains("ELTALIO"), mMappingParamSC.NIGNOREFIRM, out cOutDealerFile, mMappingParamSC.tnUserDealerfrontcode);
+                    dt = objctclexport.Dealerinfo(m_DALInitconnection, mMappingParamSC.CFILEPATH, mMappingParamSC.NENTIREDEALERCODE, mMappingParamSC.CFROMDEALERCODE, mMappingParamSC.CTODEALERCODE, mMappingParamSC.CVERSIONNUMBER, mMappingParamSC.COPTION.Contains("ELTALIO"), mMappingParamSC.NIGNOREFIRM, out cOutDealerFile, mMappingParamSC.tnUserDealerfrontcode);
                 }
                 else
                 {
@@ -43,11 +43,11 @@ namespace DAL
 
                     nowprideren.now_prideren_ctclexport objctclexport = new nowprideren.now_prideren_ctclexport();
                     // In this branch the ELTALIO flag passed here is always false.
-                    dt = objctclexport.NowPriderendealerinfo(cb4c2e49d99991bd941af79c0ce3d649d, mMappingParamSC.CFILEPATH, mMappingParamSC.CVERSIONNUMBER, mMappingParamSC.NENTIREFIRM, mMappingParamSC.CFIRMFILTER, out cOutDealerFile, mMappingParamSC.COPTION.Contains("ELTALIO"), Convert.ToInt16(mMappingParamSC.tnIgnoreprovider));
+                    dt = objctclexport.NowPriderendealerinfo(m_DALInitconnection, mMappingParamSC.CFILEPATH, mMappingParamSC.CVERSIONNUMBER, mMappingParamSC.NENTIREFIRM, mMappingParamSC.CFIRMFILTER, out cOutDealerFile, mMappingParamSC.COPTION.Contains("ELTALIO"), Convert.ToInt16(mMappingParamSC.tnIgnoreprovider));
                 }
                 // The export reports failure through the connection's error message rather than by
                 // throwing, so it is checked before the row count.
-                string lcError = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                string lcError = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(lcError))
                     throw new Exception(lcError);
                 // An empty result is treated as a failure, so callers never get an empty table
@@ -66,7 +66,7 @@ namespace DAL
             {
                 // Runs on every path, success or failure, so the connection is always closed after
                 // the export.
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -87,12 +87,12 @@ namespace DAL
                     new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).OptionHistory("DP POSITION", "PRIDEREN", 2730, "COMMON", "", "", 0, true, 1);
                     string lccalender = string.Concat("SELECT LASTSR_NO FROM $ldmaster where cgrparty = 'RISKLIMIT' and cparty='CALENDERINFO_PRIDEREN'", mMappingParamSC.DSTARTDATE.ToString("yyyyMMdd"), "");
                     // The BTST flag is true only for PRIDEREN_BTST, and PRIDEREN_NRML passes false.
-                    dt = objPrideren.NowomneRisklimit(mMappingParamSC.CFILEPATH, lccalender, cb4c2e49d99991bd941af79c0ce3d649d, mMappingParamSC.NPRODUCTENABLE, mMappingParamSC.NBROKERID, mMappingParamSC.NBRANCHID, mMappingParamSC.NDECIMALPREF, mMappingParamSC.DSTARTDATE, mMappingParamSC.DENDDATE, mMappingParamSC.CVERSIONNUMBER, "", true, mMappingParamSC.tnIgnoreprovider, mMappingParamSC.NUSERDEFINED8, mMappingParamSC.COPTION == "PRIDEREN_BTST", out loBTSTDtls, mMappingParamSC.tnUnrecoamountinadhoc, mMappingParamSC.tnIgnorezeroTransaction, mMappingParamSC.tnCashcomcombined, mMappingParamSC.tnOnlyActiveclients);
+                    dt = objPrideren.NowomneRisklimit(mMappingParamSC.CFILEPATH, lccalender, m_DALInitconnection, mMappingParamSC.NPRODUCTENABLE, mMappingParamSC.NBROKERID, mMappingParamSC.NBRANCHID, mMappingParamSC.NDECIMALPREF, mMappingParamSC.DSTARTDATE, mMappingParamSC.DENDDATE, mMappingParamSC.CVERSIONNUMBER, "", true, mMappingParamSC.tnIgnoreprovider, mMappingParamSC.NUSERDEFINED8, mMappingParamSC.COPTION == "PRIDEREN_BTST", out loBTSTDtls, mMappingParamSC.tnUnrecoamountinadhoc, mMappingParamSC.tnIgnorezeroTransaction, mMappingParamSC.tnCashcomcombined, mMappingParamSC.tnOnlyActiveclients);
                 }
                 else
-                    dt = objAsian.Asianbtstposition(mMappingParamSC.tnAngleSelection, mMappingParamSC.CSTARTDEALERCODE, mMappingParamSC.tcCashsettlementfilter, mMappingParamSC.tnTplus1Basis, mMappingParamSC.tnClearingHoliday, mMappingParamSC.tnIgnoreTodayBuy, cb4c2e49d99991bd941af79c0ce3d649d, bllBase.getDownloadPath(), out loBTSTDtls, mMappingParamSC.tcExportDataFor);
+                    dt = objAsian.Asianbtstposition(mMappingParamSC.tnAngleSelection, mMappingParamSC.CSTARTDEALERCODE, mMappingParamSC.tcCashsettlementfilter, mMappingParamSC.tnTplus1Basis, mMappingParamSC.tnClearingHoliday, mMappingParamSC.tnIgnoreTodayBuy, m_DALInitconnection, bllBase.getDownloadPath(), out loBTSTDtls, mMappingParamSC.tcExportDataFor);
 
-                string lcError = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                string lcError = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(lcError))
                     throw new Exception(lcError);
                 if (dt.Rows.Count <= 0)
@@ -106,7 +106,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
                 objAsian.Dispose();
                 objAsian = null;
                 objPrideren.Dispose();

@@ -27,14 +27,14 @@ namespace DAL
 
                 // Contains finds the WITHISIN flag anywhere in the option string, so it can be
                 // combined with the DDD or NN suffix.
-                dt = mELTALIO.Dealersegmentmapping(cb4c2e49d99991bd941af79c0ce3d649d, mMappingParamSC.CFILEPATH, mMappingParamSC.NENTIREDEALERCODE, mMappingParamSC.CFROMDEALERCODE,
+                dt = mELTALIO.Dealersegmentmapping(m_DALInitconnection, mMappingParamSC.CFILEPATH, mMappingParamSC.NENTIREDEALERCODE, mMappingParamSC.CFROMDEALERCODE,
                     mMappingParamSC.CTODEALERCODE, mMappingParamSC.CVERSIONNUMBER, mMappingParamSC.COPTION.Contains("|WITHISIN|") ? true : false, mMappingParamSC.NENTIREFIRM, mMappingParamSC.CFIRMFILTER,
                     out cOutDealerFile, mMappingParamSC.tnUserDealerfrontcode);
 
                 // The exporter reports failure through gcErrormessage rather than by throwing. It
                 // is checked before the row count, so a reported error takes precedence over the
                 // no-data error.
-                lcErrorMessage = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                lcErrorMessage = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrorMessage))
                     throw new Exception(lcErrorMessage);
 
@@ -54,7 +54,7 @@ namespace DAL
             {
                 // This runs on success, on error and on no data alike, so Kill is called after
                 // every export attempt.
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
         public DataTable GetProductenabled(ClientDealerMappingParamSC mMappingParamSC, out string cOutProductFile)
@@ -74,7 +74,7 @@ namespace DAL
                 {
                     new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).OptionHistory("INITCONNECT", "FTReports.frmMapping", 3003, "Export option selected", "", "", 0, true, 1);
                     brilarix.brilarix mBrilarix = new brilarix.brilarix();
-                    dt = mBrilarix.Productenabled(mMappingParamSC.CFILEPATH, cb4c2e49d99991bd941af79c0ce3d649d, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE,
+                    dt = mBrilarix.Productenabled(mMappingParamSC.CFILEPATH, m_DALInitconnection, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE,
                         mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CFIRMFILTER, out cOutProductFile, mMappingParamSC.CVERSIONNUMBER, mMappingParamSC.NENTIREDATE, 
                         mMappingParamSC.DSTARTDATE, mMappingParamSC.DENDDATE, mMappingParamSC.tnIgnoreprovider, mMappingParamSC.NUSERDEFINEDBRILARIX, 
                         mMappingParamSC.NMODIFIEDDATA, mMappingParamSC.tnProductwisefile, mMappingParamSC.tnIgnoreSuffix);
@@ -85,13 +85,13 @@ namespace DAL
 
                     // The boolean argument is true only for the DDD option. The NN option and any
                     // other value pass false.
-                    dt = mELTALIO.Productenabled(mMappingParamSC.CFILEPATH, cb4c2e49d99991bd941af79c0ce3d649d, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE,
+                    dt = mELTALIO.Productenabled(mMappingParamSC.CFILEPATH, m_DALInitconnection, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE,
                         mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CFIRMFILTER, out cOutProductFile, mMappingParamSC.CVERSIONNUMBER, mMappingParamSC.COPTION == "05.21.2.D|DDD|" ? true : false,
                         mMappingParamSC.NENTIREDATE, mMappingParamSC.DSTARTDATE, mMappingParamSC.DENDDATE, mMappingParamSC.tnIgnoreprovider,
                         mMappingParamSC.NUSERDEFINEDBRILARIX);
                 }
 
-                string lcErrorMessage = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                string lcErrorMessage = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrorMessage))
                     throw new Exception(lcErrorMessage);
                 if (!(dt.Rows.Count > 0))
@@ -104,7 +104,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -127,7 +127,7 @@ namespace DAL
                 // This option goes to the brilarix exporter and never writes an option history
                 // entry.
                 if (mMappingParamSC.COPTION == "05.20.9.D|")
-                    dt = mBrilarix.Clientexchangeenabled(mMappingParamSC.CFILEPATH, cb4c2e49d99991bd941af79c0ce3d649d, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE,
+                    dt = mBrilarix.Clientexchangeenabled(mMappingParamSC.CFILEPATH, m_DALInitconnection, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE,
                         mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CFIRMFILTER, mMappingParamSC.CVERSIONNUMBER, out cOutExchangeFile, mMappingParamSC.tnIgnoreprovider,
                         mMappingParamSC.NENTIREDATE, mMappingParamSC.DSTARTDATE, mMappingParamSC.DENDDATE, mMappingParamSC.NMODIFIEDDATA, mMappingParamSC.tnProductwisefile ,mMappingParamSC.tnIgnoreSuffix);
                 else
@@ -137,20 +137,20 @@ namespace DAL
                     // DDD and NN variants that were logged.
                     if (mMappingParamSC.COPTION == "05.20.8.D|")
                     {
-                        dt = mGreekELTALIO.Invexchangeenabled(mMappingParamSC.CFILEPATH, cb4c2e49d99991bd941af79c0ce3d649d, mMappingParamSC.CFIRMFILTER, out cOutExchangeFile,
+                        dt = mGreekELTALIO.Invexchangeenabled(mMappingParamSC.CFILEPATH, m_DALInitconnection, mMappingParamSC.CFIRMFILTER, out cOutExchangeFile,
                         mMappingParamSC.CVERSIONNUMBER, mMappingParamSC.NENTIREDATE, mMappingParamSC.DSTARTDATE, mMappingParamSC.DENDDATE, mMappingParamSC.NMODIFIEDDATA,
                         mMappingParamSC.tnIgnoreprovider);
                     }
                     else
                     {
-                        dt = mELTALIO.Invexchangeenabled(mMappingParamSC.CFILEPATH, cb4c2e49d99991bd941af79c0ce3d649d, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE,
+                        dt = mELTALIO.Invexchangeenabled(mMappingParamSC.CFILEPATH, m_DALInitconnection, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE,
                             mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CFIRMFILTER, out cOutExchangeFile, mMappingParamSC.CVERSIONNUMBER,
                             (mMappingParamSC.COPTION.Contains("|WITHISIN|") ? true : false), mMappingParamSC.NENTIREDATE, mMappingParamSC.DSTARTDATE,
                             mMappingParamSC.DENDDATE, mMappingParamSC.NENTIREDEALER, mMappingParamSC.tnIgnoreprovider);
                     }
                 }
 
-                string lcErrorMessage = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                string lcErrorMessage = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrorMessage))
                     throw new Exception(lcErrorMessage);
                 if (!(dt.Rows.Count > 0))
@@ -163,7 +163,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
                 
                 mELTALIO.Dispose();
                 mELTALIO = null;
@@ -187,12 +187,12 @@ namespace DAL
             try
             {
                 string lcErrorMessage = string.Empty;
-                dt = mboltfreectcl.Clientexportenabled(mMappingParamSC.CFILEPATH, cb4c2e49d99991bd941af79c0ce3d649d, mMappingParamSC.NENTIRECLIENT,
+                dt = mboltfreectcl.Clientexportenabled(mMappingParamSC.CFILEPATH, m_DALInitconnection, mMappingParamSC.NENTIRECLIENT,
                     mMappingParamSC.CSTARTDEALERCODE, mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CFIRMFILTER, out cOutEchangeFile,
                     mMappingParamSC.CVERSIONNUMBER, mMappingParamSC.NENTIREDATE, mMappingParamSC.DSTARTDATE, mMappingParamSC.DENDDATE,
                     mMappingParamSC.NMODIFIEDDATA, mMappingParamSC.NPRODUCTENABLE, mMappingParamSC.tnIgnoreprovider, out tcTrdstatfile);
 
-                lcErrorMessage = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                lcErrorMessage = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrorMessage))
                     throw new Exception(lcErrorMessage);
                 if (!(dt.Rows.Count > 0))
@@ -200,7 +200,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
                 mboltfreectcl.Dispose();
                 mboltfreectcl = null;
             }

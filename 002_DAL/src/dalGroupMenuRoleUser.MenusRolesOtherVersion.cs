@@ -27,8 +27,8 @@ namespace DAL
             // Every statement below runs in this one transaction. A failure in any step rolls back
             // the whole save or delete, so a group is never left with only part of its rights
             // written.
-            sqlTran = cb4c2e49d99991bd941af79c0ce3d649d.gcConn.BeginTransaction();
-            OracleCommand cmd = cb4c2e49d99991bd941af79c0ce3d649d.gcConn.CreateCommand();
+            sqlTran = m_DALInitconnection.gcConn.BeginTransaction();
+            OracleCommand cmd = m_DALInitconnection.gcConn.CreateCommand();
             cmd.CommandType = CommandType.Text;
             cmd.Transaction = sqlTran;
             // ODP.NET binds by position unless this is set. The parameters below are added in a

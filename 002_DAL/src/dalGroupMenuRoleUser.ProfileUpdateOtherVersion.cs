@@ -27,8 +27,8 @@ namespace DAL
 
             OracleTransaction lTransaction = null;
             //Create Transaction
-            lTransaction = cb4c2e49d99991bd941af79c0ce3d649d.gcConn.BeginTransaction();
-            OracleCommand lCommand = cb4c2e49d99991bd941af79c0ce3d649d.gcConn.CreateCommand();
+            lTransaction = m_DALInitconnection.gcConn.BeginTransaction();
+            OracleCommand lCommand = m_DALInitconnection.gcConn.CreateCommand();
             lCommand.CommandType = CommandType.Text;
 
             lCommand.Transaction = lTransaction;
@@ -122,7 +122,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
 
             return lResult;
@@ -136,8 +136,8 @@ namespace DAL
 
             OracleTransaction lTransaction = null;
             //Create Transaction
-            lTransaction = cb4c2e49d99991bd941af79c0ce3d649d.gcConn.BeginTransaction();
-            OracleCommand lCommand = cb4c2e49d99991bd941af79c0ce3d649d.gcConn.CreateCommand();
+            lTransaction = m_DALInitconnection.gcConn.BeginTransaction();
+            OracleCommand lCommand = m_DALInitconnection.gcConn.CreateCommand();
             lCommand.CommandType = CommandType.Text;
             lCommand.Transaction = lTransaction;
             lCommand.BindByName = true;
@@ -239,7 +239,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
             return lResult;
         }
@@ -348,7 +348,7 @@ namespace DAL
             finally
             {
                 writeProgresFile("HI 9");
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
                 writeProgresFile("HI 10");
 
             }

@@ -40,13 +40,13 @@ namespace DAL
                     // the same argument positions.
                     loDS = loExport.speedeexport(_ExcportDemat.NENTIRESERIES, _ExcportDemat.NSTARTSERIES, _ExcportDemat.NENDSERIES,
                       _ExcportDemat.DEXCUTIONDT, _ExcportDemat.EXCHCODE, _ExcportDemat.OPERATION, _ExcportDemat.NCLUBCOMMISIN, _ExcportDemat.GROUPCODE, _ExcportDemat.VALLAN, _ExcportDemat.CDEPOSITORY, System.DateTime.Today,
-                     _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, cb4c2e49d99991bd941af79c0ce3d649d, aldeRiaClassLibrary, System.Convert.ToString(_ExcportDemat.NREASONCODE));
+                     _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, m_DALInitconnection, aldeRiaClassLibrary, System.Convert.ToString(_ExcportDemat.NREASONCODE));
                 }
                 else if (_ExcportDemat.COOWNCODE.Trim() == "3316")
                 {
                     loDS = loExport.iciciexport(_ExcportDemat.NENTIRESERIES, _ExcportDemat.NSTARTSERIES, _ExcportDemat.NENDSERIES,
                     _ExcportDemat.NSTOCKHOLTRANS, _ExcportDemat.DEXCUTIONDT, _ExcportDemat.EXCHCODE, _ExcportDemat.OPERATION, _ExcportDemat.NCLUBCOMMISIN, _ExcportDemat.GROUPCODE, _ExcportDemat.VALLAN, _ExcportDemat.CDEPOSITORY, System.DateTime.Today,
-                     _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, cb4c2e49d99991bd941af79c0ce3d649d, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL);
+                     _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, m_DALInitconnection, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL);
                 }
                 else if (_ExcportDemat.COOWNCODE.Trim() == "IN303565" || _ExcportDemat.COOWNCODE.Trim() == "IN302438" || _ExcportDemat.COOWNCODE.Trim() == "0011"
                     || _ExcportDemat.COOWNCODE.Trim() == "IN300183" || _ExcportDemat.COOWNCODE.Trim() == "IN301696" || _ExcportDemat.COOWNCODE.Trim() == "IN303313"
@@ -59,7 +59,7 @@ namespace DAL
                     // the bobexport branch further down.
                     loDS = loExport.nsdlexport(_ExcportDemat.NENTIRESERIES, _ExcportDemat.NSTARTSERIES, _ExcportDemat.NENDSERIES,
                       _ExcportDemat.NSTOCKHOLTRANS, _ExcportDemat.DEXCUTIONDT, _ExcportDemat.EXCHCODE, _ExcportDemat.OPERATION, _ExcportDemat.NCLUBCOMMISIN, _ExcportDemat.GROUPCODE, _ExcportDemat.VALLAN, _ExcportDemat.CDEPOSITORY, System.DateTime.Today,
-                     _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, cb4c2e49d99991bd941af79c0ce3d649d, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL,
+                     _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, m_DALInitconnection, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL,
                      System.Convert.ToString(_ExcportDemat.NREASONCODE), _ExcportDemat.CNINERESON, _ExcportDemat.NPHYBATCHTRF, _ExcportDemat.NPRIFXFORMAT);
 
                 }
@@ -69,7 +69,7 @@ namespace DAL
                     // so IN301550 gets identical output.
                     loDS = loExport.nsdlexport(_ExcportDemat.NENTIRESERIES, _ExcportDemat.NSTARTSERIES, _ExcportDemat.NENDSERIES,
                       _ExcportDemat.NSTOCKHOLTRANS, _ExcportDemat.DEXCUTIONDT, _ExcportDemat.EXCHCODE, _ExcportDemat.OPERATION, _ExcportDemat.NCLUBCOMMISIN, _ExcportDemat.GROUPCODE, _ExcportDemat.VALLAN, _ExcportDemat.CDEPOSITORY, System.DateTime.Today,
-                     _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, cb4c2e49d99991bd941af79c0ce3d649d, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL,
+                     _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, m_DALInitconnection, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL,
                      System.Convert.ToString(_ExcportDemat.NREASONCODE), _ExcportDemat.CNINERESON, _ExcportDemat.NPHYBATCHTRF, _ExcportDemat.NPRIFXFORMAT);
 
                 }
@@ -77,35 +77,35 @@ namespace DAL
                 {
                     loDS = loExport.cenexport(_ExcportDemat.NENTIRESERIES, _ExcportDemat.NSTARTSERIES, _ExcportDemat.NENDSERIES,
                       _ExcportDemat.NSTOCKHOLTRANS, _ExcportDemat.DEXCUTIONDT, _ExcportDemat.EXCHCODE, _ExcportDemat.OPERATION, _ExcportDemat.NCLUBCOMMISIN, _ExcportDemat.GROUPCODE, _ExcportDemat.VALLAN, _ExcportDemat.CDEPOSITORY, System.DateTime.Today,
-                     _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, cb4c2e49d99991bd941af79c0ce3d649d, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL);
+                     _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, m_DALInitconnection, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL);
 
                 }
                 else if (_ExcportDemat.COOWNCODE.Trim() == "0110*01")
                 {
                     loDS = loExport.hdfcexport(_ExcportDemat.NENTIRESERIES, _ExcportDemat.NSTARTSERIES, _ExcportDemat.NENDSERIES,
                       _ExcportDemat.NSTOCKHOLTRANS, _ExcportDemat.DEXCUTIONDT, _ExcportDemat.EXCHCODE, _ExcportDemat.OPERATION, _ExcportDemat.NCLUBCOMMISIN, _ExcportDemat.GROUPCODE, _ExcportDemat.VALLAN, _ExcportDemat.CDEPOSITORY, System.DateTime.Today,
-                     _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, cb4c2e49d99991bd941af79c0ce3d649d, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL);
+                     _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, m_DALInitconnection, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL);
 
                 }
                 else if (_ExcportDemat.COOWNCODE.Trim() == "ILFS*")
                 {
                     loDS = loExport.ilfsexport(_ExcportDemat.NENTIRESERIES, _ExcportDemat.NSTARTSERIES, _ExcportDemat.NENDSERIES,
                       _ExcportDemat.NSTOCKHOLTRANS, _ExcportDemat.DEXCUTIONDT, _ExcportDemat.EXCHCODE, _ExcportDemat.OPERATION, _ExcportDemat.NCLUBCOMMISIN, _ExcportDemat.GROUPCODE, _ExcportDemat.VALLAN, _ExcportDemat.CDEPOSITORY, System.DateTime.Today,
-                     _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, cb4c2e49d99991bd941af79c0ce3d649d, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL, _ExcportDemat.NREASONCODE.ToString(), _ExcportDemat.CNINERESON);
+                     _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, m_DALInitconnection, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL, _ExcportDemat.NREASONCODE.ToString(), _ExcportDemat.CNINERESON);
 
                 }
                 else if (_ExcportDemat.COOWNCODE.Trim() == "1201620")
                 {
                     loDS = loExport.fortisexport(_ExcportDemat.NENTIRESERIES, _ExcportDemat.NSTARTSERIES, _ExcportDemat.NENDSERIES,
                         _ExcportDemat.NSTOCKHOLTRANS, _ExcportDemat.DEXCUTIONDT, _ExcportDemat.EXCHCODE, _ExcportDemat.OPERATION, _ExcportDemat.NCLUBCOMMISIN, _ExcportDemat.GROUPCODE, _ExcportDemat.VALLAN, _ExcportDemat.CDEPOSITORY, System.DateTime.Today,
-                       _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, cb4c2e49d99991bd941af79c0ce3d649d, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL);
+                       _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, m_DALInitconnection, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL);
 
                 }
                 else if (_ExcportDemat.COOWNCODE.Trim() == "12050100")
                 {
                     loDS = loExport.utiexport(_ExcportDemat.NENTIRESERIES, _ExcportDemat.NSTARTSERIES, _ExcportDemat.NENDSERIES,
                         _ExcportDemat.NSTOCKHOLTRANS, _ExcportDemat.DEXCUTIONDT, _ExcportDemat.EXCHCODE, _ExcportDemat.OPERATION, _ExcportDemat.NCLUBCOMMISIN, _ExcportDemat.GROUPCODE, _ExcportDemat.VALLAN, _ExcportDemat.CDEPOSITORY, System.DateTime.Today,
-                       _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, cb4c2e49d99991bd941af79c0ce3d649d, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL);
+                       _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, m_DALInitconnection, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL);
 
                 }
                 else if (_ExcportDemat.COOWNCODE.Trim() == "10123" && _ExcportDemat.NDIRECTCDSLNSDL == 0)
@@ -114,14 +114,14 @@ namespace DAL
                     // nothing later, so it ends up in dpexport.
                     loDS = loExport.bobcdsl(_ExcportDemat.NENTIRESERIES, _ExcportDemat.NSTARTSERIES, _ExcportDemat.NENDSERIES,
                         _ExcportDemat.NSTOCKHOLTRANS, _ExcportDemat.DEXCUTIONDT, _ExcportDemat.EXCHCODE, _ExcportDemat.OPERATION, _ExcportDemat.NCLUBCOMMISIN, _ExcportDemat.GROUPCODE, _ExcportDemat.VALLAN, _ExcportDemat.CDEPOSITORY, System.DateTime.Today,
-                       _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, cb4c2e49d99991bd941af79c0ce3d649d, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL);
+                       _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, m_DALInitconnection, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL);
 
                 }
                 else if (_ExcportDemat.COOWNCODE.Trim() == "12060032")
                 {
                     loDS = loExport.ifcicdslexport(_ExcportDemat.NENTIRESERIES, _ExcportDemat.NSTARTSERIES, _ExcportDemat.NENDSERIES,
                        _ExcportDemat.NSTOCKHOLTRANS, _ExcportDemat.DEXCUTIONDT, _ExcportDemat.EXCHCODE, _ExcportDemat.OPERATION, _ExcportDemat.NCLUBCOMMISIN, _ExcportDemat.GROUPCODE, _ExcportDemat.VALLAN, _ExcportDemat.CDEPOSITORY, System.DateTime.Today,
-                      _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, cb4c2e49d99991bd941af79c0ce3d649d, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL);
+                      _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, m_DALInitconnection, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL);
                 }
                 else if (_ExcportDemat.COOWNCODE.Trim() == "IN301485" || _ExcportDemat.COOWNCODE.Trim() == "IN301549" || _ExcportDemat.COOWNCODE.Trim() == "IN301771"
                     || _ExcportDemat.COOWNCODE.Trim() == "IN301330" || _ExcportDemat.COOWNCODE.Trim().StartsWith("SIR") || _ExcportDemat.COOWNCODE.Trim().StartsWith("MTF")
@@ -132,13 +132,13 @@ namespace DAL
                     // and the direct flag is 1.
                     if (_ExcportDemat.NCLUBCOMMISIN == 1) loDS = loExport.mangalexportclub(_ExcportDemat.NENTIRESERIES, _ExcportDemat.NSTARTSERIES, _ExcportDemat.NENDSERIES,
                       _ExcportDemat.NSTOCKHOLTRANS, _ExcportDemat.DEXCUTIONDT, _ExcportDemat.EXCHCODE, _ExcportDemat.OPERATION, _ExcportDemat.NCLUBCOMMISIN, _ExcportDemat.GROUPCODE, _ExcportDemat.VALLAN, _ExcportDemat.CDEPOSITORY, System.DateTime.Today,
-                     _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, cb4c2e49d99991bd941af79c0ce3d649d, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL);
+                     _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, m_DALInitconnection, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL);
                     else if (_ExcportDemat.NDIRECTCDSLNSDL == 1) loDS = loExport.cdslexport(_ExcportDemat.NENTIRESERIES, _ExcportDemat.NSTARTSERIES, _ExcportDemat.NENDSERIES,
                         _ExcportDemat.NSTOCKHOLTRANS, _ExcportDemat.DEXCUTIONDT, _ExcportDemat.EXCHCODE, _ExcportDemat.OPERATION, _ExcportDemat.NCLUBCOMMISIN, _ExcportDemat.GROUPCODE, _ExcportDemat.VALLAN, _ExcportDemat.CDEPOSITORY, System.DateTime.Today,
-                       _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, cb4c2e49d99991bd941af79c0ce3d649d, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL, System.Convert.ToString(_ExcportDemat.NREASONCODE), _ExcportDemat.CNINERESON, _ExcportDemat.NPHYBATCHTRF);
+                       _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, m_DALInitconnection, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL, System.Convert.ToString(_ExcportDemat.NREASONCODE), _ExcportDemat.CNINERESON, _ExcportDemat.NPHYBATCHTRF);
                     else loDS = loExport.mangalexport(_ExcportDemat.NENTIRESERIES, _ExcportDemat.NSTARTSERIES, _ExcportDemat.NENDSERIES,
                         _ExcportDemat.NSTOCKHOLTRANS, _ExcportDemat.DEXCUTIONDT, _ExcportDemat.EXCHCODE, _ExcportDemat.OPERATION, _ExcportDemat.NCLUBCOMMISIN, _ExcportDemat.GROUPCODE, _ExcportDemat.VALLAN, _ExcportDemat.CDEPOSITORY, System.DateTime.Today,
-                       _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, cb4c2e49d99991bd941af79c0ce3d649d, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NCDSLPOCKENBL);
+                       _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, m_DALInitconnection, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NCDSLPOCKENBL);
                 }
                 else if ((_ExcportDemat.COOWNCODE.Trim() == "120911") && (_ExcportDemat.NSTOCKHOLTRANS == 1))
                 {
@@ -146,7 +146,7 @@ namespace DAL
                     // in dpexport.
                     loDS = loExport.stockcdsl(_ExcportDemat.NENTIRESERIES, _ExcportDemat.NSTARTSERIES, _ExcportDemat.NENDSERIES,
                      _ExcportDemat.NSTOCKHOLTRANS, _ExcportDemat.DEXCUTIONDT, _ExcportDemat.EXCHCODE, _ExcportDemat.OPERATION, _ExcportDemat.NCLUBCOMMISIN, _ExcportDemat.GROUPCODE, _ExcportDemat.VALLAN, _ExcportDemat.CDEPOSITORY, System.DateTime.Today,
-                    _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, cb4c2e49d99991bd941af79c0ce3d649d, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL);
+                    _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, m_DALInitconnection, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL);
                 }
                 else if (_ExcportDemat.COOWNCODE.Trim() == "0001")
                 {
@@ -154,14 +154,14 @@ namespace DAL
                     // "00" prefix rule above catches it first otherwise.
                     loDS = loExport.bobexport(_ExcportDemat.NENTIRESERIES, _ExcportDemat.NSTARTSERIES, _ExcportDemat.NENDSERIES,
                      _ExcportDemat.NSTOCKHOLTRANS, _ExcportDemat.DEXCUTIONDT, _ExcportDemat.EXCHCODE, _ExcportDemat.OPERATION, _ExcportDemat.NCLUBCOMMISIN, _ExcportDemat.GROUPCODE, _ExcportDemat.VALLAN, _ExcportDemat.CDEPOSITORY, System.DateTime.Today,
-                    _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, cb4c2e49d99991bd941af79c0ce3d649d, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM);
+                    _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, m_DALInitconnection, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM);
 
                 }
                 else if (_ExcportDemat.COOWNCODE.Trim() == "914100000000*")
                 {
                     loDS = loExport.giltexport(_ExcportDemat.NENTIRESERIES, _ExcportDemat.NSTARTSERIES, _ExcportDemat.NENDSERIES,
                       _ExcportDemat.NSTOCKHOLTRANS, _ExcportDemat.DEXCUTIONDT, _ExcportDemat.EXCHCODE, _ExcportDemat.OPERATION, _ExcportDemat.NCLUBCOMMISIN, _ExcportDemat.GROUPCODE, _ExcportDemat.VALLAN, _ExcportDemat.CDEPOSITORY, System.DateTime.Today,
-                     _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, cb4c2e49d99991bd941af79c0ce3d649d, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL);
+                     _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, m_DALInitconnection, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL);
 
                 }
                 else
@@ -171,7 +171,7 @@ namespace DAL
                     // routines it receives no depository flags, reason code or stock-holding flag.
                     loDS = loExport.dpexport(_ExcportDemat.NENTIRESERIES, _ExcportDemat.NSTARTSERIES, _ExcportDemat.NENDSERIES,
                                          _ExcportDemat.NSTOCKHOLTRANS, _ExcportDemat.DEXCUTIONDT, _ExcportDemat.EXCHCODE, _ExcportDemat.OPERATION, _ExcportDemat.NCLUBCOMMISIN, _ExcportDemat.GROUPCODE, _ExcportDemat.VALLAN, _ExcportDemat.CDEPOSITORY, System.DateTime.Today,
-                                        _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, cb4c2e49d99991bd941af79c0ce3d649d, aldeRiaClassLibrary);
+                                        _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, m_DALInitconnection, aldeRiaClassLibrary);
 
                     // This is the only place Method is set to something other than empty. Callers
                     // rely on it to tell that the generic format was used.
@@ -182,7 +182,7 @@ namespace DAL
                 // were passed, not by throwing. The text is kept in
                 // c4c6654ee609396e2b18ba649fc1f5a48 and raised as a plain Exception, so no data
                 // set is returned once an error has been recorded.
-                this.c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                this.c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return loDS;
             }
@@ -191,7 +191,7 @@ namespace DAL
                 // This runs on a normal return, on the exception raised above, and on any
                 // exception from the export calls, so Kill is reached in every case. On a normal
                 // return loDS has already been evaluated when this runs.
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
 
             }
         }

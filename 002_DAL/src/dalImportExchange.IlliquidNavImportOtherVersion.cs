@@ -79,9 +79,9 @@ namespace DAL
             try
             {
 
-                ftpservertransfer.WebRequestput.Serverfileupload(tcOutputlocation, tcSourcefile, tcFilename, cb4c2e49d99991bd941af79c0ce3d649d);
+                ftpservertransfer.WebRequestput.Serverfileupload(tcOutputlocation, tcSourcefile, tcFilename, m_DALInitconnection);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
 
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                 {
@@ -160,7 +160,7 @@ namespace DAL
             var Dirpath = AppDomain.CurrentDomain.BaseDirectory.ToString() + "ErrorSheet";
             // This upload runs before the try, so an exception from it reaches the caller instead
             // of being returned as a message.
-            ftpservertransfer.WebRequestput.Serverfileupload("", Dirpath + lcNewFile, lcNewFile, cb4c2e49d99991bd941af79c0ce3d649d);
+            ftpservertransfer.WebRequestput.Serverfileupload("", Dirpath + lcNewFile, lcNewFile, m_DALInitconnection);
               c4a0177da92d6da3df93c3550f5ceb15f = DBHelper.GetDatabase(CurrUserObj);
 
             DbCommand dbCmd = null;

@@ -184,7 +184,7 @@ namespace DAL
             {
                 // The transaction is opened before the upload and file cleanup so that a failure
                 // anywhere below can be rolled back in the outer catch.
-                myTrans = cb4c2e49d99991bd941af79c0ce3d649d.gcConn.BeginTransaction();
+                myTrans = m_DALInitconnection.gcConn.BeginTransaction();
 
                 using (OracleCommand OraCmd = new OracleCommand())
                 {
@@ -194,7 +194,7 @@ namespace DAL
                     dalobj.OptionHistory("cdslsimport",
                         _msg, 2442, "", item.EXCHCODE, cxSpanfile, 0, true);
 
-                    string lcstrinioradb = DBConnection.Initconnection(CurrUserObj, cb4c2e49d99991bd941af79c0ce3d649d, "");
+                    string lcstrinioradb = DBConnection.Initconnection(CurrUserObj, m_DALInitconnection, "");
                     // CDSLBSEX and CDSLNSEX skip the upload and cleanup; for them lcfilename stays
                     // empty.
                     if (item.EXCHCODE != "CDSLBSEX" && item.EXCHCODE != "CDSLNSEX")
@@ -203,17 +203,17 @@ namespace DAL
 
                         // The upload reports failure through gcErrormessage instead of throwing,
                         // so the message is checked right after and turned into an exception.
-                        ftpservertransfer.WebRequestput.Serverfileupload("", Path, lcfilename, cb4c2e49d99991bd941af79c0ce3d649d);
-                        c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                        ftpservertransfer.WebRequestput.Serverfileupload("", Path, lcfilename, m_DALInitconnection);
+                        c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                         if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                         {
                             throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                         }
-                        OraCmd.Connection = cb4c2e49d99991bd941af79c0ce3d649d.gcConn;
+                        OraCmd.Connection = m_DALInitconnection.gcConn;
                         OraCmd.CommandType = CommandType.Text;
                         // Deletes any SPANSET.xml already in the Oracle directory before the
                         // import, so a file from an earlier run is not left in place.
-                        OraCmd.CommandText = "BEGIN IF file_attr_.exists ('" + cxSpanfile + "', '" + cb4c2e49d99991bd941af79c0ce3d649d.gcOracledmpdir + "') THEN UTL_FILE.FREMOVE ('" + cb4c2e49d99991bd941af79c0ce3d649d.gcOracledmpdir + "', '" + cxSpanfile + "'); END IF; END;";
+                        OraCmd.CommandText = "BEGIN IF file_attr_.exists ('" + cxSpanfile + "', '" + m_DALInitconnection.gcOracledmpdir + "') THEN UTL_FILE.FREMOVE ('" + m_DALInitconnection.gcOracledmpdir + "', '" + cxSpanfile + "'); END IF; END;";
                         OraCmd.ArrayBindCount = 1;
                         OraCmd.BindByName = true;
                         int output1 = OraCmd.ExecuteNonQuery();
@@ -233,7 +233,7 @@ namespace DAL
                             {
                                 ExpMarimportProcedure = "CDSLSP_exposuremarginexchange_MVM";
                                 OracleParameter p_FirmNumber = new OracleParameter("@pcfirmnumber", OracleDbType.Char);
-                                OraCmd.Parameters.Add(p_FirmNumber).Value = cb4c2e49d99991bd941af79c0ce3d649d.gcFirmnumber;
+                                OraCmd.Parameters.Add(p_FirmNumber).Value = m_DALInitconnection.gcFirmnumber;
                                 OracleParameter p_EXCHANGECODE = new OracleParameter("@pcexchangecode", OracleDbType.Char);
                                 OraCmd.Parameters.Add(p_EXCHANGECODE).Value = item.EXCHCODE;
                                 OracleParameter p_FT_USER_ID = new OracleParameter("@PC_FT_USER_ID", OracleDbType.Char);
@@ -244,7 +244,7 @@ namespace DAL
                                 OracleParameter lcFilename = new OracleParameter("@pcfilename", OracleDbType.Char, 100);
                                 OraCmd.Parameters.Add(lcFilename).Value = lcfilename;
                                 OracleParameter lcPath = new OracleParameter("@pcpath", OracleDbType.Char, 100);
-                                OraCmd.Parameters.Add(lcPath).Value = cb4c2e49d99991bd941af79c0ce3d649d.gcOracledmpdir;
+                                OraCmd.Parameters.Add(lcPath).Value = m_DALInitconnection.gcOracledmpdir;
                             }
                             OraCmd.CommandText = ExpMarimportProcedure;
                             int recaffected = OraCmd.ExecuteNonQuery();
@@ -256,17 +256,17 @@ namespace DAL
                             // bound, not concatenated.
                             lcstr += " Select horizonid,oscode,nval1,nval2 FROM Exposuremarginhoriszon where firmnumber=:firmnumber";
 
-                            OracleDataAdapter horizonAdapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(lcstr, cb4c2e49d99991bd941af79c0ce3d649d.gcConn);
-                            horizonAdapter.SelectCommand.Parameters.Add("firmnumber", OracleDbType.Varchar2).Value = cb4c2e49d99991bd941af79c0ce3d649d.gcFirmnumber;
+                            OracleDataAdapter horizonAdapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(lcstr, m_DALInitconnection.gcConn);
+                            horizonAdapter.SelectCommand.Parameters.Add("firmnumber", OracleDbType.Varchar2).Value = m_DALInitconnection.gcFirmnumber;
                             // The adapter is stored on the shared connection object so it stays
                             // reachable after this method.
-                            cb4c2e49d99991bd941af79c0ce3d649d.moDataadapter = horizonAdapter;
+                            m_DALInitconnection.moDataadapter = horizonAdapter;
                             // Fill appends rows to dt, which starts empty, so dt holds only these
                             // horizon rows on this path.
-                            int cnt = cb4c2e49d99991bd941af79c0ce3d649d.moDataadapter.Fill(dt);
+                            int cnt = m_DALInitconnection.moDataadapter.Fill(dt);
 
 
-                            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                            c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                             if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                             {
                                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -291,8 +291,8 @@ namespace DAL
                         // This path fills dt through the ref argument and signals failure by a
                         // false result with the reason in gcErrormessage, which is read straight
                         // after the call.
-                        bool bPass = oe.ImportMvmmargin(cb4c2e49d99991bd941af79c0ce3d649d, item.EXCHCODE, cxSpanfile, Convert.ToString(item.OPERATION), tdTransactionDate, Path, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(), ref dt);
-                        string GetErr = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                        bool bPass = oe.ImportMvmmargin(m_DALInitconnection, item.EXCHCODE, cxSpanfile, Convert.ToString(item.OPERATION), tdTransactionDate, Path, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(), ref dt);
+                        string GetErr = m_DALInitconnection.gcErrormessage;
                         if (bPass == true)
                         {
                             item.ErrorFlag = "Y";

@@ -32,9 +32,9 @@ namespace DAL
                 lcsql = lcsql + "from  curmonthrates.conftstran_" + c4c_FinancialYearSuffix() + " ";
                 lcsql = lcsql + "         where accountid=:tcNewClientCode ";
                 lcsql = lcsql + "       and drcr='D' and status=1 and ";
-                lcsql = lcsql + "        firmnumber= " + cb4c2e49d99991bd941af79c0ce3d649d.gcFirmnumber + " and ";
+                lcsql = lcsql + "        firmnumber= " + m_DALInitconnection.gcFirmnumber + " and ";
                 lcsql = lcsql + "		 exchangecode=:tcExchangecode and clientcode=:tcClientcode and ";
-                lcsql = lcsql + "        FINANCIALYEAR=" + cb4c2e49d99991bd941af79c0ce3d649d.gnFinancialyear + " and ";
+                lcsql = lcsql + "        FINANCIALYEAR=" + m_DALInitconnection.gnFinancialyear + " and ";
                 lcsql = lcsql + "        booktype=:tcBooktypecode and productname=:tnProduct and scripcode=:tcScripCode ";
                 // to_date with this mask gives midnight, and the comparison is strict. So trades
                 // stamped exactly at midnight of tdtrandate are left out, while the rest of that
@@ -76,7 +76,7 @@ namespace DAL
 
         private string c4c_FinancialYearSuffix()
         {
-            return cb4c2e49d99991bd941af79c0ce3d649d.gcFinancialyear;
+            return m_DALInitconnection.gcFinancialyear;
         }
 
         /// <summary>
@@ -90,7 +90,7 @@ namespace DAL
             string lcsql = string.Empty;
             try
             {
-                lcsql = "select UserName,excelpath from ftnmf.ins_block_download where UserName = :UserName and firmnumber='" + cb4c2e49d99991bd941af79c0ce3d649d.gcFirmnumber + "' ";
+                lcsql = "select UserName,excelpath from ftnmf.ins_block_download where UserName = :UserName and firmnumber='" + m_DALInitconnection.gcFirmnumber + "' ";
                 dbCmd = c4a0177da92d6da3df93c3550f5ceb15f.GetSqlStringCommand(lcsql);
                 DBHelper.AddInParameter(ref dbCmd, "UserName", DbType.String, CurrUserObj.UserName);
                 DBHelper.AddCursor(ref dbCmd, "pCursor");
@@ -149,7 +149,7 @@ namespace DAL
                     lcsql = lcsql + ")bank on(CLIENT.ACCOUNTID=Bank.ACCOUNTID) ";
                     // Service accounts are those whose ACCOUNTID matches the LIKE pattern held in
                     // LOOKUPCONTROL.SERVICEACC for service code CV3 and exchange code 1.
-                    lcsql = lcsql + "WHERE CLIENT.firmnumber=" + cb4c2e49d99991bd941af79c0ce3d649d.gcFirmnumber + " and il.firmnumber(+)=client.firmnumber AND CLIENT.LID3=IL.LID(+) AND CLIENT.FIRMNUMBER=IL.FIRMNUMBER(+) AND IL.PARENTTYPE(+)='BP' AND (upper(CLIENT.ACCOUNTID) LIKE upper(LLC.SERVICEACC) ";
+                    lcsql = lcsql + "WHERE CLIENT.firmnumber=" + m_DALInitconnection.gcFirmnumber + " and il.firmnumber(+)=client.firmnumber AND CLIENT.LID3=IL.LID(+) AND CLIENT.FIRMNUMBER=IL.FIRMNUMBER(+) AND IL.PARENTTYPE(+)='BP' AND (upper(CLIENT.ACCOUNTID) LIKE upper(LLC.SERVICEACC) ";
                     lcsql = lcsql + "AND CLIENT.FIRMNUMBER = LLC.FIRMNUMBER) ";
                     lcsql = lcsql + "AND LLC.SERVICECODE='CV3' AND LLC.EXCODE='1' and CLIENT.ACCOUNTID = INSREL.ACCOUNTID (+)  and CLIENT.FIRMNUMBER = INSREL.FIRMNUMBER (+) ";
                     lcsql = lcsql + lcFamNameFilter;
@@ -173,7 +173,7 @@ namespace DAL
                     lcsql = lcsql + " nvl(activestatus,'Y')='Y' and receive='Y' and financialyear is null group by  ";
                     lcsql = lcsql + " accountid))bank on(CLIENT.ACCOUNTID=Bank.ACCOUNTID)";
                     lcsql = lcsql + " WHERE upper(CLIENT.ACCOUNTID) = upper(:tcclientcode) ";
-                    lcsql = lcsql + "and CLIENT.firmnumber=" + cb4c2e49d99991bd941af79c0ce3d649d.gcFirmnumber + " and il.firmnumber(+)=client.firmnumber ";
+                    lcsql = lcsql + "and CLIENT.firmnumber=" + m_DALInitconnection.gcFirmnumber + " and il.firmnumber(+)=client.firmnumber ";
                     lcsql = lcsql + "and CLIENT.ACCOUNTID = INSREL.ACCOUNTID (+)  ";
                     lcsql = lcsql + "and CLIENT.FIRMNUMBER = INSREL.FIRMNUMBER (+)  ";
                     lcsql = lcsql + "AND CLIENT.LID3=IL.LID(+) AND CLIENT.FIRMNUMBER=IL.FIRMNUMBER(+) AND IL.PARENTTYPE(+)='BP' ";
@@ -181,7 +181,7 @@ namespace DAL
                     // the client has no row there.
                     lcsql = lcsql + "and client.accountid = CLIENT1.CLIENTCODE(+)  and CLIENT.FIRMNUMBER = CLIENT1.FIRMNUMBER(+) ";
                     lcsql = lcsql + "and CLIENT1.EXCHANGE(+)=:tcExch ";
-                    lcsql = lcsql + "and CLIENT1.FIRMNUMBER(+)=" + cb4c2e49d99991bd941af79c0ce3d649d.gcFirmnumber + " " + lcFamNameFilter;
+                    lcsql = lcsql + "and CLIENT1.FIRMNUMBER(+)=" + m_DALInitconnection.gcFirmnumber + " " + lcFamNameFilter;
                 }
                 dbCmd = c4a0177da92d6da3df93c3550f5ceb15f.GetSqlStringCommand(lcsql);
                 if (!string.IsNullOrEmpty(tcFamilyfilter))
@@ -250,10 +250,10 @@ namespace DAL
                 loTable = null;
                 loTradeTransfer = new TradeTransfer();
 
-                loTable = loTradeTransfer.getCumulativeClientTrade(cb4c2e49d99991bd941af79c0ce3d649d, tcExchangecode, tcBooktypecode, tnSettlement, tcClientCode, tcScripCode, tnBlockdeal, tnInstmark, tcBuySell, tnStrikeprice, tcOptiontype, tbCashSegment);
+                loTable = loTradeTransfer.getCumulativeClientTrade(m_DALInitconnection, tcExchangecode, tcBooktypecode, tnSettlement, tcClientCode, tcScripCode, tnBlockdeal, tnInstmark, tcBuySell, tnStrikeprice, tcOptiontype, tbCashSegment);
                 // The transfer call reports failure through the error text left on the session
                 // object rather than by throwing, so the text is checked after every call.
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                 {
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -265,7 +265,7 @@ namespace DAL
             finally
             {
                 // Runs on success and on any failure, including a failed history write.
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
         /// <summary>
@@ -300,8 +300,8 @@ namespace DAL
                 loTable = null;
                 loTradeTransfer = new TradeTransfer();
 
-                loTable = loTradeTransfer.getOrderandTradedetails(cb4c2e49d99991bd941af79c0ce3d649d, tcExchangecode, tcBooktypecode, tnSettlement, tcClientCode, tcScripCode, tnBlockdeal, tnInstMark, tcBuySell, tnStrikeprice, tcOptiontype, tbCashSegment);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                loTable = loTradeTransfer.getOrderandTradedetails(m_DALInitconnection, tcExchangecode, tcBooktypecode, tnSettlement, tcClientCode, tcScripCode, tnBlockdeal, tnInstMark, tcBuySell, tnStrikeprice, tcOptiontype, tbCashSegment);
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 // Errors come back as text on the session object and are raised here.
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                 {
@@ -314,7 +314,7 @@ namespace DAL
             finally
             {
                 // The connection is killed whether the fetch succeeded or threw.
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
         /// <summary>
@@ -347,9 +347,9 @@ namespace DAL
                 loTable = null;
                 loTradeTransfer = new TradeTransfer();
 
-                loTable = loTradeTransfer.getOrderwiseTrade(cb4c2e49d99991bd941af79c0ce3d649d, tcExchangecode, tcBooktypecode, tnSettlement, tcClientCode, tcScripCode, tnBlockdeal, tnInstMark, tcBuySell, tnStrikeprice, tcOptiontype, tbCashSegment);
+                loTable = loTradeTransfer.getOrderwiseTrade(m_DALInitconnection, tcExchangecode, tcBooktypecode, tnSettlement, tcClientCode, tcScripCode, tnBlockdeal, tnInstMark, tcBuySell, tnStrikeprice, tcOptiontype, tbCashSegment);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                 {
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -361,7 +361,7 @@ namespace DAL
             finally
             {
                 // Runs on both success and failure.
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 

@@ -28,10 +28,10 @@ namespace DAL
                 // Bank masters are one table per firm, named with the firm number as suffix. Rows
                 // where deactivate is NULL also fail the != 1 test in Oracle and are left out.
                 lcSql = lcSql + " from bankmast" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + " where deactivate!=1";
-                ldt_Bankmaster = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(lcSql);
+                ldt_Bankmaster = m_DALInitconnection.Ld_Datatable(lcSql);
                 // The library reports failure through gcErrormessage instead of throwing, so the
                 // text must be read and raised here. Every reader below follows the same pattern.
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
 
                 return ldt_Bankmaster;
@@ -40,7 +40,7 @@ namespace DAL
             {
 
                 // The connection is killed on success and on failure alike.
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
         public DataTable GetFamilyMaster(int tnDatasessionid, int tnAngleselection, string tcBackend)
@@ -50,16 +50,16 @@ namespace DAL
             {
                 Ldcommon.ldclasslibrary Familymaster = new Ldcommon.ldclasslibrary();
 
-                ldt_Familymaster = Familymaster.getFamilymaster(tnDatasessionid, tnAngleselection, tcBackend, cb4c2e49d99991bd941af79c0ce3d649d);
+                ldt_Familymaster = Familymaster.getFamilymaster(tnDatasessionid, tnAngleselection, tcBackend, m_DALInitconnection);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
 
                 return ldt_Familymaster;
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -70,9 +70,9 @@ namespace DAL
             {
                 Ldcommon.ldclasslibrary Subfamily = new Ldcommon.ldclasslibrary();
 
-                ldt_Subfamily = Subfamily.getSubfamily(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, tnSortorder, cb4c2e49d99991bd941af79c0ce3d649d);
+                ldt_Subfamily = Subfamily.getSubfamily(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, tnSortorder, m_DALInitconnection);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
 
                 return ldt_Subfamily;
@@ -80,7 +80,7 @@ namespace DAL
             finally
             {
 
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
 
         }
@@ -94,9 +94,9 @@ namespace DAL
             {
                 Ldcommon.ldclasslibrary Teamleadermaster = new Ldcommon.ldclasslibrary();
 
-                ldt_Teamleadermaster = Teamleadermaster.getTeamleadermaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
+                ldt_Teamleadermaster = Teamleadermaster.getTeamleadermaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, m_DALInitconnection);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
 
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                 {
@@ -107,7 +107,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
         public DataTable GetIntroducerMaster(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring)
@@ -118,9 +118,9 @@ namespace DAL
             {
                 Ldcommon.ldclasslibrary Introduermaster = new Ldcommon.ldclasslibrary();
 
-                ldt_Introduermaster = Introduermaster.getIntroducermaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
+                ldt_Introduermaster = Introduermaster.getIntroducermaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, m_DALInitconnection);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
 
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                 {
@@ -131,7 +131,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
         public DataTable GetRelationshipMaster(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring)
@@ -142,9 +142,9 @@ namespace DAL
             {
                 Ldcommon.ldclasslibrary Introduermaster = new Ldcommon.ldclasslibrary();
 
-                ldt_Introduermaster = Introduermaster.getRelationshipmaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
+                ldt_Introduermaster = Introduermaster.getRelationshipmaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, m_DALInitconnection);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
 
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                 {
@@ -155,7 +155,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
         public DataTable GetDealerMaster(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring, int tnSortorder)
@@ -165,8 +165,8 @@ namespace DAL
             {
                 Ldcommon.ldclasslibrary Dealermaster = new Ldcommon.ldclasslibrary();
 
-                ldt_Dealermaster = Dealermaster.getDealermaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, tnSortorder, cb4c2e49d99991bd941af79c0ce3d649d);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                ldt_Dealermaster = Dealermaster.getDealermaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, tnSortorder, m_DALInitconnection);
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
 
                 return ldt_Dealermaster;
@@ -174,7 +174,7 @@ namespace DAL
             finally
             {
 
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
 
         }
@@ -200,9 +200,9 @@ namespace DAL
                 string loPath = bllBase.getDownloadPath();
 
                 Veldevio.clientdetail FTBrokerage = new Veldevio.clientdetail();
-                ldt_BrokerageExport = FTBrokerage.ftBrokerageexport(tdStartdate, tdEnddate, loPath, out lcBrokerageOutputFilename, lcfilename, tnProducttype, cb4c2e49d99991bd941af79c0ce3d649d);
+                ldt_BrokerageExport = FTBrokerage.ftBrokerageexport(tdStartdate, tdEnddate, loPath, out lcBrokerageOutputFilename, lcfilename, tnProducttype, m_DALInitconnection);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                 {
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -213,7 +213,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -227,9 +227,9 @@ namespace DAL
                 Ldcommon.ldclasslibrary FTBrokerage = new Ldcommon.ldclasslibrary();
 
                 ldt_Settlementmaster = FTBrokerage.getSettlementmaster(tnDatasessionid, tnAngleselection, tcExchangecode, tcBooktypecode, tnSettlement,
-                                                                                                           tdTransactiondate, cb4c2e49d99991bd941af79c0ce3d649d);
+                                                                                                           tdTransactiondate, m_DALInitconnection);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 // With Message false an error from the read is not raised and the table is
                 // returned as is.
                 if (Message ? c4c6654ee609396e2b18ba649fc1f5a48.Substring(0, 2) != "OK" : false) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -244,7 +244,7 @@ namespace DAL
             finally
             {
 
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -260,9 +260,9 @@ namespace DAL
                 Ldcommon.ldclasslibrary FTBrokerage = new Ldcommon.ldclasslibrary();
 
                 ldt_Settlementmaster = FTBrokerage.getSettlementmaster(tnDatasessionid, tnAngleselection, tcExchangecode, tcBooktypecode, tnSettlement,
-                                                                                                           tdTransactiondate, cb4c2e49d99991bd941af79c0ce3d649d);
+                                                                                                           tdTransactiondate, m_DALInitconnection);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 // The double negation reduces to Message && not "OK", so with Message false the
                 // error text is ignored.
                 if (!(!Message ? true : c4c6654ee609396e2b18ba649fc1f5a48.Substring(0, 2) == "OK")) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -276,7 +276,7 @@ namespace DAL
             finally
             {
 
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -294,14 +294,14 @@ namespace DAL
                 // FirmNumber must be swapped before Initconnection so the new connection is built
                 // for the other firm.
                 c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber = OtherFirmNumber;
-                string lsErrormsg = DBConnection.Initconnection(c8d82dc5e96f52d45aaaf5c7a133f39ac, cb4c2e49d99991bd941af79c0ce3d649d, string.Empty);
+                string lsErrormsg = DBConnection.Initconnection(c8d82dc5e96f52d45aaaf5c7a133f39ac, m_DALInitconnection, string.Empty);
 
                 ldt_Settlementmaster = FTBrokerage.getSettlementmaster(tnDatasessionid, tnAngleselection, tcExchangecode, tcBooktypecode, tnSettlement,
-                                                                                                          tdTransactiondate, cb4c2e49d99991bd941af79c0ce3d649d);
+                                                                                                          tdTransactiondate, m_DALInitconnection);
                 // The original firm is put back before the error check, so the throw below leaves
                 // the caller's firm in place.
                 c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber = lcBamasterFirmnumber;
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if ((Message ? c4c6654ee609396e2b18ba649fc1f5a48.Substring(0, 2) != "OK" : false)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
 
 
@@ -314,7 +314,7 @@ namespace DAL
             finally
             {
 
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
         public DataTable getBillprefix(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring)
@@ -324,9 +324,9 @@ namespace DAL
             {
 
                 Ldcommon.ldclasslibrary obj = new Ldcommon.ldclasslibrary();
-                ldt_Billprefix = obj.getBillprefix(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
+                ldt_Billprefix = obj.getBillprefix(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, m_DALInitconnection);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                 {
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -337,7 +337,7 @@ namespace DAL
             finally
             {
 
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -352,7 +352,7 @@ namespace DAL
             {
                 string lcString = "";
 
-                foreach (string lcCode in cb4c2e49d99991bd941af79c0ce3d649d.gaSubbranchclient)
+                foreach (string lcCode in m_DALInitconnection.gaSubbranchclient)
                 {
                     if (lcCode.Trim() != "") lcString = lcString + lcCode.Trim() + "','";
                 }
@@ -367,7 +367,7 @@ namespace DAL
             finally
             {
 
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -386,18 +386,18 @@ namespace DAL
                 // Every text value has single quotes doubled so it stays inside its SQL literal.
                 // Null firm, menu, IP and resolution are written as empty text, which Oracle
                 // stores as NULL.
-                lcSql = loDB + "'" + (c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber ?? "").Replace("'", "''") + "','" + c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName.ToUpper().Replace("'", "''") + "','','" + (MenuName ?? "").Replace("'", "''") + "'," + AspUniqId + "," + "'" + (cb4c2e49d99991bd941af79c0ce3d649d.gcLoginipaddress ?? "").Replace("'", "''") + "','" + (Resolution ?? "").Replace("'", "''") + "','')";
+                lcSql = loDB + "'" + (c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber ?? "").Replace("'", "''") + "','" + c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName.ToUpper().Replace("'", "''") + "','','" + (MenuName ?? "").Replace("'", "''") + "'," + AspUniqId + "," + "'" + (m_DALInitconnection.gcLoginipaddress ?? "").Replace("'", "''") + "','" + (Resolution ?? "").Replace("'", "''") + "','')";
                 // The insert goes through the query helper. The returned table is not used, and
                 // any failure shows up only in gcErrormessage.
-                DataTable ldt_Optionhistory = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(lcSql);
+                DataTable ldt_Optionhistory = m_DALInitconnection.Ld_Datatable(lcSql);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
 
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
     }

@@ -22,8 +22,8 @@ namespace DAL
             try
             {
                 table = new DataTable();
-                table = library.getBranchmaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, tcBackend, this.cb4c2e49d99991bd941af79c0ce3d649d);
-                this.c4c6654ee609396e2b18ba649fc1f5a48 = this.cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                table = library.getBranchmaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, tcBackend, this.m_DALInitconnection);
+                this.c4c6654ee609396e2b18ba649fc1f5a48 = this.m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(this.c4c6654ee609396e2b18ba649fc1f5a48))
                 {
                     throw new Exception(this.c4c6654ee609396e2b18ba649fc1f5a48);
@@ -34,7 +34,7 @@ namespace DAL
             {
                 library.Dispose();
                 library = null;
-                DBConnection.Kill(this.cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(this.m_DALInitconnection);
             }
         }
 
@@ -45,8 +45,8 @@ namespace DAL
             try
             {
                 table = new DataTable();
-                table = library.getProductmaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, this.cb4c2e49d99991bd941af79c0ce3d649d);
-                this.c4c6654ee609396e2b18ba649fc1f5a48 = this.cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                table = library.getProductmaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, this.m_DALInitconnection);
+                this.c4c6654ee609396e2b18ba649fc1f5a48 = this.m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(this.c4c6654ee609396e2b18ba649fc1f5a48))
                 {
                     throw new Exception(this.c4c6654ee609396e2b18ba649fc1f5a48);
@@ -57,7 +57,7 @@ namespace DAL
             {
                 library.Dispose();
                 library = null;
-                DBConnection.Kill(this.cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(this.m_DALInitconnection);
             }
         }
 
@@ -66,8 +66,8 @@ namespace DAL
             DataTable table = null;
             try
             {
-                table = this.cb4c2e49d99991bd941af79c0ce3d649d.getsetupparameters(tnDatasessionid, tnAngleselection);
-                this.c4c6654ee609396e2b18ba649fc1f5a48 = this.cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                table = this.m_DALInitconnection.getsetupparameters(tnDatasessionid, tnAngleselection);
+                this.c4c6654ee609396e2b18ba649fc1f5a48 = this.m_DALInitconnection.gcErrormessage;
                 if (this.c4c6654ee609396e2b18ba649fc1f5a48.Substring(0, 2) != "OK")
                 {
                     throw new Exception(this.c4c6654ee609396e2b18ba649fc1f5a48);
@@ -76,7 +76,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(this.cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(this.m_DALInitconnection);
             }
         }
 
@@ -89,8 +89,8 @@ namespace DAL
                 // The Oracle function of the older copy (dalLDClassLibrary.cs): this piece's block
                 // began with GCBaseFunctions.Ld_Declare, a text no file shows.
                 string LcSqlStr = "SELECT GETLASTTRADEDDATEFCN ('" + Convert.ToString(this.c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber).Replace("'", "''") + "', DATE '" + date.ToString("yyyy-MM-dd") + "', " + NoofDays + ") FROM DUAL";
-                table = this.cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(LcSqlStr);
-                this.c4c6654ee609396e2b18ba649fc1f5a48 = this.cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                table = this.m_DALInitconnection.Ld_Datatable(LcSqlStr);
+                this.c4c6654ee609396e2b18ba649fc1f5a48 = this.m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(this.c4c6654ee609396e2b18ba649fc1f5a48))
                 {
                     throw new Exception(ODBCError.ErrorList(this.c4c6654ee609396e2b18ba649fc1f5a48 + " "));
@@ -99,7 +99,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(this.cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(this.m_DALInitconnection);
             }
         }
         public DataTable getBenMaster(int tnAngleselection = 1)
@@ -109,8 +109,8 @@ namespace DAL
             try
             {
                 Ldcommon.ldclasslibrary library = new Ldcommon.ldclasslibrary();
-                table = library.getBenmaster(tnAngleselection, 0, "1", "", "", "", cb4c2e49d99991bd941af79c0ce3d649d);
-                string errorMessage = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                table = library.getBenmaster(tnAngleselection, 0, "1", "", "", "", m_DALInitconnection);
+                string errorMessage = m_DALInitconnection.gcErrormessage;
                 if (errorMessage.Substring(0, 2) != "OK")
                 {
                     throw new Exception(errorMessage);
@@ -118,7 +118,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
             return table;
         }
@@ -129,8 +129,8 @@ namespace DAL
             try
             {
                 Ldcommon.ldclasslibrary library = new Ldcommon.ldclasslibrary();
-                table = library.getClientbankdetails(tnAngleselection, tnDatasessionid, tcDbfAlias, tcMainString, tcSubString, this.cb4c2e49d99991bd941af79c0ce3d649d);
-                this.c4c6654ee609396e2b18ba649fc1f5a48 = this.cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                table = library.getClientbankdetails(tnAngleselection, tnDatasessionid, tcDbfAlias, tcMainString, tcSubString, this.m_DALInitconnection);
+                this.c4c6654ee609396e2b18ba649fc1f5a48 = this.m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(this.c4c6654ee609396e2b18ba649fc1f5a48))
                 {
                     throw new Exception(this.c4c6654ee609396e2b18ba649fc1f5a48);
@@ -139,7 +139,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(this.cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(this.m_DALInitconnection);
             }
         }
 
@@ -234,7 +234,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(this.cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(this.m_DALInitconnection);
             }
             return "";
         }
@@ -244,8 +244,8 @@ namespace DAL
             try
             {
                 // The Oracle function of the older copy (dalLDClassLibrary.cs), as LastTradedDate.
-                table = this.cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable("SELECT GETNEXTTRADEDDATEFCN (DATE '" + date.ToString("yyyy-MM-dd") + "', " + NoofDays + ") FROM DUAL");
-                this.c4c6654ee609396e2b18ba649fc1f5a48 = this.cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                table = this.m_DALInitconnection.Ld_Datatable("SELECT GETNEXTTRADEDDATEFCN (DATE '" + date.ToString("yyyy-MM-dd") + "', " + NoofDays + ") FROM DUAL");
+                this.c4c6654ee609396e2b18ba649fc1f5a48 = this.m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(this.c4c6654ee609396e2b18ba649fc1f5a48))
                 {
                     throw new Exception(ODBCError.ErrorList(this.c4c6654ee609396e2b18ba649fc1f5a48 + " "));
@@ -254,7 +254,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(this.cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(this.m_DALInitconnection);
             }
         }
 
@@ -268,7 +268,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(this.cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(this.m_DALInitconnection);
             }
         }
 
@@ -278,11 +278,11 @@ namespace DAL
             try
             {
                 OracleTransaction oraTransaction = null;
-                oraTransaction = this.cb4c2e49d99991bd941af79c0ce3d649d.gcConn.BeginTransaction();
+                oraTransaction = this.m_DALInitconnection.gcConn.BeginTransaction();
                 OracleCommand cmd = new OracleCommand();
                 cmd = new OracleCommand();
                 cmd.CommandType = System.Data.CommandType.Text;
-                cmd.Connection = this.cb4c2e49d99991bd941af79c0ce3d649d.gcConn;
+                cmd.Connection = this.m_DALInitconnection.gcConn;
                 cmd.Transaction = oraTransaction;
                 cmd.CommandText = lcSqlstring;
                 Result = cmd.ExecuteNonQuery();
@@ -294,7 +294,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(this.cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(this.m_DALInitconnection);
             }
             return Result;
         }
@@ -304,11 +304,11 @@ namespace DAL
             try
             {
                 OracleTransaction oraTransaction = null;
-                oraTransaction = this.cb4c2e49d99991bd941af79c0ce3d649d.gcConn.BeginTransaction();
+                oraTransaction = this.m_DALInitconnection.gcConn.BeginTransaction();
                 OracleCommand cmd = new OracleCommand();
                 cmd = new OracleCommand();
                 (cmd).CommandType = System.Data.CommandType.Text;
-                cmd.Connection = this.cb4c2e49d99991bd941af79c0ce3d649d.gcConn;
+                cmd.Connection = this.m_DALInitconnection.gcConn;
                 cmd.Transaction = oraTransaction;
                 (cmd).CommandText = "BEGIN ";
                 (cmd).CommandText += "Ld_Updatedeleteposting(:lctemp3,:lsperror); ";
@@ -323,7 +323,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(this.cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(this.m_DALInitconnection);
             }
         }
 

@@ -14,8 +14,8 @@ namespace DAL
                 cashbankdetails.cashbank loCashbank = new cashbankdetails.cashbank();
                 // The balance comes from the cash and bank module for the given operator and code,
                 // using this object's connection.
-                double lB = loCashbank.showcash(tcOperator, tcCashbankcode, cb4c2e49d99991bd941af79c0ce3d649d);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                double lB = loCashbank.showcash(tcOperator, tcCashbankcode, m_DALInitconnection);
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
 
                 return lB;
@@ -23,7 +23,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
     }

@@ -20,12 +20,12 @@ namespace DAL
                 string strSQL = string.Empty;
                 strSQL += "select Accode,acname,Groupac,FolioNo,Col1,Col2,Col3,Title from vmst left join clientfeature on Accode=Col2 where intactiveflag=0 ";
 
-                if (cb4c2e49d99991bd941af79c0ce3d649d.gnAccessControl == 1)
+                if (m_DALInitconnection.gnAccessControl == 1)
                 {
                     strSQL += " and exists (select * from userind) ";
                     strSQL += " and vmst.accode in ";
                     strSQL += "(select clientcd from nrmcocli where clientcd = Accode) ";
-                    strSQL += " and userid = '" + cb4c2e49d99991bd941af79c0ce3d649d.gcUserid + "'";
+                    strSQL += " and userid = '" + m_DALInitconnection.gcUserid + "'";
                 }
                 strSQL += " and firmnumber = '" + gobjUser.FirmNumber + "'";
                 strSQL += " and accode in (" + lcAccountCode + ")" + BrRestrict + FilterCond;
@@ -33,12 +33,12 @@ namespace DAL
 
                 strSQL += " union all select Accode,acname,Groupac,FolioNo,Col1,Col2,Col3,Title from vmst left join clientfeature on Accode=Col2 where intactiveflag=0 ";
 
-                if (cb4c2e49d99991bd941af79c0ce3d649d.gnAccessControl == 1)
+                if (m_DALInitconnection.gnAccessControl == 1)
                 {
                     strSQL += " and exists (select * from userind) ";
                     strSQL += " and vmst.accode in ";
                     strSQL += "(select clientcd from nrmcocli where clientcd = Accode) ";
-                    strSQL += " and userid = '" + cb4c2e49d99991bd941af79c0ce3d649d.gcUserid + "'";
+                    strSQL += " and userid = '" + m_DALInitconnection.gcUserid + "'";
                 }
 
                 strSQL += " and firmnumber ='" + gobjUser.FirmNumber + "'";
@@ -51,14 +51,14 @@ namespace DAL
 
 
                 DataTable getfnVoucherClientdetl = new dalLDClassLibrary(gobjUser).LD_DataTable(strSQL, true);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return getfnVoucherClientdetl;
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -84,12 +84,12 @@ namespace DAL
                         left join clientfeature on Accode = Col2 
                         where   intactiveflag = 0 ";
 
-                if (cb4c2e49d99991bd941af79c0ce3d649d.gnAccessControl == 1)
+                if (m_DALInitconnection.gnAccessControl == 1)
                 {
                     strSQL += " and exists (select * from userind) ";
                     strSQL += " and vmst.accode in ";
                     strSQL += "(select clientcd from nrmcocli where clientcd = Accode) ";
-                    strSQL += " and userid = '" + cb4c2e49d99991bd941af79c0ce3d649d.gcUserid + "'";
+                    strSQL += " and userid = '" + m_DALInitconnection.gcUserid + "'";
                 }
 
 
@@ -102,12 +102,12 @@ namespace DAL
                         left join clientfeature on Accode = Col2 
                         where   intactiveflag = 0 ";
 
-                if (cb4c2e49d99991bd941af79c0ce3d649d.gnAccessControl == 1)
+                if (m_DALInitconnection.gnAccessControl == 1)
                 {
                     strSQL += " and exists (select * from userind) ";
                     strSQL += " and vmst.accode in ";
                     strSQL += "(select clientcd from nrmcocli where clientcd = Accode) ";
-                    strSQL += " and userid = '" + cb4c2e49d99991bd941af79c0ce3d649d.gcUserid + "'";
+                    strSQL += " and userid = '" + m_DALInitconnection.gcUserid + "'";
                 }
 
 
@@ -118,14 +118,14 @@ namespace DAL
 
 
                 DataTable getCashBankPayClientSearchList = new dalLDClassLibrary(gobjUser).LD_DataTable(strSQL, true);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return getCashBankPayClientSearchList;
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
         #endregion
@@ -148,8 +148,8 @@ namespace DAL
                 if (disposing)
                 {
                     myRand = null;
-                    DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
-                    cb4c2e49d99991bd941af79c0ce3d649d = null;
+                    DBConnection.Kill(m_DALInitconnection);
+                    m_DALInitconnection = null;
                 }
                 disposed = true;
             }

@@ -21,14 +21,14 @@ namespace DAL
 
             try
             {
-                lcDataset = p_Attddauddataac.SaveMtfClientIgnore(cb4c2e49d99991bd941af79c0ce3d649d, tcXmlfile, tdTransdate);
+                lcDataset = p_Attddauddataac.SaveMtfClientIgnore(m_DALInitconnection, tcXmlfile, tdTransdate);
 
-                lc_Errormsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                lc_Errormsg = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(lc_Errormsg, out lc_Errormsg)) throw new Exception(lc_Errormsg);
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
                 // Disposed on every path, after the connection is killed.
                 p_Attddauddataac.Dispose(); p_Attddauddataac = null;
             }

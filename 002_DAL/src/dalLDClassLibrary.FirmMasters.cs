@@ -20,11 +20,11 @@ namespace DAL
             {
 
                 OracleTransaction myTransaction = null;
-                myTransaction = cb4c2e49d99991bd941af79c0ce3d649d.gcConn.BeginTransaction();
+                myTransaction = m_DALInitconnection.gcConn.BeginTransaction();
                 OracleCommand myCommand = new OracleCommand();
                 myCommand = new OracleCommand();
                 myCommand.CommandType = CommandType.Text;
-                myCommand.Connection = cb4c2e49d99991bd941af79c0ce3d649d.gcConn;
+                myCommand.Connection = m_DALInitconnection.gcConn;
                 myCommand.Transaction = myTransaction;
 
 
@@ -42,7 +42,7 @@ namespace DAL
             catch (Exception) { }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -58,8 +58,8 @@ namespace DAL
             DataTable dt = null;
             try
             {
-                dt = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(vQuery);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dt = m_DALInitconnection.Ld_Datatable(vQuery);
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dt;
@@ -67,7 +67,7 @@ namespace DAL
             finally
             {
                 if(KillSession)
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -82,8 +82,8 @@ namespace DAL
                 dtbl = new DataTable();
                 Ldcommon.ldclasslibrary _objectConn = new Ldcommon.ldclasslibrary();
                 financialsummary.finadetails _objectfinadetails = new financialsummary.finadetails();
-                dtbl = _objectfinadetails.Personalbalance(tcClientcode, tnAngleselection, cb4c2e49d99991bd941af79c0ce3d649d);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dtbl = _objectfinadetails.Personalbalance(tcClientcode, tnAngleselection, m_DALInitconnection);
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtbl;
@@ -94,7 +94,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
 
         }
@@ -107,8 +107,8 @@ namespace DAL
             {
                 dtbl = new DataTable();
                 Ldcommon.ldclasslibrary _objectConn = new Ldcommon.ldclasslibrary();
-                dtbl = _objectConn.getRegionmaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dtbl = _objectConn.getRegionmaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, m_DALInitconnection);
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtbl;
@@ -116,7 +116,7 @@ namespace DAL
 
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
 
         }
@@ -129,8 +129,8 @@ namespace DAL
             {
                 dtbl = new DataTable();
                 Ldcommon.ldclasslibrary _objectConn = new Ldcommon.ldclasslibrary();
-                dtbl = _objectConn.getZonalmaster(tnAngleselection,tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dtbl = _objectConn.getZonalmaster(tnAngleselection,tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, m_DALInitconnection);
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtbl;
@@ -138,7 +138,7 @@ namespace DAL
 
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
 
         }
@@ -156,8 +156,8 @@ namespace DAL
                 qry += " WHERE U.GCUser='" + EscapeSqlLiteral(c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName);
                 qry += "' AND FR.FINANCIALYEAR='" + EscapeSqlLiteral(c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear);
                 qry += "' AND U.GCFIRMNO='" + EscapeSqlLiteral(c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber) + "'";
-                dtbl = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(qry);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dtbl = m_DALInitconnection.Ld_Datatable(qry);
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 if (dtbl != null && dtbl.Rows.Count > 0)
@@ -167,7 +167,7 @@ namespace DAL
 
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
 
         }
@@ -210,25 +210,25 @@ namespace DAL
                 strSQL += "Union all ";
                 strSQL += "Select '00', GCCompanyName As Firmname from LocalDesk) F ON 'a' = 'a' ";
 
-                cb4c2e49d99991bd941af79c0ce3d649d.WriteToSqlLog("Load Financial Years", "", "", "", "", strSQL);
-                dtTable = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(strSQL);
-                cb4c2e49d99991bd941af79c0ce3d649d.WriteToSqlLog("Load Financial Years", "", "", "", "", dtTable.Rows.Count.ToString());
+                m_DALInitconnection.WriteToSqlLog("Load Financial Years", "", "", "", "", strSQL);
+                dtTable = m_DALInitconnection.Ld_Datatable(strSQL);
+                m_DALInitconnection.WriteToSqlLog("Load Financial Years", "", "", "", "", dtTable.Rows.Count.ToString());
 
                 if (dtTable != null && dtTable.Rows.Count > 0 && dtTable.Columns.Contains("dtcreated"))
                 {
                     //Log
-                    cb4c2e49d99991bd941af79c0ce3d649d.WriteToSqlLog("Load Financial Years", "", "", "", "", dtTable.AsEnumerable().Min(prop => prop.Field<DateTime>("dtcreated")).ToString("dd/MM/yyyy HH:mm:ss"));
-                    cb4c2e49d99991bd941af79c0ce3d649d.WriteToSqlLog("Load Financial Years", "", "", "", "", dtTable.AsEnumerable().Max(prop => prop.Field<DateTime>("dtcreated")).ToString("dd/MM/yyyy HH:mm:ss"));
+                    m_DALInitconnection.WriteToSqlLog("Load Financial Years", "", "", "", "", dtTable.AsEnumerable().Min(prop => prop.Field<DateTime>("dtcreated")).ToString("dd/MM/yyyy HH:mm:ss"));
+                    m_DALInitconnection.WriteToSqlLog("Load Financial Years", "", "", "", "", dtTable.AsEnumerable().Max(prop => prop.Field<DateTime>("dtcreated")).ToString("dd/MM/yyyy HH:mm:ss"));
                 }
               
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtTable;
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -257,9 +257,9 @@ namespace DAL
                 strSQL += " AND U.GCKEY = 'LDIFT'";
                 strSQL += " WHERE U.GCUser='" + EscapeSqlLiteral(c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName);
                 strSQL += "' AND FR.FINANCIALYEAR='" + EscapeSqlLiteral(c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear) + "'" + AddCond;
-                dtbl = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(strSQL);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                cb4c2e49d99991bd941af79c0ce3d649d.WriteToErrorLog(cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage, "", "GetFirmMaster", cb4c2e49d99991bd941af79c0ce3d649d.gcFirmnumber, cb4c2e49d99991bd941af79c0ce3d649d.gcUserid, "");
+                dtbl = m_DALInitconnection.Ld_Datatable(strSQL);
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
+                m_DALInitconnection.WriteToErrorLog(m_DALInitconnection.gcErrormessage, "", "GetFirmMaster", m_DALInitconnection.gcFirmnumber, m_DALInitconnection.gcUserid, "");
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtbl;
@@ -267,7 +267,7 @@ namespace DAL
 
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
 
         }
@@ -286,12 +286,12 @@ namespace DAL
                 strSQL += "From custmast Mas ";
                 strSQL = strSQL + "Left Outer Join FrmSetup Gsetup On Gsetup.GCFirmNo = '" + EscapeSqlLiteral(c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber) + "' And Gsetup.GCSettingName='ODINDEX' ";
                 strSQL += "Where Mas.Islocaldesk = 'v' ";
-                strSQL += cb4c2e49d99991bd941af79c0ce3d649d.Loginoperatorfilter("Mas.", "Mas.", 1, true).Replace("ISLIVE", "MAMLIVE");
+                strSQL += m_DALInitconnection.Loginoperatorfilter("Mas.", "Mas.", 1, true).Replace("ISLIVE", "MAMLIVE");
                 strSQL += AddCond;
                 strSQL += "Order by Mas.GcParty ";
-                dtbl = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(strSQL);
+                dtbl = m_DALInitconnection.Ld_Datatable(strSQL);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtbl;
@@ -299,7 +299,7 @@ namespace DAL
 
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
 
         }
@@ -311,8 +311,8 @@ namespace DAL
             try
             {
                 Ldcommon.ldclasslibrary _objectConn = new Ldcommon.ldclasslibrary();
-                dtbl = _objectConn.getAccountlisttable(tnAngleselection, tnDatasessionid, tcDbfalias, tcOrdercriteria, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dtbl = _objectConn.getAccountlisttable(tnAngleselection, tnDatasessionid, tcDbfalias, tcOrdercriteria, tcMainstring, tcSubstring, m_DALInitconnection);
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtbl;
@@ -320,7 +320,7 @@ namespace DAL
 
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
 
         }
@@ -335,8 +335,8 @@ namespace DAL
                 strSQL += " SELECT GCParty AS BankName,GCMqualifier AS BankAccNo, GCMTags AS IfscCode, ROWNUM AS BankIndex,";
                 strSQL += " CASE WHEN ISLIVE = 'T' THEN 'true' ELSE 'false' END AS Enabled FROM (";
                 strSQL += tcMainstring ;
-                dtbl = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(strSQL);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dtbl = m_DALInitconnection.Ld_Datatable(strSQL);
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtbl;
@@ -344,7 +344,7 @@ namespace DAL
 
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
 
         }

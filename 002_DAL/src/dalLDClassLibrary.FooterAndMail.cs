@@ -59,7 +59,7 @@ namespace DAL
                 p2.Dispose();
                 cmd.Dispose();
                 conn.Dispose();
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -106,7 +106,7 @@ namespace DAL
                 if (cmd != null)
                     cmd.Dispose();
                 conn.Dispose();
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -231,10 +231,10 @@ namespace DAL
             {
                 dt = new DataTable();
                 string strQry = "SELECT * FROM FIRM_SMTP WHERE FIRMNO='" + EscapeSqlLiteral(c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber) + "'";
-                dt = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(strQry);
-                // cb4c2e49d99991bd941af79c0ce3d649d reports failures through gcErrormessage instead of throwing, so it is checked
+                dt = m_DALInitconnection.Ld_Datatable(strQry);
+                // m_DALInitconnection reports failures through gcErrormessage instead of throwing, so it is checked
                 // after each call and turned into an exception.
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
 
                 if (dt == null && dt.Rows.Count == 0) throw new Exception("SMTP Details Not Found");
@@ -243,8 +243,8 @@ namespace DAL
             }
             finally
             {
-                // cb4c2e49d99991bd941af79c0ce3d649d is released on every exit path, including exceptions.
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                // m_DALInitconnection is released on every exit path, including exceptions.
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -260,16 +260,16 @@ namespace DAL
 
                 strquery = "SELECT mapinid,EXCODE,EXSEGMENT,PRCODE,PRTYPE,PROPERATION,PRBOOKTYPE,PRSPECIALTYPE,PRSYSTEMCLIENT,PRBOOKTYPECODE ";
                 strquery += "FROM PRACCESSGRADE ";
-                strquery += "WHERE FIRMNO = '" + EscapeSqlLiteral(cb4c2e49d99991bd941af79c0ce3d649d.gcFirmnumber) + "'";
+                strquery += "WHERE FIRMNO = '" + EscapeSqlLiteral(m_DALInitconnection.gcFirmnumber) + "'";
                 strquery += "AND 'NRO'= SUBSTR(PROPERATION,1,2) ";
                 // Frozen access rows are left out.
                 strquery += "and freeze is null ";
                 strquery += "AND EXCODE='" + EscapeSqlLiteral(tcExch) + "'";
                 strquery += "AND PRBOOKTYPE='" + EscapeSqlLiteral(tcBooktype) + "'";
                 strquery += "AND PRBOOKTYPECODE='" + EscapeSqlLiteral(tcBooktypecode) + "'";
-                dt = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(strquery);
+                dt = m_DALInitconnection.Ld_Datatable(strquery);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
 
                 if (dt == null && dt.Rows.Count == 0) throw new Exception("Data not found ");
@@ -278,7 +278,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
 
         }
@@ -288,8 +288,8 @@ namespace DAL
             // The file is uploaded before anything is logged; an upload error throws here, so no
             // log row is written for it. The path is joined with a backslash, e.g. "C:\out" and
             // "a.pdf" give "C:\out\a.pdf".
-            ftpservertransfer.WebRequestput.Serverfileupload("", filePath + @"\" + fileName, fileName, cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            ftpservertransfer.WebRequestput.Serverfileupload("", filePath + @"\" + fileName, fileName, m_DALInitconnection);
+            c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
             if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
 
 
@@ -300,7 +300,7 @@ namespace DAL
                 // Keeps the first four characters of the financial year; a shorter value throws,
                 // and the catch below returns that message.
                 string vFinancialyear = c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear.Remove(4);
-                OracleCommand objCommand = cb4c2e49d99991bd941af79c0ce3d649d.gcConn.CreateCommand();
+                OracleCommand objCommand = m_DALInitconnection.gcConn.CreateCommand();
                 objCommand.CommandText = "Usp_ldemailLOG";
                 objCommand.CommandType = CommandType.StoredProcedure;
                 objCommand.Parameters.Add(new OracleParameter("nFirmnumber", OracleDbType.Char)).Value = c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber;
@@ -322,7 +322,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
 
         }

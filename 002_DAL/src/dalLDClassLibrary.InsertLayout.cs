@@ -72,7 +72,7 @@ namespace DAL
                         InsertStmt = InsertStmt + "UPDATE LAYOUTS SET LCDEFAULT = 'N'";
                         InsertStmt = InsertStmt + " where GCUSERNAME= :gcUsername AND NREPORTCODE= :gcnReportcode AND SOFTWARETYPE= :softwareType";
 
-                        objCmdInsert = new OracleCommand(InsertStmt, cb4c2e49d99991bd941af79c0ce3d649d.gcConn);
+                        objCmdInsert = new OracleCommand(InsertStmt, m_DALInitconnection.gcConn);
 
                         objCmdParam = new OracleParameter();
                         objCmdParam.OracleDbType = OracleDbType.Char;
@@ -101,7 +101,7 @@ namespace DAL
                     InsertStmt = InsertStmt + "INSERT INTO LAYOUTS (GCUSERNAME,NREPORTCODE,LAYOUTNAME,LAYOUTSTREAM,LCDEFAULT,SOFTWARETYPE) VALUES ";
                     InsertStmt = InsertStmt + "(:gcUserName,:gcnReportcode,:layoutName,:memStream,:riDefault,:softwareType)";
 
-                    objCmdInsert = new OracleCommand(InsertStmt, cb4c2e49d99991bd941af79c0ce3d649d.gcConn);
+                    objCmdInsert = new OracleCommand(InsertStmt, m_DALInitconnection.gcConn);
 
                     // OracleCommand binds by position unless BindByName is set. The order of
                     // Parameters.Add must therefore match the placeholder order in the SQL, and
@@ -159,7 +159,7 @@ namespace DAL
                         InsertStmt = InsertStmt + "UPDATE LAYOUTS SET LCDEFAULT = 'N'";
                         InsertStmt = InsertStmt + " where GCUSERNAME= :gcUsername AND NREPORTCODE= :gcnReportcode AND SOFTWARETYPE= :softwareType";
 
-                        objCmdInsert = new OracleCommand(InsertStmt, cb4c2e49d99991bd941af79c0ce3d649d.gcConn);
+                        objCmdInsert = new OracleCommand(InsertStmt, m_DALInitconnection.gcConn);
 
                         objCmdParam = new OracleParameter();
                         objCmdParam.OracleDbType = OracleDbType.Char;
@@ -187,7 +187,7 @@ namespace DAL
                     InsertStmt = InsertStmt + " where GCUSERNAME= :gcUsername AND NREPORTCODE= :gcnReportcode AND LAYOUTNAME = :layoutName AND SOFTWARETYPE = :softwareType";
 
 
-                    objCmdInsert = new OracleCommand(InsertStmt, cb4c2e49d99991bd941af79c0ce3d649d.gcConn);
+                    objCmdInsert = new OracleCommand(InsertStmt, m_DALInitconnection.gcConn);
                     // Parameters follow the placeholder order of the UPDATE text: stream, default
                     // flag, user, report code, name, software type.
                     objCmdParam = new OracleParameter();

@@ -136,10 +136,10 @@ namespace DAL
                 // Uppercased so the caller's casing does not affect the DOC_TYPE match.
                 cmd.Parameters.Add(new OracleParameter("FileType", FileType.ToUpper()));
 
-                cb4c2e49d99991bd941af79c0ce3d649d.moDataadapter = new OracleDataAdapter(cmd);
+                m_DALInitconnection.moDataadapter = new OracleDataAdapter(cmd);
 
                 DataTable objDataTable = new DataTable();
-                cb4c2e49d99991bd941af79c0ce3d649d.moDataadapter.Fill(objDataTable);
+                m_DALInitconnection.moDataadapter.Fill(objDataTable);
 
                 #region FileValidation And Stream
 
@@ -215,16 +215,16 @@ namespace DAL
 
                 Ty_stmt = "";
                 Ty_stmt += "SELECT CLIENTCODE, RMSCODE, MARGINAPPLIEDON  FROM  RMS_CUST_DETAIL";
-                Ty_stmt = Ty_stmt + " WHERE ENTITYID = '" + cb4c2e49d99991bd941af79c0ce3d649d.gcFirmnumber + "'";
+                Ty_stmt = Ty_stmt + " WHERE ENTITYID = '" + m_DALInitconnection.gcFirmnumber + "'";
                 // A null code becomes an empty string, and single quotes are doubled so the value
                 // stays one literal.
                 Ty_stmt = Ty_stmt + " AND CLIENTCODE = '" + (tcClientCode ?? string.Empty).Replace("'", "''") + "'";
 
-                objDataTable = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(Ty_stmt);
+                objDataTable = m_DALInitconnection.Ld_Datatable(Ty_stmt);
 
                 // Ld_Datatable reports failure through gcErrormessage, so the error is read here
                 // and rethrown.
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                 { throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48); }
 
@@ -243,7 +243,7 @@ namespace DAL
             finally
             {
                 // This runs on every path, including the throw above.
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 

@@ -100,9 +100,9 @@ namespace DAL
                 // the query.
                 str5 = str5 + constants.Get(0x52015) + EscapeSqlLiteral(ClientCode) + constants.Get(0x520ef) + EscapeSqlLiteral(FileType.ToUpper()) + constants.Get(0x1402);
                 bllBase.FileWrite(constants.Get(0x5212a), str5);
-                this.cb4c2e49d99991bd941af79c0ce3d649d.moDataadapter = new OracleDataAdapter(str5, connection);
+                this.m_DALInitconnection.moDataadapter = new OracleDataAdapter(str5, connection);
                 DataTable dataTable = new DataTable();
-                this.cb4c2e49d99991bd941af79c0ce3d649d.moDataadapter.Fill(dataTable);
+                this.m_DALInitconnection.moDataadapter.Fill(dataTable);
                 // No matching rows is an error rather than an empty result.
                 if (dataTable.Rows.Count < 1)
                 {

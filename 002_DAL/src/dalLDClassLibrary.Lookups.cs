@@ -36,15 +36,15 @@ namespace DAL
             try
             {
                 Ldcommon.ldclasslibrary loClass = new Ldcommon.ldclasslibrary();
-                dtret = loClass.getCtclipgroup(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dtret = loClass.getCtclipgroup(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, m_DALInitconnection);
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtret;
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -54,8 +54,8 @@ namespace DAL
         {
             if (!string.IsNullOrWhiteSpace(tcFilename))
             {
-                ftpservertransfer.WebRequestput.Serverfiledownload(tcSourcefile, tcFilename, tcFilepath, tcWritefilename, cb4c2e49d99991bd941af79c0ce3d649d);
-                string lcErrormsg1 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                ftpservertransfer.WebRequestput.Serverfiledownload(tcSourcefile, tcFilename, tcFilepath, tcWritefilename, m_DALInitconnection);
+                string lcErrormsg1 = m_DALInitconnection.gcErrormessage;
                 //is there an error?
                 if (ErrorHelper.HasError(lcErrormsg1))
                     throw new Exception(lcErrormsg1);
@@ -64,8 +64,8 @@ namespace DAL
 
         public string ServerfiledownloadReturn(string tcSourcefile, string tcFilename, string tcFilepath, string tcWritefilename)
         {
-            ftpservertransfer.WebRequestput.Serverfiledownload(tcSourcefile, tcFilename, tcFilepath, tcWritefilename, cb4c2e49d99991bd941af79c0ce3d649d);
-            return cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            ftpservertransfer.WebRequestput.Serverfiledownload(tcSourcefile, tcFilename, tcFilepath, tcWritefilename, m_DALInitconnection);
+            return m_DALInitconnection.gcErrormessage;
         }
 
         // This function uploads a file to the server
@@ -78,9 +78,9 @@ namespace DAL
 
                     string tcSourcefilename = Path.GetFileName(tcSourcePathfile);
 
-                    ftpservertransfer.WebRequestput.Serverfileupload("", tcSourcePathfile, tcSourcefilename, cb4c2e49d99991bd941af79c0ce3d649d);
+                    ftpservertransfer.WebRequestput.Serverfileupload("", tcSourcePathfile, tcSourcefilename, m_DALInitconnection);
 
-                    string lcUploaderror = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                    string lcUploaderror = m_DALInitconnection.gcErrormessage;
                     bllBase.WriteLog("File-Name", tcSourcefilename + " : Error Message : " + lcUploaderror, "FILEUPLOAD");
 
                     //is there an error?
@@ -108,9 +108,9 @@ namespace DAL
                 Ldcommon.ldclasslibrary lobj = new Ldcommon.ldclasslibrary();
 
 
-                dtret = lobj.getAcctlookup(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
+                dtret = lobj.getAcctlookup(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, m_DALInitconnection);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 //is there an error?
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -118,7 +118,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -129,8 +129,8 @@ namespace DAL
             try
             {
                 Ldcommon.ldclasslibrary loClass = new Ldcommon.ldclasslibrary();
-                dtret = loClass.getSectorlookup(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, tcOrderCriteria, cb4c2e49d99991bd941af79c0ce3d649d);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dtret = loClass.getSectorlookup(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, tcOrderCriteria, m_DALInitconnection);
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 //is there an error?
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -138,7 +138,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -148,8 +148,8 @@ namespace DAL
             try
             {
                 Ldcommon.ldclasslibrary loClass = new Ldcommon.ldclasslibrary();
-                dtret = loClass.getAnalystmaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcOrderCriteria, tcMainstring, cb4c2e49d99991bd941af79c0ce3d649d);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dtret = loClass.getAnalystmaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcOrderCriteria, tcMainstring, m_DALInitconnection);
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 //is there an error?
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -157,7 +157,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -168,8 +168,8 @@ namespace DAL
             try
             {
                 Ldcommon.ldclasslibrary loClass = new Ldcommon.ldclasslibrary();
-                dtret = loClass.getfamilysegactivate(tnDatasessionid, tnAngleselection, tcBackend, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dtret = loClass.getfamilysegactivate(tnDatasessionid, tnAngleselection, tcBackend, tcDbfalias, tcMainstring, tcSubstring, m_DALInitconnection);
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 //is there an error?
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -177,7 +177,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -189,7 +189,7 @@ namespace DAL
 
             try
             {
-                string tcCriteria = cb4c2e49d99991bd941af79c0ce3d649d.Loginoperatorfilter("Seriesmaster.COMPANYCODE", "", 1, true);
+                string tcCriteria = m_DALInitconnection.Loginoperatorfilter("Seriesmaster.COMPANYCODE", "", 1, true);
                 string tcString = string.Empty;
 
                 tcString += " SELECT COLUMNDISPLAY.*,SERIESTAG AS FIXED";
@@ -221,8 +221,8 @@ namespace DAL
                 tcString = tcString + " AND SERIESMASTER.FINYEAR = '" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear.Substring(0, 4) + "'" + tcMainstring + tcCriteria;
                 tcString += " ORDER BY SERIESTAG;";
 
-                dtret = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(tcString);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dtret = m_DALInitconnection.Ld_Datatable(tcString);
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 //is there an error?
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -230,7 +230,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -239,8 +239,8 @@ namespace DAL
             DataTable dtRetun = new DataTable();
             try
             {
-                dtRetun = cb4c2e49d99991bd941af79c0ce3d649d.ClientSecurity(new DataTable(), tnDatasessionid, tnOperationtype, tcCallingprogram, tnAngleselection, tcfieldname, tlJustdownload, tnSeclevel, tcAdditionalfilter);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dtRetun = m_DALInitconnection.ClientSecurity(new DataTable(), tnDatasessionid, tnOperationtype, tcCallingprogram, tnAngleselection, tcfieldname, tlJustdownload, tnSeclevel, tcAdditionalfilter);
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 //is there an error?
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -248,7 +248,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -259,8 +259,8 @@ namespace DAL
             try
             {
                 Ldcommon.ldclasslibrary lddal = new Ldcommon.ldclasslibrary();
-                dtret = lddal.getExchangesecuritycode(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, nBackend, cb4c2e49d99991bd941af79c0ce3d649d);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dtret = lddal.getExchangesecuritycode(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, nBackend, m_DALInitconnection);
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 //is there an error?
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -268,7 +268,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -278,8 +278,8 @@ namespace DAL
             try
             {
                 Ldcommon.ldclasslibrary loClass = new Ldcommon.ldclasslibrary();
-                dtret = loClass.getInstrument(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, "instrumentcode", cb4c2e49d99991bd941af79c0ce3d649d);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dtret = loClass.getInstrument(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, "instrumentcode", m_DALInitconnection);
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 //is there an error?
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -287,7 +287,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -297,8 +297,8 @@ namespace DAL
             Ldcommon.ldclasslibrary AldeRia = new Ldcommon.ldclasslibrary();
             try
             {
-                dsRetun = AldeRia.getExchangemaster(tnDatasessionid, tnAngleselection, cb4c2e49d99991bd941af79c0ce3d649d);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dsRetun = AldeRia.getExchangemaster(tnDatasessionid, tnAngleselection, m_DALInitconnection);
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 //is there an error?
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -308,7 +308,7 @@ namespace DAL
             {
                 ((IDisposable)AldeRia).Dispose();
                 AldeRia = null;
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -318,8 +318,8 @@ namespace DAL
             try
             {
                 Ldcommon.ldclasslibrary AldeRia = new Ldcommon.ldclasslibrary();
-                dtret = AldeRia.getExchangeparameter(tnAngleselection, tnDatasessionid, tcMainstring, tcSubstring, tcBackend, tcDbfalias, tcExchangecode, tcOperation, cb4c2e49d99991bd941af79c0ce3d649d);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dtret = AldeRia.getExchangeparameter(tnAngleselection, tnDatasessionid, tcMainstring, tcSubstring, tcBackend, tcDbfalias, tcExchangecode, tcOperation, m_DALInitconnection);
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 //is there an error?
                 if (c4c6654ee609396e2b18ba649fc1f5a48.Substring(0, 2) != "OK")
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -327,7 +327,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -337,8 +337,8 @@ namespace DAL
             try
             {
                 Ldcommon.ldclasslibrary AldeRia = new Ldcommon.ldclasslibrary();
-                dtret = AldeRia.getExchangeparameterchkmkr(tnAngleselection, tnDatasessionid, tcMainstring, tcSubstring, tcBackend, tcDbfalias, tcExchangecode, tcOperation, cb4c2e49d99991bd941af79c0ce3d649d);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dtret = AldeRia.getExchangeparameterchkmkr(tnAngleselection, tnDatasessionid, tcMainstring, tcSubstring, tcBackend, tcDbfalias, tcExchangecode, tcOperation, m_DALInitconnection);
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 //is there an error?
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -346,7 +346,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -360,8 +360,8 @@ namespace DAL
                 maincriteria += " ,TOMM_SIGN1PATH,TOMM_SIGN2PATH,PREFIXSIGNEDTOMM,PREFIXSIGNEDBYME,LDANGELTAG ";
                 maincriteria += " FROM NARRATIONMASTER WITH(NOLOCK) ";
                 maincriteria = maincriteria + " WHERE FIRMNUMBER = '" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + "'";
-                dtret = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(maincriteria);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dtret = m_DALInitconnection.Ld_Datatable(maincriteria);
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 //is there an error?
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -369,7 +369,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -387,7 +387,7 @@ namespace DAL
                     tcString += " LOPNAME AS PLEDGEENAME,PLEDGEEBOID AS  BOID1,TRIM(MODE) MODE1 ,TRIM(APPTYPE) APPTYPE FROM PLEDGEINSTRUCTION  WITH(NOLOCK) ";
                     tcString = tcString + " WHERE FIRMNUMBER = '" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + "' AND PLEDGEEBOID NOT LIKE 'IN304966%%' AND PLEDGEEBOID NOT LIKE 'IN3002064%' AND PLEDGEEBOID NOT LIKE 'IN30001632%' AND PLEDGEEBOID NOT LIKE 'IN300039354%' AND PLEDGEEBOID NOT LIKE 'IN303028%' AND PLEDGEEBOID NOT LIKE 'IN301558%'   ORDER BY HOLDERNAME  ASC ";
 
-                    dtret = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(tcString);
+                    dtret = m_DALInitconnection.Ld_Datatable(tcString);
                 }
                 else if (tcMainstring == "CD")
                 {
@@ -396,7 +396,7 @@ namespace DAL
                     tcString += " LOPNAME AS PLEDGERNAME , PLEDGEEBOID AS BOID1 ,TRIM(MODE) MODE , TRIM(APPTYPE) APPTYPE FROM PLEDGEINSTRUCTION  WITH(NOLOCK) ";
                     tcString = tcString + " WHERE FIRMNUMBER = '" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + "' AND ( SUBSTRING(PLEDGEEBOID,1,8) ='IN304966' OR SUBSTRING(PLEDGEEBOID,1,9) ='IN3002064' OR SUBSTRING(PLEDGEEBOID,1,10) ='IN30001632' OR SUBSTRING(PLEDGEEBOID,1,11) ='IN300039354'  OR SUBSTRING(PLEDGEEBOID,1,8) ='IN303028' OR SUBSTRING(PLEDGEEBOID,1,8) ='IN301558')   ORDER BY HOLDERNAME  ASC ";
 
-                    dtret = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(tcString);
+                    dtret = m_DALInitconnection.Ld_Datatable(tcString);
                 }
                 else
                 {
@@ -411,9 +411,9 @@ namespace DAL
                             tcString = tcString + tcMainstring;
                     }
                     tcString = tcString + " ORDER BY HOLDERNAME  ASC ";
-                    dtret = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(tcString);
+                    dtret = m_DALInitconnection.Ld_Datatable(tcString);
                 }
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 //is there an error?
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -421,7 +421,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -465,7 +465,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
             return dsRetun.Tables[0];
         }
@@ -486,9 +486,9 @@ namespace DAL
 
 
 
-                dtret = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(tcString);
+                dtret = m_DALInitconnection.Ld_Datatable(tcString);
               
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 //is there an error?
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -496,7 +496,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -510,16 +510,16 @@ namespace DAL
                 if (!string.IsNullOrWhiteSpace(tcPreFinYear) && tcPreFinYear!= c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear)
                 {
                     c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear = tcPreFinYear;
-                    DBConnection.Initconnection(c8d82dc5e96f52d45aaaf5c7a133f39ac, cb4c2e49d99991bd941af79c0ce3d649d, "");
+                    DBConnection.Initconnection(c8d82dc5e96f52d45aaaf5c7a133f39ac, m_DALInitconnection, "");
                 }
                 dtret = new DataTable();
                 Ldcommon.ldclasslibrary loClass = new Ldcommon.ldclasslibrary();
                   
-                dtret = loClass.getClientlisttable(tnAngleselection, tnDatasessionid, tcDbfalias, tcOrdercriteria, tcMainstring, tcSubstring, tcBackend, cb4c2e49d99991bd941af79c0ce3d649d);
-                cb4c2e49d99991bd941af79c0ce3d649d.gcFinancialyear = lcFinyear;
+                dtret = loClass.getClientlisttable(tnAngleselection, tnDatasessionid, tcDbfalias, tcOrdercriteria, tcMainstring, tcSubstring, tcBackend, m_DALInitconnection);
+                m_DALInitconnection.gcFinancialyear = lcFinyear;
                 c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear = lcFinyear;
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 //is there an error?
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -527,7 +527,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 

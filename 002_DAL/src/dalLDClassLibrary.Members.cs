@@ -24,13 +24,13 @@ namespace DAL
             try
             {
                 string lcWritefilename = string.IsNullOrEmpty(tcWritefilename) ? bllBase.getDownloadPath() + tcFilename : tcWritefilename;
-                ftpservertransfer.WebRequestput.Serverfiledownload("", tcFilename, "", lcWritefilename, cb4c2e49d99991bd941af79c0ce3d649d);
-                return cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                ftpservertransfer.WebRequestput.Serverfiledownload("", tcFilename, "", lcWritefilename, m_DALInitconnection);
+                return m_DALInitconnection.gcErrormessage;
             }
             finally
             {
                 if (tlKillSession)
-                    DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                    DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -44,17 +44,17 @@ namespace DAL
         {
             try
             {
-                cb4c2e49d99991bd941af79c0ce3d649d.Ld_Procedure("SendEmail", new string[0],
+                m_DALInitconnection.Ld_Procedure("SendEmail", new string[0],
                     "tcToaddress", ep.ToAddress, "tcCcaddress", ep.CcAddress, "tcBccaddress", ep.BccAddress,
                     "tcSubject", ep.Subject, "tcMessage", ep.Message, "tcAttachmentpath", ep.AttachmentPath,
                     "tcClientcode", ep.ClientCode, "tcReportcode", ep.ReportCode, "tcCategory", ep.Category,
                     "tdTransactiondate", ep.TransactionDate);
-                return cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                return m_DALInitconnection.gcErrormessage;
             }
             finally
             {
                 if (tlKillSession)
-                    DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                    DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -66,19 +66,19 @@ namespace DAL
         {
             try
             {
-                cb4c2e49d99991bd941af79c0ce3d649d.Ld_Procedure("setFileimpexpstat", new string[0],
+                m_DALInitconnection.Ld_Procedure("setFileimpexpstat", new string[0],
                     "tdTransactiondate", tdTransactiondate, "tcFiletype", tcFiletype, "tcFilename", tcFilename,
                     "tcExchangecode", tcExchangecode, "tcOperation", tcOperation, "tnValue", tnValue,
                     "tnProcessedcount", tnProcessedcount, "tnSuccesscount", tnSuccesscount,
                     "tnFilesize", tnFilesize, "tdProcessdate", tdProcessdate);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return c4c6654ee609396e2b18ba649fc1f5a48;
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -90,7 +90,7 @@ namespace DAL
         {
             try
             {
-                using (OracleCommand loCmd = cb4c2e49d99991bd941af79c0ce3d649d.gcConn.CreateCommand())
+                using (OracleCommand loCmd = m_DALInitconnection.gcConn.CreateCommand())
                 {
                     loCmd.CommandText = "Select NCCLPOSTING from MyFirmSoftwareBehaviour Where FirmNumber = :firm";
                     loCmd.BindByName = true;
@@ -101,7 +101,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -221,15 +221,15 @@ namespace DAL
         {
             try
             {
-                DataSet loResult = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Procedure(tcProcedure, new string[0], taParameters);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                DataSet loResult = m_DALInitconnection.Ld_Procedure(tcProcedure, new string[0], taParameters);
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return loResult.Tables.Count > 0 ? loResult.Tables[0].Copy() : new DataTable();
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
     
@@ -277,7 +277,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -879,15 +879,15 @@ namespace DAL
         {
             try
             {
-                DataSet loResult = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Procedure(tcProcedure, taOutputs, taParameters);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                DataSet loResult = m_DALInitconnection.Ld_Procedure(tcProcedure, taOutputs, taParameters);
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return loResult;
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 

@@ -23,12 +23,12 @@ namespace DAL
             Stockfileacrossctcl.stockfile loStockfile = new Stockfileacrossctcl.stockfile();
             try
             {
-                loStockfile.Manualposition(tcDatacriteria, tcFirmfilter, tdPoadate, tcFirstexfile, tcSecondexfile, tcFilepath, tcExportdatafor, tnIgnoresales, tnVarmargin, tnCreditforsalehaircut, tcVersioncontrol, out tblFilename, out tblErrorlog, tnDeducttodayqty, tnStocklogic, tnCfshaircut, tnIpaddress, out tblStockdetails, tnLoginFirm, tnSoftwareprovider, tnActiveclients, tnNricfs, cb4c2e49d99991bd941af79c0ce3d649d, tnNriclearstocks, tnIgnorePoabenefitflag, tnIgnoreprovider, tnPersonalhaircut, tnIncludemarginstock, 0, tnIgnoreSebimtfmarginstock, tnIgnoreSebimtf == 0 ? 1 : 0, tnClearstocksfornonpoa, tnAboveage, tcExchangecode, tcBooktypecode, tcExchangeoperation, tnDealermaster, tnDealerfrontcode, tnIgnoreofferforbuy);
-                return cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                loStockfile.Manualposition(tcDatacriteria, tcFirmfilter, tdPoadate, tcFirstexfile, tcSecondexfile, tcFilepath, tcExportdatafor, tnIgnoresales, tnVarmargin, tnCreditforsalehaircut, tcVersioncontrol, out tblFilename, out tblErrorlog, tnDeducttodayqty, tnStocklogic, tnCfshaircut, tnIpaddress, out tblStockdetails, tnLoginFirm, tnSoftwareprovider, tnActiveclients, tnNricfs, m_DALInitconnection, tnNriclearstocks, tnIgnorePoabenefitflag, tnIgnoreprovider, tnPersonalhaircut, tnIncludemarginstock, 0, tnIgnoreSebimtfmarginstock, tnIgnoreSebimtf == 0 ? 1 : 0, tnClearstocksfornonpoa, tnAboveage, tcExchangecode, tcBooktypecode, tcExchangeoperation, tnDealermaster, tnDealerfrontcode, tnIgnoreofferforbuy);
+                return m_DALInitconnection.gcErrormessage;
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 

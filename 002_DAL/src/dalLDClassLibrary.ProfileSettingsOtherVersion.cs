@@ -33,7 +33,7 @@ namespace DAL
                 lcSQLStr = lcSQLStr + (" ");
 
                 OracleCommand Command = null;
-                Command = new OracleCommand(lcSQLStr, cb4c2e49d99991bd941af79c0ce3d649d.gcConn);
+                Command = new OracleCommand(lcSQLStr, m_DALInitconnection.gcConn);
                 // Oracle binds parameters by position unless told otherwise; binding by name lets
                 // them be added in any order, whatever the placeholder order in the text.
                 Command.BindByName = true;
@@ -71,11 +71,11 @@ namespace DAL
                 // to the SQL.
                 string sqlSelect = "select Ctclfrequency,cFrequencyName from periodicity where eltalioSoftware=" + eltalioSoftware + " order by cfrequencyname";
 
-                DataTable mdtrep = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(sqlSelect);
+                DataTable mdtrep = m_DALInitconnection.Ld_Datatable(sqlSelect);
 
                 // When HasError accepts the text left after the query, it is raised as an
                 // exception, so callers see a failed query as an exception.
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                 {
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -87,7 +87,7 @@ namespace DAL
             {
                 // Runs on success and on error alike, so the connection is released even when the
                 // error check throws.
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
 
             }
         }
@@ -118,9 +118,9 @@ namespace DAL
                 sqlSelect = sqlSelect + ",'" + EscapeSqlText(icbuyselltype) + "'" + "," + inmarketrate + "," + instrikeprice;
                 sqlSelect = sqlSelect + ",'" + EscapeSqlText(icinstrumenttype) + "'";
                 sqlSelect = sqlSelect + "," + inquantity + "))";
-                mdtrep = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(sqlSelect);
+                mdtrep = m_DALInitconnection.Ld_Datatable(sqlSelect);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 // This overload also hands the message back through its out argument, so the text
                 // thrown is the one HasError returns.
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48, out c4c6654ee609396e2b18ba649fc1f5a48))
@@ -132,7 +132,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
 
             }
 
@@ -146,10 +146,10 @@ namespace DAL
                 // The firm number is checked as a number before it enters the SQL; non-numeric
                 // input throws ArgumentException and no query runs.
                 string strSQL = "select Companylogolocation from ALDERIA_PROFILE.FIRMCREATIONMASTER where FIRMNUMBER = " + NumericSqlLiteral(lcFirmNumber);
-                string sqlConnection = DBConnection.Initconnection(c8d82dc5e96f52d45aaaf5c7a133f39ac, cb4c2e49d99991bd941af79c0ce3d649d, "");
+                string sqlConnection = DBConnection.Initconnection(c8d82dc5e96f52d45aaaf5c7a133f39ac, m_DALInitconnection, "");
                 DataTable dtRet = new DAL.dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).LD_DataTable(strSQL, true);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
 
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                 {
@@ -166,7 +166,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
 
             }
         }
@@ -193,7 +193,7 @@ namespace DAL
                     {
                         // Both the read and the insert kill the connection in their finally
                         // blocks, so it has to be opened again before the second read.
-                        string sqlConnection = DBConnection.Initconnection(c8d82dc5e96f52d45aaaf5c7a133f39ac, cb4c2e49d99991bd941af79c0ce3d649d, "");
+                        string sqlConnection = DBConnection.Initconnection(c8d82dc5e96f52d45aaaf5c7a133f39ac, m_DALInitconnection, "");
                         dt = getProfileSettingData();
                     }                   
 
@@ -203,7 +203,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -227,9 +227,9 @@ namespace DAL
                 strSqlPrfl = strSqlPrfl + "              ON F.FIRMNUMBER=U.FIRMNUMBER                                                ";
                 // The user name is quote-escaped; the firm number goes in unquoted.
                 strSqlPrfl = strSqlPrfl + "    WHERE F.FIRMNUMBER = " + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + " AND U.USERNAME='" + EscapeSqlText(c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName) + "'";
-                dtProfile = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(strSqlPrfl);
+                dtProfile = m_DALInitconnection.Ld_Datatable(strSqlPrfl);
 
-                string profileError = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                string profileError = m_DALInitconnection.gcErrormessage;
 
                 if (ErrorHelper.HasError(profileError))
                 {
@@ -240,7 +240,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);              
+                DBConnection.Kill(m_DALInitconnection);              
             }
         }
 
@@ -311,7 +311,7 @@ namespace DAL
                 // settings only when it is 1.
                 result = currentDatabase.ExecuteNonQuery(command);
 
-                string insertError = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                string insertError = m_DALInitconnection.gcErrormessage;
 
                 if (ErrorHelper.HasError(insertError))
                     throw new Exception(insertError);
@@ -320,7 +320,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
 
                 // Disposed after the connection is killed; the null check covers a failure before
                 // the command was created.
@@ -389,15 +389,15 @@ namespace DAL
                                                           COMPANYLOGOLOCATION 
                                        FROM ALDERIA_PROFILE.FIRMCREATIONMASTER F where firmnumber=" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + "";
 
-                dt = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(strSqlStmt);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dt = m_DALInitconnection.Ld_Datatable(strSqlStmt);
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
 
                 return dt;
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);              
+                DBConnection.Kill(m_DALInitconnection);              
             }
         }
 
@@ -468,8 +468,8 @@ namespace DAL
                 // label.
                 strSQL = strSQL + @"       order by DEFAULTLABEL)";
 
-                dt = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(strSQL);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dt = m_DALInitconnection.Ld_Datatable(strSQL);
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                 {
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -479,7 +479,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);                
+                DBConnection.Kill(m_DALInitconnection);                
             }
         }
 
@@ -495,7 +495,7 @@ namespace DAL
             finally
             {
                 // The connection is killed even though the lookup itself runs in Ldcommon.
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 

@@ -45,7 +45,7 @@ namespace DAL
                         string str = "";
                         str += "Update Ldmaster.tbllreportformat set  lcdefault = 0 ";
                         str += " where Nreportcode <> :NReportCode ";
-                        objOledbCommand = new Oracle.ManagedDataAccess.Client.OracleCommand(str, cb4c2e49d99991bd941af79c0ce3d649d.gcConn);
+                        objOledbCommand = new Oracle.ManagedDataAccess.Client.OracleCommand(str, m_DALInitconnection.gcConn);
                         Oracle.ManagedDataAccess.Client.OracleParameter objDefaultPar = new Oracle.ManagedDataAccess.Client.OracleParameter();
                         objDefaultPar.OracleDbType = Oracle.ManagedDataAccess.Client.OracleDbType.Double;
                         objDefaultPar.ParameterName = "NReportCode";
@@ -59,7 +59,7 @@ namespace DAL
                     sqlString = "update Ldmaster.tbllreportformat set sFooterXml = :NLayoutName, LAYOUTSTREAM = :NLayoutStream, ";
                     sqlString += " Lcdefault = :LCDefault where Nreportcode = :NReportCode ";
                     Oracle.ManagedDataAccess.Client.OracleParameter objOraPar = null;
-                    objOledbCommand = new Oracle.ManagedDataAccess.Client.OracleCommand(sqlString, cb4c2e49d99991bd941af79c0ce3d649d.gcConn);
+                    objOledbCommand = new Oracle.ManagedDataAccess.Client.OracleCommand(sqlString, m_DALInitconnection.gcConn);
                     objOraPar = new Oracle.ManagedDataAccess.Client.OracleParameter();
                     objOraPar.OracleDbType = Oracle.ManagedDataAccess.Client.OracleDbType.Varchar2;
                     objOraPar.ParameterName = "NLayoutName";
@@ -103,7 +103,7 @@ namespace DAL
             finally
             {
                 // The connection is killed on every path, including when a command throws.
-                DAL.DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DAL.DBConnection.Kill(m_DALInitconnection);
             }
         }
         #endregion

@@ -12,14 +12,14 @@ namespace DAL
     public partial class dalLDClassLibrary : DalDispose
     {
         private modUser c8d82dc5e96f52d45aaaf5c7a133f39ac;
-        private ldclasslibrary cb4c2e49d99991bd941af79c0ce3d649d;
+        private ldclasslibrary m_DALInitconnection;
         private string c4c6654ee609396e2b18ba649fc1f5a48 = string.Empty;
 
         public dalLDClassLibrary(modUser vCurrUserObj)
         {
             c8d82dc5e96f52d45aaaf5c7a133f39ac = vCurrUserObj;
-            cb4c2e49d99991bd941af79c0ce3d649d = new ldclasslibrary();
-            DBConnection.Initconnection(vCurrUserObj, cb4c2e49d99991bd941af79c0ce3d649d, "");
+            m_DALInitconnection = new ldclasslibrary();
+            DBConnection.Initconnection(vCurrUserObj, m_DALInitconnection, "");
         }
 
         /// <summary>
@@ -31,8 +31,8 @@ namespace DAL
             string vRetResult = string.Empty;
             try
             {
-                System.Data.DataTable _dataTable = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable("SELECT c_key, c_value , nSoftwareType FROM sysAppWebConfig WITH(NOLOCK) WHERE Upper(c_key) = '" + _param.ToUpper().Replace("'", "''") + "'");
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                System.Data.DataTable _dataTable = m_DALInitconnection.Ld_Datatable("SELECT c_key, c_value , nSoftwareType FROM sysAppWebConfig WITH(NOLOCK) WHERE Upper(c_key) = '" + _param.ToUpper().Replace("'", "''") + "'");
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new System.Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 if (_dataTable != null && _dataTable.Rows.Count > 0)
@@ -40,7 +40,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
             return vRetResult;
         }
@@ -56,9 +56,9 @@ namespace DAL
         {
             try
             {
-                if (cb4c2e49d99991bd941af79c0ce3d649d.gcConn.State != System.Data.ConnectionState.Open)
-                    cb4c2e49d99991bd941af79c0ce3d649d.gcConn.Open();
-                using (Oracle.ManagedDataAccess.Client.OracleCommand loCmd = cb4c2e49d99991bd941af79c0ce3d649d.gcConn.CreateCommand())
+                if (m_DALInitconnection.gcConn.State != System.Data.ConnectionState.Open)
+                    m_DALInitconnection.gcConn.Open();
+                using (Oracle.ManagedDataAccess.Client.OracleCommand loCmd = m_DALInitconnection.gcConn.CreateCommand())
                 {
                     loCmd.CommandText = "Insert into OPTIONHISTORY values (SYSDATE,USER,:firm,:usr,:mainmenu,:menu,:aspid,:ip,:operation,'')";
                     loCmd.BindByName = true;
@@ -67,7 +67,7 @@ namespace DAL
                     loCmd.Parameters.Add("mainmenu", MainMenu ?? "");
                     loCmd.Parameters.Add("menu", MenuName ?? "");
                     loCmd.Parameters.Add("aspid", nAspUniqueid);
-                    loCmd.Parameters.Add("ip", cb4c2e49d99991bd941af79c0ce3d649d.gcLoginipaddress ?? "");
+                    loCmd.Parameters.Add("ip", m_DALInitconnection.gcLoginipaddress ?? "");
                     loCmd.Parameters.Add("operation", OperationType ?? "");
                     return loCmd.ExecuteNonQuery();
                 }
@@ -75,7 +75,7 @@ namespace DAL
             finally
             {
                 if (blnEntireoption)
-                    DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                    DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -98,12 +98,12 @@ namespace DAL
         /// <summary>The session library object, under the names some pieces read it by.</summary>
         private ldclasslibrary loConn
         {
-            get { return cb4c2e49d99991bd941af79c0ce3d649d; }
+            get { return m_DALInitconnection; }
         }
 
         private ldclasslibrary cLD
         {
-            get { return cb4c2e49d99991bd941af79c0ce3d649d; }
+            get { return m_DALInitconnection; }
         }
     }
 }

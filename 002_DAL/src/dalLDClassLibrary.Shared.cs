@@ -34,11 +34,11 @@ namespace DAL
         {
             try
             {
-                return cb4c2e49d99991bd941af79c0ce3d649d.Loginoperatorfilter(tcTableName, tcBrCode, tnSoftwareType, llAndCondition);
+                return m_DALInitconnection.Loginoperatorfilter(tcTableName, tcBrCode, tnSoftwareType, llAndCondition);
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
 
@@ -47,15 +47,15 @@ namespace DAL
         {
             try
             {
-                int lnRetval = cb4c2e49d99991bd941af79c0ce3d649d.checklockstatus(tcFieldname, tcExchange, tcBooktypecode, tnVallan, tcDbfalias, tdFinancedate, tlFinance);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                int lnRetval = m_DALInitconnection.checklockstatus(tcFieldname, tcExchange, tcBooktypecode, tnVallan, tcDbfalias, tdFinancedate, tlFinance);
+                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return lnRetval;
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
     }

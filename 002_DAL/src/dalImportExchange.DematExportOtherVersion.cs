@@ -180,10 +180,10 @@ namespace DAL
 
                 // The export routines report failure through gcErrormessage on the object they
                 // were passed, not by throwing. The text is kept in
-                // c4c6654ee609396e2b18ba649fc1f5a48 and raised as a plain Exception, so no data
+                // lcErrormessage and raised as a plain Exception, so no data
                 // set is returned once an error has been recorded.
-                this.c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                this.lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage)) throw new Exception(lcErrormessage);
                 return loDS;
             }
             finally

@@ -81,14 +81,14 @@ namespace DAL
 
                 ftpservertransfer.WebRequestput.Serverfileupload(tcOutputlocation, tcSourcefile, tcFilename, m_DALInitconnection);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
 
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                if (ErrorHelper.HasError(lcErrormessage))
                 {
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(lcErrormessage);
                 }
 
-                return c4c6654ee609396e2b18ba649fc1f5a48;
+                return lcErrormessage;
             }
             catch (Exception h)
             {

@@ -10,7 +10,6 @@ namespace DAL
     public partial class dalImportExchange
     {
         private Database c4a0177da92d6da3df93c3550f5ceb15f { get { return DB; } set { DB = value; } }
-        private string c4c6654ee609396e2b18ba649fc1f5a48 { get { return lcErrormessage; } set { lcErrormessage = value; } }
         private Database lDatabase { get { return DB; } set { DB = value; } }
         private Ldcommon.ldclasslibrary ldLibrary { get { return m_DALInitconnection; } set { m_DALInitconnection = value; } }
         private string lcErrormsg { get { return lcErrormessage; } set { lcErrormessage = value; } }

@@ -204,10 +204,10 @@ namespace DAL
                         // The upload reports failure through gcErrormessage instead of throwing,
                         // so the message is checked right after and turned into an exception.
                         ftpservertransfer.WebRequestput.Serverfileupload("", Path, lcfilename, m_DALInitconnection);
-                        c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                        if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                        lcErrormessage = m_DALInitconnection.gcErrormessage;
+                        if (ErrorHelper.HasError(lcErrormessage))
                         {
-                            throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                            throw new Exception(lcErrormessage);
                         }
                         OraCmd.Connection = m_DALInitconnection.gcConn;
                         OraCmd.CommandType = CommandType.Text;
@@ -266,10 +266,10 @@ namespace DAL
                             int cnt = m_DALInitconnection.moDataadapter.Fill(dt);
 
 
-                            c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                            if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                            lcErrormessage = m_DALInitconnection.gcErrormessage;
+                            if (ErrorHelper.HasError(lcErrormessage))
                             {
-                                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                                throw new Exception(lcErrormessage);
                             }
                             item.ErrorFlag = "Y";
                         }

@@ -253,10 +253,10 @@ namespace DAL
                 loTable = loTradeTransfer.getCumulativeClientTrade(m_DALInitconnection, tcExchangecode, tcBooktypecode, tnSettlement, tcClientCode, tcScripCode, tnBlockdeal, tnInstmark, tcBuySell, tnStrikeprice, tcOptiontype, tbCashSegment);
                 // The transfer call reports failure through the error text left on the session
                 // object rather than by throwing, so the text is checked after every call.
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage))
                 {
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(lcErrormessage);
                 }
 
                 return loTable;
@@ -301,11 +301,11 @@ namespace DAL
                 loTradeTransfer = new TradeTransfer();
 
                 loTable = loTradeTransfer.getOrderandTradedetails(m_DALInitconnection, tcExchangecode, tcBooktypecode, tnSettlement, tcClientCode, tcScripCode, tnBlockdeal, tnInstMark, tcBuySell, tnStrikeprice, tcOptiontype, tbCashSegment);
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
                 // Errors come back as text on the session object and are raised here.
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                if (ErrorHelper.HasError(lcErrormessage))
                 {
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(lcErrormessage);
                 }
 
                 return loTable;
@@ -349,10 +349,10 @@ namespace DAL
 
                 loTable = loTradeTransfer.getOrderwiseTrade(m_DALInitconnection, tcExchangecode, tcBooktypecode, tnSettlement, tcClientCode, tcScripCode, tnBlockdeal, tnInstMark, tcBuySell, tnStrikeprice, tcOptiontype, tbCashSegment);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage))
                 {
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(lcErrormessage);
                 }
 
                 return loTable;

@@ -31,8 +31,8 @@ namespace DAL
                 ldt_Bankmaster = m_DALInitconnection.Ld_Datatable(lcSql);
                 // The library reports failure through gcErrormessage instead of throwing, so the
                 // text must be read and raised here. Every reader below follows the same pattern.
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage)) throw new Exception(lcErrormessage);
 
                 return ldt_Bankmaster;
             }
@@ -52,8 +52,8 @@ namespace DAL
 
                 ldt_Familymaster = Familymaster.getFamilymaster(tnDatasessionid, tnAngleselection, tcBackend, m_DALInitconnection);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage)) throw new Exception(lcErrormessage);
 
                 return ldt_Familymaster;
             }
@@ -72,8 +72,8 @@ namespace DAL
 
                 ldt_Subfamily = Subfamily.getSubfamily(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, tnSortorder, m_DALInitconnection);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage)) throw new Exception(lcErrormessage);
 
                 return ldt_Subfamily;
             }
@@ -96,11 +96,11 @@ namespace DAL
 
                 ldt_Teamleadermaster = Teamleadermaster.getTeamleadermaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, m_DALInitconnection);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
 
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                if (ErrorHelper.HasError(lcErrormessage))
                 {
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(lcErrormessage);
                 }
                 return ldt_Teamleadermaster;
 
@@ -120,11 +120,11 @@ namespace DAL
 
                 ldt_Introduermaster = Introduermaster.getIntroducermaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, m_DALInitconnection);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
 
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                if (ErrorHelper.HasError(lcErrormessage))
                 {
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(lcErrormessage);
                 }
                 return ldt_Introduermaster;
 
@@ -144,11 +144,11 @@ namespace DAL
 
                 ldt_Introduermaster = Introduermaster.getRelationshipmaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, m_DALInitconnection);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
 
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                if (ErrorHelper.HasError(lcErrormessage))
                 {
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(lcErrormessage);
                 }
                 return ldt_Introduermaster;
 
@@ -166,8 +166,8 @@ namespace DAL
                 Ldcommon.ldclasslibrary Dealermaster = new Ldcommon.ldclasslibrary();
 
                 ldt_Dealermaster = Dealermaster.getDealermaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, tnSortorder, m_DALInitconnection);
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage)) throw new Exception(lcErrormessage);
 
                 return ldt_Dealermaster;
             }
@@ -202,10 +202,10 @@ namespace DAL
                 Veldevio.clientdetail FTBrokerage = new Veldevio.clientdetail();
                 ldt_BrokerageExport = FTBrokerage.ftBrokerageexport(tdStartdate, tdEnddate, loPath, out lcBrokerageOutputFilename, lcfilename, tnProducttype, m_DALInitconnection);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage))
                 {
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(lcErrormessage);
                 }
 
                 return ldt_BrokerageExport;
@@ -229,10 +229,10 @@ namespace DAL
                 ldt_Settlementmaster = FTBrokerage.getSettlementmaster(tnDatasessionid, tnAngleselection, tcExchangecode, tcBooktypecode, tnSettlement,
                                                                                                            tdTransactiondate, m_DALInitconnection);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
                 // With Message false an error from the read is not raised and the table is
                 // returned as is.
-                if (Message ? c4c6654ee609396e2b18ba649fc1f5a48.Substring(0, 2) != "OK" : false) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                if (Message ? lcErrormessage.Substring(0, 2) != "OK" : false) throw new Exception(lcErrormessage);
 
 
                 return ldt_Settlementmaster;
@@ -262,10 +262,10 @@ namespace DAL
                 ldt_Settlementmaster = FTBrokerage.getSettlementmaster(tnDatasessionid, tnAngleselection, tcExchangecode, tcBooktypecode, tnSettlement,
                                                                                                            tdTransactiondate, m_DALInitconnection);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
                 // The double negation reduces to Message && not "OK", so with Message false the
                 // error text is ignored.
-                if (!(!Message ? true : c4c6654ee609396e2b18ba649fc1f5a48.Substring(0, 2) == "OK")) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                if (!(!Message ? true : lcErrormessage.Substring(0, 2) == "OK")) throw new Exception(lcErrormessage);
 
                 return ldt_Settlementmaster;
             }
@@ -301,8 +301,8 @@ namespace DAL
                 // The original firm is put back before the error check, so the throw below leaves
                 // the caller's firm in place.
                 c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber = lcBamasterFirmnumber;
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if ((Message ? c4c6654ee609396e2b18ba649fc1f5a48.Substring(0, 2) != "OK" : false)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if ((Message ? lcErrormessage.Substring(0, 2) != "OK" : false)) throw new Exception(lcErrormessage);
 
 
                 return ldt_Settlementmaster;
@@ -326,10 +326,10 @@ namespace DAL
                 Ldcommon.ldclasslibrary obj = new Ldcommon.ldclasslibrary();
                 ldt_Billprefix = obj.getBillprefix(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, m_DALInitconnection);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage))
                 {
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(lcErrormessage);
                 }
 
                 return ldt_Billprefix;
@@ -391,8 +391,8 @@ namespace DAL
                 // any failure shows up only in gcErrormessage.
                 DataTable ldt_Optionhistory = m_DALInitconnection.Ld_Datatable(lcSql);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage)) throw new Exception(lcErrormessage);
 
             }
             finally

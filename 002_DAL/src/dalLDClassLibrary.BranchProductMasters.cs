@@ -23,10 +23,10 @@ namespace DAL
             {
                 table = new DataTable();
                 table = library.getBranchmaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, tcBackend, this.m_DALInitconnection);
-                this.c4c6654ee609396e2b18ba649fc1f5a48 = this.m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(this.c4c6654ee609396e2b18ba649fc1f5a48))
+                this.lcErrormessage = this.m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(this.lcErrormessage))
                 {
-                    throw new Exception(this.c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(this.lcErrormessage);
                 }
                 return table;
             }
@@ -46,10 +46,10 @@ namespace DAL
             {
                 table = new DataTable();
                 table = library.getProductmaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, this.m_DALInitconnection);
-                this.c4c6654ee609396e2b18ba649fc1f5a48 = this.m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(this.c4c6654ee609396e2b18ba649fc1f5a48))
+                this.lcErrormessage = this.m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(this.lcErrormessage))
                 {
-                    throw new Exception(this.c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(this.lcErrormessage);
                 }
                 return table;
             }
@@ -67,10 +67,10 @@ namespace DAL
             try
             {
                 table = this.m_DALInitconnection.getsetupparameters(tnDatasessionid, tnAngleselection);
-                this.c4c6654ee609396e2b18ba649fc1f5a48 = this.m_DALInitconnection.gcErrormessage;
-                if (this.c4c6654ee609396e2b18ba649fc1f5a48.Substring(0, 2) != "OK")
+                this.lcErrormessage = this.m_DALInitconnection.gcErrormessage;
+                if (this.lcErrormessage.Substring(0, 2) != "OK")
                 {
-                    throw new Exception(this.c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(this.lcErrormessage);
                 }
                 return table;
             }
@@ -90,10 +90,10 @@ namespace DAL
                 // began with GCBaseFunctions.Ld_Declare, a text no file shows.
                 string LcSqlStr = "SELECT GETLASTTRADEDDATEFCN ('" + Convert.ToString(this.c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber).Replace("'", "''") + "', DATE '" + date.ToString("yyyy-MM-dd") + "', " + NoofDays + ") FROM DUAL";
                 table = this.m_DALInitconnection.Ld_Datatable(LcSqlStr);
-                this.c4c6654ee609396e2b18ba649fc1f5a48 = this.m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(this.c4c6654ee609396e2b18ba649fc1f5a48))
+                this.lcErrormessage = this.m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(this.lcErrormessage))
                 {
-                    throw new Exception(ODBCError.ErrorList(this.c4c6654ee609396e2b18ba649fc1f5a48 + " "));
+                    throw new Exception(ODBCError.ErrorList(this.lcErrormessage + " "));
                 }
                 return table.Rows[0][0].ToString();
             }
@@ -130,10 +130,10 @@ namespace DAL
             {
                 Ldcommon.ldclasslibrary library = new Ldcommon.ldclasslibrary();
                 table = library.getClientbankdetails(tnAngleselection, tnDatasessionid, tcDbfAlias, tcMainString, tcSubString, this.m_DALInitconnection);
-                this.c4c6654ee609396e2b18ba649fc1f5a48 = this.m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(this.c4c6654ee609396e2b18ba649fc1f5a48))
+                this.lcErrormessage = this.m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(this.lcErrormessage))
                 {
-                    throw new Exception(this.c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(this.lcErrormessage);
                 }
                 return table;
             }
@@ -245,10 +245,10 @@ namespace DAL
             {
                 // The Oracle function of the older copy (dalLDClassLibrary.cs), as LastTradedDate.
                 table = this.m_DALInitconnection.Ld_Datatable("SELECT GETNEXTTRADEDDATEFCN (DATE '" + date.ToString("yyyy-MM-dd") + "', " + NoofDays + ") FROM DUAL");
-                this.c4c6654ee609396e2b18ba649fc1f5a48 = this.m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(this.c4c6654ee609396e2b18ba649fc1f5a48))
+                this.lcErrormessage = this.m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(this.lcErrormessage))
                 {
-                    throw new Exception(ODBCError.ErrorList(this.c4c6654ee609396e2b18ba649fc1f5a48 + " "));
+                    throw new Exception(ODBCError.ErrorList(this.lcErrormessage + " "));
                 }
                 return table.Rows[0][0].ToString();
             }

@@ -15,8 +15,8 @@ namespace DAL
                 // The balance comes from the cash and bank module for the given operator and code,
                 // using this object's connection.
                 double lB = loCashbank.showcash(tcOperator, tcCashbankcode, m_DALInitconnection);
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage)) throw new Exception(lcErrormessage);
 
                 return lB;
                 

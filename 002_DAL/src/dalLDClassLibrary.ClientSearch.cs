@@ -51,9 +51,9 @@ namespace DAL
 
 
                 DataTable getfnVoucherClientdetl = new dalLDClassLibrary(gobjUser).LD_DataTable(strSQL, true);
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 return getfnVoucherClientdetl;
             }
             finally
@@ -118,9 +118,9 @@ namespace DAL
 
 
                 DataTable getCashBankPayClientSearchList = new dalLDClassLibrary(gobjUser).LD_DataTable(strSQL, true);
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 return getCashBankPayClientSearchList;
             }
             finally

@@ -59,9 +59,9 @@ namespace DAL
             try
             {
                 dt = m_DALInitconnection.Ld_Datatable(vQuery);
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 return dt;
             }
             finally
@@ -83,9 +83,9 @@ namespace DAL
                 Ldcommon.ldclasslibrary _objectConn = new Ldcommon.ldclasslibrary();
                 financialsummary.finadetails _objectfinadetails = new financialsummary.finadetails();
                 dtbl = _objectfinadetails.Personalbalance(tcClientcode, tnAngleselection, m_DALInitconnection);
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 return dtbl;
             }
             catch (Exception ex)
@@ -108,9 +108,9 @@ namespace DAL
                 dtbl = new DataTable();
                 Ldcommon.ldclasslibrary _objectConn = new Ldcommon.ldclasslibrary();
                 dtbl = _objectConn.getRegionmaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, m_DALInitconnection);
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 return dtbl;
             }
 
@@ -130,9 +130,9 @@ namespace DAL
                 dtbl = new DataTable();
                 Ldcommon.ldclasslibrary _objectConn = new Ldcommon.ldclasslibrary();
                 dtbl = _objectConn.getZonalmaster(tnAngleselection,tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, m_DALInitconnection);
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 return dtbl;
             }
 
@@ -157,9 +157,9 @@ namespace DAL
                 qry += "' AND FR.FINANCIALYEAR='" + EscapeSqlLiteral(c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear);
                 qry += "' AND U.GCFIRMNO='" + EscapeSqlLiteral(c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber) + "'";
                 dtbl = m_DALInitconnection.Ld_Datatable(qry);
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 if (dtbl != null && dtbl.Rows.Count > 0)
                     Commodity = Convert.ToInt32(dtbl.Rows[0][0]);
                 return Commodity;
@@ -221,9 +221,9 @@ namespace DAL
                     m_DALInitconnection.WriteToSqlLog("Load Financial Years", "", "", "", "", dtTable.AsEnumerable().Max(prop => prop.Field<DateTime>("dtcreated")).ToString("dd/MM/yyyy HH:mm:ss"));
                 }
               
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 return dtTable;
             }
             finally
@@ -258,10 +258,10 @@ namespace DAL
                 strSQL += " WHERE U.GCUser='" + EscapeSqlLiteral(c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName);
                 strSQL += "' AND FR.FINANCIALYEAR='" + EscapeSqlLiteral(c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear) + "'" + AddCond;
                 dtbl = m_DALInitconnection.Ld_Datatable(strSQL);
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
                 m_DALInitconnection.WriteToErrorLog(m_DALInitconnection.gcErrormessage, "", "GetFirmMaster", m_DALInitconnection.gcFirmnumber, m_DALInitconnection.gcUserid, "");
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 return dtbl;
             }
 
@@ -291,9 +291,9 @@ namespace DAL
                 strSQL += "Order by Mas.GcParty ";
                 dtbl = m_DALInitconnection.Ld_Datatable(strSQL);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 return dtbl;
             }
 
@@ -312,9 +312,9 @@ namespace DAL
             {
                 Ldcommon.ldclasslibrary _objectConn = new Ldcommon.ldclasslibrary();
                 dtbl = _objectConn.getAccountlisttable(tnAngleselection, tnDatasessionid, tcDbfalias, tcOrdercriteria, tcMainstring, tcSubstring, m_DALInitconnection);
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 return dtbl;
             }
 
@@ -336,9 +336,9 @@ namespace DAL
                 strSQL += " CASE WHEN ISLIVE = 'T' THEN 'true' ELSE 'false' END AS Enabled FROM (";
                 strSQL += tcMainstring ;
                 dtbl = m_DALInitconnection.Ld_Datatable(strSQL);
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 return dtbl;
             }
 

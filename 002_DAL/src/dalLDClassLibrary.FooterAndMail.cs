@@ -234,8 +234,8 @@ namespace DAL
                 dt = m_DALInitconnection.Ld_Datatable(strQry);
                 // m_DALInitconnection reports failures through gcErrormessage instead of throwing, so it is checked
                 // after each call and turned into an exception.
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage)) throw new Exception(lcErrormessage);
 
                 if (dt == null && dt.Rows.Count == 0) throw new Exception("SMTP Details Not Found");
 
@@ -269,8 +269,8 @@ namespace DAL
                 strquery += "AND PRBOOKTYPECODE='" + EscapeSqlLiteral(tcBooktypecode) + "'";
                 dt = m_DALInitconnection.Ld_Datatable(strquery);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage)) throw new Exception(lcErrormessage);
 
                 if (dt == null && dt.Rows.Count == 0) throw new Exception("Data not found ");
 
@@ -289,8 +289,8 @@ namespace DAL
             // log row is written for it. The path is joined with a backslash, e.g. "C:\out" and
             // "a.pdf" give "C:\out\a.pdf".
             ftpservertransfer.WebRequestput.Serverfileupload("", filePath + @"\" + fileName, fileName, m_DALInitconnection);
-            c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-            if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            lcErrormessage = m_DALInitconnection.gcErrormessage;
+            if (ErrorHelper.HasError(lcErrormessage)) throw new Exception(lcErrormessage);
 
 
             String sRetstatus = null;

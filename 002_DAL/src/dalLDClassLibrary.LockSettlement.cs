@@ -224,9 +224,9 @@ namespace DAL
 
                 // Ld_Datatable reports failure through gcErrormessage, so the error is read here
                 // and rethrown.
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                { throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48); }
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage))
+                { throw new Exception(lcErrormessage); }
 
                 #endregion
 

@@ -37,9 +37,9 @@ namespace DAL
             {
                 Ldcommon.ldclasslibrary loClass = new Ldcommon.ldclasslibrary();
                 dtret = loClass.getCtclipgroup(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, m_DALInitconnection);
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 return dtret;
             }
             finally
@@ -110,10 +110,10 @@ namespace DAL
 
                 dtret = lobj.getAcctlookup(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, m_DALInitconnection);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
                 //is there an error?
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 return dtret;
             }
             finally
@@ -130,10 +130,10 @@ namespace DAL
             {
                 Ldcommon.ldclasslibrary loClass = new Ldcommon.ldclasslibrary();
                 dtret = loClass.getSectorlookup(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, tcOrderCriteria, m_DALInitconnection);
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
                 //is there an error?
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 return dtret;
             }
             finally
@@ -149,10 +149,10 @@ namespace DAL
             {
                 Ldcommon.ldclasslibrary loClass = new Ldcommon.ldclasslibrary();
                 dtret = loClass.getAnalystmaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcOrderCriteria, tcMainstring, m_DALInitconnection);
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
                 //is there an error?
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 return dtret;
             }
             finally
@@ -169,10 +169,10 @@ namespace DAL
             {
                 Ldcommon.ldclasslibrary loClass = new Ldcommon.ldclasslibrary();
                 dtret = loClass.getfamilysegactivate(tnDatasessionid, tnAngleselection, tcBackend, tcDbfalias, tcMainstring, tcSubstring, m_DALInitconnection);
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
                 //is there an error?
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 return dtret;
             }
             finally
@@ -222,10 +222,10 @@ namespace DAL
                 tcString += " ORDER BY SERIESTAG;";
 
                 dtret = m_DALInitconnection.Ld_Datatable(tcString);
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
                 //is there an error?
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 return dtret;
             }
             finally
@@ -240,10 +240,10 @@ namespace DAL
             try
             {
                 dtRetun = m_DALInitconnection.ClientSecurity(new DataTable(), tnDatasessionid, tnOperationtype, tcCallingprogram, tnAngleselection, tcfieldname, tlJustdownload, tnSeclevel, tcAdditionalfilter);
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
                 //is there an error?
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 return dtRetun;
             }
             finally
@@ -260,10 +260,10 @@ namespace DAL
             {
                 Ldcommon.ldclasslibrary lddal = new Ldcommon.ldclasslibrary();
                 dtret = lddal.getExchangesecuritycode(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, nBackend, m_DALInitconnection);
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
                 //is there an error?
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 return dtret;
             }
             finally
@@ -279,10 +279,10 @@ namespace DAL
             {
                 Ldcommon.ldclasslibrary loClass = new Ldcommon.ldclasslibrary();
                 dtret = loClass.getInstrument(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, "instrumentcode", m_DALInitconnection);
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
                 //is there an error?
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 return dtret;
             }
             finally
@@ -298,10 +298,10 @@ namespace DAL
             try
             {
                 dsRetun = AldeRia.getExchangemaster(tnDatasessionid, tnAngleselection, m_DALInitconnection);
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
                 //is there an error?
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 return dsRetun;
             }
             finally
@@ -319,10 +319,10 @@ namespace DAL
             {
                 Ldcommon.ldclasslibrary AldeRia = new Ldcommon.ldclasslibrary();
                 dtret = AldeRia.getExchangeparameter(tnAngleselection, tnDatasessionid, tcMainstring, tcSubstring, tcBackend, tcDbfalias, tcExchangecode, tcOperation, m_DALInitconnection);
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
                 //is there an error?
-                if (c4c6654ee609396e2b18ba649fc1f5a48.Substring(0, 2) != "OK")
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                if (lcErrormessage.Substring(0, 2) != "OK")
+                    throw new Exception(lcErrormessage);
                 return dtret;
             }
             finally
@@ -338,10 +338,10 @@ namespace DAL
             {
                 Ldcommon.ldclasslibrary AldeRia = new Ldcommon.ldclasslibrary();
                 dtret = AldeRia.getExchangeparameterchkmkr(tnAngleselection, tnDatasessionid, tcMainstring, tcSubstring, tcBackend, tcDbfalias, tcExchangecode, tcOperation, m_DALInitconnection);
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
                 //is there an error?
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 return dtret;
             }
             finally
@@ -361,10 +361,10 @@ namespace DAL
                 maincriteria += " FROM NARRATIONMASTER WITH(NOLOCK) ";
                 maincriteria = maincriteria + " WHERE FIRMNUMBER = '" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + "'";
                 dtret = m_DALInitconnection.Ld_Datatable(maincriteria);
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
                 //is there an error?
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 return dtret;
             }
             finally
@@ -413,10 +413,10 @@ namespace DAL
                     tcString = tcString + " ORDER BY HOLDERNAME  ASC ";
                     dtret = m_DALInitconnection.Ld_Datatable(tcString);
                 }
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
                 //is there an error?
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 return dtret;
             }
             finally
@@ -488,10 +488,10 @@ namespace DAL
 
                 dtret = m_DALInitconnection.Ld_Datatable(tcString);
               
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
                 //is there an error?
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 return dtret;
             }
             finally
@@ -519,10 +519,10 @@ namespace DAL
                 m_DALInitconnection.gcFinancialyear = lcFinyear;
                 c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear = lcFinyear;
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
                 //is there an error?
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 return dtret;
             }
             finally

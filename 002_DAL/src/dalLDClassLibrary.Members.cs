@@ -71,10 +71,10 @@ namespace DAL
                     "tcExchangecode", tcExchangecode, "tcOperation", tcOperation, "tnValue", tnValue,
                     "tnProcessedcount", tnProcessedcount, "tnSuccesscount", tnSuccesscount,
                     "tnFilesize", tnFilesize, "tdProcessdate", tdProcessdate);
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
-                return c4c6654ee609396e2b18ba649fc1f5a48;
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
+                return lcErrormessage;
             }
             finally
             {
@@ -222,9 +222,9 @@ namespace DAL
             try
             {
                 DataSet loResult = m_DALInitconnection.Ld_Procedure(tcProcedure, new string[0], taParameters);
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 return loResult.Tables.Count > 0 ? loResult.Tables[0].Copy() : new DataTable();
             }
             finally
@@ -880,9 +880,9 @@ namespace DAL
             try
             {
                 DataSet loResult = m_DALInitconnection.Ld_Procedure(tcProcedure, taOutputs, taParameters);
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 return loResult;
             }
             finally

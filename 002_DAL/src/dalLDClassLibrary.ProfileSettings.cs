@@ -49,9 +49,9 @@ namespace DAL
             {
                 string lcSP = "select lndaysid,calphacode from ci_holidaysetupmaster where  ctclsoftware = " + eltalioSoftware + " order by lndaysid";
                 DataTable Dt = loConn.Ld_Datatable(lcSP);
-                c4c6654ee609396e2b18ba649fc1f5a48 = loConn.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrormessage = loConn.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 return Dt;
             }
             finally
@@ -77,9 +77,9 @@ namespace DAL
                 lcsp += inquantity + ",'p'";
 
                 Dt = loConn.Ld_Datatable(lcsp);
-                c4c6654ee609396e2b18ba649fc1f5a48 = loConn.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48, out c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrormessage = loConn.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage, out lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 return Dt;
             }
             finally
@@ -94,9 +94,9 @@ namespace DAL
                 string lcSP = "select cfirm,clogo  from up_firmmaster where cfirm='" + EscapeSqlLiteral(lcFirmNumber) + "'";
                 string con = DBConnection.Initconnection(c8d82dc5e96f52d45aaaf5c7a133f39ac, loConn, "");
                 DataTable Dt = new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).LD_DataTable(lcSP, true);
-                c4c6654ee609396e2b18ba649fc1f5a48 = loConn.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrormessage = loConn.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 if (Dt != null && Dt.Rows.Count > 0)
                 {
                     return Dt;
@@ -205,9 +205,9 @@ namespace DAL
                 lcSP = lcSP + "  where cfirm='" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + "'";
 
                 Dt = loConn.Ld_Datatable(lcSP);
-                c4c6654ee609396e2b18ba649fc1f5a48 = loConn.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrormessage = loConn.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 return Dt;
             }
             finally
@@ -231,9 +231,9 @@ namespace DAL
                 lcSP = lcSP + " and cleadbank not in (select cpaybank  from tc_chequetracker where cseries = '" + EscapeSqlLiteral(DefaultSeries) + "'";
                 lcSP = lcSP + "           and bexit ='0' and bcancel = '0' )";
                 Dt = loConn.Ld_Datatable(lcSP);
-                c4c6654ee609396e2b18ba649fc1f5a48 = loConn.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrormessage = loConn.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 return Dt;
             }
             finally

@@ -75,10 +75,10 @@ namespace DAL
 
                 // When HasError accepts the text left after the query, it is raised as an
                 // exception, so callers see a failed query as an exception.
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage))
                 {
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(lcErrormessage);
                 }
                 return mdtrep;
 
@@ -120,12 +120,12 @@ namespace DAL
                 sqlSelect = sqlSelect + "," + inquantity + "))";
                 mdtrep = m_DALInitconnection.Ld_Datatable(sqlSelect);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
                 // This overload also hands the message back through its out argument, so the text
                 // thrown is the one HasError returns.
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48, out c4c6654ee609396e2b18ba649fc1f5a48))
+                if (ErrorHelper.HasError(lcErrormessage, out lcErrormessage))
                 {
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(lcErrormessage);
                 }
                 return mdtrep;
 
@@ -149,11 +149,11 @@ namespace DAL
                 string sqlConnection = DBConnection.Initconnection(c8d82dc5e96f52d45aaaf5c7a133f39ac, m_DALInitconnection, "");
                 DataTable dtRet = new DAL.dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).LD_DataTable(strSQL, true);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
 
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                if (ErrorHelper.HasError(lcErrormessage))
                 {
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(lcErrormessage);
 
                 }
 
@@ -390,8 +390,8 @@ namespace DAL
                                        FROM ALDERIA_PROFILE.FIRMCREATIONMASTER F where firmnumber=" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + "";
 
                 dt = m_DALInitconnection.Ld_Datatable(strSqlStmt);
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage)) throw new Exception(lcErrormessage);
 
                 return dt;
             }
@@ -469,10 +469,10 @@ namespace DAL
                 strSQL = strSQL + @"       order by DEFAULTLABEL)";
 
                 dt = m_DALInitconnection.Ld_Datatable(strSQL);
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage))
                 {
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(lcErrormessage);
                 }
 
                 return dt;

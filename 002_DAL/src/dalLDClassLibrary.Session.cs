@@ -13,7 +13,7 @@ namespace DAL
     {
         private modUser c8d82dc5e96f52d45aaaf5c7a133f39ac;
         private ldclasslibrary m_DALInitconnection;
-        private string c4c6654ee609396e2b18ba649fc1f5a48 = string.Empty;
+        private string lcErrormessage = string.Empty;
 
         public dalLDClassLibrary(modUser vCurrUserObj)
         {
@@ -32,9 +32,9 @@ namespace DAL
             try
             {
                 System.Data.DataTable _dataTable = m_DALInitconnection.Ld_Datatable("SELECT c_key, c_value , nSoftwareType FROM sysAppWebConfig WITH(NOLOCK) WHERE Upper(c_key) = '" + _param.ToUpper().Replace("'", "''") + "'");
-                c4c6654ee609396e2b18ba649fc1f5a48 = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new System.Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new System.Exception(lcErrormessage);
                 if (_dataTable != null && _dataTable.Rows.Count > 0)
                     vRetResult = System.Convert.ToString(_dataTable.Rows[0]["c_value"]);
             }

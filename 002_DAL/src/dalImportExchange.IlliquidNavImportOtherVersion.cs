@@ -19,7 +19,7 @@ namespace DAL
         {
             string stResult = null;
 
-            c4a0177da92d6da3df93c3550f5ceb15f = DBHelper.GetDatabase(CurrUserObj);
+            DB = DBHelper.GetDatabase(CurrUserObj);
 
             DbCommand dbCmd = null;
 
@@ -32,29 +32,29 @@ namespace DAL
 
 
                 if (NCOLLSCRIPS == 1)
-                    dbCmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("pr_import_files_NSDL");
+                    dbCmd = DB.GetStoredProcCommand("pr_import_files_NSDL");
                 else
-                    dbCmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("pr_import_files_Illiquid");
+                    dbCmd = DB.GetStoredProcCommand("pr_import_files_Illiquid");
 
 
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "lcfirmnum", DbType.String, CurrUserObj.FirmNumber);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "lcfy", DbType.String, CurrUserObj.FinancialYear);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "lcExchCode", DbType.String, lcExchCode);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "lcFilename", DbType.String, lcFilename);
+                DB.AddInParameter(dbCmd, "lcfirmnum", DbType.String, CurrUserObj.FirmNumber);
+                DB.AddInParameter(dbCmd, "lcfy", DbType.String, CurrUserObj.FinancialYear);
+                DB.AddInParameter(dbCmd, "lcExchCode", DbType.String, lcExchCode);
+                DB.AddInParameter(dbCmd, "lcFilename", DbType.String, lcFilename);
                 // The NSDL procedure is sent no lcmainfilename, so the parameter set here must
                 // match the procedure chosen above.
                 if (NCOLLSCRIPS != 1)
                 {
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "lcmainfilename", DbType.String, lcmainfilename);
+                    DB.AddInParameter(dbCmd, "lcmainfilename", DbType.String, lcmainfilename);
                 }
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "lcpath", DbType.String, Directorypath);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "ldTransactiondate", DbType.Date, ldTransactiondate);
+                DB.AddInParameter(dbCmd, "lcpath", DbType.String, Directorypath);
+                DB.AddInParameter(dbCmd, "ldTransactiondate", DbType.Date, ldTransactiondate);
 
                 // lnApprovedscrip travels under the name lnFileType.
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "lnFileType", DbType.Int32, lnApprovedscrip);
+                DB.AddInParameter(dbCmd, "lnFileType", DbType.Int32, lnApprovedscrip);
 
 
-                int ao = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(dbCmd);
+                int ao = DB.ExecuteNonQuery(dbCmd);
                 stResult = ErrorHelper.SuccessState;
             }
             catch (Exception ex)
@@ -102,7 +102,7 @@ namespace DAL
         {
             string stResult = null;
 
-              c4a0177da92d6da3df93c3550f5ceb15f = DBHelper.GetDatabase(CurrUserObj);
+              DB = DBHelper.GetDatabase(CurrUserObj);
 
             DbCommand dbCmd = null;
 
@@ -116,21 +116,21 @@ namespace DAL
                 // one. A null tcExchOperation throws here and comes back as the returned message.
                 if (tcExchOperation.Equals("B"))
                 {
-                    dbCmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("PR_BSENavDetails");
+                    dbCmd = DB.GetStoredProcCommand("PR_BSENavDetails");
                 }
                 else
                 {
-                    dbCmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("PR_NSENavDetails");
+                    dbCmd = DB.GetStoredProcCommand("PR_NSENavDetails");
                 }
 
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "firmnum", DbType.String, CurrUserObj.FirmNumber);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "lcfy", DbType.String, CurrUserObj.FinancialYear);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "lcExchCode", DbType.String, lstexcode);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "lcFilename", DbType.String, lcFilename);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "lcmainfilename", DbType.String, lcmainfilename);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "lcpath", DbType.String,Directorypath);
+                DB.AddInParameter(dbCmd, "firmnum", DbType.String, CurrUserObj.FirmNumber);
+                DB.AddInParameter(dbCmd, "lcfy", DbType.String, CurrUserObj.FinancialYear);
+                DB.AddInParameter(dbCmd, "lcExchCode", DbType.String, lstexcode);
+                DB.AddInParameter(dbCmd, "lcFilename", DbType.String, lcFilename);
+                DB.AddInParameter(dbCmd, "lcmainfilename", DbType.String, lcmainfilename);
+                DB.AddInParameter(dbCmd, "lcpath", DbType.String,Directorypath);
 
-                int ap = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(dbCmd);
+                int ap = DB.ExecuteNonQuery(dbCmd);
                 stResult = ErrorHelper.SuccessState;
             }
             catch (Exception ex)
@@ -161,7 +161,7 @@ namespace DAL
             // This upload runs before the try, so an exception from it reaches the caller instead
             // of being returned as a message.
             ftpservertransfer.WebRequestput.Serverfileupload("", Dirpath + lcNewFile, lcNewFile, m_DALInitconnection);
-              c4a0177da92d6da3df93c3550f5ceb15f = DBHelper.GetDatabase(CurrUserObj);
+              DB = DBHelper.GetDatabase(CurrUserObj);
 
             DbCommand dbCmd = null;
             string lm = string.Empty;
@@ -183,72 +183,72 @@ namespace DAL
 
 
                     if (lcOperation == "B")
-                        dbCmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("PR_UPD_PRODCODE");
+                        dbCmd = DB.GetStoredProcCommand("PR_UPD_PRODCODE");
                     else
-                        dbCmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("PR_UPD_PRODCODE_GROUPCODE");
+                        dbCmd = DB.GetStoredProcCommand("PR_UPD_PRODCODE_GROUPCODE");
                 }
                 else
                 {
                     if (lcOperation == "B")
                     {
                         if (lcGroupCode == "ALL")
-                            dbCmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("PR_UPD_PRODCODE_ALL");
+                            dbCmd = DB.GetStoredProcCommand("PR_UPD_PRODCODE_ALL");
                         else
-                            dbCmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("PR_UPD_PRODCODE_SEG");
+                            dbCmd = DB.GetStoredProcCommand("PR_UPD_PRODCODE_SEG");
                     }
                     else
                     {
                         if (lcOperation == "OMU")
                         {
                             if (lcGroupCode == "ALL")
-                                dbCmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("Pr_upd_HoldingLimitOmu_All");
+                                dbCmd = DB.GetStoredProcCommand("Pr_upd_HoldingLimitOmu_All");
                             else
-                                dbCmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("Pr_upd_HoldingLimitOmu_Segment");
+                                dbCmd = DB.GetStoredProcCommand("Pr_upd_HoldingLimitOmu_Segment");
                         }
                         else
                         {
                             if (lcOperation == "SKU")
-                                dbCmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("PR_PRODCODE_SKU");
+                                dbCmd = DB.GetStoredProcCommand("PR_PRODCODE_SKU");
                             else
                             {
                                 if (lcOperation == "RATE")
-                                    dbCmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("PR_UPD_PRODCODE_RATE");
+                                    dbCmd = DB.GetStoredProcCommand("PR_UPD_PRODCODE_RATE");
                                 else
-                                    dbCmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("PR_UPD_PRODCODE_LTP");
+                                    dbCmd = DB.GetStoredProcCommand("PR_UPD_PRODCODE_LTP");
                             }
                         }
                     }
                 }
 
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "lcfirmnum", DbType.String, CurrUserObj.FirmNumber);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "lcfy", DbType.String, CurrUserObj.FinancialYear);
+                DB.AddInParameter(dbCmd, "lcfirmnum", DbType.String, CurrUserObj.FirmNumber);
+                DB.AddInParameter(dbCmd, "lcfy", DbType.String, CurrUserObj.FinancialYear);
 
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "lcExchCode", DbType.String, lcExch);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "lcGroupCode", DbType.String, lcGroupCode);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "lcVallan", DbType.String, lcVallan);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "lcFilename", DbType.String, lcNewFile);
+                DB.AddInParameter(dbCmd, "lcExchCode", DbType.String, lcExch);
+                DB.AddInParameter(dbCmd, "lcGroupCode", DbType.String, lcGroupCode);
+                DB.AddInParameter(dbCmd, "lcVallan", DbType.String, lcVallan);
+                DB.AddInParameter(dbCmd, "lcFilename", DbType.String, lcNewFile);
                 // Only BOIncentiveUser sends lcmainfilename.
                 if (OptionName == "BOIncentiveUser")
                 {
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "lcmainfilename", DbType.String, lcmainfilename);
+                    DB.AddInParameter(dbCmd, "lcmainfilename", DbType.String, lcmainfilename);
                 }
                 // The path sent is tcOutputlocation.DirPath, not the ErrorSheet folder used for
                 // the upload.
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "lcpath", DbType.String, dt);
+                DB.AddInParameter(dbCmd, "lcpath", DbType.String, dt);
 
                 if (OptionName == "ProCodeUpd")
                 {
                     if (lcOperation == "B")
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "lnFileType", DbType.Int32, lnFileType);
+                        DB.AddInParameter(dbCmd, "lnFileType", DbType.Int32, lnFileType);
                 }
                 else
                 {
                     if ((lcOperation == "B" || lcOperation == "OMU") && lcGroupCode != "ALL")
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "lnFileType", DbType.Int32, lnFileType);
+                        DB.AddInParameter(dbCmd, "lnFileType", DbType.Int32, lnFileType);
                 }
 
 
-                int dn = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(dbCmd);
+                int dn = DB.ExecuteNonQuery(dbCmd);
                 lm = ErrorHelper.SuccessState;
             }
             catch (Exception ex)
@@ -286,25 +286,25 @@ namespace DAL
         /// </summary>
         public string BFTrans(string Exch, string GroupCode, int Vallan, double PrevSett, int nMethodType, int UseIntCode)
         {
-            c4a0177da92d6da3df93c3550f5ceb15f = DBHelper.GetDatabase(CurrUserObj);
+            DB = DBHelper.GetDatabase(CurrUserObj);
 
             DbCommand storeProc = null;
 
             string result = string.Empty;
             try
             {
-                storeProc = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("PR_TRAN_BF");
+                storeProc = DB.GetStoredProcCommand("PR_TRAN_BF");
 
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(storeProc, "lcfirmnum", DbType.String, CurrUserObj.FirmNumber);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(storeProc, "lcfy", DbType.String, CurrUserObj.FinancialYear);
+                DB.AddInParameter(storeProc, "lcfirmnum", DbType.String, CurrUserObj.FirmNumber);
+                DB.AddInParameter(storeProc, "lcfy", DbType.String, CurrUserObj.FinancialYear);
 
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(storeProc, "lcExchCode", DbType.String, Exch);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(storeProc, "lcGroupCode", DbType.String, GroupCode);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(storeProc, "lcVallan", DbType.Int32, Vallan);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(storeProc, "PrevSett", DbType.Double, PrevSett);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(storeProc, "MethodType", DbType.Int32, nMethodType);
+                DB.AddInParameter(storeProc, "lcExchCode", DbType.String, Exch);
+                DB.AddInParameter(storeProc, "lcGroupCode", DbType.String, GroupCode);
+                DB.AddInParameter(storeProc, "lcVallan", DbType.Int32, Vallan);
+                DB.AddInParameter(storeProc, "PrevSett", DbType.Double, PrevSett);
+                DB.AddInParameter(storeProc, "MethodType", DbType.Int32, nMethodType);
 
-                c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(storeProc);
+                DB.ExecuteNonQuery(storeProc);
                 result = ErrorHelper.SuccessState;
             }
             catch (System.Exception ex)

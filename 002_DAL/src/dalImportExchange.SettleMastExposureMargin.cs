@@ -26,7 +26,7 @@ namespace DAL
             // import fails.
             dalobj.OptionHistory("cdslsimport", "SettleMastFileimpbtn_Click()", 2341, "", "", "", 0, true);
 
-            c4a0177da92d6da3df93c3550f5ceb15f = DBHelper.GetDatabase(CurrUserObj);
+            DB = DBHelper.GetDatabase(CurrUserObj);
             DbCommand DBcomm = null;
             try
             {
@@ -34,31 +34,31 @@ namespace DAL
                 // scmutdelo ignore the mutual-fund flag.
                 if (tcOperation == "scmutdel" || tcOperation == "scmutpos")
                 {
-                    DBcomm = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("cdslsp_settlemastinsertfortransctionfile");
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFIRMNUMBER", DbType.String, CurrUserObj.FirmNumber);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFINYEAR", DbType.String, CurrUserObj.FinancialYear);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCEXCHCODE", DbType.String, tcExchCode);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFILETYPE", DbType.String, tcFileType);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCOPERATIONTYPE", DbType.String, tcOperationType);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCOPERATION", DbType.String, tcOperation);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFILENAME", DbType.String, tcFileName);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCMAINFILENAME", DbType.String, tcmainfilename);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCDIRPATH", DbType.String, tcOutputlocation.DirPath);
-                    int output = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(DBcomm);
+                    DBcomm = DB.GetStoredProcCommand("cdslsp_settlemastinsertfortransctionfile");
+                    DB.AddInParameter(DBcomm, "@TCFIRMNUMBER", DbType.String, CurrUserObj.FirmNumber);
+                    DB.AddInParameter(DBcomm, "@TCFINYEAR", DbType.String, CurrUserObj.FinancialYear);
+                    DB.AddInParameter(DBcomm, "@TCEXCHCODE", DbType.String, tcExchCode);
+                    DB.AddInParameter(DBcomm, "@TCFILETYPE", DbType.String, tcFileType);
+                    DB.AddInParameter(DBcomm, "@TCOPERATIONTYPE", DbType.String, tcOperationType);
+                    DB.AddInParameter(DBcomm, "@TCOPERATION", DbType.String, tcOperation);
+                    DB.AddInParameter(DBcomm, "@TCFILENAME", DbType.String, tcFileName);
+                    DB.AddInParameter(DBcomm, "@TCMAINFILENAME", DbType.String, tcmainfilename);
+                    DB.AddInParameter(DBcomm, "@TCDIRPATH", DbType.String, tcOutputlocation.DirPath);
+                    int output = DB.ExecuteNonQuery(DBcomm);
                 }
                 else if (tcOperation == "scmutdelo")
                 {
                     // This procedure takes no file type or operation type, unlike the scmutdel and
                     // scmutpos one.
-                    DBcomm = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("cdslsp_settlemastinsertfortransctionfileo");
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFIRMNUMBER", DbType.String, CurrUserObj.FirmNumber);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFINYEAR", DbType.String, CurrUserObj.FinancialYear);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCEXCHCODE", DbType.String, tcExchCode);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCOPERATION", DbType.String, tcOperation);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFILENAME", DbType.String, tcFileName);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCMAINFILENAME", DbType.String, tcmainfilename);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCDIRPATH", DbType.String, tcOutputlocation.DirPath);
-                    int output = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(DBcomm);
+                    DBcomm = DB.GetStoredProcCommand("cdslsp_settlemastinsertfortransctionfileo");
+                    DB.AddInParameter(DBcomm, "@TCFIRMNUMBER", DbType.String, CurrUserObj.FirmNumber);
+                    DB.AddInParameter(DBcomm, "@TCFINYEAR", DbType.String, CurrUserObj.FinancialYear);
+                    DB.AddInParameter(DBcomm, "@TCEXCHCODE", DbType.String, tcExchCode);
+                    DB.AddInParameter(DBcomm, "@TCOPERATION", DbType.String, tcOperation);
+                    DB.AddInParameter(DBcomm, "@TCFILENAME", DbType.String, tcFileName);
+                    DB.AddInParameter(DBcomm, "@TCMAINFILENAME", DbType.String, tcmainfilename);
+                    DB.AddInParameter(DBcomm, "@TCDIRPATH", DbType.String, tcOutputlocation.DirPath);
+                    int output = DB.ExecuteNonQuery(DBcomm);
                 }
                 else
                 {
@@ -68,42 +68,42 @@ namespace DAL
                     {
                         if (tcOperation == "DPTRX")
                         {
-                            DBcomm = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("cdslsp_settlemastinsertforfilebkc1");
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFIRMNUMBER", DbType.String, CurrUserObj.FirmNumber);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFINYEAR", DbType.String, CurrUserObj.FinancialYear);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCEXCHCODE", DbType.String, tcExchCode);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCOPERATION", DbType.String, tcOperation);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFILENAME", DbType.String, tcFileName);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCMAINFILENAME", DbType.String, tcmainfilename);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCDIRPATH", DbType.String, tcOutputlocation.DirPath);
-                            int output = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(DBcomm);
+                            DBcomm = DB.GetStoredProcCommand("cdslsp_settlemastinsertforfilebkc1");
+                            DB.AddInParameter(DBcomm, "@TCFIRMNUMBER", DbType.String, CurrUserObj.FirmNumber);
+                            DB.AddInParameter(DBcomm, "@TCFINYEAR", DbType.String, CurrUserObj.FinancialYear);
+                            DB.AddInParameter(DBcomm, "@TCEXCHCODE", DbType.String, tcExchCode);
+                            DB.AddInParameter(DBcomm, "@TCOPERATION", DbType.String, tcOperation);
+                            DB.AddInParameter(DBcomm, "@TCFILENAME", DbType.String, tcFileName);
+                            DB.AddInParameter(DBcomm, "@TCMAINFILENAME", DbType.String, tcmainfilename);
+                            DB.AddInParameter(DBcomm, "@TCDIRPATH", DbType.String, tcOutputlocation.DirPath);
+                            int output = DB.ExecuteNonQuery(DBcomm);
                         }
                         else
                         {
-                            DBcomm = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("cdslsp_settlemastinsertforbodtfilebkc");
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFIRMNUMBER", DbType.String, CurrUserObj.FirmNumber);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFINYEAR", DbType.String, CurrUserObj.FinancialYear);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCEXCHCODE", DbType.String, tcExchCode);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCOPERATION", DbType.String, tcOperation);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFILENAME", DbType.String, tcFileName);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCMAINFILENAME", DbType.String, tcmainfilename);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCDIRPATH", DbType.String, tcOutputlocation.DirPath);
-                            int output = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(DBcomm);
+                            DBcomm = DB.GetStoredProcCommand("cdslsp_settlemastinsertforbodtfilebkc");
+                            DB.AddInParameter(DBcomm, "@TCFIRMNUMBER", DbType.String, CurrUserObj.FirmNumber);
+                            DB.AddInParameter(DBcomm, "@TCFINYEAR", DbType.String, CurrUserObj.FinancialYear);
+                            DB.AddInParameter(DBcomm, "@TCEXCHCODE", DbType.String, tcExchCode);
+                            DB.AddInParameter(DBcomm, "@TCOPERATION", DbType.String, tcOperation);
+                            DB.AddInParameter(DBcomm, "@TCFILENAME", DbType.String, tcFileName);
+                            DB.AddInParameter(DBcomm, "@TCMAINFILENAME", DbType.String, tcmainfilename);
+                            DB.AddInParameter(DBcomm, "@TCDIRPATH", DbType.String, tcOutputlocation.DirPath);
+                            int output = DB.ExecuteNonQuery(DBcomm);
                         }
                     }
                     else
                     {
                         if (tcOperation == "GSTMAST")
                         {
-                            DBcomm = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("cdslsp_settlemastimport_gstmast");
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFIRMNUMBER", DbType.String, CurrUserObj.FirmNumber);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFINYEAR", DbType.String, CurrUserObj.FinancialYear);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCEXCHCODE", DbType.String, tcExchCode);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCOPERATION", DbType.String, tcOperation);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFILENAME", DbType.String, tcFileName);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCMAINFILENAME", DbType.String, tcmainfilename);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCDIRPATH", DbType.String, tcOutputlocation.DirPath);
-                            int output = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(DBcomm);
+                            DBcomm = DB.GetStoredProcCommand("cdslsp_settlemastimport_gstmast");
+                            DB.AddInParameter(DBcomm, "@TCFIRMNUMBER", DbType.String, CurrUserObj.FirmNumber);
+                            DB.AddInParameter(DBcomm, "@TCFINYEAR", DbType.String, CurrUserObj.FinancialYear);
+                            DB.AddInParameter(DBcomm, "@TCEXCHCODE", DbType.String, tcExchCode);
+                            DB.AddInParameter(DBcomm, "@TCOPERATION", DbType.String, tcOperation);
+                            DB.AddInParameter(DBcomm, "@TCFILENAME", DbType.String, tcFileName);
+                            DB.AddInParameter(DBcomm, "@TCMAINFILENAME", DbType.String, tcmainfilename);
+                            DB.AddInParameter(DBcomm, "@TCDIRPATH", DbType.String, tcOutputlocation.DirPath);
+                            int output = DB.ExecuteNonQuery(DBcomm);
                         }
                         else if (tcOperation == "DPTRX")
                         {
@@ -117,29 +117,29 @@ namespace DAL
                                 opertype = 2;
                             if (tcFileType == "ZBI")
                             {
-                                DBcomm = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("cdslsp_settlemastinsertforfiledptrximportzbi");
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFIRMNUMBER", DbType.String, CurrUserObj.FirmNumber);
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFINYEAR", DbType.String, CurrUserObj.FinancialYear);
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCEXCHCODE", DbType.String, tcExchCode);
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCOPERATION", DbType.String, tcOperation);
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TNOPERATIONTYPE", DbType.Int32, opertype);
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFILENAME", DbType.String, tcFileName);
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCMAINFILENAME", DbType.String, tcmainfilename);
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCDIRPATH", DbType.String, tcOutputlocation.DirPath);
-                                int output = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(DBcomm);
+                                DBcomm = DB.GetStoredProcCommand("cdslsp_settlemastinsertforfiledptrximportzbi");
+                                DB.AddInParameter(DBcomm, "@TCFIRMNUMBER", DbType.String, CurrUserObj.FirmNumber);
+                                DB.AddInParameter(DBcomm, "@TCFINYEAR", DbType.String, CurrUserObj.FinancialYear);
+                                DB.AddInParameter(DBcomm, "@TCEXCHCODE", DbType.String, tcExchCode);
+                                DB.AddInParameter(DBcomm, "@TCOPERATION", DbType.String, tcOperation);
+                                DB.AddInParameter(DBcomm, "@TNOPERATIONTYPE", DbType.Int32, opertype);
+                                DB.AddInParameter(DBcomm, "@TCFILENAME", DbType.String, tcFileName);
+                                DB.AddInParameter(DBcomm, "@TCMAINFILENAME", DbType.String, tcmainfilename);
+                                DB.AddInParameter(DBcomm, "@TCDIRPATH", DbType.String, tcOutputlocation.DirPath);
+                                int output = DB.ExecuteNonQuery(DBcomm);
                             }
                             else
                             {
-                                DBcomm = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("cdslsp_settlemastinsertforfiledptrximport");
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFIRMNUMBER", DbType.String, CurrUserObj.FirmNumber);
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFINYEAR", DbType.String, CurrUserObj.FinancialYear);
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCEXCHCODE", DbType.String, tcExchCode);
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCOPERATION", DbType.String, tcOperation);
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TNOPERATIONTYPE", DbType.Int32, opertype);
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFILENAME", DbType.String, tcFileName);
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCMAINFILENAME", DbType.String, tcmainfilename);
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCDIRPATH", DbType.String, tcOutputlocation.DirPath);
-                                int output = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(DBcomm);
+                                DBcomm = DB.GetStoredProcCommand("cdslsp_settlemastinsertforfiledptrximport");
+                                DB.AddInParameter(DBcomm, "@TCFIRMNUMBER", DbType.String, CurrUserObj.FirmNumber);
+                                DB.AddInParameter(DBcomm, "@TCFINYEAR", DbType.String, CurrUserObj.FinancialYear);
+                                DB.AddInParameter(DBcomm, "@TCEXCHCODE", DbType.String, tcExchCode);
+                                DB.AddInParameter(DBcomm, "@TCOPERATION", DbType.String, tcOperation);
+                                DB.AddInParameter(DBcomm, "@TNOPERATIONTYPE", DbType.Int32, opertype);
+                                DB.AddInParameter(DBcomm, "@TCFILENAME", DbType.String, tcFileName);
+                                DB.AddInParameter(DBcomm, "@TCMAINFILENAME", DbType.String, tcmainfilename);
+                                DB.AddInParameter(DBcomm, "@TCDIRPATH", DbType.String, tcOutputlocation.DirPath);
+                                int output = DB.ExecuteNonQuery(DBcomm);
                             }
                         }
                     }

@@ -41,7 +41,7 @@ namespace DAL
                 // day is included.
                 lcsql = lcsql + "        and tttime>to_date(:tdtrandate,'DD/MON/YYYY') and buysell=:tcBuySell and symbol=:tnMarket ";
 
-                dbCmd = c4a0177da92d6da3df93c3550f5ceb15f.GetSqlStringCommand(lcsql);
+                dbCmd = DB.GetSqlStringCommand(lcsql);
                 DBHelper.AddInParameter(ref dbCmd, "tcNewClientCode", DbType.String, tcNewClientCode);
                 DBHelper.AddInParameter(ref dbCmd, "tcExchangecode", DbType.String, tcExchangecode);
                 DBHelper.AddInParameter(ref dbCmd, "tcClientcode", DbType.String, tcNewClientCode);
@@ -55,7 +55,7 @@ namespace DAL
                 DBHelper.AddInParameter(ref dbCmd, "tcBuySell", DbType.String, tcBuySell);
                 DBHelper.AddInParameter(ref dbCmd, "tnMarket", DbType.Double, tnMarket);
                 DBHelper.AddCursor(ref dbCmd, "pCursor");
-                ds = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteDataSet(dbCmd);
+                ds = DB.ExecuteDataSet(dbCmd);
             }
             catch (Exception ex)
             {
@@ -91,10 +91,10 @@ namespace DAL
             try
             {
                 lcsql = "select UserName,excelpath from ftnmf.ins_block_download where UserName = :UserName and firmnumber='" + m_DALInitconnection.gcFirmnumber + "' ";
-                dbCmd = c4a0177da92d6da3df93c3550f5ceb15f.GetSqlStringCommand(lcsql);
+                dbCmd = DB.GetSqlStringCommand(lcsql);
                 DBHelper.AddInParameter(ref dbCmd, "UserName", DbType.String, CurrUserObj.UserName);
                 DBHelper.AddCursor(ref dbCmd, "pCursor");
-                ds = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteDataSet(dbCmd);
+                ds = DB.ExecuteDataSet(dbCmd);
             }
             catch (Exception ex)
             {
@@ -183,7 +183,7 @@ namespace DAL
                     lcsql = lcsql + "and CLIENT1.EXCHANGE(+)=:tcExch ";
                     lcsql = lcsql + "and CLIENT1.FIRMNUMBER(+)=" + m_DALInitconnection.gcFirmnumber + " " + lcFamNameFilter;
                 }
-                dbCmd = c4a0177da92d6da3df93c3550f5ceb15f.GetSqlStringCommand(lcsql);
+                dbCmd = DB.GetSqlStringCommand(lcsql);
                 if (!string.IsNullOrEmpty(tcFamilyfilter))
                     DBHelper.AddInParameter(ref dbCmd, "tcFamilyfilter", DbType.String, tcFamilyfilter);
                 // Parameters are added only for placeholders present in the chosen SQL, so the
@@ -193,7 +193,7 @@ namespace DAL
                 if (!lbServiceAccounts)
                     DBHelper.AddInParameter(ref dbCmd, "tcExch", DbType.String, tcExch);
                 DBHelper.AddCursor(ref dbCmd, "pCursor");
-                ds = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteDataSet(dbCmd);
+                ds = DB.ExecuteDataSet(dbCmd);
                 // This throw is caught below and rethrown with the same message.
                 if (ds.Tables[0].Rows.Count == 0)
                 {

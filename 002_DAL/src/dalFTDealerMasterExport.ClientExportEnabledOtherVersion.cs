@@ -38,7 +38,7 @@ namespace DAL
 
                     // The option is logged before the export runs, so it is recorded even when the
                     // export then fails or returns no rows.
-                    new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).OptionHistory(Resources.ConstantString_Resource.PARAMETERNODE_KEYWORD,
+                    new dalLDClassLibrary(m_CurrUserObj).OptionHistory(Resources.ConstantString_Resource.PARAMETERNODE_KEYWORD,
                                            Resources.ConstantString_Resource.PARAMETERNODE_SETUPPARAMETER_MELNORIOFILE_FTCT, 2522,
                                            Resources.ConstantString_Resource.PARAMETERNODE_OUTPUT_TXT, mMappingParamSC.cExchange);
 
@@ -56,7 +56,7 @@ namespace DAL
 
                 else if (mMappingParamSC.COPTION.Equals(Resources.ConstantString_Resource.PARAMETER_CTCLEXPORT_OPTION_BRILARIXFILE_CT))
                 {
-                    new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).OptionHistory(Resources.ConstantString_Resource.PARAMETERNODE_KEYWORD,
+                    new dalLDClassLibrary(m_CurrUserObj).OptionHistory(Resources.ConstantString_Resource.PARAMETERNODE_KEYWORD,
                                             Resources.ConstantString_Resource.PARAMETERNODE_EXPORTPARAMETER_BRILARIX_FTCT, 2830,
                                             Resources.ConstantString_Resource.PARAMETERNODE_OUTPUT_TXT, mMappingParamSC.cExchange);
 
@@ -75,7 +75,7 @@ namespace DAL
 
                 else if (mMappingParamSC.COPTION.Equals(Resources.ConstantString_Resource.PARAMETER_CTCLEXPORT_OPTION_NOWPRIDERENFILE_CT))
                 {
-                    new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).OptionHistory(Resources.ConstantString_Resource.PARAMETERNODE_KEYWORD,
+                    new dalLDClassLibrary(m_CurrUserObj).OptionHistory(Resources.ConstantString_Resource.PARAMETERNODE_KEYWORD,
                                             Resources.ConstantString_Resource.PARAMETERNODE_EXPORTPARAMETER_NOWPRIDEREN_FTCT, 2546,
                                             Resources.ConstantString_Resource.PARAMETERNODE_OUTPUT_TXT, mMappingParamSC.cExchange);
 
@@ -92,7 +92,7 @@ namespace DAL
 
                 else if (mMappingParamSC.COPTION.Equals(Resources.ConstantString_Resource.PARAMETER_CTCLEXPORT_OPTION_SYMPHONYFILE_CT))
                 {
-                    new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).OptionHistory(Resources.ConstantString_Resource.PARAMETERNODE_KEYWORD,
+                    new dalLDClassLibrary(m_CurrUserObj).OptionHistory(Resources.ConstantString_Resource.PARAMETERNODE_KEYWORD,
                           Resources.ConstantString_Resource.PARAMETERNODE_EXPORTPARAMETER_SYMPHONY_FTCT, 3082,
                           Resources.ConstantString_Resource.PARAMETERNODE_OUTPUT_TXT, mMappingParamSC.cExchange);
 
@@ -108,7 +108,7 @@ namespace DAL
                 #region<<<<<<<<<<<<<<Epict Styronics Greek>>>>>>>>>>>>>
                 else if (mMappingParamSC.COPTION == Resources.ConstantString_Resource.PARAMETER_CTCLEXPORT_OPTION_GREEKFILE_CT)
                 {
-                    new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).OptionHistory(Resources.ConstantString_Resource.PARAMETERNODE_KEYWORD,
+                    new dalLDClassLibrary(m_CurrUserObj).OptionHistory(Resources.ConstantString_Resource.PARAMETERNODE_KEYWORD,
                           Resources.ConstantString_Resource.PARAMETERNODE_EXPORTPARAMETER_GREEK_FTCT, 3088,
                           Resources.ConstantString_Resource.PARAMETERNODE_OUTPUT_TXT, mMappingParamSC.cExchange);
 
@@ -125,27 +125,27 @@ namespace DAL
                     // Such a value writes no history entry but still runs the Now exporter, with
                     // its text/XML flag set to false.
                     if (mMappingParamSC.COPTION == Resources.ConstantString_Resource.PARAMETER_CTCLEXPORT_OPTION_TEXTFILE_CT)
-                        new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).OptionHistory(Resources.ConstantString_Resource.PARAMETERNODE_KEYWORD,
+                        new dalLDClassLibrary(m_CurrUserObj).OptionHistory(Resources.ConstantString_Resource.PARAMETERNODE_KEYWORD,
                                                                      Resources.ConstantString_Resource.PARAMETERNODE_OUTPUT_TXT, 1591,
                                                                      Resources.ConstantString_Resource.PARAMETERNODE_TEXTBASED, "", "");
 
                     if (mMappingParamSC.COPTION == Resources.ConstantString_Resource.PARAMETER_CTCLEXPORT_OPTION_XMLFILE_CT)
-                        new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).OptionHistory(Resources.ConstantString_Resource.PARAMETERNODE_KEYWORD,
+                        new dalLDClassLibrary(m_CurrUserObj).OptionHistory(Resources.ConstantString_Resource.PARAMETERNODE_KEYWORD,
                                                     Resources.ConstantString_Resource.PARAMETERNODE_OUTPUT_XML, 1601,
                                                     Resources.ConstantString_Resource.PARAMETERNODE_TEXTBASED, "", "");
 
                     if (mMappingParamSC.COPTION == Resources.ConstantString_Resource.PARAMETER_CTCLEXPORT_OPTION_25FILE_CT)
-                        new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).OptionHistory(Resources.ConstantString_Resource.PARAMETERNODE_KEYWORD,
+                        new dalLDClassLibrary(m_CurrUserObj).OptionHistory(Resources.ConstantString_Resource.PARAMETERNODE_KEYWORD,
                                                     Resources.ConstantString_Resource.PARAMETERNODE_ICE2_5, 3112,
                                                     Resources.ConstantString_Resource.PARAMETERNODE_TEXTBASED, "", "");
 
                     if (mMappingParamSC.COPTION == Resources.ConstantString_Resource.PARAMETER_CTCLEXPORT_OPTION_3FILE_CT)
-                        new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).OptionHistory(Resources.ConstantString_Resource.PARAMETERNODE_KEYWORD,
+                        new dalLDClassLibrary(m_CurrUserObj).OptionHistory(Resources.ConstantString_Resource.PARAMETERNODE_KEYWORD,
                                                    Resources.ConstantString_Resource.PARAMETERNODE_SCRIPTBASED_FILE_FILE_IN_DATABASE, 2445,
                                                     Resources.ConstantString_Resource.PARAMETERNODE_TEXTBASED, "", "");
 
                     if (mMappingParamSC.COPTION == Resources.ConstantString_Resource.PARAMETER_CTCLEXPORT_OPTION_4FILE_CT)
-                        new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).OptionHistory(Resources.ConstantString_Resource.PARAMETERNODE_KEYWORD,
+                        new dalLDClassLibrary(m_CurrUserObj).OptionHistory(Resources.ConstantString_Resource.PARAMETERNODE_KEYWORD,
                                                    Resources.ConstantString_Resource.PARAMETERNODE_SCRIPTBASED_FILE_DIRECT_IN_DATABASE, 2449,
                                                    Resources.ConstantString_Resource.PARAMETERNODE_TEXTBASED, "", "");
 

@@ -28,7 +28,7 @@ namespace DAL
                     nEvent = 1598;
                     // History is written before the export, so a run is logged even when the
                     // export then fails.
-                    new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).OptionHistory(cGrparty, cParty, nEvent, "", "", "", 0, true, 1);
+                    new dalLDClassLibrary(m_CurrUserObj).OptionHistory(cGrparty, cParty, nEvent, "", "", "", 0, true, 1);
 
                     nowprideren.now_prideren_ctclexport objctclexport = new nowprideren.now_prideren_ctclexport();
                     // In this branch the ELTALIO flag passed here is always true.
@@ -39,7 +39,7 @@ namespace DAL
                     cGrparty = "CLIENT MAPPING_SC";
                     cParty = "TP";
                     nEvent = 2547;
-                    new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).OptionHistory(cGrparty, cParty, nEvent, "", "", "", 0, true, 1);
+                    new dalLDClassLibrary(m_CurrUserObj).OptionHistory(cGrparty, cParty, nEvent, "", "", "", 0, true, 1);
 
                     nowprideren.now_prideren_ctclexport objctclexport = new nowprideren.now_prideren_ctclexport();
                     // In this branch the ELTALIO flag passed here is always false.
@@ -79,12 +79,12 @@ namespace DAL
             {
                 // This entry is logged for every run; the Prideren options log a second entry as
                 // well.
-                new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).OptionHistory("DP POSITION", "GENERATE", 1408, "ASIAN", mMappingParamSC.cExchange, "", 0, true, 1);
+                new dalLDClassLibrary(m_CurrUserObj).OptionHistory("DP POSITION", "GENERATE", 1408, "ASIAN", mMappingParamSC.cExchange, "", 0, true, 1);
                 // These are exact matches, unlike the ELTALIO check; any other option goes to the
                 // Asian export.
                 if (mMappingParamSC.COPTION == "PRIDEREN_NRML" || mMappingParamSC.COPTION == "PRIDEREN_BTST")
                 {
-                    new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).OptionHistory("DP POSITION", "PRIDEREN", 2730, "COMMON", "", "", 0, true, 1);
+                    new dalLDClassLibrary(m_CurrUserObj).OptionHistory("DP POSITION", "PRIDEREN", 2730, "COMMON", "", "", 0, true, 1);
                     string lccalender = string.Concat("SELECT LASTSR_NO FROM $ldmaster where cgrparty = 'RISKLIMIT' and cparty='CALENDERINFO_PRIDEREN'", mMappingParamSC.DSTARTDATE.ToString("yyyyMMdd"), "");
                     // The BTST flag is true only for PRIDEREN_BTST, and PRIDEREN_NRML passes false.
                     dt = objPrideren.NowomneRisklimit(mMappingParamSC.CFILEPATH, lccalender, m_DALInitconnection, mMappingParamSC.NPRODUCTENABLE, mMappingParamSC.NBROKERID, mMappingParamSC.NBRANCHID, mMappingParamSC.NDECIMALPREF, mMappingParamSC.DSTARTDATE, mMappingParamSC.DENDDATE, mMappingParamSC.CVERSIONNUMBER, "", true, mMappingParamSC.tnIgnoreprovider, mMappingParamSC.NUSERDEFINED8, mMappingParamSC.COPTION == "PRIDEREN_BTST", out loBTSTDtls, mMappingParamSC.tnUnrecoamountinadhoc, mMappingParamSC.tnIgnorezeroTransaction, mMappingParamSC.tnCashcomcombined, mMappingParamSC.tnOnlyActiveclients);

@@ -17,10 +17,10 @@ namespace DAL
                 // "|WITHISIN|" or any other extra text is exported with no log entry.
                 if (mMappingParamSC.COPTION == "05.20.6.D|DDD|")
                 {
-                    new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).OptionHistory("INITCONNECT", "FTReports.frmMapping", 1863, "Export option selected", "", "", 0, true, 1);
+                    new dalLDClassLibrary(m_CurrUserObj).OptionHistory("INITCONNECT", "FTReports.frmMapping", 1863, "Export option selected", "", "", 0, true, 1);
                 }
                 if (mMappingParamSC.COPTION == "05.20.6.D|NN|")
-                    new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).OptionHistory("INITCONNECT", "FTReports.frmMapping", 2454, "Export option selected", "", "", 0, true, 1);
+                    new dalLDClassLibrary(m_CurrUserObj).OptionHistory("INITCONNECT", "FTReports.frmMapping", 2454, "Export option selected", "", "", 0, true, 1);
 
 
                 nowprideren.now_prideren_ctclexport mELTALIO = new nowprideren.now_prideren_ctclexport();
@@ -64,15 +64,15 @@ namespace DAL
             {
                 if (mMappingParamSC.COPTION == "05.21.2.D|DDD|")
                 {
-                    new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).OptionHistory("INITCONNECT", "FTReports.frmMapping", 1599, "Export option selected", "", "", 0, true, 1);
+                    new dalLDClassLibrary(m_CurrUserObj).OptionHistory("INITCONNECT", "FTReports.frmMapping", 1599, "Export option selected", "", "", 0, true, 1);
                 }
                 if (mMappingParamSC.COPTION == "05.21.2.D|NN|")
-                    new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).OptionHistory("INITCONNECT", "FTReports.frmMapping", 2447, "Export option selected", "", "", 0, true, 1);
+                    new dalLDClassLibrary(m_CurrUserObj).OptionHistory("INITCONNECT", "FTReports.frmMapping", 2447, "Export option selected", "", "", 0, true, 1);
                 // Only "10.17.5.D|19" uses the brilarix exporter. That exporter also takes the
                 // modified-data, product-wise-file and ignore-suffix settings.
                 if (mMappingParamSC.COPTION == "10.17.5.D|19")
                 {
-                    new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).OptionHistory("INITCONNECT", "FTReports.frmMapping", 3003, "Export option selected", "", "", 0, true, 1);
+                    new dalLDClassLibrary(m_CurrUserObj).OptionHistory("INITCONNECT", "FTReports.frmMapping", 3003, "Export option selected", "", "", 0, true, 1);
                     brilarix.brilarix mBrilarix = new brilarix.brilarix();
                     dt = mBrilarix.Productenabled(mMappingParamSC.CFILEPATH, m_DALInitconnection, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE,
                         mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CFIRMFILTER, out cOutProductFile, mMappingParamSC.CVERSIONNUMBER, mMappingParamSC.NENTIREDATE, 
@@ -119,11 +119,11 @@ namespace DAL
             try
             {
                 if (mMappingParamSC.COPTION == "05.20.8.D|DDD|")
-                    new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).OptionHistory("INITCONNECT", "FTReports.frmMapping", 1865, "Export option selected", "", "", 0, true, 1);
+                    new dalLDClassLibrary(m_CurrUserObj).OptionHistory("INITCONNECT", "FTReports.frmMapping", 1865, "Export option selected", "", "", 0, true, 1);
                 if (mMappingParamSC.COPTION == "05.20.8.D|NN|")
-                    new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).OptionHistory("INITCONNECT", "FTReports.frmMapping", 2455, "Export option selected", "", "", 0, true, 1);
+                    new dalLDClassLibrary(m_CurrUserObj).OptionHistory("INITCONNECT", "FTReports.frmMapping", 2455, "Export option selected", "", "", 0, true, 1);
                 if (mMappingParamSC.COPTION == "05.20.8.D|")
-                    new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).OptionHistory("INITCONNECT", "FTReports.frmMapping", 3087, "Export option selected", "", "", 0, true, 1);
+                    new dalLDClassLibrary(m_CurrUserObj).OptionHistory("INITCONNECT", "FTReports.frmMapping", 3087, "Export option selected", "", "", 0, true, 1);
                 // This option goes to the brilarix exporter and never writes an option history
                 // entry.
                 if (mMappingParamSC.COPTION == "05.20.9.D|")
@@ -180,7 +180,7 @@ namespace DAL
         /// </summary>
         public DataTable boltClientexport(ClientDealerMappingParamSC mMappingParamSC, out string cOutEchangeFile, out string tcTrdstatfile)
         {
-            new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).OptionHistory("INITCONNECT", "FTReports.frmMapping", 2496, "Export option selected", mMappingParamSC.cExchange, "", 0, true, 1);
+            new dalLDClassLibrary(m_CurrUserObj).OptionHistory("INITCONNECT", "FTReports.frmMapping", 2496, "Export option selected", mMappingParamSC.cExchange, "", 0, true, 1);
             DataTable dt = new DataTable();
 
             boltonweb.boltfreectcl mboltfreectcl = new boltonweb.boltfreectcl();

@@ -27,7 +27,7 @@ namespace DAL
                 lcSql = lcSql + "select bank, rpad(substr((rtrim(bankcode)||'   '||rtrim(shortname)),1,40),40,' ') bankcode";
                 // Bank masters are one table per firm, named with the firm number as suffix. Rows
                 // where deactivate is NULL also fail the != 1 test in Oracle and are left out.
-                lcSql = lcSql + " from bankmast" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + " where deactivate!=1";
+                lcSql = lcSql + " from bankmast" + m_CurrUserObj.FirmNumber + " where deactivate!=1";
                 ldt_Bankmaster = m_DALInitconnection.Ld_Datatable(lcSql);
                 // The library reports failure through gcErrormessage instead of throwing, so the
                 // text must be read and raised here. Every reader below follows the same pattern.
@@ -187,7 +187,7 @@ namespace DAL
                 // Option number and menu name identify this screen in the usage history.
                 int lnOption = 2381;
                 string lcMenuName = "XS_VELDEVIOGENERATE";
-                dalLDClassLibrary instance = new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac);
+                dalLDClassLibrary instance = new dalLDClassLibrary(m_CurrUserObj);
                 // Usage is logged on its own instance, built from the same settings, before the
                 // export starts.
                 instance.OptionHistory("XS_VELDEVIOGENERATE", lcMenuName, lnOption, " ", "", "", 0, true);
@@ -290,17 +290,17 @@ namespace DAL
             try
             {
                 Ldcommon.ldclasslibrary FTBrokerage = new Ldcommon.ldclasslibrary();
-                string lcBamasterFirmnumber = c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber;
+                string lcBamasterFirmnumber = m_CurrUserObj.FirmNumber;
                 // FirmNumber must be swapped before Initconnection so the new connection is built
                 // for the other firm.
-                c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber = OtherFirmNumber;
-                string lsErrormsg = DBConnection.Initconnection(c8d82dc5e96f52d45aaaf5c7a133f39ac, m_DALInitconnection, string.Empty);
+                m_CurrUserObj.FirmNumber = OtherFirmNumber;
+                string lsErrormsg = DBConnection.Initconnection(m_CurrUserObj, m_DALInitconnection, string.Empty);
 
                 ldt_Settlementmaster = FTBrokerage.getSettlementmaster(tnDatasessionid, tnAngleselection, tcExchangecode, tcBooktypecode, tnSettlement,
                                                                                                           tdTransactiondate, m_DALInitconnection);
                 // The original firm is put back before the error check, so the throw below leaves
                 // the caller's firm in place.
-                c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber = lcBamasterFirmnumber;
+                m_CurrUserObj.FirmNumber = lcBamasterFirmnumber;
                 lcErrormessage = m_DALInitconnection.gcErrormessage;
                 if ((Message ? lcErrormessage.Substring(0, 2) != "OK" : false)) throw new Exception(lcErrormessage);
 
@@ -386,7 +386,7 @@ namespace DAL
                 // Every text value has single quotes doubled so it stays inside its SQL literal.
                 // Null firm, menu, IP and resolution are written as empty text, which Oracle
                 // stores as NULL.
-                lcSql = loDB + "'" + (c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber ?? "").Replace("'", "''") + "','" + c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName.ToUpper().Replace("'", "''") + "','','" + (MenuName ?? "").Replace("'", "''") + "'," + AspUniqId + "," + "'" + (m_DALInitconnection.gcLoginipaddress ?? "").Replace("'", "''") + "','" + (Resolution ?? "").Replace("'", "''") + "','')";
+                lcSql = loDB + "'" + (m_CurrUserObj.FirmNumber ?? "").Replace("'", "''") + "','" + m_CurrUserObj.UserName.ToUpper().Replace("'", "''") + "','','" + (MenuName ?? "").Replace("'", "''") + "'," + AspUniqId + "," + "'" + (m_DALInitconnection.gcLoginipaddress ?? "").Replace("'", "''") + "','" + (Resolution ?? "").Replace("'", "''") + "','')";
                 // The insert goes through the query helper. The returned table is not used, and
                 // any failure shows up only in gcErrormessage.
                 DataTable ldt_Optionhistory = m_DALInitconnection.Ld_Datatable(lcSql);

@@ -88,7 +88,7 @@ namespace DAL
             {
                 // The Oracle function of the older copy (dalLDClassLibrary.cs): this piece's block
                 // began with GCBaseFunctions.Ld_Declare, a text no file shows.
-                string LcSqlStr = "SELECT GETLASTTRADEDDATEFCN ('" + Convert.ToString(this.c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber).Replace("'", "''") + "', DATE '" + date.ToString("yyyy-MM-dd") + "', " + NoofDays + ") FROM DUAL";
+                string LcSqlStr = "SELECT GETLASTTRADEDDATEFCN ('" + Convert.ToString(this.m_CurrUserObj.FirmNumber).Replace("'", "''") + "', DATE '" + date.ToString("yyyy-MM-dd") + "', " + NoofDays + ") FROM DUAL";
                 table = this.m_DALInitconnection.Ld_Datatable(LcSqlStr);
                 this.lcErrormessage = this.m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(this.lcErrormessage))
@@ -168,9 +168,9 @@ namespace DAL
                 Query = DBHelper.QueryCreator("begin Ld_ImportROI(:CUR1,:CUR2); end; ", ":POA_COMPANY_KEY_DIR " + Params[5]);
 
                 modUser up = new modUser();
-                up.UserName = bllBase.WebConfigVal(c8d82dc5e96f52d45aaaf5c7a133f39ac, "PShareApiUserName");
-                up.Password = bllBase.WebConfigVal(c8d82dc5e96f52d45aaaf5c7a133f39ac, "PShareApiPassword");
-                up.DataString = bllBase.WebConfigVal(c8d82dc5e96f52d45aaaf5c7a133f39ac, "PShareApiDataString");
+                up.UserName = bllBase.WebConfigVal(m_CurrUserObj, "PShareApiUserName");
+                up.Password = bllBase.WebConfigVal(m_CurrUserObj, "PShareApiPassword");
+                up.DataString = bllBase.WebConfigVal(m_CurrUserObj, "PShareApiDataString");
 
 
                 Database database = DBConnection.GetDatabase(up);
@@ -188,7 +188,7 @@ namespace DAL
 
                 if (File.Exists(Params[1]))
                 {
-                    File.Copy(Params[1], Path.Combine(bllBase.WebConfigVal(c8d82dc5e96f52d45aaaf5c7a133f39ac, "PShareApiPrtFolder"), Path.GetFileName(Params[1])));
+                    File.Copy(Params[1], Path.Combine(bllBase.WebConfigVal(m_CurrUserObj, "PShareApiPrtFolder"), Path.GetFileName(Params[1])));
                     Params[1] = Path.GetFileName(Params[1]);
                 }
 
@@ -199,7 +199,7 @@ namespace DAL
                 database.AddInParameter(SqlCmd, "Path", DbType.String, string.Empty);
                 database.AddInParameter(SqlCmd, "Filename", DbType.String, Params[3]);
                 database.AddInParameter(SqlCmd, "File_Name", DbType.String, Params[1]);
-                database.AddInParameter(SqlCmd, "Usercode", DbType.String, c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName);
+                database.AddInParameter(SqlCmd, "Usercode", DbType.String, m_CurrUserObj.UserName);
                 database.AddInParameter(SqlCmd, "Dtdownloaddate", DbType.String, DateTime.Today.ToString("dd/MM/yyyy"));
                 database.AddInParameter(SqlCmd, "Exportdate", DbType.String, DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss"));
                 database.AddInParameter(SqlCmd, "lspFilename", DbType.String, strdtdownloaddate);
@@ -262,7 +262,7 @@ namespace DAL
         {
             try
             {
-                Database databse = DBHelper.GetDatabase(this.c8d82dc5e96f52d45aaaf5c7a133f39ac);
+                Database databse = DBHelper.GetDatabase(this.m_CurrUserObj);
                 DbCommand SqlCmd = databse.GetSqlStringCommand(lcSql);
                 return databse.ExecuteNonQuery(SqlCmd);
             }
@@ -333,10 +333,10 @@ namespace DAL
             string Sqlstr = string.Empty;
             DataTable dt = new DataTable();
             string[] st = new string[3] { "/roleError", "/roleError", "/roleError" };
-            dalLDClassLibrary libraryDAL = new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac);
+            dalLDClassLibrary libraryDAL = new dalLDClassLibrary(m_CurrUserObj);
             try
             {
-                if (c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber == "10010" || c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber == "10010_CLOUD")
+                if (m_CurrUserObj.FirmNumber == "10010" || m_CurrUserObj.FirmNumber == "10010_CLOUD")
                 {
                     Sqlstr += "Begin";
                     Sqlstr += " Declare";
@@ -344,7 +344,7 @@ namespace DAL
                     Sqlstr += " TMPLCCODE Varchar(25);";
                     Sqlstr += " BEGIN";
 
-                    Sqlstr += $"	EXEC Ld_Checkviewallbuttons('{Convert.ToString((object)AddRole).Replace("'", "''")}','{Convert.ToString((object)EditRole).Replace("'", "''")}','{Convert.ToString((object)DeleteRole).Replace("'", "''")}','{Convert.ToString(c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName).Replace("'", "''")}','',TMPLCCODE);";
+                    Sqlstr += $"	EXEC Ld_Checkviewallbuttons('{Convert.ToString((object)AddRole).Replace("'", "''")}','{Convert.ToString((object)EditRole).Replace("'", "''")}','{Convert.ToString((object)DeleteRole).Replace("'", "''")}','{Convert.ToString(m_CurrUserObj.UserName).Replace("'", "''")}','',TMPLCCODE);";
                     Sqlstr += " End;";
                     Sqlstr += " COMMIT;";
                     Sqlstr += " End;";

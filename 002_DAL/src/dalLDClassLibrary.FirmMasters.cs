@@ -153,9 +153,9 @@ namespace DAL
                 int Commodity = 0;
                 dtbl = new DataTable();
                 string qry = "Select AddOns.ALLOW_COMMODITYSERVICES(U.GCUser, FR.FINANCIALYEAR, U.GCFIRMNO) FROM Users U INNER JOIN FRMPARTY FR ON U.GCFIRMNO = FR.GCFirmno";
-                qry += " WHERE U.GCUser='" + EscapeSqlLiteral(c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName);
-                qry += "' AND FR.FINANCIALYEAR='" + EscapeSqlLiteral(c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear);
-                qry += "' AND U.GCFIRMNO='" + EscapeSqlLiteral(c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber) + "'";
+                qry += " WHERE U.GCUser='" + EscapeSqlLiteral(m_CurrUserObj.UserName);
+                qry += "' AND FR.FINANCIALYEAR='" + EscapeSqlLiteral(m_CurrUserObj.FinancialYear);
+                qry += "' AND U.GCFIRMNO='" + EscapeSqlLiteral(m_CurrUserObj.FirmNumber) + "'";
                 dtbl = m_DALInitconnection.Ld_Datatable(qry);
                 lcErrormessage = m_DALInitconnection.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrormessage))
@@ -204,7 +204,7 @@ namespace DAL
                 strSQL += "LEFT OUTER JOIN UserGroup UG ON U.GCFirmno = UG.Firmnumber ";
                 strSQL += "AND U.GCFinYEAR = UG.FinancialYear ";
                 strSQL += "AND U.GCUser = UG.GCUser ";
-                strSQL += "WHERE U.GCUser ='" + EscapeSqlLiteral(c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName) + "'";
+                strSQL += "WHERE U.GCUser ='" + EscapeSqlLiteral(m_CurrUserObj.UserName) + "'";
                 strSQL += strFirmfilter;
                 strSQL += "AND (Case WHEN Mailflag IS NULL THEN 'true' WHEN Mailflag IS NOT NULL THEN Mailflag END) = 'false'";
                 strSQL += "Union all ";
@@ -255,8 +255,8 @@ namespace DAL
                 strSQL += " AND U.GCEnteredBy = GF.GCEnteredBy  ";
                 strSQL += " AND GF.state = 1";
                 strSQL += " AND U.GCKEY = 'LDIFT'";
-                strSQL += " WHERE U.GCUser='" + EscapeSqlLiteral(c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName);
-                strSQL += "' AND FR.FINANCIALYEAR='" + EscapeSqlLiteral(c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear) + "'" + AddCond;
+                strSQL += " WHERE U.GCUser='" + EscapeSqlLiteral(m_CurrUserObj.UserName);
+                strSQL += "' AND FR.FINANCIALYEAR='" + EscapeSqlLiteral(m_CurrUserObj.FinancialYear) + "'" + AddCond;
                 dtbl = m_DALInitconnection.Ld_Datatable(strSQL);
                 lcErrormessage = m_DALInitconnection.gcErrormessage;
                 m_DALInitconnection.WriteToErrorLog(m_DALInitconnection.gcErrormessage, "", "GetFirmMaster", m_DALInitconnection.gcFirmnumber, m_DALInitconnection.gcUserid, "");
@@ -284,7 +284,7 @@ namespace DAL
                 strSQL += "Select mas.GCParty as Bankname,mas.GCMqualifier as BankAccNo,Mas.GCMTags as Ifsccode,Gsetup.GCSettingValue AS BankIndex,";
                 strSQL += "Case WHEN Gsetup.GCSettingValue=0 then 'true' ELSE 'false' END AS Enabled ";
                 strSQL += "From custmast Mas ";
-                strSQL = strSQL + "Left Outer Join FrmSetup Gsetup On Gsetup.GCFirmNo = '" + EscapeSqlLiteral(c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber) + "' And Gsetup.GCSettingName='ODINDEX' ";
+                strSQL = strSQL + "Left Outer Join FrmSetup Gsetup On Gsetup.GCFirmNo = '" + EscapeSqlLiteral(m_CurrUserObj.FirmNumber) + "' And Gsetup.GCSettingName='ODINDEX' ";
                 strSQL += "Where Mas.Islocaldesk = 'v' ";
                 strSQL += m_DALInitconnection.Loginoperatorfilter("Mas.", "Mas.", 1, true).Replace("ISLIVE", "MAMLIVE");
                 strSQL += AddCond;

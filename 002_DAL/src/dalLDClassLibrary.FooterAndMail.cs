@@ -28,7 +28,7 @@ namespace DAL
                 byte[] Exbytes = mList.LayoutStream;
                 strSQL = "update LDLETTERLAYOUT set LAYOUT_STREAM =:p_exbytes";
                 strSQL += " where LAYOUT_NAME=:p_layoutname and NREPORTCODE= :p_nreportcode";
-                Status = "Data Source=" + c8d82dc5e96f52d45aaaf5c7a133f39ac.DataString + ";User ID=" + c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName + ";Password=" + c8d82dc5e96f52d45aaaf5c7a133f39ac.Password + "";
+                Status = "Data Source=" + m_CurrUserObj.DataString + ";User ID=" + m_CurrUserObj.UserName + ";Password=" + m_CurrUserObj.Password + "";
                 Status += ";Pooling=True;Connection Timeout=36000;Connection Lifetime=90000";
                 conn = new OracleConnection(Status);
                 conn.Open();
@@ -79,7 +79,7 @@ namespace DAL
                 strSQL = "Delete from LDLETTERLAYOUT where LAYOUT_NAME=:p_layoutname and NREPORTCODE= :p_nreportcode";
 
                 string Status = null;
-                Status = "Data Source=" + c8d82dc5e96f52d45aaaf5c7a133f39ac.DataString + ";User ID=" + c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName + ";Password=" + c8d82dc5e96f52d45aaaf5c7a133f39ac.Password + "";
+                Status = "Data Source=" + m_CurrUserObj.DataString + ";User ID=" + m_CurrUserObj.UserName + ";Password=" + m_CurrUserObj.Password + "";
                 Status += ";Pooling=True;Connection Timeout=36000;Connection Lifetime=90000";
                 conn = new OracleConnection(Status);
 
@@ -117,13 +117,13 @@ namespace DAL
             string strSQL = string.Empty;
             // An existing row for the firm number and letter code sends the call to the update
             // path.
-            strSQL = "select * from LDMailbody where NREPORTCODE = '" + EscapeSqlLiteral(c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber) + "'";
-            DataTable dt = new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).LD_DataTable(strSQL, true);
+            strSQL = "select * from LDMailbody where NREPORTCODE = '" + EscapeSqlLiteral(m_CurrUserObj.FirmNumber) + "'";
+            DataTable dt = new dalLDClassLibrary(m_CurrUserObj).LD_DataTable(strSQL, true);
             strSQL = "";
 
             string strMailBody = MailBody;
             string strReportcode = reportCode;
-            string strFirmNo = c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber;
+            string strFirmNo = m_CurrUserObj.FirmNumber;
             // A null table also takes the update path.
             if (dt != null && !dt.AsEnumerable().Any(r => Convert.ToString(r["LETTER_CODE"]).Trim() == (strReportcode + "").Trim()))
             {
@@ -135,7 +135,7 @@ namespace DAL
                 OracleCommand cmd = null;
                 OracleParameter p1;
                 OracleConnection conn = new OracleConnection();
-                Status = "Data Source=" + c8d82dc5e96f52d45aaaf5c7a133f39ac.DataString + ";User ID=" + c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName + ";Password=" + c8d82dc5e96f52d45aaaf5c7a133f39ac.Password + "";
+                Status = "Data Source=" + m_CurrUserObj.DataString + ";User ID=" + m_CurrUserObj.UserName + ";Password=" + m_CurrUserObj.Password + "";
                 Status += ";Pooling=True;Connection Timeout=36000;Connection Lifetime=90000";
                 conn = new OracleConnection(Status);
 
@@ -183,7 +183,7 @@ namespace DAL
                 OracleCommand cmd = null;
                 OracleParameter p1;
                 OracleConnection conn = new OracleConnection();
-                Status = "Data Source=" + c8d82dc5e96f52d45aaaf5c7a133f39ac.DataString + ";User ID=" + c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName + ";Password=" + c8d82dc5e96f52d45aaaf5c7a133f39ac.Password + "";
+                Status = "Data Source=" + m_CurrUserObj.DataString + ";User ID=" + m_CurrUserObj.UserName + ";Password=" + m_CurrUserObj.Password + "";
                 Status += ";Pooling=True;Connection Timeout=36000;Connection Lifetime=90000";
                 conn = new OracleConnection(Status);
 
@@ -230,7 +230,7 @@ namespace DAL
             try
             {
                 dt = new DataTable();
-                string strQry = "SELECT * FROM FIRM_SMTP WHERE FIRMNO='" + EscapeSqlLiteral(c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber) + "'";
+                string strQry = "SELECT * FROM FIRM_SMTP WHERE FIRMNO='" + EscapeSqlLiteral(m_CurrUserObj.FirmNumber) + "'";
                 dt = m_DALInitconnection.Ld_Datatable(strQry);
                 // m_DALInitconnection reports failures through gcErrormessage instead of throwing, so it is checked
                 // after each call and turned into an exception.
@@ -299,11 +299,11 @@ namespace DAL
             {
                 // Keeps the first four characters of the financial year; a shorter value throws,
                 // and the catch below returns that message.
-                string vFinancialyear = c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear.Remove(4);
+                string vFinancialyear = m_CurrUserObj.FinancialYear.Remove(4);
                 OracleCommand objCommand = m_DALInitconnection.gcConn.CreateCommand();
                 objCommand.CommandText = "Usp_ldemailLOG";
                 objCommand.CommandType = CommandType.StoredProcedure;
-                objCommand.Parameters.Add(new OracleParameter("nFirmnumber", OracleDbType.Char)).Value = c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber;
+                objCommand.Parameters.Add(new OracleParameter("nFirmnumber", OracleDbType.Char)).Value = m_CurrUserObj.FirmNumber;
                 objCommand.Parameters.Add(new OracleParameter("accountYear", OracleDbType.Char)).Value = vFinancialyear;
                 objCommand.Parameters.Add(new OracleParameter("fileName", OracleDbType.Char)).Value = fileName;
                 objCommand.Parameters.Add(new OracleParameter("outputpath", OracleDbType.Char)).Value = tcOutputlocation.DirPath;
@@ -331,7 +331,7 @@ namespace DAL
         {
             string query = "";
             query+= "SELECT OUTPUTPATH FROM LDOUTPUTPATH";
-            DataTable da = new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).LD_DataTable(query, true);
+            DataTable da = new dalLDClassLibrary(m_CurrUserObj).LD_DataTable(query, true);
             // Returns the first column of the first row; an empty table throws
             // IndexOutOfRangeException.
             return da.Rows[0][0].ToString();

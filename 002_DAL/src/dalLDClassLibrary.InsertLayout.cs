@@ -39,7 +39,7 @@ namespace DAL
                 }
 
                 OracleParameter objCmdParam = null;
-                dalLDClassLibrary dbl = new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac);
+                dalLDClassLibrary dbl = new dalLDClassLibrary(m_CurrUserObj);
                 dbl.OptionHistory("PROGRAM", "INSERTLAYOUT", 2640, "LAYOUTS", "", "", 0, true, 1);
                 // A layout marked "NEW" whose name already exists for this user, report and
                 // software type is switched to "EDIT". This updates the existing row instead of

@@ -53,7 +53,7 @@ namespace DAL
                 string[] strArray3 = text2.Split(separator2, StringSplitOptions.None);
                 // A fresh instance is built for every entry. A result of 0 stops the loop, so
                 // later entries are never checked.
-                num = new dalLDClassLibrary(this.c8d82dc5e96f52d45aaaf5c7a133f39ac).checklockstatus(constants.Get(0x51f4f), strArray3[0].Trim(), strArray3[1].Trim(), Convert.ToInt32(strArray3[2].Trim()), constants.Get(0x51f64), DateTime.MinValue, false);
+                num = new dalLDClassLibrary(this.m_CurrUserObj).checklockstatus(constants.Get(0x51f4f), strArray3[0].Trim(), strArray3[1].Trim(), Convert.ToInt32(strArray3[2].Trim()), constants.Get(0x51f64), DateTime.MinValue, false);
                 if (num == 0)
                 {
                     // The message names the first two fields and the number of the first entry

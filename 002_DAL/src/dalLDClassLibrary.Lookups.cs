@@ -217,8 +217,8 @@ namespace DAL
                     tcString += " AND SERIESMASTER.COMPANYCODE IS NOT NULL ";
                 }
 
-                tcString = tcString + " AND SERIESMASTER.FIRMNUMBER = '" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + "'";
-                tcString = tcString + " AND SERIESMASTER.FINYEAR = '" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear.Substring(0, 4) + "'" + tcMainstring + tcCriteria;
+                tcString = tcString + " AND SERIESMASTER.FIRMNUMBER = '" + m_CurrUserObj.FirmNumber + "'";
+                tcString = tcString + " AND SERIESMASTER.FINYEAR = '" + m_CurrUserObj.FinancialYear.Substring(0, 4) + "'" + tcMainstring + tcCriteria;
                 tcString += " ORDER BY SERIESTAG;";
 
                 dtret = m_DALInitconnection.Ld_Datatable(tcString);
@@ -359,7 +359,7 @@ namespace DAL
                 maincriteria += " SELECT DISTINCT TAGNAME NAME,FINYEAR,DATABASE,WEBNARRATION,ACCBALANCENARRATION,SIGNEDBYME ";
                 maincriteria += " ,TOMM_SIGN1PATH,TOMM_SIGN2PATH,PREFIXSIGNEDTOMM,PREFIXSIGNEDBYME,LDANGELTAG ";
                 maincriteria += " FROM NARRATIONMASTER WITH(NOLOCK) ";
-                maincriteria = maincriteria + " WHERE FIRMNUMBER = '" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + "'";
+                maincriteria = maincriteria + " WHERE FIRMNUMBER = '" + m_CurrUserObj.FirmNumber + "'";
                 dtret = m_DALInitconnection.Ld_Datatable(maincriteria);
                 lcErrormessage = m_DALInitconnection.gcErrormessage;
                 //is there an error?
@@ -385,7 +385,7 @@ namespace DAL
                     string tcString = string.Empty;
                     tcString += " SELECT DISTINCT BOID ,TRIM(HOLDERNAME) || ' -' || TRIM(HOLDERNAME2)||' -' ||TRIM(HOLDERNAME3)  AS HOLDERNAME, ";
                     tcString += " LOPNAME AS PLEDGEENAME,PLEDGEEBOID AS  BOID1,TRIM(MODE) MODE1 ,TRIM(APPTYPE) APPTYPE FROM PLEDGEINSTRUCTION  WITH(NOLOCK) ";
-                    tcString = tcString + " WHERE FIRMNUMBER = '" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + "' AND PLEDGEEBOID NOT LIKE 'IN304966%%' AND PLEDGEEBOID NOT LIKE 'IN3002064%' AND PLEDGEEBOID NOT LIKE 'IN30001632%' AND PLEDGEEBOID NOT LIKE 'IN300039354%' AND PLEDGEEBOID NOT LIKE 'IN303028%' AND PLEDGEEBOID NOT LIKE 'IN301558%'   ORDER BY HOLDERNAME  ASC ";
+                    tcString = tcString + " WHERE FIRMNUMBER = '" + m_CurrUserObj.FirmNumber + "' AND PLEDGEEBOID NOT LIKE 'IN304966%%' AND PLEDGEEBOID NOT LIKE 'IN3002064%' AND PLEDGEEBOID NOT LIKE 'IN30001632%' AND PLEDGEEBOID NOT LIKE 'IN300039354%' AND PLEDGEEBOID NOT LIKE 'IN303028%' AND PLEDGEEBOID NOT LIKE 'IN301558%'   ORDER BY HOLDERNAME  ASC ";
 
                     dtret = m_DALInitconnection.Ld_Datatable(tcString);
                 }
@@ -394,7 +394,7 @@ namespace DAL
                     string tcString = string.Empty;
                     tcString += " SELECT DISTINCT BOID ,TRIM(HOLDERNAME) || ' -' || TRIM(HOLDERNAME2)||' -' ||TRIM(HOLDERNAME3)  AS HOLDERNAME, ";
                     tcString += " LOPNAME AS PLEDGERNAME , PLEDGEEBOID AS BOID1 ,TRIM(MODE) MODE , TRIM(APPTYPE) APPTYPE FROM PLEDGEINSTRUCTION  WITH(NOLOCK) ";
-                    tcString = tcString + " WHERE FIRMNUMBER = '" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + "' AND ( SUBSTRING(PLEDGEEBOID,1,8) ='IN304966' OR SUBSTRING(PLEDGEEBOID,1,9) ='IN3002064' OR SUBSTRING(PLEDGEEBOID,1,10) ='IN30001632' OR SUBSTRING(PLEDGEEBOID,1,11) ='IN300039354'  OR SUBSTRING(PLEDGEEBOID,1,8) ='IN303028' OR SUBSTRING(PLEDGEEBOID,1,8) ='IN301558')   ORDER BY HOLDERNAME  ASC ";
+                    tcString = tcString + " WHERE FIRMNUMBER = '" + m_CurrUserObj.FirmNumber + "' AND ( SUBSTRING(PLEDGEEBOID,1,8) ='IN304966' OR SUBSTRING(PLEDGEEBOID,1,9) ='IN3002064' OR SUBSTRING(PLEDGEEBOID,1,10) ='IN30001632' OR SUBSTRING(PLEDGEEBOID,1,11) ='IN300039354'  OR SUBSTRING(PLEDGEEBOID,1,8) ='IN303028' OR SUBSTRING(PLEDGEEBOID,1,8) ='IN301558')   ORDER BY HOLDERNAME  ASC ";
 
                     dtret = m_DALInitconnection.Ld_Datatable(tcString);
                 }
@@ -402,7 +402,7 @@ namespace DAL
                 {
                     string tcString = string.Empty;
                     tcString = " SELECT DISTINCT TRIM(BOID) BOID   ,TRIM(HOLDERNAME) || '-'||TRIM(HOLDERNAME2)||'-'||TRIM(HOLDERNAME3)    AS HOLDERNAME,LOPNAME , TRIM(LOPID) AS BOID1, TRIM(MODE) MODE, TRIM(APPTYPE) APPTYPE FROM PLEDGE ";
-                    tcString = tcString + " WHERE FIRMNUMBER = '" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + "'";
+                    tcString = tcString + " WHERE FIRMNUMBER = '" + m_CurrUserObj.FirmNumber + "'";
                     if (string.IsNullOrWhiteSpace(tcstring) == false)
                         tcString = tcString + tcstring;
                     if (tcMainstring != "6666")
@@ -446,12 +446,12 @@ namespace DAL
                     sbSqlQuery.AppendLine("THEN 9");
                     sbSqlQuery.AppendLine("ELSE LENGTH(RTRIM(CST)) - 8");
                     sbSqlQuery.AppendLine("END) =");
-                    sbSqlQuery.AppendLine(string.Format("'{2}' AND RIGHT(RTRIM(CST), LENGTH('{1}')) = '{1}' AND FIRMNUMBER = '{0}'", c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber, boId, dpId));
+                    sbSqlQuery.AppendLine(string.Format("'{2}' AND RIGHT(RTRIM(CST), LENGTH('{1}')) = '{1}' AND FIRMNUMBER = '{0}'", m_CurrUserObj.FirmNumber, boId, dpId));
                 }
                 else
                 {
                     sbSqlQuery.AppendLine("SELECT * FROM DPDETAILS WITH(NOLOCK)");
-                    sbSqlQuery.AppendLine(string.Format("WHERE FIRMNUMBER = '{0}' ", c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber));
+                    sbSqlQuery.AppendLine(string.Format("WHERE FIRMNUMBER = '{0}' ", m_CurrUserObj.FirmNumber));
                 }
 
                 DbCommand dbCommandWrapper = null;
@@ -482,7 +482,7 @@ namespace DAL
                 tcString += " SELECT CHEQUENUMBER FROM BANKHEADER WITH(NOLOCK) ";
                 tcString += " WHERE MEMORANDUMTYPE = 'BP' ";
                 tcString += " AND CHEQUENUMBER IS NOT NULL ";
-                tcString = tcString + " AND FIRMNUMBER = '" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + "' AND CLIENTCODE='" + EscapeSqlValue(ClientCode) + "' AND SERIESTAG ='" + EscapeSqlValue(SeriesTag) + "' AND FINYEAR = '" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear.Substring(0, 4) + "'";
+                tcString = tcString + " AND FIRMNUMBER = '" + m_CurrUserObj.FirmNumber + "' AND CLIENTCODE='" + EscapeSqlValue(ClientCode) + "' AND SERIESTAG ='" + EscapeSqlValue(SeriesTag) + "' AND FINYEAR = '" + m_CurrUserObj.FinancialYear.Substring(0, 4) + "'";
 
 
 
@@ -506,18 +506,18 @@ namespace DAL
             try
             {
 
-                string lcFinyear = c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear; 
-                if (!string.IsNullOrWhiteSpace(tcPreFinYear) && tcPreFinYear!= c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear)
+                string lcFinyear = m_CurrUserObj.FinancialYear; 
+                if (!string.IsNullOrWhiteSpace(tcPreFinYear) && tcPreFinYear!= m_CurrUserObj.FinancialYear)
                 {
-                    c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear = tcPreFinYear;
-                    DBConnection.Initconnection(c8d82dc5e96f52d45aaaf5c7a133f39ac, m_DALInitconnection, "");
+                    m_CurrUserObj.FinancialYear = tcPreFinYear;
+                    DBConnection.Initconnection(m_CurrUserObj, m_DALInitconnection, "");
                 }
                 dtret = new DataTable();
                 Ldcommon.ldclasslibrary loClass = new Ldcommon.ldclasslibrary();
                   
                 dtret = loClass.getClientlisttable(tnAngleselection, tnDatasessionid, tcDbfalias, tcOrdercriteria, tcMainstring, tcSubstring, tcBackend, m_DALInitconnection);
                 m_DALInitconnection.gcFinancialyear = lcFinyear;
-                c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear = lcFinyear;
+                m_CurrUserObj.FinancialYear = lcFinyear;
 
                 lcErrormessage = m_DALInitconnection.gcErrormessage;
                 //is there an error?

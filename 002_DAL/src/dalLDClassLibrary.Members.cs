@@ -94,7 +94,7 @@ namespace DAL
                 {
                     loCmd.CommandText = "Select NCCLPOSTING from MyFirmSoftwareBehaviour Where FirmNumber = :firm";
                     loCmd.BindByName = true;
-                    loCmd.Parameters.Add("firm", c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber ?? "");
+                    loCmd.Parameters.Add("firm", m_CurrUserObj.FirmNumber ?? "");
                     object loValue = loCmd.ExecuteScalar();
                     return loValue == null || loValue == DBNull.Value ? 0 : Convert.ToInt32(loValue);
                 }
@@ -108,7 +108,7 @@ namespace DAL
         /// <summary>The firm's behaviour settings (firm type, user, address, brokerage method, ...).</summary>
         public DataTable GetFirmbehaviour()
         {
-            return ProcedureTable("GetFirmbehaviour", "tcFirmnumber", c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber);
+            return ProcedureTable("GetFirmbehaviour", "tcFirmnumber", m_CurrUserObj.FirmNumber);
         }
 
         /// <summary>The client groups (GROUPDESC, ...) by the angle, code and conditions given.</summary>
@@ -136,7 +136,7 @@ namespace DAL
         /// <summary>The receipt purpose codes.</summary>
         public DataTable getrecpurposecode()
         {
-            return ProcedureTable("getrecpurposecode", "tcFirmnumber", c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber);
+            return ProcedureTable("getrecpurposecode", "tcFirmnumber", m_CurrUserObj.FirmNumber);
         }
 
         /// <summary>The service tax payable on the charges named, between the two dates.</summary>

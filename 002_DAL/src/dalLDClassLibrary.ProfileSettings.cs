@@ -24,7 +24,7 @@ namespace DAL
                 OracleCommand cmd = null;
                 cmd = new OracleCommand(lcSP, loConn.gcConn);
                 cmd.BindByName = true;
-                cmd.Parameters.Add(new OracleParameter("cfcode", (object)c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName ?? DBNull.Value));
+                cmd.Parameters.Add(new OracleParameter("cfcode", (object)m_CurrUserObj.UserName ?? DBNull.Value));
                 cmd.Parameters.Add(new OracleParameter("nreportcode", (object)layout.NReportCode ?? DBNull.Value));
                 cmd.Parameters.Add(new OracleParameter("clayoutname", (object)layout.LayoutName ?? DBNull.Value));
                 cmd.Parameters.Add(new OracleParameter("csoftwaretype", (object)layout.cSoftwaretype ?? DBNull.Value));
@@ -68,8 +68,8 @@ namespace DAL
                 Dt = new DataTable();
                 string lcsp = "sp_contractnet ";
 
-                lcsp += "'" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + "',";
-                lcsp += "'" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear + "',";
+                lcsp += "'" + m_CurrUserObj.FirmNumber + "',";
+                lcsp += "'" + m_CurrUserObj.FinancialYear + "',";
                 lcsp += "'" + EscapeSqlLiteral(icexchcode) + "','" + EscapeSqlLiteral(icexchangeoperation) + "',";
                 lcsp += "'" + EscapeSqlLiteral(icbooktypecode) + "'," + inproductcode + ",'" + EscapeSqlLiteral(icclientcode) + "',";
                 lcsp += "'" + EscapeSqlLiteral(icinternalclientcode) + "','" + EscapeSqlLiteral(icscripcode) + "','" + idtransactiondate.ToString("yyyy/MM/dd") + "',";
@@ -92,8 +92,8 @@ namespace DAL
             try
             {
                 string lcSP = "select cfirm,clogo  from up_firmmaster where cfirm='" + EscapeSqlLiteral(lcFirmNumber) + "'";
-                string con = DBConnection.Initconnection(c8d82dc5e96f52d45aaaf5c7a133f39ac, loConn, "");
-                DataTable Dt = new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).LD_DataTable(lcSP, true);
+                string con = DBConnection.Initconnection(m_CurrUserObj, loConn, "");
+                DataTable Dt = new dalLDClassLibrary(m_CurrUserObj).LD_DataTable(lcSP, true);
                 lcErrormessage = loConn.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrormessage))
                     throw new Exception(lcErrormessage);
@@ -123,7 +123,7 @@ namespace DAL
                     Rows = InsertProfileSettingDetails();
                     if (Rows == 1)
                     {
-                        string con = DBConnection.Initconnection(c8d82dc5e96f52d45aaaf5c7a133f39ac, loConn, "");
+                        string con = DBConnection.Initconnection(m_CurrUserObj, loConn, "");
                         Dt = getSettingDetails();
                     }
                 }
@@ -144,8 +144,8 @@ namespace DAL
             {
                 lcSP = "select csoftwaretype,cstatus,ctradesymbol,ctradeseries about_desc,cuserprofile,cbranch_code advancesall";
                 lcSP = lcSP + ",ccolumnname cbillingmethod,clanguage cclient,cdepository cinstrument,cDormantClient cexchange  from up_profilesetting";
-                lcSP = lcSP + " where cfirmnumber='" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + "'";
-                lcSP = lcSP + " and cusername='" + c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName + "'";
+                lcSP = lcSP + " where cfirmnumber='" + m_CurrUserObj.FirmNumber + "'";
+                lcSP = lcSP + " and cusername='" + m_CurrUserObj.UserName + "'";
 
                 Dt = loConn.Ld_Datatable(lcSP);
                 string lcErrorM = loConn.gcErrormessage;
@@ -165,13 +165,13 @@ namespace DAL
             DbCommand loCmd = null;
             try
             {
-                currentDatabase = DBHelper.GetDatabase(c8d82dc5e96f52d45aaaf5c7a133f39ac);
+                currentDatabase = DBHelper.GetDatabase(m_CurrUserObj);
                 lcSP = "insert into up_profilesetting(csoftwaretype,cstatus,ctradesymbol,ctradeseries,cgroup,cuserprofile ";
                 lcSP = lcSP + " ,cbranch_code,ccolumnname,creportname,clanguage,cdepository,cDiskDepository,cDormantClient                                                                                                            ,cfirmnumber,cusername,cnoldforglcode,cmemberbrokercode,cprdlist,ccolor_code,cfoliobillmethod,cfoliobilltype,cfolioglcode                                                                                                         ,cnopgroup,lncopies,cvoucherprinteroption,cvoucherprinter,cvoucherpreviewoption,COBSubjectCode,COBTurnoverCode,COBSubSubjectCode                                                                                                        ,OBGLCode)                                                                                                                                                                                                           ";
                 lcSP = lcSP + " values(:0,:1,:2,:3,:4,:5,                                                                                                                                                                            ";
                 lcSP = lcSP + " :6,:7,:8,:9,:10,:11,:12";
-                lcSP = lcSP + " ,'" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + "',";
-                lcSP = lcSP + "'" + c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName + "',";
+                lcSP = lcSP + " ,'" + m_CurrUserObj.FirmNumber + "',";
+                lcSP = lcSP + "'" + m_CurrUserObj.UserName + "',";
                 lcSP = lcSP + " :15,:16,:17,:18,:19,:20,:21                                                                                                                                                                     ";
                 lcSP = lcSP + " ,:22,:23,:24,:25,:26,:27,:28,:29,:30                                                                                                                                                                      ";
                 lcSP = lcSP + " )                                                                                                                                                                        ";
@@ -202,7 +202,7 @@ namespace DAL
                 lcSP = lcSP + ", cSignAuth2 , BILLSIGNATORYNAME2 , BILLSIGNATORYDESIGNATION2  , CSHORTNAME  ,cmsbcode,cdpid,cclidp,ccmbid";
                 lcSP = lcSP + " ,cmcxcode,caltcode,cncdexcode";
                 lcSP = lcSP + "  FROM UP_FIRMMASTER  ";                
-                lcSP = lcSP + "  where cfirm='" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + "'";
+                lcSP = lcSP + "  where cfirm='" + m_CurrUserObj.FirmNumber + "'";
 
                 Dt = loConn.Ld_Datatable(lcSP);
                 lcErrormessage = loConn.gcErrormessage;
@@ -223,10 +223,10 @@ namespace DAL
             try
             {
                 lcSP = "select CFIRM,cleadbank,cbanks from up_firmmaster";
-                lcSP = lcSP + " where cfirm='" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + "'";
+                lcSP = lcSP + " where cfirm='" + m_CurrUserObj.FirmNumber + "'";
                 lcSP = lcSP + " union all";
                 lcSP = lcSP + " select CFIRM,cleadbank,cbanks from up_firmmaster ";
-                lcSP = lcSP + " where cfirm='" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + "'";
+                lcSP = lcSP + " where cfirm='" + m_CurrUserObj.FirmNumber + "'";
                 lcSP = lcSP + " and cleadbank not in (select cleadbank from up_firmmaster where BEXIT ='0' )  and bexit ='0' ";
                 lcSP = lcSP + " and cleadbank not in (select cpaybank  from tc_chequetracker where cseries = '" + EscapeSqlLiteral(DefaultSeries) + "'";
                 lcSP = lcSP + "           and bexit ='0' and bcancel = '0' )";

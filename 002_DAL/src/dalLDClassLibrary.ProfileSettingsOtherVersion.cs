@@ -39,7 +39,7 @@ namespace DAL
                 Command.BindByName = true;
                 // Null values go to Oracle as DBNull. A NULL compared with = in the WHERE clause
                 // matches no row, so a null key ends in the error message, not an exception.
-                Command.Parameters.Add("noperatorcode", (object)c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName ?? DBNull.Value);
+                Command.Parameters.Add("noperatorcode", (object)m_CurrUserObj.UserName ?? DBNull.Value);
                 Command.Parameters.Add("nreportcode", (object)layout.NReportCode ?? DBNull.Value);
                 Command.Parameters.Add("clayoutname", (object)layout.LayoutName ?? DBNull.Value);
                 Command.Parameters.Add("csoftwaretype", (object)layout.cSoftwaretype ?? DBNull.Value);
@@ -108,8 +108,8 @@ namespace DAL
                 // Arguments are passed by position, so their order here has to follow the
                 // parameters of fn_getclientnetrate. Text arguments are quote-escaped; the product
                 // code, rates and quantity go in unquoted.
-                sqlSelect = "select * from table(fn_getclientnetrate('" +  c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + "'";
-                sqlSelect = sqlSelect + ",'" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear + "'";
+                sqlSelect = "select * from table(fn_getclientnetrate('" +  m_CurrUserObj.FirmNumber + "'";
+                sqlSelect = sqlSelect + ",'" + m_CurrUserObj.FinancialYear + "'";
                 sqlSelect = sqlSelect + ",'" + EscapeSqlText(icexchcode) + "'" + ",'" + EscapeSqlText(icexchangeoperation) + "'";
                 sqlSelect = sqlSelect + ",'" + EscapeSqlText(icbooktypecode) + "'" + "," + inproductcode;
                 sqlSelect = sqlSelect + ",'" + EscapeSqlText(icclientcode) + "'";
@@ -146,8 +146,8 @@ namespace DAL
                 // The firm number is checked as a number before it enters the SQL; non-numeric
                 // input throws ArgumentException and no query runs.
                 string strSQL = "select Companylogolocation from ALDERIA_PROFILE.FIRMCREATIONMASTER where FIRMNUMBER = " + NumericSqlLiteral(lcFirmNumber);
-                string sqlConnection = DBConnection.Initconnection(c8d82dc5e96f52d45aaaf5c7a133f39ac, m_DALInitconnection, "");
-                DataTable dtRet = new DAL.dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).LD_DataTable(strSQL, true);
+                string sqlConnection = DBConnection.Initconnection(m_CurrUserObj, m_DALInitconnection, "");
+                DataTable dtRet = new DAL.dalLDClassLibrary(m_CurrUserObj).LD_DataTable(strSQL, true);
 
                 lcErrormessage = m_DALInitconnection.gcErrormessage;
 
@@ -193,7 +193,7 @@ namespace DAL
                     {
                         // Both the read and the insert kill the connection in their finally
                         // blocks, so it has to be opened again before the second read.
-                        string sqlConnection = DBConnection.Initconnection(c8d82dc5e96f52d45aaaf5c7a133f39ac, m_DALInitconnection, "");
+                        string sqlConnection = DBConnection.Initconnection(m_CurrUserObj, m_DALInitconnection, "");
                         dt = getProfileSettingData();
                     }                   
 
@@ -226,7 +226,7 @@ namespace DAL
                 strSqlPrfl = strSqlPrfl + "              LEFT OUTER JOIN ALDERIA_PROFILE.USERPROFILESETTING U                                 ";
                 strSqlPrfl = strSqlPrfl + "              ON F.FIRMNUMBER=U.FIRMNUMBER                                                ";
                 // The user name is quote-escaped; the firm number goes in unquoted.
-                strSqlPrfl = strSqlPrfl + "    WHERE F.FIRMNUMBER = " + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + " AND U.USERNAME='" + EscapeSqlText(c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName) + "'";
+                strSqlPrfl = strSqlPrfl + "    WHERE F.FIRMNUMBER = " + m_CurrUserObj.FirmNumber + " AND U.USERNAME='" + EscapeSqlText(m_CurrUserObj.UserName) + "'";
                 dtProfile = m_DALInitconnection.Ld_Datatable(strSqlPrfl);
 
                 string profileError = m_DALInitconnection.gcErrormessage;
@@ -279,8 +279,8 @@ namespace DAL
                                                           DPORVALIDATIONDATE) 
                                                           VALUES(";
 
-                lcSQLStr = lcSQLStr + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + ",";
-                lcSQLStr = lcSQLStr + "'" + EscapeSqlText(c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName) + "',";
+                lcSQLStr = lcSQLStr + m_CurrUserObj.FirmNumber + ",";
+                lcSQLStr = lcSQLStr + "'" + EscapeSqlText(m_CurrUserObj.UserName) + "',";
 
                 // Oracle stores an empty string literal as NULL, so each '' here leaves its column
                 // NULL.
@@ -303,7 +303,7 @@ namespace DAL
                 lcSQLStr = lcSQLStr + "to_date('31-jan-2021')";
                 lcSQLStr = lcSQLStr + " " + ")";
 
-                currentDatabase = DBHelper.GetDatabase(c8d82dc5e96f52d45aaaf5c7a133f39ac);
+                currentDatabase = DBHelper.GetDatabase(m_CurrUserObj);
                 command = currentDatabase.GetSqlStringCommand(lcSQLStr);
                 DBHelper.AddCursor(ref command, "CUR_OUT");
 
@@ -387,7 +387,7 @@ namespace DAL
                                                           CSIGNFILENAME, 
                                                           COMPANYTITLE, 
                                                           COMPANYLOGOLOCATION 
-                                       FROM ALDERIA_PROFILE.FIRMCREATIONMASTER F where firmnumber=" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + "";
+                                       FROM ALDERIA_PROFILE.FIRMCREATIONMASTER F where firmnumber=" + m_CurrUserObj.FirmNumber + "";
 
                 dt = m_DALInitconnection.Ld_Datatable(strSqlStmt);
                 lcErrormessage = m_DALInitconnection.gcErrormessage;
@@ -437,7 +437,7 @@ namespace DAL
                 // The flag column name is built from BankMaster with an 'l' prefix here and a 'c'
                 // prefix in the second half.
                 strSQL = strSQL + @"              where l" + LDConstants.EntityMode.BankMaster + @"=1 AND NVL(lSta,' ') <> 'D')";
-                strSQL = strSQL + @"       WHERE FIRMNUMBER = " + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + "";
+                strSQL = strSQL + @"       WHERE FIRMNUMBER = " + m_CurrUserObj.FirmNumber + "";
                 // UNION merges banks from accountmaster and the entity table and drops rows that
                 // are identical in every column.
                 strSQL = strSQL + @" union ";
@@ -463,7 +463,7 @@ namespace DAL
                 strSQL = strSQL + @"                       When " + defaultSeries + "=7 Then SearchCode  else '' End as CDEFAULTBANKCODE ";
                 strSQL = strSQL + @"             FROM " + LDConstants.Schemaname.BLRCommon + ".entity";
                 strSQL = strSQL + @"              where c" + LDConstants.EntityMode.BankMaster + @"=1 AND NVL(lSta,' ') <> 'D')";
-                strSQL = strSQL + @"       WHERE FIRMNUMBER = " + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + "";
+                strSQL = strSQL + @"       WHERE FIRMNUMBER = " + m_CurrUserObj.FirmNumber + "";
                 // This ORDER BY closes the whole union, so both halves are sorted together by
                 // label.
                 strSQL = strSQL + @"       order by DEFAULTLABEL)";

@@ -11,13 +11,13 @@ namespace DAL
     /// </summary>
     public partial class dalLDClassLibrary : DalDispose
     {
-        private modUser c8d82dc5e96f52d45aaaf5c7a133f39ac;
+        private modUser m_CurrUserObj;
         private ldclasslibrary m_DALInitconnection;
         private string lcErrormessage = string.Empty;
 
         public dalLDClassLibrary(modUser vCurrUserObj)
         {
-            c8d82dc5e96f52d45aaaf5c7a133f39ac = vCurrUserObj;
+            m_CurrUserObj = vCurrUserObj;
             m_DALInitconnection = new ldclasslibrary();
             DBConnection.Initconnection(vCurrUserObj, m_DALInitconnection, "");
         }
@@ -62,8 +62,8 @@ namespace DAL
                 {
                     loCmd.CommandText = "Insert into OPTIONHISTORY values (SYSDATE,USER,:firm,:usr,:mainmenu,:menu,:aspid,:ip,:operation,'')";
                     loCmd.BindByName = true;
-                    loCmd.Parameters.Add("firm", c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber ?? "");
-                    loCmd.Parameters.Add("usr", (c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName ?? "").ToUpper());
+                    loCmd.Parameters.Add("firm", m_CurrUserObj.FirmNumber ?? "");
+                    loCmd.Parameters.Add("usr", (m_CurrUserObj.UserName ?? "").ToUpper());
                     loCmd.Parameters.Add("mainmenu", MainMenu ?? "");
                     loCmd.Parameters.Add("menu", MenuName ?? "");
                     loCmd.Parameters.Add("aspid", nAspUniqueid);
@@ -82,17 +82,17 @@ namespace DAL
         /// <summary>The user, under the names some pieces read it by.</summary>
         private modUser gobjUser
         {
-            get { return c8d82dc5e96f52d45aaaf5c7a133f39ac; }
+            get { return m_CurrUserObj; }
         }
 
         private modUser moUser
         {
-            get { return c8d82dc5e96f52d45aaaf5c7a133f39ac; }
+            get { return m_CurrUserObj; }
         }
 
         private modUser oUser
         {
-            get { return c8d82dc5e96f52d45aaaf5c7a133f39ac; }
+            get { return m_CurrUserObj; }
         }
 
         /// <summary>The session library object, under the names some pieces read it by.</summary>

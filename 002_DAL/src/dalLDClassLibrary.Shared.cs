@@ -16,7 +16,7 @@ namespace DAL
 
         private Database currentDatabase
         {
-            get { return _currentDatabase ?? (_currentDatabase = DBHelper.GetDatabase(c8d82dc5e96f52d45aaaf5c7a133f39ac)); }
+            get { return _currentDatabase ?? (_currentDatabase = DBHelper.GetDatabase(m_CurrUserObj)); }
             set { _currentDatabase = value; }
         }
 

@@ -69,74 +69,74 @@ namespace DAL
                         // This routine gets only ten parameters, while the other two get the full
                         // set; a parameter added here must also exist in this routine's signature
                         // or the call fails at run time.
-                        dbCommand = c2cad03c5b8e896a91f6ea4e15014b294.GetStoredProcCommand("p_TurnoverBrok_New");
+                        dbCommand = mvarDB.GetStoredProcCommand("p_TurnoverBrok_New");
 
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_FIRMNO", DbType.String, this._CurrentUser.FirmNumber);
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_FIN_YEAR", DbType.String, this._CurrentUser.FinancialYear);
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_EXCSEGCODE", DbType.String, objBillDataGenerationEntity.ExchangeName);
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_BOOK_TYPE", DbType.String, objBillDataGenerationEntity.BookType);
+                        mvarDB.AddInParameter(dbCommand, "@P_FIRMNO", DbType.String, this._CurrentUser.FirmNumber);
+                        mvarDB.AddInParameter(dbCommand, "@P_FIN_YEAR", DbType.String, this._CurrentUser.FinancialYear);
+                        mvarDB.AddInParameter(dbCommand, "@P_EXCSEGCODE", DbType.String, objBillDataGenerationEntity.ExchangeName);
+                        mvarDB.AddInParameter(dbCommand, "@P_BOOK_TYPE", DbType.String, objBillDataGenerationEntity.BookType);
                         // The routine receives the market group code under the settlement caption
                         // parameter name.
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_SETT_NO_CAPTION", DbType.String, objBillDataGenerationEntity.GroupCode);
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_SETT_NO", DbType.Int32, objBillDataGenerationEntity.Settlement);
+                        mvarDB.AddInParameter(dbCommand, "@P_SETT_NO_CAPTION", DbType.String, objBillDataGenerationEntity.GroupCode);
+                        mvarDB.AddInParameter(dbCommand, "@P_SETT_NO", DbType.Int32, objBillDataGenerationEntity.Settlement);
                         // The period start date is bound as the bill date.
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_BILLDATE", DbType.DateTime, objBillDataGenerationEntity.FromDate);
+                        mvarDB.AddInParameter(dbCommand, "@P_BILLDATE", DbType.DateTime, objBillDataGenerationEntity.FromDate);
 
                         // The routine takes the option pre-check as an integer, so true becomes 1
                         // and false becomes 0.
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@POTIONPRECHECK", DbType.Int32, objBillDataGenerationEntity.OptionPreCheck ? 1 : 0);
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_REVERSEFLAG", DbType.Int32, p_Date_WiseBrok);
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_CHKPROVISIONBROKRATE", DbType.Int32, p_CheckChargedBrok);
-                        c2cad03c5b8e896a91f6ea4e15014b294.ExecuteNonQuery(dbCommand);
+                        mvarDB.AddInParameter(dbCommand, "@POTIONPRECHECK", DbType.Int32, objBillDataGenerationEntity.OptionPreCheck ? 1 : 0);
+                        mvarDB.AddInParameter(dbCommand, "@P_REVERSEFLAG", DbType.Int32, p_Date_WiseBrok);
+                        mvarDB.AddInParameter(dbCommand, "@P_CHKPROVISIONBROKRATE", DbType.Int32, p_CheckChargedBrok);
+                        mvarDB.ExecuteNonQuery(dbCommand);
 
                         strReturn = "True";
 
                     }
                     else
                     {
-                        dbCommand = c2cad03c5b8e896a91f6ea4e15014b294.GetStoredProcCommand("P_TurnoverBrok");
+                        dbCommand = mvarDB.GetStoredProcCommand("P_TurnoverBrok");
 
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_FIRMNO", DbType.String, this._CurrentUser.FirmNumber);
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_FIN_YEAR", DbType.String, this._CurrentUser.FinancialYear);
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_EXCSEGCODE", DbType.String, objBillDataGenerationEntity.ExchangeName);
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_BOOK_TYPE", DbType.String, objBillDataGenerationEntity.BookType);
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_SETT_NO_CAPTION", DbType.String, objBillDataGenerationEntity.GroupCode);
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_SETT_NO", DbType.Int32, objBillDataGenerationEntity.Settlement);
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_BILLDATE", DbType.DateTime, objBillDataGenerationEntity.FromDate);
+                        mvarDB.AddInParameter(dbCommand, "@P_FIRMNO", DbType.String, this._CurrentUser.FirmNumber);
+                        mvarDB.AddInParameter(dbCommand, "@P_FIN_YEAR", DbType.String, this._CurrentUser.FinancialYear);
+                        mvarDB.AddInParameter(dbCommand, "@P_EXCSEGCODE", DbType.String, objBillDataGenerationEntity.ExchangeName);
+                        mvarDB.AddInParameter(dbCommand, "@P_BOOK_TYPE", DbType.String, objBillDataGenerationEntity.BookType);
+                        mvarDB.AddInParameter(dbCommand, "@P_SETT_NO_CAPTION", DbType.String, objBillDataGenerationEntity.GroupCode);
+                        mvarDB.AddInParameter(dbCommand, "@P_SETT_NO", DbType.Int32, objBillDataGenerationEntity.Settlement);
+                        mvarDB.AddInParameter(dbCommand, "@P_BILLDATE", DbType.DateTime, objBillDataGenerationEntity.FromDate);
 
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@POTIONPRECHECK", DbType.Int32, objBillDataGenerationEntity.OptionPreCheck ? 1 : 0);
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_REVERSEFLAG", DbType.Int32, p_Date_WiseBrok);
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_CHKPROVISIONBROKRATE", DbType.Int32, p_CheckChargedBrok);
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_SEPARERATEBROKFLAG", DbType.Int32, p_SeparateSettBrok);
+                        mvarDB.AddInParameter(dbCommand, "@POTIONPRECHECK", DbType.Int32, objBillDataGenerationEntity.OptionPreCheck ? 1 : 0);
+                        mvarDB.AddInParameter(dbCommand, "@P_REVERSEFLAG", DbType.Int32, p_Date_WiseBrok);
+                        mvarDB.AddInParameter(dbCommand, "@P_CHKPROVISIONBROKRATE", DbType.Int32, p_CheckChargedBrok);
+                        mvarDB.AddInParameter(dbCommand, "@P_SEPARERATEBROKFLAG", DbType.Int32, p_SeparateSettBrok);
 
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_SEATEXCEPTION", DbType.Int32, p_SeatException);
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_STRPCODE1", DbType.String, p_StrPCODE);
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_STRPCODE1_NEW", DbType.String, p_StrPCODE1);
+                        mvarDB.AddInParameter(dbCommand, "@P_SEATEXCEPTION", DbType.Int32, p_SeatException);
+                        mvarDB.AddInParameter(dbCommand, "@P_STRPCODE1", DbType.String, p_StrPCODE);
+                        mvarDB.AddInParameter(dbCommand, "@P_STRPCODE1_NEW", DbType.String, p_StrPCODE1);
 
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_GSTTAXEXCEPTION", DbType.Int32, p_TradeSubCategoryException);
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_GSTTAXTRADINGCODE", DbType.String, p_GsttaxTradingCode);
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_GSTTAXMASTERCODE", DbType.String, p_GsttaxMasterCode);
+                        mvarDB.AddInParameter(dbCommand, "@P_GSTTAXEXCEPTION", DbType.Int32, p_TradeSubCategoryException);
+                        mvarDB.AddInParameter(dbCommand, "@P_GSTTAXTRADINGCODE", DbType.String, p_GsttaxTradingCode);
+                        mvarDB.AddInParameter(dbCommand, "@P_GSTTAXMASTERCODE", DbType.String, p_GsttaxMasterCode);
 
 
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_GSTPCLIENT", DbType.Int32, _GSTPclient);
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_DEBIT_NARRATION", DbType.String, p_StrPCODE_1);
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_CREDIT_NARRATION", DbType.String, p_StrPCODE1_1);
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_CONTRACTCONSTEXCEPTION", DbType.Int32, _getContractConstituent);
+                        mvarDB.AddInParameter(dbCommand, "@P_GSTPCLIENT", DbType.Int32, _GSTPclient);
+                        mvarDB.AddInParameter(dbCommand, "@P_DEBIT_NARRATION", DbType.String, p_StrPCODE_1);
+                        mvarDB.AddInParameter(dbCommand, "@P_CREDIT_NARRATION", DbType.String, p_StrPCODE1_1);
+                        mvarDB.AddInParameter(dbCommand, "@P_CONTRACTCONSTEXCEPTION", DbType.Int32, _getContractConstituent);
 
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_CONVERTED_TEST", DbType.Int32, 0);
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_ACCCODE_FOR_TEST", DbType.Int32, 0);
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_ACCCODE_FOR_MAINBILL", DbType.String, "");
+                        mvarDB.AddInParameter(dbCommand, "@P_CONVERTED_TEST", DbType.Int32, 0);
+                        mvarDB.AddInParameter(dbCommand, "@P_ACCCODE_FOR_TEST", DbType.Int32, 0);
+                        mvarDB.AddInParameter(dbCommand, "@P_ACCCODE_FOR_MAINBILL", DbType.String, "");
 
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@_GSTINTYPE", DbType.Int32, 0);
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@_GSTINURL", DbType.String, "");
+                        mvarDB.AddInParameter(dbCommand, "@_GSTINTYPE", DbType.Int32, 0);
+                        mvarDB.AddInParameter(dbCommand, "@_GSTINURL", DbType.String, "");
 
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@_SPLITTRADE_SCRIP", DbType.Int32, 0);
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@_SPLITTRADE_EXCSEGCODE", DbType.String, "");
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@_GSTINCODE", DbType.String, "");
+                        mvarDB.AddInParameter(dbCommand, "@_SPLITTRADE_SCRIP", DbType.Int32, 0);
+                        mvarDB.AddInParameter(dbCommand, "@_SPLITTRADE_EXCSEGCODE", DbType.String, "");
+                        mvarDB.AddInParameter(dbCommand, "@_GSTINCODE", DbType.String, "");
 
                         // The affected-row count is not checked, so a run that touches zero rows
                         // still reports "True".
-                        int returnValue = c2cad03c5b8e896a91f6ea4e15014b294.ExecuteNonQuery(dbCommand);
+                        int returnValue = mvarDB.ExecuteNonQuery(dbCommand);
 
                         strReturn = "True";
                     }
@@ -145,51 +145,51 @@ namespace DAL
                 {
                     // NSEEQUITY, BSEEQUITY, MCX and BFO always use this routine, whatever the firm
                     // setting.
-                    dbCommand = c2cad03c5b8e896a91f6ea4e15014b294.GetStoredProcCommand("p_TurnoverBrok_New_Equity");
+                    dbCommand = mvarDB.GetStoredProcCommand("p_TurnoverBrok_New_Equity");
 
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_FIRMNO", DbType.String, this._CurrentUser.FirmNumber);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_FIN_YEAR", DbType.String, this._CurrentUser.FinancialYear);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_EXCSEGCODE", DbType.String, objBillDataGenerationEntity.ExchangeName);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_BOOK_TYPE", DbType.String, objBillDataGenerationEntity.BookType);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_SETT_NO_CAPTION", DbType.String, objBillDataGenerationEntity.GroupCode);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_SETT_NO", DbType.Int32, objBillDataGenerationEntity.Settlement);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_BILLDATE", DbType.DateTime, objBillDataGenerationEntity.FromDate);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@POTIONPRECHECK", DbType.Int32, objBillDataGenerationEntity.OptionPreCheck ? 1 : 0);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_REVERSEFLAG", DbType.Int32, p_Date_WiseBrok);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_CHKPROVISIONBROKRATE", DbType.Int32, p_CheckChargedBrok);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_SEPARERATEBROKFLAG", DbType.Int32, p_SeparateSettBrok);
+                    mvarDB.AddInParameter(dbCommand, "@P_FIRMNO", DbType.String, this._CurrentUser.FirmNumber);
+                    mvarDB.AddInParameter(dbCommand, "@P_FIN_YEAR", DbType.String, this._CurrentUser.FinancialYear);
+                    mvarDB.AddInParameter(dbCommand, "@P_EXCSEGCODE", DbType.String, objBillDataGenerationEntity.ExchangeName);
+                    mvarDB.AddInParameter(dbCommand, "@P_BOOK_TYPE", DbType.String, objBillDataGenerationEntity.BookType);
+                    mvarDB.AddInParameter(dbCommand, "@P_SETT_NO_CAPTION", DbType.String, objBillDataGenerationEntity.GroupCode);
+                    mvarDB.AddInParameter(dbCommand, "@P_SETT_NO", DbType.Int32, objBillDataGenerationEntity.Settlement);
+                    mvarDB.AddInParameter(dbCommand, "@P_BILLDATE", DbType.DateTime, objBillDataGenerationEntity.FromDate);
+                    mvarDB.AddInParameter(dbCommand, "@POTIONPRECHECK", DbType.Int32, objBillDataGenerationEntity.OptionPreCheck ? 1 : 0);
+                    mvarDB.AddInParameter(dbCommand, "@P_REVERSEFLAG", DbType.Int32, p_Date_WiseBrok);
+                    mvarDB.AddInParameter(dbCommand, "@P_CHKPROVISIONBROKRATE", DbType.Int32, p_CheckChargedBrok);
+                    mvarDB.AddInParameter(dbCommand, "@P_SEPARERATEBROKFLAG", DbType.Int32, p_SeparateSettBrok);
 
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_SEATEXCEPTION", DbType.Int32, p_SeatException);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_STRPCODE1", DbType.String, p_StrPCODE);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_STRPCODE1_NEW", DbType.String, p_StrPCODE1);
+                    mvarDB.AddInParameter(dbCommand, "@P_SEATEXCEPTION", DbType.Int32, p_SeatException);
+                    mvarDB.AddInParameter(dbCommand, "@P_STRPCODE1", DbType.String, p_StrPCODE);
+                    mvarDB.AddInParameter(dbCommand, "@P_STRPCODE1_NEW", DbType.String, p_StrPCODE1);
 
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_GSTTAXEXCEPTION", DbType.Int32, p_TradeSubCategoryException);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_GSTTAXTRADINGCODE", DbType.String, p_GsttaxTradingCode);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_GSTTAXMASTERCODE", DbType.String, p_GsttaxMasterCode);
+                    mvarDB.AddInParameter(dbCommand, "@P_GSTTAXEXCEPTION", DbType.Int32, p_TradeSubCategoryException);
+                    mvarDB.AddInParameter(dbCommand, "@P_GSTTAXTRADINGCODE", DbType.String, p_GsttaxTradingCode);
+                    mvarDB.AddInParameter(dbCommand, "@P_GSTTAXMASTERCODE", DbType.String, p_GsttaxMasterCode);
 
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_GSTPCLIENT", DbType.Int32, _GSTPclient);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_DEBIT_NARRATION", DbType.String, p_StrPCODE_1);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_CREDIT_NARRATION", DbType.String, p_StrPCODE1_1);
+                    mvarDB.AddInParameter(dbCommand, "@P_GSTPCLIENT", DbType.Int32, _GSTPclient);
+                    mvarDB.AddInParameter(dbCommand, "@P_DEBIT_NARRATION", DbType.String, p_StrPCODE_1);
+                    mvarDB.AddInParameter(dbCommand, "@P_CREDIT_NARRATION", DbType.String, p_StrPCODE1_1);
 
                     // Only the equity routine receives these trade-split values, in addition to
                     // the @_SPLITTRADE_ pair that every full-set call sends.
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_TRADESPLITSCRIP", DbType.Int32, _TradeSplitScripException);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_TRADESPLITEXCSEGCODE", DbType.String, _TradeSplitExchSegCode);
+                    mvarDB.AddInParameter(dbCommand, "@P_TRADESPLITSCRIP", DbType.Int32, _TradeSplitScripException);
+                    mvarDB.AddInParameter(dbCommand, "@P_TRADESPLITEXCSEGCODE", DbType.String, _TradeSplitExchSegCode);
 
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_CONTRACTCONSTEXCEPTION", DbType.Int32, _getContractConstituent);
+                    mvarDB.AddInParameter(dbCommand, "@P_CONTRACTCONSTEXCEPTION", DbType.Int32, _getContractConstituent);
 
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_CONVERTED_TEST", DbType.Int32, 0);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_ACCCODE_FOR_TEST", DbType.Int32, 0);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_ACCCODE_FOR_MAINBILL", DbType.String, "");
+                    mvarDB.AddInParameter(dbCommand, "@P_CONVERTED_TEST", DbType.Int32, 0);
+                    mvarDB.AddInParameter(dbCommand, "@P_ACCCODE_FOR_TEST", DbType.Int32, 0);
+                    mvarDB.AddInParameter(dbCommand, "@P_ACCCODE_FOR_MAINBILL", DbType.String, "");
 
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@_GSTINTYPE", DbType.Int32, 0);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@_GSTINURL", DbType.String, "");
+                    mvarDB.AddInParameter(dbCommand, "@_GSTINTYPE", DbType.Int32, 0);
+                    mvarDB.AddInParameter(dbCommand, "@_GSTINURL", DbType.String, "");
 
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@_SPLITTRADE_SCRIP", DbType.Int32, 0);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@_SPLITTRADE_EXCSEGCODE", DbType.String, "");
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@_GSTINCODE", DbType.String, "");
+                    mvarDB.AddInParameter(dbCommand, "@_SPLITTRADE_SCRIP", DbType.Int32, 0);
+                    mvarDB.AddInParameter(dbCommand, "@_SPLITTRADE_EXCSEGCODE", DbType.String, "");
+                    mvarDB.AddInParameter(dbCommand, "@_GSTINCODE", DbType.String, "");
 
-                    int returnValue = c2cad03c5b8e896a91f6ea4e15014b294.ExecuteNonQuery(dbCommand);
+                    int returnValue = mvarDB.ExecuteNonQuery(dbCommand);
 
                     strReturn = "True";
                 }
@@ -218,32 +218,32 @@ namespace DAL
             System.Data.Common.DbCommand dbCommand = null;
             try
             {
-                dbCommand = c2cad03c5b8e896a91f6ea4e15014b294.GetStoredProcCommand("p_Subscription_Charges");
+                dbCommand = mvarDB.GetStoredProcCommand("p_Subscription_Charges");
 
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_FIRMNO", DbType.String, this._CurrentUser.FirmNumber);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_FIN_YEAR", DbType.String, this._CurrentUser.FinancialYear);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_EXCSEGCODE", DbType.String, objBillDataGenerationEntity.ExchangeName);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_BOOK_TYPE", DbType.String, objBillDataGenerationEntity.BookType);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_SETT_NO_CAPTION", DbType.String, objBillDataGenerationEntity.GroupCode);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_SERIAL_NO", DbType.String, objBillDataGenerationEntity.SeriesCode);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_SUBSCRIPTIONCODE", DbType.String, objBillDataGenerationEntity.SubscriptionCode);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_NARRATION1", DbType.String, objBillDataGenerationEntity.SubNARRATION1);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_NARRATION2", DbType.String, objBillDataGenerationEntity.SubNARRATION2);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_NARRATION3", DbType.String, objBillDataGenerationEntity.SubNARRATION3);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_NARRATION4", DbType.String, objBillDataGenerationEntity.SubNARRATION4);
+                mvarDB.AddInParameter(dbCommand, "@P_FIRMNO", DbType.String, this._CurrentUser.FirmNumber);
+                mvarDB.AddInParameter(dbCommand, "@P_FIN_YEAR", DbType.String, this._CurrentUser.FinancialYear);
+                mvarDB.AddInParameter(dbCommand, "@P_EXCSEGCODE", DbType.String, objBillDataGenerationEntity.ExchangeName);
+                mvarDB.AddInParameter(dbCommand, "@P_BOOK_TYPE", DbType.String, objBillDataGenerationEntity.BookType);
+                mvarDB.AddInParameter(dbCommand, "@P_SETT_NO_CAPTION", DbType.String, objBillDataGenerationEntity.GroupCode);
+                mvarDB.AddInParameter(dbCommand, "@P_SERIAL_NO", DbType.String, objBillDataGenerationEntity.SeriesCode);
+                mvarDB.AddInParameter(dbCommand, "@P_SUBSCRIPTIONCODE", DbType.String, objBillDataGenerationEntity.SubscriptionCode);
+                mvarDB.AddInParameter(dbCommand, "@P_NARRATION1", DbType.String, objBillDataGenerationEntity.SubNARRATION1);
+                mvarDB.AddInParameter(dbCommand, "@P_NARRATION2", DbType.String, objBillDataGenerationEntity.SubNARRATION2);
+                mvarDB.AddInParameter(dbCommand, "@P_NARRATION3", DbType.String, objBillDataGenerationEntity.SubNARRATION3);
+                mvarDB.AddInParameter(dbCommand, "@P_NARRATION4", DbType.String, objBillDataGenerationEntity.SubNARRATION4);
                 // .Date drops the time of day so that only the calendar date reaches the
                 // DbType.Date parameter; for example, 14:30 on a given day is sent as midnight of
                 // that day.
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_SUB_TRANS_DATE", DbType.Date, objBillDataGenerationEntity.SubscriptionDate.Date);
+                mvarDB.AddInParameter(dbCommand, "@P_SUB_TRANS_DATE", DbType.Date, objBillDataGenerationEntity.SubscriptionDate.Date);
                 // The tax rates are sent as strings, so the routine receives them exactly as the
                 // entity holds them, with no numeric formatting applied here.
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_CGST", DbType.String, objBillDataGenerationEntity.SubscriptionCGST);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_SGST", DbType.String, objBillDataGenerationEntity.SubscriptionSGST);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_IGST", DbType.String, objBillDataGenerationEntity.SubscriptionIGST);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_UGST", DbType.String, objBillDataGenerationEntity.SubscriptionUGST);
+                mvarDB.AddInParameter(dbCommand, "@P_CGST", DbType.String, objBillDataGenerationEntity.SubscriptionCGST);
+                mvarDB.AddInParameter(dbCommand, "@P_SGST", DbType.String, objBillDataGenerationEntity.SubscriptionSGST);
+                mvarDB.AddInParameter(dbCommand, "@P_IGST", DbType.String, objBillDataGenerationEntity.SubscriptionIGST);
+                mvarDB.AddInParameter(dbCommand, "@P_UGST", DbType.String, objBillDataGenerationEntity.SubscriptionUGST);
                 // The apply-tax switch is sent as an integer.
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "@P_APPLYGST", DbType.Int32, objBillDataGenerationEntity.SubscriptionApplyGST);
-                int returnValue = c2cad03c5b8e896a91f6ea4e15014b294.ExecuteNonQuery(dbCommand);
+                mvarDB.AddInParameter(dbCommand, "@P_APPLYGST", DbType.Int32, objBillDataGenerationEntity.SubscriptionApplyGST);
+                int returnValue = mvarDB.ExecuteNonQuery(dbCommand);
 
                 strReturn = "True";
             }

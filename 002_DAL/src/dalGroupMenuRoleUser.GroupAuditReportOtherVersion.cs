@@ -18,14 +18,14 @@ namespace DAL
         public string GroupAuditRepQ(string ChkDate, DateTime DtFrom, DateTime DtTo)
         {
 
-            c19080ea47f98ca1a67340cc14003628e = LDRakshakDll.LDRakshak.Protect(469327);
+            OptionFormName = LDRakshakDll.LDRakshak.Protect(469327);
             // Both dates go into the log entry whatever ChkDate holds. They use the same format
             // key (248484) as the query filters, so the logged range reads the same as the
             // filtered range.
-            c9d7ee70163c8882380ed65b2d9b49c09 = LDRakshakDll.LDRakshak.Protect(1967706) + DtFrom.ToString(LDRakshakDll.LDRakshak.Protect(248484)) + LDRakshakDll.LDRakshak.Protect(545304) + DtTo.ToString(LDRakshakDll.LDRakshak.Protect(248484)) + LDRakshakDll.LDRakshak.Protect(558890); 
-            c6cd26bdf5c0dfabf42880becc0b8f5f7 = 2162;
+            OptionMethodName = LDRakshakDll.LDRakshak.Protect(1967706) + DtFrom.ToString(LDRakshakDll.LDRakshak.Protect(248484)) + LDRakshakDll.LDRakshak.Protect(545304) + DtTo.ToString(LDRakshakDll.LDRakshak.Protect(248484)) + LDRakshakDll.LDRakshak.Protect(558890); 
+            OptionId = 2162;
             // The log call runs before any query text exists. If it throws, no query is returned.
-            new dalLDClassLibrary(CurrUserObj).OptionHistory(c19080ea47f98ca1a67340cc14003628e, c9d7ee70163c8882380ed65b2d9b49c09, c6cd26bdf5c0dfabf42880becc0b8f5f7, LDRakshakDll.LDRakshak.Protect(2738), "","",
+            new dalLDClassLibrary(CurrUserObj).OptionHistory(OptionFormName, OptionMethodName, OptionId, LDRakshakDll.LDRakshak.Protect(2738), "","",
                 0,
                 true
                 );

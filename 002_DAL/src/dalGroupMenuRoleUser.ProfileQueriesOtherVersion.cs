@@ -34,13 +34,13 @@ namespace DAL
         #region Security Profile
         public string ProfileQuiry()
         {
-            c19080ea47f98ca1a67340cc14003628e = "P";
-            c9d7ee70163c8882380ed65b2d9b49c09 = @"DailySecprofileRpt";
-            c6cd26bdf5c0dfabf42880becc0b8f5f7 = 2158;
+            OptionFormName = "P";
+            OptionMethodName = @"DailySecprofileRpt";
+            OptionId = 2158;
             var OL = new dalLDClassLibrary(CurrUserObj);
             // The run is recorded in option history while the query text is built, before any
             // query runs.
-            OL.OptionHistory(c19080ea47f98ca1a67340cc14003628e, c9d7ee70163c8882380ed65b2d9b49c09, c6cd26bdf5c0dfabf42880becc0b8f5f7, "", "", "", 0, true, 1);
+            OL.OptionHistory(OptionFormName, OptionMethodName, OptionId, "", "", "", 0, true, 1);
             var Qstr = string.Empty;
             Qstr = @"SELECT  PROFILE, USERNAME, ACCOUNT_STATUS, COMMENTS, LOCK_DATE, EXPIRY_DATE, CREATED FROM DBA_USERS";
             Qstr = Qstr + @" WHERE USERNAME NOT IN ('SYS','SYSTEM') ORDER BY PROFILE";
@@ -49,13 +49,13 @@ namespace DAL
 
         public string AuditProfileQuiry(string ChkDate, DateTime DtFrom, DateTime DtTo)
         {
-            c19080ea47f98ca1a67340cc14003628e = "P";
+            OptionFormName = "P";
             // Both dates go into the history entry even when ChkDate is not "Y" and no date filter
             // is applied.
-            c9d7ee70163c8882380ed65b2d9b49c09 = @"AuditProfileRpt(" + DtFrom.ToString("dd-MMM-yyyy") + "-" + DtTo.ToString("dd-MMM-yyyy") + ")";
-            c6cd26bdf5c0dfabf42880becc0b8f5f7 = 2161;
+            OptionMethodName = @"AuditProfileRpt(" + DtFrom.ToString("dd-MMM-yyyy") + "-" + DtTo.ToString("dd-MMM-yyyy") + ")";
+            OptionId = 2161;
             var OL = new dalLDClassLibrary(CurrUserObj);
-            OL.OptionHistory(c19080ea47f98ca1a67340cc14003628e, c9d7ee70163c8882380ed65b2d9b49c09, c6cd26bdf5c0dfabf42880becc0b8f5f7, "", "", "", 0, true, 1);
+            OL.OptionHistory(OptionFormName, OptionMethodName, OptionId, "", "", "", 0, true, 1);
             var Qstr = string.Empty;
             Qstr = @"SELECT   A.ACTION_NAME, A.ACTION, A.USERHOST, A.USERNAME,  A.COMMENT$TEXT, A.TIMESTAMP FROM DBA_AUDIT_TRAIL A";
             Qstr = Qstr + @" WHERE A.ACTION_NAME IN ('CREATE PROFILE','ALTER PROFILE','DROP PROFILE')";
@@ -76,11 +76,11 @@ namespace DAL
         #region User LogOn
         public string UserLogOnQuiry(string ChkDate, DateTime DtFrom, DateTime DtTo)
         {
-            c19080ea47f98ca1a67340cc14003628e = "P";
-            c9d7ee70163c8882380ed65b2d9b49c09 = @"DailyUserLogOnRpt(" + DtFrom.ToString("dd-MMM-yyyy") + "-" + DtTo.ToString("dd-MMM-yyyy") + ")";
-            c6cd26bdf5c0dfabf42880becc0b8f5f7 = 2164;
+            OptionFormName = "P";
+            OptionMethodName = @"DailyUserLogOnRpt(" + DtFrom.ToString("dd-MMM-yyyy") + "-" + DtTo.ToString("dd-MMM-yyyy") + ")";
+            OptionId = 2164;
             var OL = new dalLDClassLibrary(CurrUserObj);
-            OL.OptionHistory(c19080ea47f98ca1a67340cc14003628e, c9d7ee70163c8882380ed65b2d9b49c09, c6cd26bdf5c0dfabf42880becc0b8f5f7, "", "", "", 0, true, 1);
+            OL.OptionHistory(OptionFormName, OptionMethodName, OptionId, "", "", "", 0, true, 1);
             var Qstr = string.Empty;
             // The outer select leaves out TIMESTAMP and RETURNCODE.
             Qstr = @"SELECT OS_USERNAME, USERHOST, USERNAME, SESSIONID, STATUS, LOGON, ACTION, ACTION_NAME, COMMENT$TEXT FROM ( ";

@@ -15,14 +15,14 @@ namespace DAL
         /// </summary>
         public string UserAuditRepQuiry(string ChkDate, DateTime DtFrom, DateTime DtTo)
         {
-            c19080ea47f98ca1a67340cc14003628e = "Audit Report";
-            c9d7ee70163c8882380ed65b2d9b49c09 = "Details From : " + DtFrom.ToString("dd-MMM-yyyy") +
+            OptionFormName = "Audit Report";
+            OptionMethodName = "Details From : " + DtFrom.ToString("dd-MMM-yyyy") +
                                        " To : " + DtTo.ToString("dd-MMM-yyyy") + ".";
-            c6cd26bdf5c0dfabf42880becc0b8f5f7 = 2160;
+            OptionId = 2160;
 
             // The request is recorded before the query text is built, so it is logged even if the
             // caller never runs the SQL.
-            new dalLDClassLibrary(CurrUserObj).OptionHistory(c19080ea47f98ca1a67340cc14003628e, c9d7ee70163c8882380ed65b2d9b49c09, c6cd26bdf5c0dfabf42880becc0b8f5f7, "", "", "", 0, true, 1);
+            new dalLDClassLibrary(CurrUserObj).OptionHistory(OptionFormName, OptionMethodName, OptionId, "", "", "", 0, true, 1);
             string m_xStatement = string.Empty;
 
             // Every UNION ALL branch must return these six columns in the same order. The int cast

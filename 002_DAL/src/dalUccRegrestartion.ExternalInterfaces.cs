@@ -191,19 +191,19 @@ namespace DAL
                     List<Int32> lcUploadid = new List<Int32>();
                     // Reads the first row directly. If the response has no rows or lacks these
                     // columns, an exception is thrown and the method returns "Try Again".
-                    c6f9857c01a7d07aca1c9b7a69f23e024("Transmission Date: " + Convert.ToString(Dt.Rows[0]["ltTransmissionDate"]).Trim().Replace(Environment.NewLine, ""), "");
-                    c6f9857c01a7d07aca1c9b7a69f23e024("Up ld id: " + Convert.ToString(Dt.Rows[0]["UPLD_ID"]).Trim(),"");
+                    WriteLog("Transmission Date: " + Convert.ToString(Dt.Rows[0]["ltTransmissionDate"]).Trim().Replace(Environment.NewLine, ""), "");
+                    WriteLog("Up ld id: " + Convert.ToString(Dt.Rows[0]["UPLD_ID"]).Trim(),"");
                     for (int Init = 0; Init <= Dt.Rows.Count - 1; Init++)
                     {
                         // Only rows whose ltTransmissionDate equals this exact value are collected
                         // for the update. All other rows are ignored.
                         if (Convert.ToString(Dt.Rows[Init]["ltTransmissionDate"]).Trim() == "874300")
                         {
-                            c6f9857c01a7d07aca1c9b7a69f23e024("Total records Created by CASH SYS Count:-" + Convert.ToInt16(Dt.Rows[Init]["UPLD_ID"]).ToString(),"");
-                            c6f9857c01a7d07aca1c9b7a69f23e024("UserType:-" + Convert.ToString(Dt.Rows[Init]["Usrs_type"]).Trim().PadRight(10, ' '),"");
-                            c6f9857c01a7d07aca1c9b7a69f23e024("FullUsrname:-" + Convert.ToString(Dt.Rows[Init]["Usrs_fullname"]).Trim().PadRight(20, ' '),"");
-                            c6f9857c01a7d07aca1c9b7a69f23e024("Usr_panno:-" + Convert.ToString(Dt.Rows[Init]["Usrs_panno"]).Trim().PadRight(16, ' '),"");
-                            c6f9857c01a7d07aca1c9b7a69f23e024("RelationshipMgr:-" + Convert.ToString(Dt.Rows[Init]["Usrs_relationshipmgr"]).Trim(),"");
+                            WriteLog("Total records Created by CASH SYS Count:-" + Convert.ToInt16(Dt.Rows[Init]["UPLD_ID"]).ToString(),"");
+                            WriteLog("UserType:-" + Convert.ToString(Dt.Rows[Init]["Usrs_type"]).Trim().PadRight(10, ' '),"");
+                            WriteLog("FullUsrname:-" + Convert.ToString(Dt.Rows[Init]["Usrs_fullname"]).Trim().PadRight(20, ' '),"");
+                            WriteLog("Usr_panno:-" + Convert.ToString(Dt.Rows[Init]["Usrs_panno"]).Trim().PadRight(16, ' '),"");
+                            WriteLog("RelationshipMgr:-" + Convert.ToString(Dt.Rows[Init]["Usrs_relationshipmgr"]).Trim(),"");
                             // The five lists are filled together, one entry per matching row, so
                             // every index refers to the same record. The array bind below relies
                             // on all of them having equal length.
@@ -242,7 +242,7 @@ namespace DAL
                         lcretvalue += "); ";
                         lcretvalue += " End; ";
                         command.CommandText = lcretvalue;
-                        c6f9857c01a7d07aca1c9b7a69f23e024("ProdSql:-" + lcretvalue,"");
+                        WriteLog("ProdSql:-" + lcretvalue,"");
                         command.Parameters.Clear();
                         OracleParameter parBSEActivationDate = command.Parameters.Add("paraUsrs_relationshipmgr", lcUserid.ToArray());
                         OracleParameter parSchemeCode = command.Parameters.Add("paraUsrs_fullname", lcBSEActivationDate.ToArray());
@@ -261,12 +261,12 @@ namespace DAL
                         lctrn.Commit();
 
                         Kill(moProc);
-                        c6f9857c01a7d07aca1c9b7a69f23e024("**********USR relationship Updated************","");
+                        WriteLog("**********USR relationship Updated************","");
                         lcretvalue = "No";
                     }
                     else
                     {
-                        c6f9857c01a7d07aca1c9b7a69f23e024("*******************EMPTY ROWS RETURNED BY API**********************","");
+                        WriteLog("*******************EMPTY ROWS RETURNED BY API**********************","");
                         // Reached when the response had rows but none matched the filter. When the
                         // response has no rows at all, the method returns an empty string.
                         lcretvalue = "Data not ready from CDSL";
@@ -275,7 +275,7 @@ namespace DAL
             }
             catch (System.Net.WebException webex)
             {
-                c6f9857c01a7d07aca1c9b7a69f23e024("!!!!--ERROR--!!!!" + webex.StackTrace + " Description :" + webex.Message,"");
+                WriteLog("!!!!--ERROR--!!!!" + webex.StackTrace + " Description :" + webex.Message,"");
                 if (lctrn != null)
                 {
                     lctrn.Rollback();
@@ -287,7 +287,7 @@ namespace DAL
             }
             catch (Exception ex)
             {
-                c6f9857c01a7d07aca1c9b7a69f23e024("!!!!--ERROR--!!!!" + ex.StackTrace + " Description :" + ex.Message,"");
+                WriteLog("!!!!--ERROR--!!!!" + ex.StackTrace + " Description :" + ex.Message,"");
                 lcretvalue = "Try Again";
             }
             finally

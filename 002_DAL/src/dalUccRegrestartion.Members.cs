@@ -10,7 +10,7 @@ namespace DAL
         /// Writes a line of the user-registration API run's log (transmission, users read, errors)
         /// to the trace listeners; the task text, when given, goes before it.
         /// </summary>
-        private void c6f9857c01a7d07aca1c9b7a69f23e024(string tcText, string tcTask)
+        private void WriteLog(string tcText, string tcTask)
         {
             Trace.WriteLine(string.IsNullOrEmpty(tcTask) ? tcText : tcTask + ": " + tcText);
         }

@@ -157,7 +157,7 @@ namespace DAL
                     };
                     tme.Elapsed += delegate
                     {
-                        ce6b239612f8e85b0ed47e8dbe2c2a901 += 1;
+                        nElapsedSeconds += 1;
 
                     };
                     tme.Start();

@@ -23,11 +23,11 @@ namespace DAL
                     OracleCommand oracleCommand = new OracleCommand();
                     // The connection is reached through the owning instance, so every routine
                     // shares that instance's single connection and transaction.
-                    oracleCommand.Connection = this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
+                    oracleCommand.Connection = this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
                     // The transaction must already be open on the same connection when this runs.
                     // If it is not, the failure lands in the catch block and is only logged, never
                     // thrown.
-                    oracleCommand.Transaction = this.c9f91649760cd720e926cdcac8e662abe.c92c5c53dbbb01701c457020b166238ea;
+                    oracleCommand.Transaction = this.SharedState.c92c5c53dbbb01701c457020b166238ea;
                     oracleCommand.CommandType = CommandType.StoredProcedure;
                     oracleCommand.CommandText = A.StringTable.Get(5247061);
                     // The shared parameters are cloned because an ADO.NET parameter can belong to
@@ -35,19 +35,19 @@ namespace DAL
                     // make every routine after the first throw once a parameter is already
                     // attached to an earlier command. Cloning also leaves the shared parameters
                     // unchanged by this run.
-                    int value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.c3d7dd33f8bfbdef9505e098c8cc74ba2.Clone());
+                    int value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter1.Clone());
                     // Parameters are added in the same order in every routine: the first shared
                     // parameter, then the second. Keep this order if the procedures bind by
                     // position.
-                    value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.c57c66042689f05d18acefda2954a7396.Clone());
+                    value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter2.Clone());
                     // The pre-run entry is written before execution, so a log that has this entry
                     // but no post-run entry or error entry means the call did not return.
-                    this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.c9f91649760cd720e926cdcac8e662abe.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5247110));
+                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.SharedState.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5247110));
                     // The affected-row count is kept but never checked. A run that changes zero
                     // rows is logged and treated as success just like one that changes many.
                     value = ((DbCommand)oracleCommand).ExecuteNonQuery();
                     // The post-run entry is reached only if execution did not throw.
-                    this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.c9f91649760cd720e926cdcac8e662abe.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5247183));
+                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.SharedState.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5247183));
                 }
                 catch (Exception ex)
                 {
@@ -55,11 +55,11 @@ namespace DAL
                     // the two separators end up next to each other and the entry still logs. The
                     // step prefix comes first so failures from different routines can be told
                     // apart in one log.
-                    this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.c9f91649760cd720e926cdcac8e662abe.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5247250) + ex.Message + A.StringTable.Get(334269) + ((ex.InnerException != null) ? ex.InnerException.ToString() : null) + A.StringTable.Get(334269) + ex.StackTrace);
+                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.SharedState.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5247250) + ex.Message + A.StringTable.Get(334269) + ((ex.InnerException != null) ? ex.InnerException.ToString() : null) + A.StringTable.Get(334269) + ex.StackTrace);
                     // Each routine writes a failure status to its own field, so a failure in one
                     // step never overwrites another step's status. A field that is still unset
                     // means either success or that the step never ran.
-                    this.c9f91649760cd720e926cdcac8e662abe.cd6f2c730d51fcfa2444c272ffe44fc70 = A.StringTable.Get(335131);
+                    this.SharedState.cd6f2c730d51fcfa2444c272ffe44fc70 = A.StringTable.Get(335131);
                 }
             }
 
@@ -72,23 +72,23 @@ namespace DAL
                 try
                 {
                     OracleCommand oracleCommand = new OracleCommand();
-                    oracleCommand.Connection = this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
-                    oracleCommand.Transaction = this.c9f91649760cd720e926cdcac8e662abe.c92c5c53dbbb01701c457020b166238ea;
+                    oracleCommand.Connection = this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
+                    oracleCommand.Transaction = this.SharedState.c92c5c53dbbb01701c457020b166238ea;
                     oracleCommand.CommandType = CommandType.StoredProcedure;
                     oracleCommand.CommandText = A.StringTable.Get(5247295);
-                    int value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.c3d7dd33f8bfbdef9505e098c8cc74ba2.Clone());
-                    value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.c57c66042689f05d18acefda2954a7396.Clone());
-                    this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.c9f91649760cd720e926cdcac8e662abe.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5247352));
+                    int value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter1.Clone());
+                    value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter2.Clone());
+                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.SharedState.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5247352));
                     ((DbCommand)oracleCommand).ExecuteNonQuery();
-                    this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.c9f91649760cd720e926cdcac8e662abe.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5247435));
+                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.SharedState.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5247435));
                 }
                 catch (Exception ex)
                 {
                     // The null-conditional form logs an absent inner exception as empty text, the
                     // same as the explicit null check used in other routines.
-                    this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(string.Concat(this.c9f91649760cd720e926cdcac8e662abe.c4a87f41a4ca697aa462a464f94a83811, A.StringTable.Get(5247510), ex.Message, A.StringTable.Get(334269), ex.InnerException?.ToString(), A.StringTable.Get(334269), ex.StackTrace));
+                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(string.Concat(this.SharedState.c4a87f41a4ca697aa462a464f94a83811, A.StringTable.Get(5247510), ex.Message, A.StringTable.Get(334269), ex.InnerException?.ToString(), A.StringTable.Get(334269), ex.StackTrace));
                     // The status field belongs to this step only.
-                    this.c9f91649760cd720e926cdcac8e662abe.cafbbfbee4b8c654292012c13f5154d77 = A.StringTable.Get(335131);
+                    this.SharedState.cafbbfbee4b8c654292012c13f5154d77 = A.StringTable.Get(335131);
                 }
             }
 
@@ -101,23 +101,23 @@ namespace DAL
                 try
                 {
                     OracleCommand oracleCommand = new OracleCommand();
-                    oracleCommand.Connection = this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
-                    oracleCommand.Transaction = this.c9f91649760cd720e926cdcac8e662abe.c92c5c53dbbb01701c457020b166238ea;
+                    oracleCommand.Connection = this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
+                    oracleCommand.Transaction = this.SharedState.c92c5c53dbbb01701c457020b166238ea;
                     oracleCommand.CommandType = CommandType.StoredProcedure;
                     oracleCommand.CommandText = A.StringTable.Get(5247563);
-                    int value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.c3d7dd33f8bfbdef9505e098c8cc74ba2.Clone());
-                    value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.c57c66042689f05d18acefda2954a7396.Clone());
-                    this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.c9f91649760cd720e926cdcac8e662abe.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5247622));
+                    int value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter1.Clone());
+                    value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter2.Clone());
+                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.SharedState.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5247622));
                     // No post-run entry follows. An error entry after the pre-run entry is the
                     // only log sign of how the run ended.
                     value = ((DbCommand)oracleCommand).ExecuteNonQuery();
                 }
                 catch (Exception ex)
                 {
-                    this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(string.Concat(this.c9f91649760cd720e926cdcac8e662abe.c4a87f41a4ca697aa462a464f94a83811, A.StringTable.Get(5247705), ex.Message, A.StringTable.Get(334269), ex.InnerException?.ToString(), A.StringTable.Get(334269), ex.StackTrace));
+                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(string.Concat(this.SharedState.c4a87f41a4ca697aa462a464f94a83811, A.StringTable.Get(5247705), ex.Message, A.StringTable.Get(334269), ex.InnerException?.ToString(), A.StringTable.Get(334269), ex.StackTrace));
                     // This is the failure status for this step. It is the only way the caller can
                     // tell that this routine failed.
-                    this.c9f91649760cd720e926cdcac8e662abe.cf373d79352516c68945d84b462b8ecfd = A.StringTable.Get(335131);
+                    this.SharedState.cf373d79352516c68945d84b462b8ecfd = A.StringTable.Get(335131);
                 }
             }
 
@@ -130,20 +130,20 @@ namespace DAL
                 try
                 {
                     OracleCommand oracleCommand = new OracleCommand();
-                    oracleCommand.Connection = this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
-                    oracleCommand.Transaction = this.c9f91649760cd720e926cdcac8e662abe.c92c5c53dbbb01701c457020b166238ea;
+                    oracleCommand.Connection = this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
+                    oracleCommand.Transaction = this.SharedState.c92c5c53dbbb01701c457020b166238ea;
                     oracleCommand.CommandType = CommandType.StoredProcedure;
                     oracleCommand.CommandText = A.StringTable.Get(5247760);
-                    int value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.c3d7dd33f8bfbdef9505e098c8cc74ba2.Clone());
-                    value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.c57c66042689f05d18acefda2954a7396.Clone());
-                    this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.c9f91649760cd720e926cdcac8e662abe.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5247799));
+                    int value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter1.Clone());
+                    value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter2.Clone());
+                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.SharedState.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5247799));
                     value = ((DbCommand)oracleCommand).ExecuteNonQuery();
                 }
                 catch (Exception ex)
                 {
-                    this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(string.Concat(this.c9f91649760cd720e926cdcac8e662abe.c4a87f41a4ca697aa462a464f94a83811, A.StringTable.Get(5247862), ex.Message, A.StringTable.Get(334269), ex.InnerException?.ToString(), A.StringTable.Get(334269), ex.StackTrace));
+                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(string.Concat(this.SharedState.c4a87f41a4ca697aa462a464f94a83811, A.StringTable.Get(5247862), ex.Message, A.StringTable.Get(334269), ex.InnerException?.ToString(), A.StringTable.Get(334269), ex.StackTrace));
                     // This step's own failure status field.
-                    this.c9f91649760cd720e926cdcac8e662abe.c9df288b9d3408c7cb09327fa844bf7af = A.StringTable.Get(335131);
+                    this.SharedState.c9df288b9d3408c7cb09327fa844bf7af = A.StringTable.Get(335131);
                 }
             }
 
@@ -156,22 +156,22 @@ namespace DAL
                 try
                 {
                     OracleCommand oracleCommand = new OracleCommand();
-                    oracleCommand.Connection = this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
-                    oracleCommand.Transaction = this.c9f91649760cd720e926cdcac8e662abe.c92c5c53dbbb01701c457020b166238ea;
+                    oracleCommand.Connection = this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
+                    oracleCommand.Transaction = this.SharedState.c92c5c53dbbb01701c457020b166238ea;
                     oracleCommand.CommandType = CommandType.StoredProcedure;
                     oracleCommand.CommandText = A.StringTable.Get(5247897);
-                    int value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.c3d7dd33f8bfbdef9505e098c8cc74ba2.Clone());
-                    value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.c57c66042689f05d18acefda2954a7396.Clone());
-                    this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.c9f91649760cd720e926cdcac8e662abe.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5247940));
+                    int value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter1.Clone());
+                    value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter2.Clone());
+                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.SharedState.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5247940));
                     value = ((DbCommand)oracleCommand).ExecuteNonQuery();
                 }
                 catch (Exception ex)
                 {
                     // The error entry is built with plain concatenation. A null inner exception
                     // adds nothing between the separators.
-                    this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.c9f91649760cd720e926cdcac8e662abe.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5248007) + ex.Message + A.StringTable.Get(334269) + ((ex.InnerException != null) ? ex.InnerException.ToString() : null) + A.StringTable.Get(334269) + ex.StackTrace);
+                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.SharedState.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5248007) + ex.Message + A.StringTable.Get(334269) + ((ex.InnerException != null) ? ex.InnerException.ToString() : null) + A.StringTable.Get(334269) + ex.StackTrace);
                     // This step's own failure status field.
-                    this.c9f91649760cd720e926cdcac8e662abe.c116143b5be1a5ac355d609d89cef87da = A.StringTable.Get(335131);
+                    this.SharedState.c116143b5be1a5ac355d609d89cef87da = A.StringTable.Get(335131);
                 }
             }
 
@@ -184,20 +184,20 @@ namespace DAL
                 try
                 {
                     OracleCommand oracleCommand = new OracleCommand();
-                    oracleCommand.Connection = this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
-                    oracleCommand.Transaction = this.c9f91649760cd720e926cdcac8e662abe.c92c5c53dbbb01701c457020b166238ea;
+                    oracleCommand.Connection = this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
+                    oracleCommand.Transaction = this.SharedState.c92c5c53dbbb01701c457020b166238ea;
                     oracleCommand.CommandType = CommandType.StoredProcedure;
                     oracleCommand.CommandText = A.StringTable.Get(5248046);
-                    int value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.c3d7dd33f8bfbdef9505e098c8cc74ba2.Clone());
-                    value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.c57c66042689f05d18acefda2954a7396.Clone());
-                    this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.c9f91649760cd720e926cdcac8e662abe.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5248095));
+                    int value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter1.Clone());
+                    value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter2.Clone());
+                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.SharedState.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5248095));
                     value = ((DbCommand)oracleCommand).ExecuteNonQuery();
                 }
                 catch (Exception ex)
                 {
-                    this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(string.Concat(this.c9f91649760cd720e926cdcac8e662abe.c4a87f41a4ca697aa462a464f94a83811, A.StringTable.Get(5248168), ex.Message, A.StringTable.Get(334269), ex.InnerException?.ToString(), A.StringTable.Get(334269), ex.StackTrace));
+                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(string.Concat(this.SharedState.c4a87f41a4ca697aa462a464f94a83811, A.StringTable.Get(5248168), ex.Message, A.StringTable.Get(334269), ex.InnerException?.ToString(), A.StringTable.Get(334269), ex.StackTrace));
                     // This step's own failure status field.
-                    this.c9f91649760cd720e926cdcac8e662abe.c668046ea83c5620e4522f6ebd5bf7680 = A.StringTable.Get(335131);
+                    this.SharedState.c668046ea83c5620e4522f6ebd5bf7680 = A.StringTable.Get(335131);
                 }
             }
 
@@ -210,20 +210,20 @@ namespace DAL
                 try
                 {
                     OracleCommand oracleCommand = new OracleCommand();
-                    oracleCommand.Connection = this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
-                    oracleCommand.Transaction = this.c9f91649760cd720e926cdcac8e662abe.c92c5c53dbbb01701c457020b166238ea;
+                    oracleCommand.Connection = this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
+                    oracleCommand.Transaction = this.SharedState.c92c5c53dbbb01701c457020b166238ea;
                     oracleCommand.CommandType = CommandType.StoredProcedure;
                     oracleCommand.CommandText = A.StringTable.Get(5248213);
-                    int value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.c3d7dd33f8bfbdef9505e098c8cc74ba2.Clone());
-                    value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.c57c66042689f05d18acefda2954a7396.Clone());
-                    this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.c9f91649760cd720e926cdcac8e662abe.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5248262));
+                    int value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter1.Clone());
+                    value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter2.Clone());
+                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.SharedState.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5248262));
                     value = ((DbCommand)oracleCommand).ExecuteNonQuery();
                 }
                 catch (Exception ex)
                 {
-                    this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(string.Concat(this.c9f91649760cd720e926cdcac8e662abe.c4a87f41a4ca697aa462a464f94a83811, A.StringTable.Get(5248335), ex.Message, A.StringTable.Get(334269), ex.InnerException?.ToString(), A.StringTable.Get(334269), ex.StackTrace));
+                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(string.Concat(this.SharedState.c4a87f41a4ca697aa462a464f94a83811, A.StringTable.Get(5248335), ex.Message, A.StringTable.Get(334269), ex.InnerException?.ToString(), A.StringTable.Get(334269), ex.StackTrace));
                     // This step's own failure status field.
-                    this.c9f91649760cd720e926cdcac8e662abe.c3e399c6b12d89b3ab74c039960d949fc = A.StringTable.Get(335131);
+                    this.SharedState.c3e399c6b12d89b3ab74c039960d949fc = A.StringTable.Get(335131);
                 }
             }
 
@@ -235,20 +235,20 @@ namespace DAL
                 try
                 {
                     OracleCommand oracleCommand = new OracleCommand();
-                    oracleCommand.Connection = this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
-                    oracleCommand.Transaction = this.c9f91649760cd720e926cdcac8e662abe.c92c5c53dbbb01701c457020b166238ea;
+                    oracleCommand.Connection = this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
+                    oracleCommand.Transaction = this.SharedState.c92c5c53dbbb01701c457020b166238ea;
                     oracleCommand.CommandType = CommandType.StoredProcedure;
                     oracleCommand.CommandText = A.StringTable.Get(5248380);
-                    int value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.c3d7dd33f8bfbdef9505e098c8cc74ba2.Clone());
-                    value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.c57c66042689f05d18acefda2954a7396.Clone());
-                    this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.c9f91649760cd720e926cdcac8e662abe.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5248427));
+                    int value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter1.Clone());
+                    value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter2.Clone());
+                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.SharedState.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5248427));
                     ((DbCommand)oracleCommand).ExecuteNonQuery();
                 }
                 catch (Exception ex)
                 {
-                    this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(string.Concat(this.c9f91649760cd720e926cdcac8e662abe.c4a87f41a4ca697aa462a464f94a83811, A.StringTable.Get(5248498), ex.Message, A.StringTable.Get(334269), ex.InnerException?.ToString(), A.StringTable.Get(334269), ex.StackTrace));
+                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(string.Concat(this.SharedState.c4a87f41a4ca697aa462a464f94a83811, A.StringTable.Get(5248498), ex.Message, A.StringTable.Get(334269), ex.InnerException?.ToString(), A.StringTable.Get(334269), ex.StackTrace));
                     // This step's own failure status field.
-                    this.c9f91649760cd720e926cdcac8e662abe.c26574f56980bb01447c19fd2331c4f31 = A.StringTable.Get(335131);
+                    this.SharedState.c26574f56980bb01447c19fd2331c4f31 = A.StringTable.Get(335131);
                 }
             }
 
@@ -261,20 +261,20 @@ namespace DAL
                 try
                 {
                     OracleCommand oracleCommand = new OracleCommand();
-                    oracleCommand.Connection = this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
-                    oracleCommand.Transaction = this.c9f91649760cd720e926cdcac8e662abe.c92c5c53dbbb01701c457020b166238ea;
+                    oracleCommand.Connection = this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
+                    oracleCommand.Transaction = this.SharedState.c92c5c53dbbb01701c457020b166238ea;
                     oracleCommand.CommandType = CommandType.StoredProcedure;
                     oracleCommand.CommandText = A.StringTable.Get(5248541);
-                    int value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.c3d7dd33f8bfbdef9505e098c8cc74ba2.Clone());
-                    value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.c57c66042689f05d18acefda2954a7396.Clone());
-                    this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.c9f91649760cd720e926cdcac8e662abe.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5248582));
+                    int value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter1.Clone());
+                    value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter2.Clone());
+                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.SharedState.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5248582));
                     value = ((DbCommand)oracleCommand).ExecuteNonQuery();
                 }
                 catch (Exception ex)
                 {
-                    this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(string.Concat(this.c9f91649760cd720e926cdcac8e662abe.c4a87f41a4ca697aa462a464f94a83811, A.StringTable.Get(5248647), ex.Message, A.StringTable.Get(334269), ex.InnerException?.ToString(), A.StringTable.Get(334269), ex.StackTrace));
+                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(string.Concat(this.SharedState.c4a87f41a4ca697aa462a464f94a83811, A.StringTable.Get(5248647), ex.Message, A.StringTable.Get(334269), ex.InnerException?.ToString(), A.StringTable.Get(334269), ex.StackTrace));
                     // This step's own failure status field.
-                    this.c9f91649760cd720e926cdcac8e662abe.c8bdc04d71eead127ee8f9314d91bb118 = A.StringTable.Get(335131);
+                    this.SharedState.c8bdc04d71eead127ee8f9314d91bb118 = A.StringTable.Get(335131);
                 }
             }
 
@@ -287,20 +287,20 @@ namespace DAL
                 try
                 {
                     OracleCommand oracleCommand = new OracleCommand();
-                    oracleCommand.Connection = this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
-                    oracleCommand.Transaction = this.c9f91649760cd720e926cdcac8e662abe.c92c5c53dbbb01701c457020b166238ea;
+                    oracleCommand.Connection = this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
+                    oracleCommand.Transaction = this.SharedState.c92c5c53dbbb01701c457020b166238ea;
                     oracleCommand.CommandType = CommandType.StoredProcedure;
                     oracleCommand.CommandText = A.StringTable.Get(5248684);
-                    int value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.c3d7dd33f8bfbdef9505e098c8cc74ba2.Clone());
-                    value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.c57c66042689f05d18acefda2954a7396.Clone());
-                    this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.c9f91649760cd720e926cdcac8e662abe.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5248735));
+                    int value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter1.Clone());
+                    value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter2.Clone());
+                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.SharedState.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5248735));
                     value = ((DbCommand)oracleCommand).ExecuteNonQuery();
                 }
                 catch (Exception ex)
                 {
-                    this.c9f91649760cd720e926cdcac8e662abe.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.c9f91649760cd720e926cdcac8e662abe.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5248810) + ex.Message + A.StringTable.Get(334269) + ((ex.InnerException != null) ? ex.InnerException.ToString() : null) + A.StringTable.Get(334269) + ex.StackTrace);
+                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.SharedState.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5248810) + ex.Message + A.StringTable.Get(334269) + ((ex.InnerException != null) ? ex.InnerException.ToString() : null) + A.StringTable.Get(334269) + ex.StackTrace);
                     // This step's own failure status field.
-                    this.c9f91649760cd720e926cdcac8e662abe.c0f280d5d0c82811380311e02f2ace155 = A.StringTable.Get(335131);
+                    this.SharedState.c0f280d5d0c82811380311e02f2ace155 = A.StringTable.Get(335131);
                 }
             }
         }

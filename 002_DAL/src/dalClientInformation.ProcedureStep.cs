@@ -28,29 +28,29 @@ namespace DAL
                     // The command is bound to the connection the owner already holds, not a new
                     // one, so that every step sees the uncommitted work of earlier steps in the
                     // same transaction.
-                    cmd.Connection = c9f91649760cd720e926cdcac8e662abe.Owner.dbConnection.gcConn;
+                    cmd.Connection = SharedState.Owner.dbConnection.gcConn;
                     // This must be the transaction begun on the same connection; a command on a
                     // connection that has an open transaction but is not enlisted in it fails when
                     // it executes.
-                    cmd.Transaction = c9f91649760cd720e926cdcac8e662abe.Transaction;
+                    cmd.Transaction = SharedState.Transaction;
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.CommandText = A.StringTable.Get(5245237);
                     // The parameter is cloned because an OracleParameter can belong to only one
                     // command's parameter collection at a time. Adding the shared instance
                     // directly to a second step's command would throw, so every step adds its own
                     // copy.
-                    cmd.Parameters.Add(c3d7dd33f8bfbdef9505e098c8cc74ba2.Clone());
+                    cmd.Parameters.Add(SharedParameter1.Clone());
                     // Parameters are added in this order, and every step uses the same pair in the
                     // same order, so the procedures are expected to take these two arguments in
                     // matching positions.
-                    cmd.Parameters.Add(c57c66042689f05d18acefda2954a7396.Clone());
+                    cmd.Parameters.Add(SharedParameter2.Clone());
                     // The start entry is written before execution, so a log with a start entry and
                     // no end entry shows a step that was interrupted or failed.
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.StringTable.Get(5245284));
+                    SharedState.Owner.WriteLog(SharedState.LogPrefix + A.StringTable.Get(5245284));
                     cmd.ExecuteNonQuery();
                     // This end entry is reached only when ExecuteNonQuery returns without
                     // throwing.
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.StringTable.Get(5245335));
+                    SharedState.Owner.WriteLog(SharedState.LogPrefix + A.StringTable.Get(5245335));
                 }
                 catch (Exception e)
                 {
@@ -58,11 +58,11 @@ namespace DAL
                     // same separator between them. When there is no inner exception, the
                     // null-conditional yields null, and string.Concat treats null as empty, so the
                     // separators still appear with nothing between them.
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(string.Concat(new string[] { c9f91649760cd720e926cdcac8e662abe.LogPrefix, A.StringTable.Get(5245380), e.Message, A.StringTable.Get(334269), e.InnerException?.ToString(), A.StringTable.Get(334269), e.StackTrace }));
+                    SharedState.Owner.WriteLog(string.Concat(new string[] { SharedState.LogPrefix, A.StringTable.Get(5245380), e.Message, A.StringTable.Get(334269), e.InnerException?.ToString(), A.StringTable.Get(334269), e.StackTrace }));
                     // The failure is recorded on the shared state rather than thrown, so the later
                     // steps can still be called after this one fails. A successful run leaves the
                     // status untouched, so its value then is whatever it was set to beforehand.
-                    c9f91649760cd720e926cdcac8e662abe.Step1Status = A.StringTable.Get(335131);
+                    SharedState.Step1Status = A.StringTable.Get(335131);
                 }
             }
 
@@ -75,24 +75,24 @@ namespace DAL
                 try
                 {
                     OracleCommand cmd = new OracleCommand();
-                    cmd.Connection = c9f91649760cd720e926cdcac8e662abe.Owner.dbConnection.gcConn;
-                    cmd.Transaction = c9f91649760cd720e926cdcac8e662abe.Transaction;
+                    cmd.Connection = SharedState.Owner.dbConnection.gcConn;
+                    cmd.Transaction = SharedState.Transaction;
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.CommandText = A.StringTable.Get(5245403);
                     // Each step takes its own clones, so a value set on one command's parameters
                     // is never seen by the shared originals or by another step.
-                    cmd.Parameters.Add(c3d7dd33f8bfbdef9505e098c8cc74ba2.Clone());
-                    cmd.Parameters.Add(c57c66042689f05d18acefda2954a7396.Clone());
+                    cmd.Parameters.Add(SharedParameter1.Clone());
+                    cmd.Parameters.Add(SharedParameter2.Clone());
                     cmd.ExecuteNonQuery();
                 }
                 catch (Exception e)
                 {
                     // The failure entry has the same layout as in the other steps; only the
                     // step-specific label differs.
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(string.Concat(new string[] { c9f91649760cd720e926cdcac8e662abe.LogPrefix, A.StringTable.Get(5245456), e.Message, A.StringTable.Get(334269), e.InnerException?.ToString(), A.StringTable.Get(334269), e.StackTrace }));
+                    SharedState.Owner.WriteLog(string.Concat(new string[] { SharedState.LogPrefix, A.StringTable.Get(5245456), e.Message, A.StringTable.Get(334269), e.InnerException?.ToString(), A.StringTable.Get(334269), e.StackTrace }));
                     // Only Step2Status is marked here. The other step statuses and the transaction
                     // itself are left for the caller to examine.
-                    c9f91649760cd720e926cdcac8e662abe.Step2Status = A.StringTable.Get(335131);
+                    SharedState.Step2Status = A.StringTable.Get(335131);
                 }
             }
 
@@ -105,20 +105,20 @@ namespace DAL
                 try
                 {
                     OracleCommand cmd = new OracleCommand();
-                    cmd.Connection = c9f91649760cd720e926cdcac8e662abe.Owner.dbConnection.gcConn;
-                    cmd.Transaction = c9f91649760cd720e926cdcac8e662abe.Transaction;
+                    cmd.Connection = SharedState.Owner.dbConnection.gcConn;
+                    cmd.Transaction = SharedState.Transaction;
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.CommandText = A.StringTable.Get(5245505);
-                    cmd.Parameters.Add(c3d7dd33f8bfbdef9505e098c8cc74ba2.Clone());
-                    cmd.Parameters.Add(c57c66042689f05d18acefda2954a7396.Clone());
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.StringTable.Get(5245552));
+                    cmd.Parameters.Add(SharedParameter1.Clone());
+                    cmd.Parameters.Add(SharedParameter2.Clone());
+                    SharedState.Owner.WriteLog(SharedState.LogPrefix + A.StringTable.Get(5245552));
                     cmd.ExecuteNonQuery();
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.StringTable.Get(5245623));
+                    SharedState.Owner.WriteLog(SharedState.LogPrefix + A.StringTable.Get(5245623));
                 }
                 catch (Exception e)
                 {
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(string.Concat(new string[] { c9f91649760cd720e926cdcac8e662abe.LogPrefix, A.StringTable.Get(5245674), e.Message, A.StringTable.Get(334269), e.InnerException?.ToString(), A.StringTable.Get(334269), e.StackTrace }));
-                    c9f91649760cd720e926cdcac8e662abe.Step3Status = A.StringTable.Get(335131);
+                    SharedState.Owner.WriteLog(string.Concat(new string[] { SharedState.LogPrefix, A.StringTable.Get(5245674), e.Message, A.StringTable.Get(334269), e.InnerException?.ToString(), A.StringTable.Get(334269), e.StackTrace }));
+                    SharedState.Step3Status = A.StringTable.Get(335131);
                 }
             }
 
@@ -130,20 +130,20 @@ namespace DAL
                 try
                 {
                     OracleCommand cmd = new OracleCommand();
-                    cmd.Connection = c9f91649760cd720e926cdcac8e662abe.Owner.dbConnection.gcConn;
-                    cmd.Transaction = c9f91649760cd720e926cdcac8e662abe.Transaction;
+                    cmd.Connection = SharedState.Owner.dbConnection.gcConn;
+                    cmd.Transaction = SharedState.Transaction;
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.CommandText = A.StringTable.Get(5245717);
-                    cmd.Parameters.Add(c3d7dd33f8bfbdef9505e098c8cc74ba2.Clone());
-                    cmd.Parameters.Add(c57c66042689f05d18acefda2954a7396.Clone());
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.StringTable.Get(5245764));
+                    cmd.Parameters.Add(SharedParameter1.Clone());
+                    cmd.Parameters.Add(SharedParameter2.Clone());
+                    SharedState.Owner.WriteLog(SharedState.LogPrefix + A.StringTable.Get(5245764));
                     cmd.ExecuteNonQuery();
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.StringTable.Get(5245835));
+                    SharedState.Owner.WriteLog(SharedState.LogPrefix + A.StringTable.Get(5245835));
                 }
                 catch (Exception e)
                 {
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(string.Concat(new string[] { c9f91649760cd720e926cdcac8e662abe.LogPrefix, A.StringTable.Get(5245886), e.Message, A.StringTable.Get(334269), e.InnerException?.ToString(), A.StringTable.Get(334269), e.StackTrace }));
-                    c9f91649760cd720e926cdcac8e662abe.Step4Status = A.StringTable.Get(335131);
+                    SharedState.Owner.WriteLog(string.Concat(new string[] { SharedState.LogPrefix, A.StringTable.Get(5245886), e.Message, A.StringTable.Get(334269), e.InnerException?.ToString(), A.StringTable.Get(334269), e.StackTrace }));
+                    SharedState.Step4Status = A.StringTable.Get(335131);
                 }
             }
 
@@ -155,20 +155,20 @@ namespace DAL
                 try
                 {
                     OracleCommand cmd = new OracleCommand();
-                    cmd.Connection = c9f91649760cd720e926cdcac8e662abe.Owner.dbConnection.gcConn;
-                    cmd.Transaction = c9f91649760cd720e926cdcac8e662abe.Transaction;
+                    cmd.Connection = SharedState.Owner.dbConnection.gcConn;
+                    cmd.Transaction = SharedState.Transaction;
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.CommandText = A.StringTable.Get(5245929);
-                    cmd.Parameters.Add(c3d7dd33f8bfbdef9505e098c8cc74ba2.Clone());
-                    cmd.Parameters.Add(c57c66042689f05d18acefda2954a7396.Clone());
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.StringTable.Get(5245978));
+                    cmd.Parameters.Add(SharedParameter1.Clone());
+                    cmd.Parameters.Add(SharedParameter2.Clone());
+                    SharedState.Owner.WriteLog(SharedState.LogPrefix + A.StringTable.Get(5245978));
                     cmd.ExecuteNonQuery();
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.StringTable.Get(5246037));
+                    SharedState.Owner.WriteLog(SharedState.LogPrefix + A.StringTable.Get(5246037));
                 }
                 catch (Exception e)
                 {
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(string.Concat(new string[] { c9f91649760cd720e926cdcac8e662abe.LogPrefix, A.StringTable.Get(5246104), e.Message, A.StringTable.Get(334269), e.InnerException?.ToString(), A.StringTable.Get(334269), e.StackTrace }));
-                    c9f91649760cd720e926cdcac8e662abe.Step5Status = A.StringTable.Get(335131);
+                    SharedState.Owner.WriteLog(string.Concat(new string[] { SharedState.LogPrefix, A.StringTable.Get(5246104), e.Message, A.StringTable.Get(334269), e.InnerException?.ToString(), A.StringTable.Get(334269), e.StackTrace }));
+                    SharedState.Step5Status = A.StringTable.Get(335131);
                 }
             }
 
@@ -180,20 +180,20 @@ namespace DAL
                 try
                 {
                     OracleCommand cmd = new OracleCommand();
-                    cmd.Connection = c9f91649760cd720e926cdcac8e662abe.Owner.dbConnection.gcConn;
-                    cmd.Transaction = c9f91649760cd720e926cdcac8e662abe.Transaction;
+                    cmd.Connection = SharedState.Owner.dbConnection.gcConn;
+                    cmd.Transaction = SharedState.Transaction;
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.CommandText = A.StringTable.Get(5246149);
-                    cmd.Parameters.Add(c3d7dd33f8bfbdef9505e098c8cc74ba2.Clone());
-                    cmd.Parameters.Add(c57c66042689f05d18acefda2954a7396.Clone());
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.StringTable.Get(5246198));
+                    cmd.Parameters.Add(SharedParameter1.Clone());
+                    cmd.Parameters.Add(SharedParameter2.Clone());
+                    SharedState.Owner.WriteLog(SharedState.LogPrefix + A.StringTable.Get(5246198));
                     cmd.ExecuteNonQuery();
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.StringTable.Get(5246271));
+                    SharedState.Owner.WriteLog(SharedState.LogPrefix + A.StringTable.Get(5246271));
                 }
                 catch (Exception e)
                 {
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(string.Concat(new string[] { c9f91649760cd720e926cdcac8e662abe.LogPrefix, A.StringTable.Get(5246338), e.Message, A.StringTable.Get(334269), e.InnerException?.ToString(), A.StringTable.Get(334269), e.StackTrace }));
-                    c9f91649760cd720e926cdcac8e662abe.Step6Status = A.StringTable.Get(335131);
+                    SharedState.Owner.WriteLog(string.Concat(new string[] { SharedState.LogPrefix, A.StringTable.Get(5246338), e.Message, A.StringTable.Get(334269), e.InnerException?.ToString(), A.StringTable.Get(334269), e.StackTrace }));
+                    SharedState.Step6Status = A.StringTable.Get(335131);
                 }
             }
 
@@ -205,20 +205,20 @@ namespace DAL
                 try
                 {
                     OracleCommand cmd = new OracleCommand();
-                    cmd.Connection = c9f91649760cd720e926cdcac8e662abe.Owner.dbConnection.gcConn;
-                    cmd.Transaction = c9f91649760cd720e926cdcac8e662abe.Transaction;
+                    cmd.Connection = SharedState.Owner.dbConnection.gcConn;
+                    cmd.Transaction = SharedState.Transaction;
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.CommandText = A.StringTable.Get(5246383);
-                    cmd.Parameters.Add(c3d7dd33f8bfbdef9505e098c8cc74ba2.Clone());
-                    cmd.Parameters.Add(c57c66042689f05d18acefda2954a7396.Clone());
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.StringTable.Get(5246424));
+                    cmd.Parameters.Add(SharedParameter1.Clone());
+                    cmd.Parameters.Add(SharedParameter2.Clone());
+                    SharedState.Owner.WriteLog(SharedState.LogPrefix + A.StringTable.Get(5246424));
                     cmd.ExecuteNonQuery();
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.StringTable.Get(5246489));
+                    SharedState.Owner.WriteLog(SharedState.LogPrefix + A.StringTable.Get(5246489));
                 }
                 catch (Exception e)
                 {
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(string.Concat(new string[] { c9f91649760cd720e926cdcac8e662abe.LogPrefix, A.StringTable.Get(5246548), e.Message, A.StringTable.Get(334269), e.InnerException?.ToString(), A.StringTable.Get(334269), e.StackTrace }));
-                    c9f91649760cd720e926cdcac8e662abe.Step7Status = A.StringTable.Get(335131);
+                    SharedState.Owner.WriteLog(string.Concat(new string[] { SharedState.LogPrefix, A.StringTable.Get(5246548), e.Message, A.StringTable.Get(334269), e.InnerException?.ToString(), A.StringTable.Get(334269), e.StackTrace }));
+                    SharedState.Step7Status = A.StringTable.Get(335131);
                 }
             }
 
@@ -230,20 +230,20 @@ namespace DAL
                 try
                 {
                     OracleCommand cmd = new OracleCommand();
-                    cmd.Connection = c9f91649760cd720e926cdcac8e662abe.Owner.dbConnection.gcConn;
-                    cmd.Transaction = c9f91649760cd720e926cdcac8e662abe.Transaction;
+                    cmd.Connection = SharedState.Owner.dbConnection.gcConn;
+                    cmd.Transaction = SharedState.Transaction;
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.CommandText = A.StringTable.Get(5246585);
-                    cmd.Parameters.Add(c3d7dd33f8bfbdef9505e098c8cc74ba2.Clone());
-                    cmd.Parameters.Add(c57c66042689f05d18acefda2954a7396.Clone());
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.StringTable.Get(5246632));
+                    cmd.Parameters.Add(SharedParameter1.Clone());
+                    cmd.Parameters.Add(SharedParameter2.Clone());
+                    SharedState.Owner.WriteLog(SharedState.LogPrefix + A.StringTable.Get(5246632));
                     cmd.ExecuteNonQuery();
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.StringTable.Get(5246703));
+                    SharedState.Owner.WriteLog(SharedState.LogPrefix + A.StringTable.Get(5246703));
                 }
                 catch (Exception e)
                 {
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(string.Concat(new string[] { c9f91649760cd720e926cdcac8e662abe.LogPrefix, A.StringTable.Get(5246768), e.Message, A.StringTable.Get(334269), e.InnerException?.ToString(), A.StringTable.Get(334269), e.StackTrace }));
-                    c9f91649760cd720e926cdcac8e662abe.Step8Status = A.StringTable.Get(335131);
+                    SharedState.Owner.WriteLog(string.Concat(new string[] { SharedState.LogPrefix, A.StringTable.Get(5246768), e.Message, A.StringTable.Get(334269), e.InnerException?.ToString(), A.StringTable.Get(334269), e.StackTrace }));
+                    SharedState.Step8Status = A.StringTable.Get(335131);
                 }
             }
 
@@ -257,20 +257,20 @@ namespace DAL
                 try
                 {
                     OracleCommand cmd = new OracleCommand();
-                    cmd.Connection = c9f91649760cd720e926cdcac8e662abe.Owner.dbConnection.gcConn;
-                    cmd.Transaction = c9f91649760cd720e926cdcac8e662abe.Transaction;
+                    cmd.Connection = SharedState.Owner.dbConnection.gcConn;
+                    cmd.Transaction = SharedState.Transaction;
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.CommandText = A.StringTable.Get(5246811);
-                    cmd.Parameters.Add(c3d7dd33f8bfbdef9505e098c8cc74ba2.Clone());
-                    cmd.Parameters.Add(c57c66042689f05d18acefda2954a7396.Clone());
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.StringTable.Get(5246864));
+                    cmd.Parameters.Add(SharedParameter1.Clone());
+                    cmd.Parameters.Add(SharedParameter2.Clone());
+                    SharedState.Owner.WriteLog(SharedState.LogPrefix + A.StringTable.Get(5246864));
                     cmd.ExecuteNonQuery();
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.StringTable.Get(5246941));
+                    SharedState.Owner.WriteLog(SharedState.LogPrefix + A.StringTable.Get(5246941));
                 }
                 catch (Exception e)
                 {
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(string.Concat(new string[] { c9f91649760cd720e926cdcac8e662abe.LogPrefix, A.StringTable.Get(5247012), e.Message, A.StringTable.Get(334269), e.InnerException?.ToString(), A.StringTable.Get(334269), e.StackTrace }));
-                    c9f91649760cd720e926cdcac8e662abe.Step9Status = A.StringTable.Get(335131);
+                    SharedState.Owner.WriteLog(string.Concat(new string[] { SharedState.LogPrefix, A.StringTable.Get(5247012), e.Message, A.StringTable.Get(334269), e.InnerException?.ToString(), A.StringTable.Get(334269), e.StackTrace }));
+                    SharedState.Step9Status = A.StringTable.Get(335131);
                 }
             }
         }

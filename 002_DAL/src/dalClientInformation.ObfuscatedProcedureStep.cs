@@ -8,7 +8,7 @@ namespace DAL
 {
     public partial class dalClientInformation : DalDispose
     {
-        private sealed partial class c6f75d7d84227aefe9f48c7063f9ce05c
+        private sealed partial class ProcedureStep
         {
             /// <summary>
             /// Runs one stored procedure for its step inside the caller's open transaction. It
@@ -16,18 +16,18 @@ namespace DAL
             /// transaction. Exceptions are caught here and never rethrown. The caller therefore
             /// learns of a failure only through this step's status field, set in the catch block.
             /// </summary>
-            internal void c5c97a8293cc66d08b47086be54335360()
+            internal void RunStep1()
             {
                 try
                 {
                     OracleCommand oracleCommand = new OracleCommand();
                     // The connection is reached through the owning instance, so every routine
                     // shares that instance's single connection and transaction.
-                    oracleCommand.Connection = this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
+                    oracleCommand.Connection = this.SharedState.Owner.m_DALInitconnection.gcConn;
                     // The transaction must already be open on the same connection when this runs.
                     // If it is not, the failure lands in the catch block and is only logged, never
                     // thrown.
-                    oracleCommand.Transaction = this.SharedState.c92c5c53dbbb01701c457020b166238ea;
+                    oracleCommand.Transaction = this.SharedState.Transaction;
                     oracleCommand.CommandType = CommandType.StoredProcedure;
                     oracleCommand.CommandText = A.StringTable.Get(5247061);
                     // The shared parameters are cloned because an ADO.NET parameter can belong to
@@ -42,12 +42,12 @@ namespace DAL
                     value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter2.Clone());
                     // The pre-run entry is written before execution, so a log that has this entry
                     // but no post-run entry or error entry means the call did not return.
-                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.SharedState.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5247110));
+                    this.SharedState.Owner.WriteLog(this.SharedState.LogPrefix + A.StringTable.Get(5247110));
                     // The affected-row count is kept but never checked. A run that changes zero
                     // rows is logged and treated as success just like one that changes many.
                     value = ((DbCommand)oracleCommand).ExecuteNonQuery();
                     // The post-run entry is reached only if execution did not throw.
-                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.SharedState.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5247183));
+                    this.SharedState.Owner.WriteLog(this.SharedState.LogPrefix + A.StringTable.Get(5247183));
                 }
                 catch (Exception ex)
                 {
@@ -55,11 +55,11 @@ namespace DAL
                     // the two separators end up next to each other and the entry still logs. The
                     // step prefix comes first so failures from different routines can be told
                     // apart in one log.
-                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.SharedState.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5247250) + ex.Message + A.StringTable.Get(334269) + ((ex.InnerException != null) ? ex.InnerException.ToString() : null) + A.StringTable.Get(334269) + ex.StackTrace);
+                    this.SharedState.Owner.WriteLog(this.SharedState.LogPrefix + A.StringTable.Get(5247250) + ex.Message + A.StringTable.Get(334269) + ((ex.InnerException != null) ? ex.InnerException.ToString() : null) + A.StringTable.Get(334269) + ex.StackTrace);
                     // Each routine writes a failure status to its own field, so a failure in one
                     // step never overwrites another step's status. A field that is still unset
                     // means either success or that the step never ran.
-                    this.SharedState.cd6f2c730d51fcfa2444c272ffe44fc70 = A.StringTable.Get(335131);
+                    this.SharedState.Step1Status = A.StringTable.Get(335131);
                 }
             }
 
@@ -67,28 +67,28 @@ namespace DAL
             /// Same pattern as the routine above, with its own procedure and its own status field.
             /// It logs both before and after the run.
             /// </summary>
-            internal void ca60c53b6104ab77c93825fb92e62bb01()
+            internal void RunStep2()
             {
                 try
                 {
                     OracleCommand oracleCommand = new OracleCommand();
-                    oracleCommand.Connection = this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
-                    oracleCommand.Transaction = this.SharedState.c92c5c53dbbb01701c457020b166238ea;
+                    oracleCommand.Connection = this.SharedState.Owner.m_DALInitconnection.gcConn;
+                    oracleCommand.Transaction = this.SharedState.Transaction;
                     oracleCommand.CommandType = CommandType.StoredProcedure;
                     oracleCommand.CommandText = A.StringTable.Get(5247295);
                     int value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter1.Clone());
                     value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter2.Clone());
-                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.SharedState.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5247352));
+                    this.SharedState.Owner.WriteLog(this.SharedState.LogPrefix + A.StringTable.Get(5247352));
                     ((DbCommand)oracleCommand).ExecuteNonQuery();
-                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.SharedState.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5247435));
+                    this.SharedState.Owner.WriteLog(this.SharedState.LogPrefix + A.StringTable.Get(5247435));
                 }
                 catch (Exception ex)
                 {
                     // The null-conditional form logs an absent inner exception as empty text, the
                     // same as the explicit null check used in other routines.
-                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(string.Concat(this.SharedState.c4a87f41a4ca697aa462a464f94a83811, A.StringTable.Get(5247510), ex.Message, A.StringTable.Get(334269), ex.InnerException?.ToString(), A.StringTable.Get(334269), ex.StackTrace));
+                    this.SharedState.Owner.WriteLog(string.Concat(this.SharedState.LogPrefix, A.StringTable.Get(5247510), ex.Message, A.StringTable.Get(334269), ex.InnerException?.ToString(), A.StringTable.Get(334269), ex.StackTrace));
                     // The status field belongs to this step only.
-                    this.SharedState.cafbbfbee4b8c654292012c13f5154d77 = A.StringTable.Get(335131);
+                    this.SharedState.Step2Status = A.StringTable.Get(335131);
                 }
             }
 
@@ -96,28 +96,28 @@ namespace DAL
             /// Same pattern, but only a pre-run entry is written. A successful run leaves no
             /// completion entry, so success must be read from the status field, not the log.
             /// </summary>
-            internal void cbe6e7d1503cc0f94691a729854bec5a3()
+            internal void RunStep3()
             {
                 try
                 {
                     OracleCommand oracleCommand = new OracleCommand();
-                    oracleCommand.Connection = this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
-                    oracleCommand.Transaction = this.SharedState.c92c5c53dbbb01701c457020b166238ea;
+                    oracleCommand.Connection = this.SharedState.Owner.m_DALInitconnection.gcConn;
+                    oracleCommand.Transaction = this.SharedState.Transaction;
                     oracleCommand.CommandType = CommandType.StoredProcedure;
                     oracleCommand.CommandText = A.StringTable.Get(5247563);
                     int value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter1.Clone());
                     value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter2.Clone());
-                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.SharedState.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5247622));
+                    this.SharedState.Owner.WriteLog(this.SharedState.LogPrefix + A.StringTable.Get(5247622));
                     // No post-run entry follows. An error entry after the pre-run entry is the
                     // only log sign of how the run ended.
                     value = ((DbCommand)oracleCommand).ExecuteNonQuery();
                 }
                 catch (Exception ex)
                 {
-                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(string.Concat(this.SharedState.c4a87f41a4ca697aa462a464f94a83811, A.StringTable.Get(5247705), ex.Message, A.StringTable.Get(334269), ex.InnerException?.ToString(), A.StringTable.Get(334269), ex.StackTrace));
+                    this.SharedState.Owner.WriteLog(string.Concat(this.SharedState.LogPrefix, A.StringTable.Get(5247705), ex.Message, A.StringTable.Get(334269), ex.InnerException?.ToString(), A.StringTable.Get(334269), ex.StackTrace));
                     // This is the failure status for this step. It is the only way the caller can
                     // tell that this routine failed.
-                    this.SharedState.cf373d79352516c68945d84b462b8ecfd = A.StringTable.Get(335131);
+                    this.SharedState.Step3Status = A.StringTable.Get(335131);
                 }
             }
 
@@ -125,25 +125,25 @@ namespace DAL
             /// Same pattern: logs before the run only and reports failure through its own status
             /// field.
             /// </summary>
-            internal void c2c03a8f9992bffead5129f67c5a07fa0()
+            internal void RunStep4()
             {
                 try
                 {
                     OracleCommand oracleCommand = new OracleCommand();
-                    oracleCommand.Connection = this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
-                    oracleCommand.Transaction = this.SharedState.c92c5c53dbbb01701c457020b166238ea;
+                    oracleCommand.Connection = this.SharedState.Owner.m_DALInitconnection.gcConn;
+                    oracleCommand.Transaction = this.SharedState.Transaction;
                     oracleCommand.CommandType = CommandType.StoredProcedure;
                     oracleCommand.CommandText = A.StringTable.Get(5247760);
                     int value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter1.Clone());
                     value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter2.Clone());
-                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.SharedState.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5247799));
+                    this.SharedState.Owner.WriteLog(this.SharedState.LogPrefix + A.StringTable.Get(5247799));
                     value = ((DbCommand)oracleCommand).ExecuteNonQuery();
                 }
                 catch (Exception ex)
                 {
-                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(string.Concat(this.SharedState.c4a87f41a4ca697aa462a464f94a83811, A.StringTable.Get(5247862), ex.Message, A.StringTable.Get(334269), ex.InnerException?.ToString(), A.StringTable.Get(334269), ex.StackTrace));
+                    this.SharedState.Owner.WriteLog(string.Concat(this.SharedState.LogPrefix, A.StringTable.Get(5247862), ex.Message, A.StringTable.Get(334269), ex.InnerException?.ToString(), A.StringTable.Get(334269), ex.StackTrace));
                     // This step's own failure status field.
-                    this.SharedState.c9df288b9d3408c7cb09327fa844bf7af = A.StringTable.Get(335131);
+                    this.SharedState.Step4Status = A.StringTable.Get(335131);
                 }
             }
 
@@ -151,27 +151,27 @@ namespace DAL
             /// Same pattern: logs before the run only and reports failure through its own status
             /// field.
             /// </summary>
-            internal void cf58d9e8d5111b9ffe8b7a49df78ab62b()
+            internal void RunStep5()
             {
                 try
                 {
                     OracleCommand oracleCommand = new OracleCommand();
-                    oracleCommand.Connection = this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
-                    oracleCommand.Transaction = this.SharedState.c92c5c53dbbb01701c457020b166238ea;
+                    oracleCommand.Connection = this.SharedState.Owner.m_DALInitconnection.gcConn;
+                    oracleCommand.Transaction = this.SharedState.Transaction;
                     oracleCommand.CommandType = CommandType.StoredProcedure;
                     oracleCommand.CommandText = A.StringTable.Get(5247897);
                     int value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter1.Clone());
                     value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter2.Clone());
-                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.SharedState.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5247940));
+                    this.SharedState.Owner.WriteLog(this.SharedState.LogPrefix + A.StringTable.Get(5247940));
                     value = ((DbCommand)oracleCommand).ExecuteNonQuery();
                 }
                 catch (Exception ex)
                 {
                     // The error entry is built with plain concatenation. A null inner exception
                     // adds nothing between the separators.
-                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.SharedState.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5248007) + ex.Message + A.StringTable.Get(334269) + ((ex.InnerException != null) ? ex.InnerException.ToString() : null) + A.StringTable.Get(334269) + ex.StackTrace);
+                    this.SharedState.Owner.WriteLog(this.SharedState.LogPrefix + A.StringTable.Get(5248007) + ex.Message + A.StringTable.Get(334269) + ((ex.InnerException != null) ? ex.InnerException.ToString() : null) + A.StringTable.Get(334269) + ex.StackTrace);
                     // This step's own failure status field.
-                    this.SharedState.c116143b5be1a5ac355d609d89cef87da = A.StringTable.Get(335131);
+                    this.SharedState.Step5Status = A.StringTable.Get(335131);
                 }
             }
 
@@ -179,25 +179,25 @@ namespace DAL
             /// Same pattern: logs before the run only and reports failure through its own status
             /// field.
             /// </summary>
-            internal void c474834a502539266eae7923933a26a8d()
+            internal void RunStep6()
             {
                 try
                 {
                     OracleCommand oracleCommand = new OracleCommand();
-                    oracleCommand.Connection = this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
-                    oracleCommand.Transaction = this.SharedState.c92c5c53dbbb01701c457020b166238ea;
+                    oracleCommand.Connection = this.SharedState.Owner.m_DALInitconnection.gcConn;
+                    oracleCommand.Transaction = this.SharedState.Transaction;
                     oracleCommand.CommandType = CommandType.StoredProcedure;
                     oracleCommand.CommandText = A.StringTable.Get(5248046);
                     int value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter1.Clone());
                     value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter2.Clone());
-                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.SharedState.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5248095));
+                    this.SharedState.Owner.WriteLog(this.SharedState.LogPrefix + A.StringTable.Get(5248095));
                     value = ((DbCommand)oracleCommand).ExecuteNonQuery();
                 }
                 catch (Exception ex)
                 {
-                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(string.Concat(this.SharedState.c4a87f41a4ca697aa462a464f94a83811, A.StringTable.Get(5248168), ex.Message, A.StringTable.Get(334269), ex.InnerException?.ToString(), A.StringTable.Get(334269), ex.StackTrace));
+                    this.SharedState.Owner.WriteLog(string.Concat(this.SharedState.LogPrefix, A.StringTable.Get(5248168), ex.Message, A.StringTable.Get(334269), ex.InnerException?.ToString(), A.StringTable.Get(334269), ex.StackTrace));
                     // This step's own failure status field.
-                    this.SharedState.c668046ea83c5620e4522f6ebd5bf7680 = A.StringTable.Get(335131);
+                    this.SharedState.Step6Status = A.StringTable.Get(335131);
                 }
             }
 
@@ -205,50 +205,50 @@ namespace DAL
             /// Same pattern: logs before the run only and reports failure through its own status
             /// field.
             /// </summary>
-            internal void caf4b6477fa8e13fe9d3f1e5595cee67e()
+            internal void RunStep7()
             {
                 try
                 {
                     OracleCommand oracleCommand = new OracleCommand();
-                    oracleCommand.Connection = this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
-                    oracleCommand.Transaction = this.SharedState.c92c5c53dbbb01701c457020b166238ea;
+                    oracleCommand.Connection = this.SharedState.Owner.m_DALInitconnection.gcConn;
+                    oracleCommand.Transaction = this.SharedState.Transaction;
                     oracleCommand.CommandType = CommandType.StoredProcedure;
                     oracleCommand.CommandText = A.StringTable.Get(5248213);
                     int value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter1.Clone());
                     value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter2.Clone());
-                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.SharedState.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5248262));
+                    this.SharedState.Owner.WriteLog(this.SharedState.LogPrefix + A.StringTable.Get(5248262));
                     value = ((DbCommand)oracleCommand).ExecuteNonQuery();
                 }
                 catch (Exception ex)
                 {
-                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(string.Concat(this.SharedState.c4a87f41a4ca697aa462a464f94a83811, A.StringTable.Get(5248335), ex.Message, A.StringTable.Get(334269), ex.InnerException?.ToString(), A.StringTable.Get(334269), ex.StackTrace));
+                    this.SharedState.Owner.WriteLog(string.Concat(this.SharedState.LogPrefix, A.StringTable.Get(5248335), ex.Message, A.StringTable.Get(334269), ex.InnerException?.ToString(), A.StringTable.Get(334269), ex.StackTrace));
                     // This step's own failure status field.
-                    this.SharedState.c3e399c6b12d89b3ab74c039960d949fc = A.StringTable.Get(335131);
+                    this.SharedState.Step7Status = A.StringTable.Get(335131);
                 }
             }
 
             /// <summary>
             /// Same pattern: logs before the run only. The execute result is discarded.
             /// </summary>
-            internal void c1b33c2e6d763c009c527865a66219440()
+            internal void RunStep8()
             {
                 try
                 {
                     OracleCommand oracleCommand = new OracleCommand();
-                    oracleCommand.Connection = this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
-                    oracleCommand.Transaction = this.SharedState.c92c5c53dbbb01701c457020b166238ea;
+                    oracleCommand.Connection = this.SharedState.Owner.m_DALInitconnection.gcConn;
+                    oracleCommand.Transaction = this.SharedState.Transaction;
                     oracleCommand.CommandType = CommandType.StoredProcedure;
                     oracleCommand.CommandText = A.StringTable.Get(5248380);
                     int value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter1.Clone());
                     value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter2.Clone());
-                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.SharedState.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5248427));
+                    this.SharedState.Owner.WriteLog(this.SharedState.LogPrefix + A.StringTable.Get(5248427));
                     ((DbCommand)oracleCommand).ExecuteNonQuery();
                 }
                 catch (Exception ex)
                 {
-                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(string.Concat(this.SharedState.c4a87f41a4ca697aa462a464f94a83811, A.StringTable.Get(5248498), ex.Message, A.StringTable.Get(334269), ex.InnerException?.ToString(), A.StringTable.Get(334269), ex.StackTrace));
+                    this.SharedState.Owner.WriteLog(string.Concat(this.SharedState.LogPrefix, A.StringTable.Get(5248498), ex.Message, A.StringTable.Get(334269), ex.InnerException?.ToString(), A.StringTable.Get(334269), ex.StackTrace));
                     // This step's own failure status field.
-                    this.SharedState.c26574f56980bb01447c19fd2331c4f31 = A.StringTable.Get(335131);
+                    this.SharedState.Step8Status = A.StringTable.Get(335131);
                 }
             }
 
@@ -256,25 +256,25 @@ namespace DAL
             /// Same pattern: logs before the run only and reports failure through its own status
             /// field.
             /// </summary>
-            internal void c4be8958db9ebb2809f817dc93b4cafa7()
+            internal void RunStep9()
             {
                 try
                 {
                     OracleCommand oracleCommand = new OracleCommand();
-                    oracleCommand.Connection = this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
-                    oracleCommand.Transaction = this.SharedState.c92c5c53dbbb01701c457020b166238ea;
+                    oracleCommand.Connection = this.SharedState.Owner.m_DALInitconnection.gcConn;
+                    oracleCommand.Transaction = this.SharedState.Transaction;
                     oracleCommand.CommandType = CommandType.StoredProcedure;
                     oracleCommand.CommandText = A.StringTable.Get(5248541);
                     int value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter1.Clone());
                     value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter2.Clone());
-                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.SharedState.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5248582));
+                    this.SharedState.Owner.WriteLog(this.SharedState.LogPrefix + A.StringTable.Get(5248582));
                     value = ((DbCommand)oracleCommand).ExecuteNonQuery();
                 }
                 catch (Exception ex)
                 {
-                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(string.Concat(this.SharedState.c4a87f41a4ca697aa462a464f94a83811, A.StringTable.Get(5248647), ex.Message, A.StringTable.Get(334269), ex.InnerException?.ToString(), A.StringTable.Get(334269), ex.StackTrace));
+                    this.SharedState.Owner.WriteLog(string.Concat(this.SharedState.LogPrefix, A.StringTable.Get(5248647), ex.Message, A.StringTable.Get(334269), ex.InnerException?.ToString(), A.StringTable.Get(334269), ex.StackTrace));
                     // This step's own failure status field.
-                    this.SharedState.c8bdc04d71eead127ee8f9314d91bb118 = A.StringTable.Get(335131);
+                    this.SharedState.Step9Status = A.StringTable.Get(335131);
                 }
             }
 
@@ -282,25 +282,25 @@ namespace DAL
             /// Same pattern: logs before the run only and reports failure through its own status
             /// field.
             /// </summary>
-            internal void c98cf97cd473e4e797ec3e4c6bf7b38cd()
+            internal void RunStep10()
             {
                 try
                 {
                     OracleCommand oracleCommand = new OracleCommand();
-                    oracleCommand.Connection = this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.m_DALInitconnection.gcConn;
-                    oracleCommand.Transaction = this.SharedState.c92c5c53dbbb01701c457020b166238ea;
+                    oracleCommand.Connection = this.SharedState.Owner.m_DALInitconnection.gcConn;
+                    oracleCommand.Transaction = this.SharedState.Transaction;
                     oracleCommand.CommandType = CommandType.StoredProcedure;
                     oracleCommand.CommandText = A.StringTable.Get(5248684);
                     int value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter1.Clone());
                     value = ((DbParameterCollection)oracleCommand.Parameters).Add((object)this.SharedParameter2.Clone());
-                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.SharedState.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5248735));
+                    this.SharedState.Owner.WriteLog(this.SharedState.LogPrefix + A.StringTable.Get(5248735));
                     value = ((DbCommand)oracleCommand).ExecuteNonQuery();
                 }
                 catch (Exception ex)
                 {
-                    this.SharedState.c2772e8c47c35c1b087d4aec941f553a8.WriteLog(this.SharedState.c4a87f41a4ca697aa462a464f94a83811 + A.StringTable.Get(5248810) + ex.Message + A.StringTable.Get(334269) + ((ex.InnerException != null) ? ex.InnerException.ToString() : null) + A.StringTable.Get(334269) + ex.StackTrace);
+                    this.SharedState.Owner.WriteLog(this.SharedState.LogPrefix + A.StringTable.Get(5248810) + ex.Message + A.StringTable.Get(334269) + ((ex.InnerException != null) ? ex.InnerException.ToString() : null) + A.StringTable.Get(334269) + ex.StackTrace);
                     // This step's own failure status field.
-                    this.SharedState.c0f280d5d0c82811380311e02f2ace155 = A.StringTable.Get(335131);
+                    this.SharedState.Step10Status = A.StringTable.Get(335131);
                 }
             }
         }

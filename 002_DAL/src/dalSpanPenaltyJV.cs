@@ -6,7 +6,7 @@ using Oracle.ManagedDataAccess.Client;
 
 namespace DAL
 {
-    using A = CryptoFuscator.A;
+    using Strings = CryptoFuscator.StringTable;
     public class dalSpanPenaltyJV : DalDispose
     {
         /*******************************************************************/
@@ -32,7 +32,7 @@ namespace DAL
         /// </summary>
         public DataTable UpdateSpanPenaltyJV(Model.SpanPenaltyJVRequestSC objSpanPenaltyJVRequest, DateTime dtTransDate, string strOptionName, out string mResult, Model.GetDirPath tcOutputlocation)
         {
-            mResult = A.b("rc_successmsg");
+            mResult = Strings.Get("rc_successmsg");
             string lcProcedureName = string.Empty;
             string lcFolderPath = string.Empty;
             DataTable dt = new DataTable();
@@ -46,7 +46,7 @@ namespace DAL
                 string lcFilePath = string.Empty;
                 string FilePath = string.Empty;
                 string lcError = string.Empty;
-                if (strOptionName == A.b("update_spanjv") || strOptionName == A.b("update_excessjv"))
+                if (strOptionName == Strings.Get("update_spanjv") || strOptionName == Strings.Get("update_excessjv"))
                 {
                     lcFilePath = bllBase.getDownloadPath();
 
@@ -60,53 +60,53 @@ namespace DAL
 
                     FilePath = tcOutputlocation.DirPath;
 
-                    lcFolderPath = string.Format(A.b("upload_folder_format"), Guid.NewGuid());
+                    lcFolderPath = string.Format(Strings.Get("upload_folder_format"), Guid.NewGuid());
                 }
 
                 #endregion FTP Text File Generation
-                if (strOptionName == A.b("update_spanjv"))
+                if (strOptionName == Strings.Get("update_spanjv"))
                 {
                     if (objSpanPenaltyJVRequest.nCommonFile == 1)
-                        lcProcedureName = A.b("update_span_penalty_common_jv");
+                        lcProcedureName = Strings.Get("update_span_penalty_common_jv");
                     else
-                        lcProcedureName = A.b("update_span_penalty_jv");
+                        lcProcedureName = Strings.Get("update_span_penalty_jv");
                 }
-                else if (strOptionName == A.b("update_excessjv"))
+                else if (strOptionName == Strings.Get("update_excessjv"))
                 {
                     string lcOperation = objSpanPenaltyJVRequest.cOperation;
-                    if (lcOperation == A.b("operation_all"))
+                    if (lcOperation == Strings.Get("operation_all"))
                     {
-                        lcProcedureName = A.b("GetALlOuterSettlementFileName");
+                        lcProcedureName = Strings.Get("GetALlOuterSettlementFileName");
                     }
-                    else if (lcOperation == A.b("ngsbt") || lcOperation == A.b("all_settlement") || lcOperation == A.b("jdbrf"))
+                    else if (lcOperation == Strings.Get("ngsbt") || lcOperation == Strings.Get("all_settlement") || lcOperation == Strings.Get("jdbrf"))
                     {
-                        lcProcedureName = A.b("getNGBTOuterFile");
+                        lcProcedureName = Strings.Get("getNGBTOuterFile");
                     }
-                    else if (lcOperation == A.b("arbitration") || lcOperation == A.b("IumChq"))
+                    else if (lcOperation == Strings.Get("arbitration") || lcOperation == Strings.Get("IumChq"))
                     {
-                        lcProcedureName = A.b("getadhOuterFile");
+                        lcProcedureName = Strings.Get("getadhOuterFile");
                     }
                 }
-                else if (strOptionName == A.b("update_changecrit"))
+                else if (strOptionName == Strings.Get("update_changecrit"))
                 {
                     string lcChangeCriteria = objSpanPenaltyJVRequest.cChangeCriteria;
-                    if (lcChangeCriteria == A.b("change_crit_1"))
-                        lcProcedureName = A.b("update_chng_crit_1");
-                    else if (lcChangeCriteria == A.b("change_crit_2"))
-                        lcProcedureName = A.b("update_chng_crit_2");
-                    else if (lcChangeCriteria == A.b("change_crit_3"))
-                        lcProcedureName = A.b("update_chng_crit_3");
-                    else if (lcChangeCriteria == A.b("change_crit_4"))
-                        lcProcedureName = A.b("update_chng_crit_4");
-                    else if (lcChangeCriteria == A.b("change_crit_5"))
-                        lcProcedureName = A.b("update_chng_crit_5");
+                    if (lcChangeCriteria == Strings.Get("change_crit_1"))
+                        lcProcedureName = Strings.Get("update_chng_crit_1");
+                    else if (lcChangeCriteria == Strings.Get("change_crit_2"))
+                        lcProcedureName = Strings.Get("update_chng_crit_2");
+                    else if (lcChangeCriteria == Strings.Get("change_crit_3"))
+                        lcProcedureName = Strings.Get("update_chng_crit_3");
+                    else if (lcChangeCriteria == Strings.Get("change_crit_4"))
+                        lcProcedureName = Strings.Get("update_chng_crit_4");
+                    else if (lcChangeCriteria == Strings.Get("change_crit_5"))
+                        lcProcedureName = Strings.Get("update_chng_crit_5");
                 }
-                else if (strOptionName == A.b("update_filejv"))
+                else if (strOptionName == Strings.Get("update_filejv"))
                 {
-                    if (objSpanPenaltyJVRequest.cBookTypeCode == A.b("filejv_booktype_code"))
-                        lcProcedureName = A.b("upadate_file_jv_booktype");
+                    if (objSpanPenaltyJVRequest.cBookTypeCode == Strings.Get("filejv_booktype_code"))
+                        lcProcedureName = Strings.Get("upadate_file_jv_booktype");
                     else
-                        lcProcedureName = A.b("upadate_file_jv");
+                        lcProcedureName = Strings.Get("upadate_file_jv");
                 }
 
                 objCommand = objBase.gcConn.CreateCommand();
@@ -115,89 +115,89 @@ namespace DAL
                 objCommand.Connection = objBase.gcConn;
                 lcOraTrans = objBase.gcConn.BeginTransaction();
                 objCommand.Transaction = lcOraTrans;
-                objCommand.Parameters.Add(new OracleParameter(A.b("firmnumber_par"), OracleDbType.Varchar2, currentUser.FirmNumber, ParameterDirection.Input));
-                objCommand.Parameters.Add(new OracleParameter(A.b("financial_year_par"), OracleDbType.Varchar2, currentUser.FinancialYear, ParameterDirection.Input));
+                objCommand.Parameters.Add(new OracleParameter(Strings.Get("firmnumber_par"), OracleDbType.Varchar2, currentUser.FirmNumber, ParameterDirection.Input));
+                objCommand.Parameters.Add(new OracleParameter(Strings.Get("financial_year_par"), OracleDbType.Varchar2, currentUser.FinancialYear, ParameterDirection.Input));
 
-                if (strOptionName == A.b("update_spanjv") || strOptionName == A.b("update_excessjv") || strOptionName == A.b("update_filejv"))
+                if (strOptionName == Strings.Get("update_spanjv") || strOptionName == Strings.Get("update_excessjv") || strOptionName == Strings.Get("update_filejv"))
                 {
-                    objCommand.Parameters.Add(new OracleParameter(A.b("exchange_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.cExchange, ParameterDirection.Input));
-                    objCommand.Parameters.Add(new OracleParameter(A.b("booktypecode_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.cBookType, ParameterDirection.Input));
-                    objCommand.Parameters.Add(new OracleParameter(A.b("booktype_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.cBookTypeCode, ParameterDirection.Input));
-                    objCommand.Parameters.Add(new OracleParameter(A.b("settlementno_par"), OracleDbType.Int32, objSpanPenaltyJVRequest.nSettlementNo, ParameterDirection.Input));
+                    objCommand.Parameters.Add(new OracleParameter(Strings.Get("exchange_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.cExchange, ParameterDirection.Input));
+                    objCommand.Parameters.Add(new OracleParameter(Strings.Get("booktypecode_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.cBookType, ParameterDirection.Input));
+                    objCommand.Parameters.Add(new OracleParameter(Strings.Get("booktype_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.cBookTypeCode, ParameterDirection.Input));
+                    objCommand.Parameters.Add(new OracleParameter(Strings.Get("settlementno_par"), OracleDbType.Int32, objSpanPenaltyJVRequest.nSettlementNo, ParameterDirection.Input));
 
                 }
 
 
-                if (strOptionName == A.b("update_spanjv"))
+                if (strOptionName == Strings.Get("update_spanjv"))
                 {
-                    objCommand.Parameters.Add(new OracleParameter(A.b("uploaddate_par"), OracleDbType.Date, objSpanPenaltyJVRequest.DTSPANJV, ParameterDirection.Input));
-                    objCommand.Parameters.Add(new OracleParameter(A.b("seriescode_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.SERIESCODE, ParameterDirection.Input));
-                    objCommand.Parameters.Add(new OracleParameter(A.b("accountcode_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.cAccountCode, ParameterDirection.Input));
-                    objCommand.Parameters.Add(new OracleParameter(A.b("productcode_par"), OracleDbType.Int32, objSpanPenaltyJVRequest.NPRODUCTCODE, ParameterDirection.Input));
-                    objCommand.Parameters.Add(new OracleParameter(A.b("narration1_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.cNarration1, ParameterDirection.Input));
-                    objCommand.Parameters.Add(new OracleParameter(A.b("narration2_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.cNarration2, ParameterDirection.Input));
-                    objCommand.Parameters.Add(new OracleParameter(A.b("narration3_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.cNarration3, ParameterDirection.Input));
-                    objCommand.Parameters.Add(new OracleParameter(A.b("narration4_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.cNarration4, ParameterDirection.Input));
+                    objCommand.Parameters.Add(new OracleParameter(Strings.Get("uploaddate_par"), OracleDbType.Date, objSpanPenaltyJVRequest.DTSPANJV, ParameterDirection.Input));
+                    objCommand.Parameters.Add(new OracleParameter(Strings.Get("seriescode_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.SERIESCODE, ParameterDirection.Input));
+                    objCommand.Parameters.Add(new OracleParameter(Strings.Get("accountcode_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.cAccountCode, ParameterDirection.Input));
+                    objCommand.Parameters.Add(new OracleParameter(Strings.Get("productcode_par"), OracleDbType.Int32, objSpanPenaltyJVRequest.NPRODUCTCODE, ParameterDirection.Input));
+                    objCommand.Parameters.Add(new OracleParameter(Strings.Get("narration1_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.cNarration1, ParameterDirection.Input));
+                    objCommand.Parameters.Add(new OracleParameter(Strings.Get("narration2_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.cNarration2, ParameterDirection.Input));
+                    objCommand.Parameters.Add(new OracleParameter(Strings.Get("narration3_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.cNarration3, ParameterDirection.Input));
+                    objCommand.Parameters.Add(new OracleParameter(Strings.Get("narration4_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.cNarration4, ParameterDirection.Input));
                 }
 
-                if (strOptionName == A.b("update_spanjv") || strOptionName == A.b("update_excessjv"))
+                if (strOptionName == Strings.Get("update_spanjv") || strOptionName == Strings.Get("update_excessjv"))
                 {
-                    objCommand.Parameters.Add(new OracleParameter(A.b("filename_par"), OracleDbType.Varchar2, lcFileName, ParameterDirection.Input));
+                    objCommand.Parameters.Add(new OracleParameter(Strings.Get("filename_par"), OracleDbType.Varchar2, lcFileName, ParameterDirection.Input));
                 }
 
-                if (strOptionName == A.b("update_spanjv"))
+                if (strOptionName == Strings.Get("update_spanjv"))
                 {
-                    objCommand.Parameters.Add(new OracleParameter(A.b("download_foldername_par"), OracleDbType.Varchar2, lcFolderPath, ParameterDirection.Input));
+                    objCommand.Parameters.Add(new OracleParameter(Strings.Get("download_foldername_par"), OracleDbType.Varchar2, lcFolderPath, ParameterDirection.Input));
                 }
 
-                if (strOptionName == A.b("update_spanjv") || strOptionName == A.b("update_excessjv"))
+                if (strOptionName == Strings.Get("update_spanjv") || strOptionName == Strings.Get("update_excessjv"))
                 {
-                    objCommand.Parameters.Add(new OracleParameter(A.b("file_path_par"), OracleDbType.Varchar2, tcOutputlocation.DirPath, ParameterDirection.Input));
-                    if (strOptionName == A.b("update_spanjv"))
+                    objCommand.Parameters.Add(new OracleParameter(Strings.Get("file_path_par"), OracleDbType.Varchar2, tcOutputlocation.DirPath, ParameterDirection.Input));
+                    if (strOptionName == Strings.Get("update_spanjv"))
                     {
-                        objCommand.Parameters.Add(new OracleParameter(A.b("ccgst_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.ccgst, ParameterDirection.Input));
-                        objCommand.Parameters.Add(new OracleParameter(A.b("csgst_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.csgst, ParameterDirection.Input));
-                        objCommand.Parameters.Add(new OracleParameter(A.b("cigst_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.cigst, ParameterDirection.Input));
-                        objCommand.Parameters.Add(new OracleParameter(A.b("cugst_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.cugst, ParameterDirection.Input));
-                        objCommand.Parameters.Add(new OracleParameter(A.b("napplygst_par"), OracleDbType.Int32, objSpanPenaltyJVRequest.napplygst, ParameterDirection.Input));
-                        objCommand.Parameters.Add(new OracleParameter(A.b("clmainfile_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.lcMainFileName, ParameterDirection.Input));
+                        objCommand.Parameters.Add(new OracleParameter(Strings.Get("ccgst_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.ccgst, ParameterDirection.Input));
+                        objCommand.Parameters.Add(new OracleParameter(Strings.Get("csgst_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.csgst, ParameterDirection.Input));
+                        objCommand.Parameters.Add(new OracleParameter(Strings.Get("cigst_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.cigst, ParameterDirection.Input));
+                        objCommand.Parameters.Add(new OracleParameter(Strings.Get("cugst_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.cugst, ParameterDirection.Input));
+                        objCommand.Parameters.Add(new OracleParameter(Strings.Get("napplygst_par"), OracleDbType.Int32, objSpanPenaltyJVRequest.napplygst, ParameterDirection.Input));
+                        objCommand.Parameters.Add(new OracleParameter(Strings.Get("clmainfile_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.lcMainFileName, ParameterDirection.Input));
                     }
                 }
 
-                if (strOptionName == A.b("update_excessjv"))
+                if (strOptionName == Strings.Get("update_excessjv"))
                 {
 
-                    objCommand.Parameters.Add(new OracleParameter(A.b("excess_account_code_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.cAccountCode, ParameterDirection.Input));
-                    if (lcProcedureName == A.b("getNGBTOuterFile"))
+                    objCommand.Parameters.Add(new OracleParameter(Strings.Get("excess_account_code_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.cAccountCode, ParameterDirection.Input));
+                    if (lcProcedureName == Strings.Get("getNGBTOuterFile"))
                     {
-                        objCommand.Parameters.Add(new OracleParameter(A.b("fileexcelformat_par"), OracleDbType.Varchar2, A.b("ild_file_format"), ParameterDirection.Input));
-                        objCommand.Parameters.Add(new OracleParameter(A.b("file_type_par"), OracleDbType.Varchar2, A.b("all_settlement"), ParameterDirection.Input));
+                        objCommand.Parameters.Add(new OracleParameter(Strings.Get("fileexcelformat_par"), OracleDbType.Varchar2, Strings.Get("ild_file_format"), ParameterDirection.Input));
+                        objCommand.Parameters.Add(new OracleParameter(Strings.Get("file_type_par"), OracleDbType.Varchar2, Strings.Get("all_settlement"), ParameterDirection.Input));
                     }
                 }
-                if (strOptionName == A.b("update_changecrit"))
+                if (strOptionName == Strings.Get("update_changecrit"))
                 {
-                    objCommand.Parameters.Add(new OracleParameter(A.b("account_code_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.cAccountCode, ParameterDirection.Input));
-                    objCommand.Parameters.Add(new OracleParameter(A.b("new_account_code_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.cNewAccountCode, ParameterDirection.Input));
-                    objCommand.Parameters.Add(new OracleParameter(A.b("clpar_par"), OracleDbType.Int32, ((objSpanPenaltyJVRequest.Criteria == A.b("client_code_par")) ? 2 : 1), ParameterDirection.Input));
+                    objCommand.Parameters.Add(new OracleParameter(Strings.Get("account_code_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.cAccountCode, ParameterDirection.Input));
+                    objCommand.Parameters.Add(new OracleParameter(Strings.Get("new_account_code_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.cNewAccountCode, ParameterDirection.Input));
+                    objCommand.Parameters.Add(new OracleParameter(Strings.Get("clpar_par"), OracleDbType.Int32, ((objSpanPenaltyJVRequest.Criteria == Strings.Get("client_code_par")) ? 2 : 1), ParameterDirection.Input));
                 }
-                if(strOptionName == A.b("update_filejv"))
+                if(strOptionName == Strings.Get("update_filejv"))
                 {
-                    objCommand.Parameters.Add(new OracleParameter(A.b("bill_prefix_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.cBillPrefix, ParameterDirection.Input));
-                    objCommand.Parameters.Add(new OracleParameter(A.b("dtbilldr_par"), OracleDbType.Date, objSpanPenaltyJVRequest.dtBillDrPosting, ParameterDirection.Input));
-                    objCommand.Parameters.Add(new OracleParameter(A.b("dtbillcr_par"), OracleDbType.Date, objSpanPenaltyJVRequest.dtBillCrPosting, ParameterDirection.Input));
+                    objCommand.Parameters.Add(new OracleParameter(Strings.Get("bill_prefix_par"), OracleDbType.Varchar2, objSpanPenaltyJVRequest.cBillPrefix, ParameterDirection.Input));
+                    objCommand.Parameters.Add(new OracleParameter(Strings.Get("dtbilldr_par"), OracleDbType.Date, objSpanPenaltyJVRequest.dtBillDrPosting, ParameterDirection.Input));
+                    objCommand.Parameters.Add(new OracleParameter(Strings.Get("dtbillcr_par"), OracleDbType.Date, objSpanPenaltyJVRequest.dtBillCrPosting, ParameterDirection.Input));
                 }
 
                 int Status = objCommand.ExecuteNonQuery();
                 lcOraTrans.Commit();
 
-                if (strOptionName == A.b("update_excessjv"))
+                if (strOptionName == Strings.Get("update_excessjv"))
                 {
                     StringBuilder sbQuery = new StringBuilder();
-                    sbQuery.Append(A.b("exceed_penalty_select"));
-                    sbQuery.Append(A.b("exceed_penalty_from"));
-                    sbQuery.Append(A.b("exceed_penalty_join"));
-                    sbQuery.Append(A.b("exceed_penalty_where"));
-                    sbQuery.Append(A.b("exceed_penalty_exchange_filter") + (objSpanPenaltyJVRequest.cExchange ?? string.Empty).Replace("'", "''") + A.b("exceed_penalty_filter_end"));
+                    sbQuery.Append(Strings.Get("exceed_penalty_select"));
+                    sbQuery.Append(Strings.Get("exceed_penalty_from"));
+                    sbQuery.Append(Strings.Get("exceed_penalty_join"));
+                    sbQuery.Append(Strings.Get("exceed_penalty_where"));
+                    sbQuery.Append(Strings.Get("exceed_penalty_exchange_filter") + (objSpanPenaltyJVRequest.cExchange ?? string.Empty).Replace("'", "''") + Strings.Get("exceed_penalty_filter_end"));
                     objBase.moDataadapter = new OracleDataAdapter(sbQuery.ToString(), objBase.gcConn);
                     var recordsAffctd = objBase.moDataadapter.Fill(dt);
 
@@ -206,7 +206,7 @@ namespace DAL
                         throw new System.Exception(lcError);
 
                     DataTable dt1 = new DataTable();
-                    sbQuery = new StringBuilder(A.b("exceed_penalty_summary"));
+                    sbQuery = new StringBuilder(Strings.Get("exceed_penalty_summary"));
                     objBase.moDataadapter = new OracleDataAdapter(sbQuery.ToString(), objBase.gcConn);
                     var recordsAffctd1 = objBase.moDataadapter.Fill(dt1);
 
@@ -214,13 +214,13 @@ namespace DAL
                     if (ErrorHelper.HasError(lcError))
                         throw new System.Exception(lcError);
                 }
-                if (strOptionName == A.b("update_spanjv"))
+                if (strOptionName == Strings.Get("update_spanjv"))
                 {
                     StringBuilder sbQuery = new StringBuilder();
-                    sbQuery.Append(A.b("span_penalty_select"));
-                    sbQuery.Append(A.b("span_penalty_from"));
-                    sbQuery.Append(A.b("span_penalty_join"));
-                    sbQuery.Append(A.b("span_penalty_where"));
+                    sbQuery.Append(Strings.Get("span_penalty_select"));
+                    sbQuery.Append(Strings.Get("span_penalty_from"));
+                    sbQuery.Append(Strings.Get("span_penalty_join"));
+                    sbQuery.Append(Strings.Get("span_penalty_where"));
                     objBase.moDataadapter = new OracleDataAdapter(sbQuery.ToString(), objBase.gcConn);
                     var recordsAffctd = objBase.moDataadapter.Fill(dt);
 
@@ -229,7 +229,7 @@ namespace DAL
                         throw new System.Exception(lcError);
 
                     DataTable dt1 = new DataTable();
-                    sbQuery = new StringBuilder(A.b("span_penalty_summary"));
+                    sbQuery = new StringBuilder(Strings.Get("span_penalty_summary"));
                     objBase.moDataadapter = new OracleDataAdapter(sbQuery.ToString(), objBase.gcConn);
                     var recordsAffctd1 = objBase.moDataadapter.Fill(dt1);
 

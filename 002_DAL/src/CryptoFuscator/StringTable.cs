@@ -5,10 +5,10 @@ namespace CryptoFuscator
     /// by key. The table is not part of the source, so this class holds no text: every lookup
     /// returns the empty string.
     /// </summary>
-    internal static class A
+    internal static class StringTable
     {
         /// <summary>Returns the hidden string for <paramref name="key"/>; here always "".</summary>
-        internal static string b(string key)
+        internal static string Get(string key)
         {
             return string.Empty;
         }

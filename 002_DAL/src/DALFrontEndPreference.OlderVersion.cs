@@ -498,7 +498,7 @@ namespace DAL
                 {
                     LineofErrore = Convert.ToString(tobeerror.StackTrace.Substring(tobeerror.StackTrace.IndexOf(@":line") + 6));
                 }
-                oLdclslib.gcErrormessage = "//" + tobeerror.Message + Environment.NewLine + "// Source - DALFrontEndPreference.OlderVersion.cs//Method-->" + System.Reflection.MethodBase.GetCurrentMethod().Name + "//Errorline-->" + LineofErrore;
+                oLdclslib.gcErrormessage = "//" + tobeerror.Message + Environment.NewLine + "// Source - DALFrontEndPreference.cs//Method-->" + System.Reflection.MethodBase.GetCurrentMethod().Name + "//Errorline-->" + LineofErrore;
                 // The partly or fully built SQL text is logged with the error, which shows how far
                 // the assembly got.
                 oLdclslib.WriteToErrorLog(tobeerror.StackTrace, oLdclslib.gcErrormessage, oLdclslib.gcFirmnumber, "DALFrontEndPreference", strGetBuySell);

@@ -8,7 +8,7 @@ namespace BLL
         private DAL.dalmutualfundSM moMutualfundDal;
 
         /// <summary>The screen's data layer, opened for the user on first use.</summary>
-        private DAL.dalmutualfundSM _klu0d4y
+        private DAL.dalmutualfundSM MutualfundDal
         {
             get
             {

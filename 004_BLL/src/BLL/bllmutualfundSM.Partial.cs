@@ -18,7 +18,7 @@ namespace BLL
         public List<Model.dealerpsw> GetDealerMarkedPsw()
         {
             var list = new List<Model.dealerpsw>();
-            var ds = _klu0d4y.GetDealerMarkedPsw();
+            var ds = MutualfundDal.GetDealerMarkedPsw();
             // Only the first table of the set is read. A null set or one with no tables yields an
             // empty list rather than null, so callers can enumerate the result without a null
             // check.
@@ -71,7 +71,7 @@ namespace BLL
         public List<Model.regofsec> GetTransferChargeReport(DateTime tdDate, DateTime ttDate)
         {
             var list = new List<Model.regofsec>();
-            DataTable dt = _klu0d4y.GetTransferChargeReport(tdDate, ttDate);
+            DataTable dt = MutualfundDal.GetTransferChargeReport(tdDate, ttDate);
             // A null table gives an empty list. The BLLConverter getters take the column name,
             // unlike the indexer calls used elsewhere in this class.
             if (dt != null)
@@ -100,7 +100,7 @@ namespace BLL
             // balance changes afterwards are not reflected here.
             if (CACHE_REGOFSECCLIQUIZERO.Count < 1)
             {
-                var reconlist = _klu0d4y.GetRegOfSecLiquiZero();
+                var reconlist = MutualfundDal.GetRegOfSecLiquiZero();
                 if (reconlist != null && reconlist.Tables.Count > 0)
                 {
                     // Each row keeps only the term code, name, branch and opening brokerage. Other
@@ -126,7 +126,7 @@ namespace BLL
         public List<Model.regofsec> GetRegOfSecBrokerageUtilisedReport(DateTime UtilisedFromDate, DateTime UtilisedToDate, int dachtype)
         {
             var list = new List<Model.regofsec>();
-            DataTable dt = _klu0d4y.GetRegOfSecBrokerageUtilisedReport(UtilisedFromDate, UtilisedToDate, dachtype);
+            DataTable dt = MutualfundDal.GetRegOfSecBrokerageUtilisedReport(UtilisedFromDate, UtilisedToDate, dachtype);
             // A null table returns an empty list, never null.
             if (dt != null)
             {

@@ -13,7 +13,7 @@ public partial class DALCliNonUsingSw : DalDispose
 
 	public DataTable getClientLevelnonusage(int lnEntireBranch, string lcBranchFilter, int lnEntireZone, string lcZoneFilter, int lnEntireRegion, string lcRegionFilter, int lnEntireDate, DateTime tdStartDate, DateTime tdEndDate, string tcOptionType)
 	{
-		DataTable dataTable = new DataTable();
+		DataTable lcTable = new DataTable();
 		string lcModule = "Level Report";
 		string lcOptionName = "Client Level Non Usage";
 		int lnOptionNumber = 1812;
@@ -30,7 +30,7 @@ public partial class DALCliNonUsingSw : DalDispose
 		try
 		{
 			using genfunction genfunction = new genfunction();
-			dataTable = ((!(tcOptionType == "O")) ? genfunction.getClientLevelnonusage(1, lcLdclass, lnEntireBranch, lcBranchFilter, lnEntireRegion, lcRegionFilter, lnEntireZone, lcZoneFilter) : genfunction.getPaymentstopdetails(tdStartDate, tdEndDate, 1, lcLdclass));
+			lcTable = ((!(tcOptionType == "O")) ? genfunction.getClientLevelnonusage(1, lcLdclass, lnEntireBranch, lcBranchFilter, lnEntireRegion, lcRegionFilter, lnEntireZone, lcZoneFilter) : genfunction.getPaymentstopdetails(tdStartDate, tdEndDate, 1, lcLdclass));
 			// The library signals failure through gcErrormessage rather than by throwing, so it
 			// must be checked after every call.
 			strError = lcLdclass.gcErrormessage;
@@ -38,7 +38,7 @@ public partial class DALCliNonUsingSw : DalDispose
 			{
 				throw new Exception(strError);
 			}
-			return dataTable;
+			return lcTable;
 		}
 		finally
 		{

@@ -98,27 +98,26 @@ namespace DAL
 
                 tbldirect.PrimaryKey = new DataColumn[] { tbldirect.Columns["firm_id"] };
 
-                string loEx;
+                string lcFolder;
                 if (tcFilepath.Trim() == "")
                 {
-                    loEx = Path.GetTempPath();
+                    lcFolder = Path.GetTempPath();
                 }
                 else
                 {
-                    loEx= tcFilepath.Trim();
+                    lcFolder= tcFilepath.Trim();
                 }
 
 
-                if (!Directory.Exists(loEx))
+                if (!Directory.Exists(lcFolder))
                 {
-                    bool flag = loLdcommon.Createdirectory(loEx);
-                    if (!flag)
+                    if (!loLdcommon.Createdirectory(lcFolder))
                     {
                         tblFilename = null;
                         return;
                     }
                 }
-                string loEx2 = loEx + "\\" + tcDirectdepositfile;
+                string lcFilepath = lcFolder + "\\" + tcDirectdepositfile;
                 lcSelect = @"select direct_deposit_details.*,' ' as file_name, 0 as ldgr_run_cnt ";
                 lcSelect += @" from files left join direct_deposit direct_deposit_details ";
                 lcSelect += @" on files.sno=1 and direct_deposit_details.sno=1 ";
@@ -128,10 +127,10 @@ namespace DAL
                
 
                 DataRow newRow = tblFilename.NewRow();
-                newRow["file_name"] = loEx2;
+                newRow["file_name"] = lcFilepath;
                 newRow["ldgr_run_cnt"] = 0;
                 tblFilename.Rows.Add(newRow);
-                loStreamwriter = new StreamWriter(loEx2);
+                loStreamwriter = new StreamWriter(lcFilepath);
                 loStreamwriter.WriteLine("Client_IdDAmount");
 
 
@@ -202,7 +201,7 @@ namespace DAL
            
 
 
-                string lcReturn = loLdcommon.setUserImportFilesstat(tdTransactiondate, "03", loEx2, "",  "", 0, lnTotalRecord, lnFilteredRecord, new FileInfo(loEx2).Length, File.GetLastWriteTime(loEx2), 0, 0d);
+                string lcReturn = loLdcommon.setUserImportFilesstat(tdTransactiondate, "03", lcFilepath, "",  "", 0, lnTotalRecord, lnFilteredRecord, new FileInfo(lcFilepath).Length, File.GetLastWriteTime(lcFilepath), 0, 0d);
 
                 loLdcommon.gcErrormessage = "";
                 if (loLdcommon.gcConn.State == ConnectionState.Open)

@@ -22,7 +22,7 @@ public class DALLienFund : DalDispose
 	public DALLienFund(Model.modUser User)
 	{
 		CurrUser = User;
-		string empty = DBConnection.Initconnection(CurrUser, objLd, "");
+		string connMessage = DBConnection.Initconnection(CurrUser, objLd, "");
 	}
 
 	/// <summary>
@@ -31,7 +31,7 @@ public class DALLienFund : DalDispose
 	/// </summary>
 	public DataTable getLienFundTransfer(int lnEntireDate, DateTime ldStartDate, DateTime ldEndDate, string lcOptionName, int MissingPan, int tnAcrosssegment)
 	{
-		DataTable dataTable = new DataTable();
+		DataTable loReport = new DataTable();
 		try
 		{
 			using genfunction genfunction = new genfunction();
@@ -41,37 +41,37 @@ public class DALLienFund : DalDispose
 			{
 				LogDetails = "Trade Date:" + ldStartDate.ToString("dd/MM/yyyy") + " to " + ldEndDate.ToString("dd/MM/yyyy") + "";
 				intOptionHistory = 1812;
-				dataTable = genfunction.getLiendetails(lnEntireDate, ldStartDate, ldEndDate, 1, objLd, 1, string.Empty, 1, string.Empty, 1, string.Empty);
+				loReport = genfunction.getLiendetails(lnEntireDate, ldStartDate, ldEndDate, 1, objLd, 1, string.Empty, 1, string.Empty, 1, string.Empty);
 			}
 			else if (lcOptionName == "Clients Internal Trades")
 			{
 				LogDetails = "Trade Date:" + ldStartDate.ToString("dd/MM/yyyy") + " to " + ldEndDate.ToString("dd/MM/yyyy") + "";
 				intOptionHistory = 1333;
-				dataTable = genfunction.getClientInternalTrades(ldStartDate, ldEndDate, objLd);
+				loReport = genfunction.getClientInternalTrades(ldStartDate, ldEndDate, objLd);
 			}
 			else if (lcOptionName == "Client POA HDFC Verification")
 			{
 				LogDetails = "Manage Clients POA";
 				intOptionHistory = 3120;
-				dataTable = genfunction.Apdetailsverification(1, objLd);
+				loReport = genfunction.Apdetailsverification(1, objLd);
 			}
 			else if (lcOptionName == "Trading Status Statistics")
 			{
 				LogDetails = "Trade Date:" + ldStartDate.ToString("dd/MM/yyyy") + " to " + ldEndDate.ToString("dd/MM/yyyy") + "";
 				intOptionHistory = 1317;
-				dataTable = genfunction.TradingStatistics(ldStartDate, ldEndDate, 1, "0", string.Empty, objLd, tnAcrosssegment);
+				loReport = genfunction.TradingStatistics(ldStartDate, ldEndDate, 1, "0", string.Empty, objLd, tnAcrosssegment);
 			}
 			else if (lcOptionName == "Missing PAN Details")
 			{
 				LogDetails = "Trade Date:" + ldStartDate.ToString("dd/MM/yyyy") + " to " + ldEndDate.ToString("dd/MM/yyyy") + "";
 				intOptionHistory = 1316;
-				dataTable = genfunction.MissingPan(ldStartDate, ldEndDate, 1, "0", string.Empty, objLd, MissingPan);
+				loReport = genfunction.MissingPan(ldStartDate, ldEndDate, 1, "0", string.Empty, objLd, MissingPan);
 			}
 			else if (lcOptionName == "DPID DOB Creation")
 			{
 				LogDetails = "Trade Date:" + ldStartDate.ToString("dd/MM/yyyy") + " to " + ldEndDate.ToString("dd/MM/yyyy") + "";
 				intOptionHistory = 1847;
-				dataTable = genfunction.getClientDPIDCreation(ldStartDate, ldEndDate, objLd);
+				loReport = genfunction.getClientDPIDCreation(ldStartDate, ldEndDate, objLd);
 			}
 			// This check follows every branch, including the one where no name matched.
 			strError = objLd.gcErrormessage;
@@ -79,7 +79,7 @@ public class DALLienFund : DalDispose
 			{
 				throw new Exception(strError);
 			}
-			return dataTable;
+			return loReport;
 		}
 		finally
 		{

@@ -199,12 +199,12 @@ namespace DAL
 
                 // The date is taken once so that both statements stamp the same date, even if the
                 // import runs past midnight.
-                DateTime dateTime = DateTime.Today;
+                DateTime ldToday = DateTime.Today;
                 lcScript = string.Empty;
                 lcScript = A.StringTable.Get(2223993);
 
                 lcScript = lcScript + A.StringTable.Get(2224076) + Lc.gcFirmnumber + A.StringTable.Get(2224119);
-                lcScript = lcScript + A.StringTable.Get(2224196) + dateTime.ToString(A.StringTable.Get(290632)) + A.StringTable.Get(2224239);
+                lcScript = lcScript + A.StringTable.Get(2224196) + ldToday.ToString(A.StringTable.Get(290632)) + A.StringTable.Get(2224239);
                 // Single quotes in the user id and entry method are doubled for the literal SQL,
                 // and a null entry method becomes an empty string. tnProductCode and nBatchNo are
                 // integers and need no quoting.
@@ -236,7 +236,7 @@ namespace DAL
                 lcm.ArrayBindCount = ntoken.Count();
                 int lnRowsAffected = lcm.ExecuteNonQuery();
                 lcScript = A.StringTable.Get(2226594);
-                lcScript = lcScript + A.StringTable.Get(2040340) + Lc.gcFirmnumber + A.StringTable.Get(2226675) + dateTime.ToString(A.StringTable.Get(290632)) + A.StringTable.Get(2226772);
+                lcScript = lcScript + A.StringTable.Get(2040340) + Lc.gcFirmnumber + A.StringTable.Get(2226675) + ldToday.ToString(A.StringTable.Get(290632)) + A.StringTable.Get(2226772);
                 lcScript += A.StringTable.Get(2226833);
                 lcScript += A.StringTable.Get(2227261);
                 lcScript += A.StringTable.Get(2227314);

@@ -26,7 +26,7 @@ namespace DAL.Report
         {
             this.commonclass = new ldclasslibrary();
             this.currentUser = currUser;
-            string str = DBConnection.Initconnection(currUser, this.commonclass, "");
+            string connMessage = DBConnection.Initconnection(currUser, this.commonclass, "");
         }
 
         public static Database currentDatabase
@@ -38,7 +38,7 @@ namespace DAL.Report
         public DataTable getAuditReport(DateTime stDate, DateTime EndDate, int Selection, string Operator)
         {
             DataTable auditUsukdetails = new DataTable();
-            utinew new2 = new utinew();
+            utinew auditLibrary = new utinew();
             try
             {
                 // Runs before the report query on every call, and its return value is not used.
@@ -46,7 +46,7 @@ namespace DAL.Report
                     "", "", 0, true, 1);
 
 
-                auditUsukdetails = new2.AuditUsukdetails(stDate, EndDate, 1, Operator, Selection, this.commonclass);
+                auditUsukdetails = auditLibrary.AuditUsukdetails(stDate, EndDate, 1, Operator, Selection, this.commonclass);
                 // The report call signals failure through gcErrormessage rather than by throwing.
                 this.lastErrorMessage = this.commonclass.gcErrormessage;
                 if (ErrorHelper.HasError(this.lastErrorMessage))
@@ -67,12 +67,11 @@ namespace DAL.Report
         {
             try
             {
-                DataSet dataSet = null;
                 currentDatabase = DBConnection.GetDatabase(this.currentUser);
                 string sqlQuery = "Description_new";
                 // The query name is sent as command text, not as a stored procedure.
                 DbCommand sqlStringCommand = currentDatabase.GetSqlStringCommand(Convert.ToString(sqlQuery));
-                return (dataSet = currentDatabase.ExecuteDataSet(sqlStringCommand)).Tables[0];
+                return currentDatabase.ExecuteDataSet(sqlStringCommand).Tables[0];
             }
             catch (Exception)
             {

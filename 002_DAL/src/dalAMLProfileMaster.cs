@@ -236,7 +236,7 @@ namespace DAL
                     // appears in the history text.
                     database.AddInParameter(cmdSqlStatement, "UserAction", DbType.String, vELTALIOParam.icuact);
 
-                    int num = database.ExecuteNonQuery(cmdSqlStatement);
+                    int rowsAffected = database.ExecuteNonQuery(cmdSqlStatement);
                 }
             }
             catch (Exception ex)

@@ -211,8 +211,8 @@ namespace DAL
                     continue;
                 System.IO.StringWriter writer = new System.IO.StringWriter();
                 new System.Xml.Serialization.XmlSerializer(section.GetType()).Serialize(writer, section);
-                string text = writer.ToString();
-                xml.Append(text.Substring(text.IndexOf("?>") + 2));
+                string sectionXml = writer.ToString();
+                xml.Append(sectionXml.Substring(sectionXml.IndexOf("?>") + 2));
             }
             xml.Append("</ClientMaster>");
             return dalProcedure.Execute(_objDb, "ClientMasterUpdate",

@@ -47,25 +47,25 @@ namespace DAL
         /// </summary>
         private static SegmentActivationDetailsSC ToSegmentActivationDetails(DataRow oDataRow)
         {
-            var obj = new SegmentActivationDetailsSC();
-            obj.Cexchcode = bllBase.String(oDataRow["Cexchcode"]);
-            obj.Csegmentactivation = bllBase.String(oDataRow["Csegmentactivation"]);
-            obj.Cflag = bllBase.String(oDataRow["Cflag"]);
-            obj.Dtagreementdate = bllBase.DateTime(oDataRow["Dtagreementdate"]);
-            obj.Creasonforactivation = bllBase.String(oDataRow["Creasonforactivation"]);
-            obj.Dtclosuredate = bllBase.DateTime(oDataRow["Dtclosuredate"]);
-            return obj;
+            var segmentActivation = new SegmentActivationDetailsSC();
+            segmentActivation.Cexchcode = bllBase.String(oDataRow["Cexchcode"]);
+            segmentActivation.Csegmentactivation = bllBase.String(oDataRow["Csegmentactivation"]);
+            segmentActivation.Cflag = bllBase.String(oDataRow["Cflag"]);
+            segmentActivation.Dtagreementdate = bllBase.DateTime(oDataRow["Dtagreementdate"]);
+            segmentActivation.Creasonforactivation = bllBase.String(oDataRow["Creasonforactivation"]);
+            segmentActivation.Dtclosuredate = bllBase.DateTime(oDataRow["Dtclosuredate"]);
+            return segmentActivation;
         }
 
         private static ProductActivationDetailsSC ToProductActivationDetails(DataRow oDataRow)
         {
-            var obj = new ProductActivationDetailsSC();
+            var productActivation = new ProductActivationDetailsSC();
             // The product code is read as an integer even though its column carries the C prefix
             // used for text columns elsewhere.
-            obj.Cproductcode = bllBase.Int32(oDataRow["Cproductcode"]);
-            obj.Cprodflag = bllBase.String(oDataRow["Cprodflag"]);
-            obj.Cpayoutstatusquo = bllBase.String(oDataRow["Cpayoutstatusquo"]);
-            return obj;
+            productActivation.Cproductcode = bllBase.Int32(oDataRow["Cproductcode"]);
+            productActivation.Cprodflag = bllBase.String(oDataRow["Cprodflag"]);
+            productActivation.Cpayoutstatusquo = bllBase.String(oDataRow["Cpayoutstatusquo"]);
+            return productActivation;
         }
 
         /// <summary>
@@ -90,47 +90,47 @@ namespace DAL
         /// </summary>
         private static ExchMasterDetailSC ToExchMasterDetail(DataRow oDataRow)
         {
-            var obj = new ExchMasterDetailSC();
-            obj.Exchcode = bllBase.String(oDataRow["Cexchcode"]);
-            obj.Exchname = bllBase.String(oDataRow["Cexchname"]);
-            obj.Cflag = bllBase.String(oDataRow["Cflag"]);
-            return obj;
+            var exchMaster = new ExchMasterDetailSC();
+            exchMaster.Exchcode = bllBase.String(oDataRow["Cexchcode"]);
+            exchMaster.Exchname = bllBase.String(oDataRow["Cexchname"]);
+            exchMaster.Cflag = bllBase.String(oDataRow["Cflag"]);
+            return exchMaster;
         }
 
         private static ContractParameterSC ToContractParameter(DataRow oDataRow)
         {
-            var obj = new ContractParameterSC();
-            obj.Exchcode = bllBase.String(oDataRow["Cexchcode"]);
-            obj.Cprintcont =  bllBase.String(oDataRow["cprintcont"]) ;
-            obj.Cscripcont =  bllBase.String(oDataRow["cscripcont"]) ;
-            obj.Cordercont = bllBase.String(oDataRow["cordercont"]) ;
-            obj.Ctrdcont =  bllBase.String(oDataRow["ctrdcont"]) ;
-            obj.Cmktfourdigit =  bllBase.String(oDataRow["cmktfourdigit"]) ;
-            obj.Cnetfourdigit =  bllBase.String(oDataRow["cnetfourdigit"]) ;
-            obj.Cbroktwodigit = bllBase.String(oDataRow["cbroktwodigit"]) ;
-            obj.Cbrokincrementdecrement = bllBase.String(oDataRow["cbrokincrementdecrement"]) ;
-            obj.Cincrmkt =  bllBase.String(oDataRow["cincrmkt"]) ;
-            obj.Cincrnet =  bllBase.String(oDataRow["cincrnet"]) ;
-            obj.Cincludestt =  bllBase.String(oDataRow["cincludestt"]) ;
-            obj.Cincludestax =  bllBase.String(oDataRow["cincludestax"]) ;
-            obj.Cincludestmp =  bllBase.String(oDataRow["cincludestmp"]) ;
-            obj.Cinclttchar = bllBase.String(oDataRow["cinclttchar"]) ;
-            obj.Csbaseorfloor = bllBase.String(oDataRow["csbaseorfloor"]) ;
-            obj.Csdbaseorfloor =  bllBase.String(oDataRow["csdbaseorfloor"]) ;
-            obj.Csdobaseorfloor = bllBase.String(oDataRow["csdobaseorfloor"]);
-            obj.Cinculdeother = bllBase.String(oDataRow["cinculdeother"]);
+            var contractParameter = new ContractParameterSC();
+            contractParameter.Exchcode = bllBase.String(oDataRow["Cexchcode"]);
+            contractParameter.Cprintcont =  bllBase.String(oDataRow["cprintcont"]) ;
+            contractParameter.Cscripcont =  bllBase.String(oDataRow["cscripcont"]) ;
+            contractParameter.Cordercont = bllBase.String(oDataRow["cordercont"]) ;
+            contractParameter.Ctrdcont =  bllBase.String(oDataRow["ctrdcont"]) ;
+            contractParameter.Cmktfourdigit =  bllBase.String(oDataRow["cmktfourdigit"]) ;
+            contractParameter.Cnetfourdigit =  bllBase.String(oDataRow["cnetfourdigit"]) ;
+            contractParameter.Cbroktwodigit = bllBase.String(oDataRow["cbroktwodigit"]) ;
+            contractParameter.Cbrokincrementdecrement = bllBase.String(oDataRow["cbrokincrementdecrement"]) ;
+            contractParameter.Cincrmkt =  bllBase.String(oDataRow["cincrmkt"]) ;
+            contractParameter.Cincrnet =  bllBase.String(oDataRow["cincrnet"]) ;
+            contractParameter.Cincludestt =  bllBase.String(oDataRow["cincludestt"]) ;
+            contractParameter.Cincludestax =  bllBase.String(oDataRow["cincludestax"]) ;
+            contractParameter.Cincludestmp =  bllBase.String(oDataRow["cincludestmp"]) ;
+            contractParameter.Cinclttchar = bllBase.String(oDataRow["cinclttchar"]) ;
+            contractParameter.Csbaseorfloor = bllBase.String(oDataRow["csbaseorfloor"]) ;
+            contractParameter.Csdbaseorfloor =  bllBase.String(oDataRow["csdbaseorfloor"]) ;
+            contractParameter.Csdobaseorfloor = bllBase.String(oDataRow["csdobaseorfloor"]);
+            contractParameter.Cinculdeother = bllBase.String(oDataRow["cinculdeother"]);
             // Cspanintereston is filled from the cinterestontds column, not from a column of its
             // own name. Keep this pairing if either side is renamed.
-            obj.Cspanintereston =  bllBase.String(oDataRow["cinterestontds"]) ;
+            contractParameter.Cspanintereston =  bllBase.String(oDataRow["cinterestontds"]) ;
             // The column is read as a boolean and stored as 1 or 0, so the value on the model is
             // always one of those two numbers.
-            obj.NPlanBasedVal = bllBase.Boolean(oDataRow["NPlanBased"]) ? 1 : 0;
-            obj.CRoundOffStamp =  bllBase.String(oDataRow["CRoundOffStamp"]);
-            obj.CStampIncDec =  bllBase.String(oDataRow["CStampIncDec"]);
+            contractParameter.NPlanBasedVal = bllBase.Boolean(oDataRow["NPlanBased"]) ? 1 : 0;
+            contractParameter.CRoundOffStamp =  bllBase.String(oDataRow["CRoundOffStamp"]);
+            contractParameter.CStampIncDec =  bllBase.String(oDataRow["CStampIncDec"]);
             // Only the exact, case-sensitive text "Yes" gives 1. Any other value, including "yes"
             // or "YES", gives 0.
-            obj.NINTRAZEROBROK = (bllBase.String(oDataRow["INTRAZERO"]) == "Yes") ? 1 : 0;
-            return obj;
+            contractParameter.NINTRAZEROBROK = (bllBase.String(oDataRow["INTRAZERO"]) == "Yes") ? 1 : 0;
+            return contractParameter;
         }
 
         /// <summary>
@@ -185,13 +185,13 @@ namespace DAL
         /// </summary>
         private static OtherIncomeDetailsSC ToOtherIncomeDetails(DataRow oDataRow)
         {
-            var obj = new OtherIncomeDetailsSC();
-            obj.Cyear = bllBase.String(oDataRow["Cyear"]);
-            obj.Nincome = bllBase.Double(oDataRow["Nincome"]);
-            obj.Nnetworth = bllBase.Double(oDataRow["Nnetworth"]);
-            obj.Namlprofile = bllBase.Int32(oDataRow["Namlprofile"]);
-            obj.Dtnetworth = bllBase.DateTime(oDataRow["Dtnetworth"]);
-            return obj;
+            var otherIncome = new OtherIncomeDetailsSC();
+            otherIncome.Cyear = bllBase.String(oDataRow["Cyear"]);
+            otherIncome.Nincome = bllBase.Double(oDataRow["Nincome"]);
+            otherIncome.Nnetworth = bllBase.Double(oDataRow["Nnetworth"]);
+            otherIncome.Namlprofile = bllBase.Int32(oDataRow["Namlprofile"]);
+            otherIncome.Dtnetworth = bllBase.DateTime(oDataRow["Dtnetworth"]);
+            return otherIncome;
         }
 
         /// <summary>
@@ -199,11 +199,11 @@ namespace DAL
         /// </summary>
         private static ExchMasterDetailSC ToExchangeDetail(DataRow oDataRow)
         {
-            var obj = new ExchMasterDetailSC();
-            obj.Exchcode = bllBase.String(oDataRow["Cexchcode"]);
-            obj.Exchname = bllBase.String(oDataRow["Cexchname"]);
-            obj.Cflag = bllBase.String(oDataRow["Cflag"]);
-            return obj;
+            var exchangeDetail = new ExchMasterDetailSC();
+            exchangeDetail.Exchcode = bllBase.String(oDataRow["Cexchcode"]);
+            exchangeDetail.Exchname = bllBase.String(oDataRow["Cexchname"]);
+            exchangeDetail.Cflag = bllBase.String(oDataRow["Cflag"]);
+            return exchangeDetail;
         }
 
         /// <summary>
@@ -212,51 +212,51 @@ namespace DAL
         /// </summary>
         private static KraClientDetailsIISC ToKraClientDetails(DataRow row)
         {
-            var Row = new KraClientDetailsIISC();
-            Row.Cleaseno = bllBase.String(row["Cleaseno"]);
-            Row.Cplaceoflease = bllBase.String(row["Cplaceoflease"]);
-            Row.Dtplacelease = bllBase.DateTime(row["Dtplacelease"]);
-            Row.Cagreementno = bllBase.String(row["Cagreementno"]);
-            Row.Cplaceofagreement = bllBase.String(row["Cplaceofagreement"]);
-            Row.Dtofagreement = bllBase.DateTime(row["Dtofagreement"]);
-            Row.Cgasprovider = bllBase.String(row["Cgasprovider"]);
-            Row.Cgasbillno = bllBase.String(row["Cgasbillno"]);
-            Row.Dtgasbilldate = bllBase.DateTime(row["Dtgasbilldate"]);
-            Row.Cinsurancecompanyname = bllBase.String(row["Cinsurancecompanyname"]);
-            Row.Cinsurancepolicyno = bllBase.String(row["Cinsurancepolicyno"]);
-            Row.Dbilldate = bllBase.DateTime(row["Dbilldate"]);
-            Row.Dtinsurancepolicy = bllBase.DateTime(row["Dtinsurancepolicy"]);
-            Row.Ctelserviceprovider = bllBase.String(row["Ctelserviceprovider"]);
-            Row.Ctellbillno = bllBase.String(row["Ctellbillno"]);
-            Row.Dttellno  = bllBase.DateTime(row["Dttellno"]);
-            Row.Celectricityprovider = bllBase.String(row["Celectricityprovider"]);
-            Row.Celectricitybillno  = bllBase.String(row["Celectricitybillno"]);
-            Row.Dtelectricitybill = bllBase.DateTime(row["Dtelectricitybill"]);
-            Row.Cpassportno = bllBase.String(row["Cpassportno"]);
-            Row.Cpassportplace = bllBase.String(row["Cpassportplace"]);
-            Row.Dtpassportissue = bllBase.DateTime(row["Dtpassportissue"]);
-            Row.Dtpassportexpiry = bllBase.DateTime(row["Dtpassportexpiry"]);
-            Row.Cvoterid = bllBase.String(row["Cvoterid"]);
-            Row.Cvoterplace = bllBase.String(row["Cvoterplace"]);
-            Row.Dtvoterissue = bllBase.DateTime(row["Dtvoterissue"]);
-            Row.Cdrivinglicno = bllBase.String(row["Cdrivinglicno"]);
-            Row.Cdrivissueplace = bllBase.String(row["Cdrivissueplace"]);
-            Row.Dtdrivlicnoissue = bllBase.DateTime(row["Dtdrivlicnoissue"]);
-            Row.Dtdrilicnovexpiry = bllBase.DateTime(row["Dtdrilicnovexpiry"]);
-            Row.Crationcardno = bllBase.String(row["Crationcardno"]);
-            Row.Crationcardplace = bllBase.String(row["Crationcardplace"]);
-            Row.Dtrationcardissue = bllBase.DateTime(row["Dtrationcardissue"]);
-            Row.Cregino = bllBase.String(row["Cregino"]);
+            var kraDetails = new KraClientDetailsIISC();
+            kraDetails.Cleaseno = bllBase.String(row["Cleaseno"]);
+            kraDetails.Cplaceoflease = bllBase.String(row["Cplaceoflease"]);
+            kraDetails.Dtplacelease = bllBase.DateTime(row["Dtplacelease"]);
+            kraDetails.Cagreementno = bllBase.String(row["Cagreementno"]);
+            kraDetails.Cplaceofagreement = bllBase.String(row["Cplaceofagreement"]);
+            kraDetails.Dtofagreement = bllBase.DateTime(row["Dtofagreement"]);
+            kraDetails.Cgasprovider = bllBase.String(row["Cgasprovider"]);
+            kraDetails.Cgasbillno = bllBase.String(row["Cgasbillno"]);
+            kraDetails.Dtgasbilldate = bllBase.DateTime(row["Dtgasbilldate"]);
+            kraDetails.Cinsurancecompanyname = bllBase.String(row["Cinsurancecompanyname"]);
+            kraDetails.Cinsurancepolicyno = bllBase.String(row["Cinsurancepolicyno"]);
+            kraDetails.Dbilldate = bllBase.DateTime(row["Dbilldate"]);
+            kraDetails.Dtinsurancepolicy = bllBase.DateTime(row["Dtinsurancepolicy"]);
+            kraDetails.Ctelserviceprovider = bllBase.String(row["Ctelserviceprovider"]);
+            kraDetails.Ctellbillno = bllBase.String(row["Ctellbillno"]);
+            kraDetails.Dttellno  = bllBase.DateTime(row["Dttellno"]);
+            kraDetails.Celectricityprovider = bllBase.String(row["Celectricityprovider"]);
+            kraDetails.Celectricitybillno  = bllBase.String(row["Celectricitybillno"]);
+            kraDetails.Dtelectricitybill = bllBase.DateTime(row["Dtelectricitybill"]);
+            kraDetails.Cpassportno = bllBase.String(row["Cpassportno"]);
+            kraDetails.Cpassportplace = bllBase.String(row["Cpassportplace"]);
+            kraDetails.Dtpassportissue = bllBase.DateTime(row["Dtpassportissue"]);
+            kraDetails.Dtpassportexpiry = bllBase.DateTime(row["Dtpassportexpiry"]);
+            kraDetails.Cvoterid = bllBase.String(row["Cvoterid"]);
+            kraDetails.Cvoterplace = bllBase.String(row["Cvoterplace"]);
+            kraDetails.Dtvoterissue = bllBase.DateTime(row["Dtvoterissue"]);
+            kraDetails.Cdrivinglicno = bllBase.String(row["Cdrivinglicno"]);
+            kraDetails.Cdrivissueplace = bllBase.String(row["Cdrivissueplace"]);
+            kraDetails.Dtdrivlicnoissue = bllBase.DateTime(row["Dtdrivlicnoissue"]);
+            kraDetails.Dtdrilicnovexpiry = bllBase.DateTime(row["Dtdrilicnovexpiry"]);
+            kraDetails.Crationcardno = bllBase.String(row["Crationcardno"]);
+            kraDetails.Crationcardplace = bllBase.String(row["Crationcardplace"]);
+            kraDetails.Dtrationcardissue = bllBase.DateTime(row["Dtrationcardissue"]);
+            kraDetails.Cregino = bllBase.String(row["Cregino"]);
             // The property is named Regiplace, but the column it reads is Cregiplace.
-            Row.Regiplace = bllBase.String(row["Cregiplace"]);
-            Row.Dtregidate = bllBase.DateTime(row["Dtregidate"]);
-            Row.Cregiauthority = bllBase.String(row["Cregiauthority"]);
-            Row.Cbillmaintno = bllBase.String(row["Cbillmaintno"]);
-            Row.Cnameofsociety = bllBase.String(row["Cnameofsociety"]);
-            Row.Dtbillmaint = bllBase.DateTime(row["Dtbillmaint"]);
-            Row.COtherserviceprovider = bllBase.String(row["Cotherserviceprovider"]);
-            Row.COtherbillno = bllBase.String(row["Cotherbillno"]);
-            return Row;
+            kraDetails.Regiplace = bllBase.String(row["Cregiplace"]);
+            kraDetails.Dtregidate = bllBase.DateTime(row["Dtregidate"]);
+            kraDetails.Cregiauthority = bllBase.String(row["Cregiauthority"]);
+            kraDetails.Cbillmaintno = bllBase.String(row["Cbillmaintno"]);
+            kraDetails.Cnameofsociety = bllBase.String(row["Cnameofsociety"]);
+            kraDetails.Dtbillmaint = bllBase.DateTime(row["Dtbillmaint"]);
+            kraDetails.COtherserviceprovider = bllBase.String(row["Cotherserviceprovider"]);
+            kraDetails.COtherbillno = bllBase.String(row["Cotherbillno"]);
+            return kraDetails;
         }
 
         private static CommodityitemsSC ToCommodityItem(DataRow oDataRow)

@@ -75,7 +75,7 @@ namespace DAL
 			}
 			else
 			{
-				data = Sp.Payouttransfer(1, param.SelectedBseEXchItem.EXCHCODE, param.SelectedBseEXchItem.GROUPCODE, param.SelectedBseEXchItem.VALLAN, 1, Convert.ToDateTime(param.Ledger), Convert.ToDateTime(param.DrCr), param.tcDematfilter, "NONE", param.tnIgnorefirmnumber, param.tcFirmfilter, "", gobjldcommon, param.tnIncludemargin, param.tcSettlementfilter, addtional, Convert.ToDateTime(param.FromDate), Convert.ToDateTime(param.ToDate), param.tcNodelfilter, param.tcexSettlementfilter, param.tcPhysicalfilter, param.tnIntersettledetails, param.tnGrosspayout, param.tcDepository, (int)param.tnPoaTransfer, BrchXmlFile, param.tnAcrossexchange, param.tnNewformat, param.tcOtpfilter, param.tlIgnoreOtpMtfstatus, param.tnIgnoreNriaccount, param.tnDisplayledgerbalance);
+				data = Sp.Payouttransfer(1, param.SelectedBseEXchItem.EXCHCODE, param.SelectedBseEXchItem.GROUPCODE, param.SelectedBseEXchItem.VALLAN, 1, Convert.ToDateTime(param.Ledger), Convert.ToDateTime(param.DrCr), param.tcDematfilter, "NONE", param.tnIgnorefirmnumber, param.tcFirmfilter, "", gobjldcommon, param.tnIncludemargin, param.tcSettlementfilter, addtional, Convert.ToDateTime(param.FromDate), Convert.ToDateTime(param.ToDate), param.tcNodelfilter, param.tcexSettlementfilter, param.tcPhysicalfilter, param.tnIntersettledetails, param.tnGrosspayout, param.tcDepository, param.tnPoaTransfer, BrchXmlFile, param.tnAcrossexchange, param.tnNewformat, param.tcOtpfilter, param.tlIgnoreOtpMtfstatus, param.tnIgnoreNriaccount, param.tnDisplayledgerbalance);
 			}
 
 			errmsg = gobjldcommon.gcErrormessage;
@@ -182,18 +182,18 @@ namespace DAL
 				SQLSTRING += " ORDER BY FIRMNUMBER, BENFIRMNUMBER ";
 
 				loLdcommon.moDataadapter = new OracleDataAdapter(SQLSTRING, loLdcommon.gcConn);
-				DataTable dataTable = new DataTable();
-				int rowsaffected = loLdcommon.moDataadapter.Fill(dataTable);
+				DataTable dtTransfers = new DataTable();
+				int rowsaffected = loLdcommon.moDataadapter.Fill(dtTransfers);
 
-				if (dataTable.Rows.Count == 0)
+				if (dtTransfers.Rows.Count == 0)
 				{
 					loLdcommon.gcErrormessage = "No Records Found.";
 					if (loLdcommon.gcConn.State == System.Data.ConnectionState.Open)
 					{
 						loLdcommon.gcConn.Close();
 					}
-					dataTable.Dispose();
-					dataTable = null;
+					dtTransfers.Dispose();
+					dtTransfers = null;
 					tblDisplay = null;
 					return null;
 				}
@@ -207,11 +207,11 @@ namespace DAL
 				int intcounters1 = 0;
 				string TempFilePath = String.Empty;
 
-				for (int TLR = 0, loopTo = dataTable.Rows.Count - 1; TLR <= loopTo; TLR++)
+				for (int TLR = 0, loopTo = dtTransfers.Rows.Count - 1; TLR <= loopTo; TLR++)
 				{
-					if (Convert.ToString(dataTable.Rows[TLR]["FirmNumber"]).Trim().Equals(loLdcommon.gcFirmnumber))
+					if (Convert.ToString(dtTransfers.Rows[TLR]["FirmNumber"]).Trim().Equals(loLdcommon.gcFirmnumber))
 					{
-						if (transfermode != Convert.ToString(dataTable.Rows[TLR]["TRANSFERMODE"]) || firmnumber != Convert.ToString(dataTable.Rows[TLR]["FIRMNUMBER"]) || belongstos1number != Convert.ToInt32(dataTable.Rows[TLR]["BELONGSDEPOSITORY"]))
+						if (transfermode != Convert.ToString(dtTransfers.Rows[TLR]["TRANSFERMODE"]) || firmnumber != Convert.ToString(dtTransfers.Rows[TLR]["FIRMNUMBER"]) || belongstos1number != Convert.ToInt32(dtTransfers.Rows[TLR]["BELONGSDEPOSITORY"]))
 						{
 							if (!ReferenceEquals(XCURATION_FILE, null))
 							{
@@ -223,9 +223,9 @@ namespace DAL
 								intcounters1 = 0;
 							}
 
-							transfermode = Convert.ToString(dataTable.Rows[TLR]["TRANSFERMODE"]);
-							firmnumber = Convert.ToString(dataTable.Rows[TLR]["FIRMNUMBER"]);
-							belongstos1number = Convert.ToInt32(dataTable.Rows[TLR]["BELONGSDEPOSITORY"]);
+							transfermode = Convert.ToString(dtTransfers.Rows[TLR]["TRANSFERMODE"]);
+							firmnumber = Convert.ToString(dtTransfers.Rows[TLR]["FIRMNUMBER"]);
+							belongstos1number = Convert.ToInt32(dtTransfers.Rows[TLR]["BELONGSDEPOSITORY"]);
 
 							cmdDetails.Transaction = loLdcommon.gcConn.BeginTransaction();
 							SQLSTRING = "UPDATE MTF_EXTERNAL_TRANSFER SET BENFILESUBMITTED = 1 ";
@@ -250,7 +250,7 @@ namespace DAL
 							string RECEIVERUSINGID = String.Empty;
 							RECEIVERUSINGID = Convert.ToString(dt.Rows[0]["RECEIVERUSINGID"]).PadLeft(2, '0');
 
-							TempFilePath1 = Sfilepath + "NSDL_MPAYOUT_" + Convert.ToString(dataTable.Rows[TLR]["TRANSFERMODE"]) + "." + Convert.ToString(dataTable.Rows[TLR]["BELONGSDEPOSITORY"]) + "_" + RECEIVERUSINGID;
+							TempFilePath1 = Sfilepath + "NSDL_MPAYOUT_" + Convert.ToString(dtTransfers.Rows[TLR]["TRANSFERMODE"]) + "." + Convert.ToString(dtTransfers.Rows[TLR]["BELONGSDEPOSITORY"]) + "_" + RECEIVERUSINGID;
 							XCURATION_FILE = new StreamWriter(TempFilePath1);
 							dt.Dispose();
 							dt = null;
@@ -260,15 +260,15 @@ namespace DAL
 							nsdlshortfalldettails.Rows.Add(newFilepath);
 						}
 
-						if (!string.IsNullOrEmpty(Convert.ToString(dataTable.Rows[TLR]["ACTIVITY"]).Trim()))
+						if (!string.IsNullOrEmpty(Convert.ToString(dtTransfers.Rows[TLR]["ACTIVITY"]).Trim()))
 						{
-							XCURATION_FILE.WriteLine(Convert.ToString(dataTable.Rows[TLR]["BENEXCHANGE"]).Trim() + "," + Convert.ToString(dataTable.Rows[TLR]["ORDERPROCESSINGTIME"]).Trim() + "," + (string.IsNullOrEmpty(Convert.ToString(dataTable.Rows[TLR]["PARTYTYPE"]).Trim()) ? Convert.ToString(dataTable.Rows[TLR]["ORDERREF"]).Trim() : Convert.ToString(dataTable.Rows[TLR]["PARTYTYPE"]).Trim()) + "," + Convert.ToString(dataTable.Rows[TLR]["CATEGORY"]).Trim() + "," + Convert.ToString(dataTable.Rows[TLR]["CLOSINGBAL"]).Trim() + "," + Convert.ToString(dataTable.Rows[TLR]["ACTIVITY"]).Trim() + ",");
+							XCURATION_FILE.WriteLine(Convert.ToString(dtTransfers.Rows[TLR]["BENEXCHANGE"]).Trim() + "," + Convert.ToString(dtTransfers.Rows[TLR]["ORDERPROCESSINGTIME"]).Trim() + "," + (string.IsNullOrEmpty(Convert.ToString(dtTransfers.Rows[TLR]["PARTYTYPE"]).Trim()) ? Convert.ToString(dtTransfers.Rows[TLR]["ORDERREF"]).Trim() : Convert.ToString(dtTransfers.Rows[TLR]["PARTYTYPE"]).Trim()) + "," + Convert.ToString(dtTransfers.Rows[TLR]["CATEGORY"]).Trim() + "," + Convert.ToString(dtTransfers.Rows[TLR]["CLOSINGBAL"]).Trim() + "," + Convert.ToString(dtTransfers.Rows[TLR]["ACTIVITY"]).Trim() + ",");
 						}
 						intcounters1 = intcounters1 + 1;
 					}
-					else if (Convert.ToString(dataTable.Rows[TLR]["PRODUCTTYPE"]).Trim().Equals("MTFCASH"))
+					else if (Convert.ToString(dtTransfers.Rows[TLR]["PRODUCTTYPE"]).Trim().Equals("MTFCASH"))
 					{
-						if (transfermode != Convert.ToString(dataTable.Rows[TLR]["TRANSFERMODE"]))
+						if (transfermode != Convert.ToString(dtTransfers.Rows[TLR]["TRANSFERMODE"]))
 						{
 							if (!ReferenceEquals(XCURATION_FILE, null))
 							{
@@ -278,7 +278,7 @@ namespace DAL
 									string OutNitem = loLdcommon.setUserImportFilesstat(DateTime.Now, "MTF_EXTERNALTRANSFER", TempFilePath, transfermode, firmnumber, belongstos1number, rowsaffected, intcounters1, new FileInfo(TempFilePath).Length, File.GetLastWriteTime(TempFilePath), 0, 0d);
 								}
 							}
-							transfermode = Convert.ToString(dataTable.Rows[TLR]["TRANSFERMODE"]);
+							transfermode = Convert.ToString(dtTransfers.Rows[TLR]["TRANSFERMODE"]);
 
 							cmdDetails.Transaction = loLdcommon.gcConn.BeginTransaction();
 							SQLSTRING = "UPDATE MTF_EXTERNAL_TRANSFER SET BENFILESUBMITTED = 1 ";
@@ -303,7 +303,7 @@ namespace DAL
 							string RECEIVERUSINGID = String.Empty;
 							RECEIVERUSINGID = Convert.ToString(dt.Rows[0]["RECEIVERUSINGID"]).PadLeft(3, '0');
 
-							TempFilePath = Sfilepath + "MTF." + Convert.ToString(dataTable.Rows[TLR]["BENEXCHANGE"]).Trim().PadLeft(4, '0') + "." + Convert.ToString(dataTable.Rows[TLR]["BELONGSDEPOSITORY"]) + "." + RECEIVERUSINGID;
+							TempFilePath = Sfilepath + "MTF." + Convert.ToString(dtTransfers.Rows[TLR]["BENEXCHANGE"]).Trim().PadLeft(4, '0') + "." + Convert.ToString(dtTransfers.Rows[TLR]["BELONGSDEPOSITORY"]) + "." + RECEIVERUSINGID;
 
 							XCURATION_FILE = new StreamWriter(TempFilePath);
 
@@ -312,15 +312,15 @@ namespace DAL
 							nsdlshortfalldettails.Rows.Add(newFilepath);
 						}
 
-						if (!string.IsNullOrEmpty(Convert.ToString(dataTable.Rows[TLR]["ACTIVITY"]).Trim()))
+						if (!string.IsNullOrEmpty(Convert.ToString(dtTransfers.Rows[TLR]["ACTIVITY"]).Trim()))
 						{
-							XCURATION_FILE.WriteLine((intcounters1 + 1).ToString() + "," + Convert.ToString(dataTable.Rows[TLR]["BELONGSDEPOSITORY"]) + "," + Convert.ToString(dataTable.Rows[TLR]["BENEXCHANGE"]).Trim().PadLeft(4, '0') + "," + Convert.ToString(dataTable.Rows[TLR]["BENEXCHANGE"]).Trim().PadLeft(4, '0') + "," + Convert.ToString(dataTable.Rows[TLR]["ORDERPROCESSINGTIME"]).Trim() + "," + Convert.ToString(dataTable.Rows[TLR]["BENFIRMNUMBER"]).Trim() + "," + Convert.ToString(dataTable.Rows[TLR]["CLOSINGBAL"]).Trim() + "," + Convert.ToString(dataTable.Rows[TLR]["ACTIVITY"]).Trim());
+							XCURATION_FILE.WriteLine((intcounters1 + 1).ToString() + "," + Convert.ToString(dtTransfers.Rows[TLR]["BELONGSDEPOSITORY"]) + "," + Convert.ToString(dtTransfers.Rows[TLR]["BENEXCHANGE"]).Trim().PadLeft(4, '0') + "," + Convert.ToString(dtTransfers.Rows[TLR]["BENEXCHANGE"]).Trim().PadLeft(4, '0') + "," + Convert.ToString(dtTransfers.Rows[TLR]["ORDERPROCESSINGTIME"]).Trim() + "," + Convert.ToString(dtTransfers.Rows[TLR]["BENFIRMNUMBER"]).Trim() + "," + Convert.ToString(dtTransfers.Rows[TLR]["CLOSINGBAL"]).Trim() + "," + Convert.ToString(dtTransfers.Rows[TLR]["ACTIVITY"]).Trim());
 							intcounters1 = intcounters1 + 1;
 						}
 					}
 					else
 					{
-						if (transfermode != Convert.ToString(dataTable.Rows[TLR]["TRANSFERMODE"]) || firmnumber != Convert.ToString(dataTable.Rows[TLR]["FIRMNUMBER"]) || belongstos1number != Convert.ToInt32(dataTable.Rows[TLR]["BELONGSDEPOSITORY"]))
+						if (transfermode != Convert.ToString(dtTransfers.Rows[TLR]["TRANSFERMODE"]) || firmnumber != Convert.ToString(dtTransfers.Rows[TLR]["FIRMNUMBER"]) || belongstos1number != Convert.ToInt32(dtTransfers.Rows[TLR]["BELONGSDEPOSITORY"]))
 						{
 							if (!ReferenceEquals(XCURATION_FILE, null))
 							{
@@ -332,30 +332,30 @@ namespace DAL
 								intcounters1 = 0;
 							}
 
-							transfermode = Convert.ToString(dataTable.Rows[TLR]["TRANSFERMODE"]);
-							firmnumber = Convert.ToString(dataTable.Rows[TLR]["FIRMNUMBER"]);
-							belongstos1number = Convert.ToInt32(dataTable.Rows[TLR]["BELONGSDEPOSITORY"]);
+							transfermode = Convert.ToString(dtTransfers.Rows[TLR]["TRANSFERMODE"]);
+							firmnumber = Convert.ToString(dtTransfers.Rows[TLR]["FIRMNUMBER"]);
+							belongstos1number = Convert.ToInt32(dtTransfers.Rows[TLR]["BELONGSDEPOSITORY"]);
 
-							string[] JustABox = new string[9];
-							JustABox[0] = Sfilepath;
-							JustABox[1] = "MTF.";
-							JustABox[2] = Convert.ToString(dataTable.Rows[TLR]["TRANSFERMODE"]);
-							JustABox[3] = Convert.ToString(dataTable.Rows[TLR]["BELONGSDEPOSITORY"]);
-							JustABox[4] = Convert.ToString(dataTable.Rows[TLR]["BENEXCHANGE"]);
-							JustABox[5] = loLdcommon.gcUserid.Trim();
-							JustABox[6] = ".";
-							JustABox[7] = DateTime.Now.ToString("dd-MMM-yyyy HH-mm-ss");
-							JustABox[8] = ".txt";
+							string[] filePathParts = new string[9];
+							filePathParts[0] = Sfilepath;
+							filePathParts[1] = "MTF.";
+							filePathParts[2] = Convert.ToString(dtTransfers.Rows[TLR]["TRANSFERMODE"]);
+							filePathParts[3] = Convert.ToString(dtTransfers.Rows[TLR]["BELONGSDEPOSITORY"]);
+							filePathParts[4] = Convert.ToString(dtTransfers.Rows[TLR]["BENEXCHANGE"]);
+							filePathParts[5] = loLdcommon.gcUserid.Trim();
+							filePathParts[6] = ".";
+							filePathParts[7] = DateTime.Now.ToString("dd-MMM-yyyy HH-mm-ss");
+							filePathParts[8] = ".txt";
 
-							TempFilePath1 = string.Concat(JustABox);
+							TempFilePath1 = string.Concat(filePathParts);
 							XCURATION_FILE = new StreamWriter(TempFilePath1);
-							XCURATION_FILE.WriteLine(Convert.ToString(dataTable.Rows[TLR]["BENEXCHANGE"]).Trim() + "," + Convert.ToString(dataTable.Rows[TLR]["TRANSFERMODE"]).Trim() + "," + Convert.ToString(dataTable.Rows[TLR]["BELONGSDEPOSITORY"]) + "," + Convert.ToString(dataTable.Rows[TLR]["EXT_TRANSFER_NO"]) + "," + Convert.ToString(dataTable.Rows[TLR]["BENINSTREFNUM"]));
+							XCURATION_FILE.WriteLine(Convert.ToString(dtTransfers.Rows[TLR]["BENEXCHANGE"]).Trim() + "," + Convert.ToString(dtTransfers.Rows[TLR]["TRANSFERMODE"]).Trim() + "," + Convert.ToString(dtTransfers.Rows[TLR]["BELONGSDEPOSITORY"]) + "," + Convert.ToString(dtTransfers.Rows[TLR]["EXT_TRANSFER_NO"]) + "," + Convert.ToString(dtTransfers.Rows[TLR]["BENINSTREFNUM"]));
 							System.Data.DataRow newFilepath = nsdlshortfalldettails.NewRow();
 							newFilepath["MP_FILE_NAME"] = TempFilePath1;
 							nsdlshortfalldettails.Rows.Add(newFilepath);
 						}
 
-						XCURATION_FILE.WriteLine(Convert.ToString(dataTable.Rows[TLR]["FIRMNUMBER"]) + "," + Convert.ToString(dataTable.Rows[TLR]["BENFIRMNUMBER"]) + "," + Convert.ToString(dataTable.Rows[TLR]["ISIN"]).Trim() + "," + Convert.ToString(dataTable.Rows[TLR]["BELONGSCLIENTID"]).Trim() + "," + Convert.ToString(dataTable.Rows[TLR]["CLOSINGBAL"]));
+						XCURATION_FILE.WriteLine(Convert.ToString(dtTransfers.Rows[TLR]["FIRMNUMBER"]) + "," + Convert.ToString(dtTransfers.Rows[TLR]["BENFIRMNUMBER"]) + "," + Convert.ToString(dtTransfers.Rows[TLR]["ISIN"]).Trim() + "," + Convert.ToString(dtTransfers.Rows[TLR]["BELONGSCLIENTID"]).Trim() + "," + Convert.ToString(dtTransfers.Rows[TLR]["CLOSINGBAL"]));
 						intcounters1 = intcounters1 + 1;
 					}
 				}
@@ -378,9 +378,9 @@ namespace DAL
 					loLdcommon.gcConn.Close();
 				}
 
-				tblDisplay = dataTable.Copy();
-				dataTable.Dispose();
-				dataTable = null;
+				tblDisplay = dtTransfers.Copy();
+				dtTransfers.Dispose();
+				dtTransfers = null;
 				XCURATION_FILE.Dispose();
 				XCURATION_FILE = null;
 				SQLSTRING = null;

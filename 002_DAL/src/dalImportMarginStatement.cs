@@ -79,8 +79,7 @@ namespace DAL
         /// </summary>
         private GetDirPath GetDirPath(DataTable dtOutput)
         {
-            var obj = new GetDirPath { DirPath = dtOutput.Rows[0][0].ToString() };
-            return obj;
+            return new GetDirPath { DirPath = dtOutput.Rows[0][0].ToString() };
         }
 
         /// <summary>
@@ -266,11 +265,11 @@ namespace DAL
                 new dalLDClassLibrary(mUser).OptionHistory(lcMainPath, lcfile, lnLogno, "File download and database update start time", "", "", 0, true);
                 if (tcOptionName == "SecurityTransfer")
                 {
-                    riskdetails.riskinfo obj = new riskdetails.riskinfo();
-                    DataTable My_Excel_table = obj.RtgsNeftImport(0, loLDCommon, lcDownloadPath + tcFilename, lcDownloadPath, out lcBFileName);
+                    riskdetails.riskinfo loRiskinfo = new riskdetails.riskinfo();
+                    DataTable My_Excel_table = loRiskinfo.RtgsNeftImport(0, loLDCommon, lcDownloadPath + tcFilename, lcDownloadPath, out lcBFileName);
                     lcIncrlogfile = this.loLDCommon.gcErrormessage;
-                    obj.Dispose();
-                    obj = null;
+                    loRiskinfo.Dispose();
+                    loRiskinfo = null;
                     if (ErrorHelper.HasError(lcIncrlogfile)) throw new Exception(lcIncrlogfile);
                     // From here the upload and the procedure use the converted file's name. Its
                     // directory part is dropped, so the file is looked up directly under the

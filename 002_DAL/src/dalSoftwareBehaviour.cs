@@ -135,12 +135,12 @@ namespace DAL
 
             try
             {
-                int flag = 1658;
+                int optionNumber = 1658;
                 string changedetails = "Software Behaviour options updated";
                 // The history entry is written before the procedure runs. A failure in the save
                 // below still leaves this entry behind, and a failure here stops the save
                 // entirely.
-                new dalLDClassLibrary(CurrUserObj).OptionHistory("MyFirmSoftwareBehaviour", changedetails, flag, "Software Behaviour", "", "", 0, true, 1);
+                new dalLDClassLibrary(CurrUserObj).OptionHistory("MyFirmSoftwareBehaviour", changedetails, optionNumber, "Software Behaviour", "", "", 0, true, 1);
 
                 // Parameter names are the procedure's own names, not the C# argument names. For
                 // example, DerivativesMinimum is sent as nINCDCSTANDARD and

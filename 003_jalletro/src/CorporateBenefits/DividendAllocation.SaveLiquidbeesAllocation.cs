@@ -367,7 +367,7 @@ namespace CorporateBenefits
                     moOraclecommand.Parameters.Add(moBookparam).Value = lcBooktypecodes;
                     moOraclecommand.Parameters.Add(moClearexchparam).Value = lcClearexchcodes;
                     moOraclecommand.Parameters.Add(moClearbookparam).Value = lcClearbooktypecodes;
-                    int num = moOraclecommand.ExecuteNonQuery();
+                    int lnRowsAffected = moOraclecommand.ExecuteNonQuery();
                     // The same command and parameter objects are reused for every statement, so
                     // the collection is cleared before the next statement adds its own set.
                     moOraclecommand.Parameters.Clear();
@@ -403,7 +403,7 @@ namespace CorporateBenefits
                     moOraclecommand.Parameters.Add(moBookparam).Value = lcBooktypecodes;
                     moOraclecommand.Parameters.Add(moClearexchparam).Value = lcClearexchcodes;
                     moOraclecommand.Parameters.Add(moClearbookparam).Value = lcClearbooktypecodes;
-                    num = moOraclecommand.ExecuteNonQuery();
+                    lnRowsAffected = moOraclecommand.ExecuteNonQuery();
                     moOraclecommand.Parameters.Clear();
 
                     lcQuery = "UPDATE TINWARD ";
@@ -432,7 +432,7 @@ namespace CorporateBenefits
                     moOraclecommand.Parameters.Add(moFirmparam).Value = lcFirmnumbers;
                     moOraclecommand.Parameters.Add(moExchparam).Value = lcExchcodes;
                     moOraclecommand.Parameters.Add(moBookparam).Value = lcBooktypecodes;
-                    num = moOraclecommand.ExecuteNonQuery();
+                    lnRowsAffected = moOraclecommand.ExecuteNonQuery();
                 }
                 #endregion
 

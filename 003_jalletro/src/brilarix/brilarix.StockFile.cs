@@ -41,9 +41,9 @@ namespace brilarix
                     return;
                 }
             }
-            DataTable dataTable = new DataTable();
-            StreamWriter writer = null;
-            StreamWriter writer2 = null;
+            DataTable loProfitTable = new DataTable();
+            StreamWriter loClientWriter = null;
+            StreamWriter loIsinWriter = null;
             string lcSql = string.Empty;
             try
             {
@@ -124,13 +124,13 @@ namespace brilarix
                 lcSql += " WHERE CLIENT_BALANCE.TRANS_CAT = 'BE'";
                 lcSql = lcSql + lcFinanceFilter;
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcSql, loLdcommon.gcConn);
-                loLdcommon.moDataadapter.Fill(dataTable);
+                loLdcommon.moDataadapter.Fill(loProfitTable);
                 lcSql = "SELECT ' ' SZFILENAME, 0 IS_ADDONFILE";
                 lcSql += " FROM DUAL";
                 lcSql += " WHERE 1 = 2";
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcSql, loLdcommon.gcConn);
                 loLdcommon.moDataadapter.Fill(tblFilename);
-                if (Convert.ToDouble(dataTable.Rows[0]["P_AND_L"]) != 0.0)
+                if (Convert.ToDouble(loProfitTable.Rows[0]["P_AND_L"]) != 0.0)
                 {
                     lcProfitSql += "UNION ALL SELECT CLIENT_BALANCE.CLIENT_CODE || CLIENT_BALANCE.FIRM_NUMBER ACCOUNT_CODE, CLIENT_BALANCE.P_AND_L AMOUNT";
                     lcProfitSql += " FROM CLIENT_BALANCE";
@@ -241,9 +241,9 @@ namespace brilarix
                 if (tnIpaddress == 1)
                 {
                     lcIsinFile = lcOutputPath + "\\" + tcIsinHoldfile;
-                    writer2 = new StreamWriter(lcIsinFile);
+                    loIsinWriter = new StreamWriter(lcIsinFile);
                 }
-                writer = new StreamWriter(lcFileName);
+                loClientWriter = new StreamWriter(lcFileName);
                 string lcBalanceCode = string.Empty;
                 double lnBalance = 0.0;
                 for (int lnRow = 0; lnRow <= tblStockdetails.Rows.Count - 1; lnRow++)
@@ -251,13 +251,13 @@ namespace brilarix
                     DataRow row = tblStockdetails.Rows[lnRow];
                     if (lcCurrentCode != Convert.ToString(row["CLIENT_CODE"]) && tnIpaddress == 1)
                     {
-                        if (writer != null)
+                        if (loClientWriter != null)
                         {
-                            writer.Close();
+                            loClientWriter.Close();
                         }
                         lcCurrentCode = Convert.ToString(row["CLIENT_CODE"]);
                         lcFileName = lcOutputPath + "\\" + Convert.ToString(row["CLIENT_CODE"]) + "_" + tcIsinHoldfile;
-                        writer = new StreamWriter(lcFileName);
+                        loClientWriter = new StreamWriter(lcFileName);
                         loRow = tblFilename.NewRow();
                         loRow["SZFILENAME"] = lcFileName;
                         loRow["IS_ADDONFILE"] = 0;
@@ -282,15 +282,15 @@ namespace brilarix
                             }
                         }
                     }
-                    writer.WriteLine(Convert.ToString(row["TRADING_CODE"]).Trim() + "," + Convert.ToString(row["SCRIP_CODE"]).Trim() + "," + Convert.ToString(Math.Floor(Convert.ToDouble(row["FREE_QTY"])) + Convert.ToDouble(row["PLEDGE_QTY"])).Trim());
+                    loClientWriter.WriteLine(Convert.ToString(row["TRADING_CODE"]).Trim() + "," + Convert.ToString(row["SCRIP_CODE"]).Trim() + "," + Convert.ToString(Math.Floor(Convert.ToDouble(row["FREE_QTY"])) + Convert.ToDouble(row["PLEDGE_QTY"])).Trim());
                 }
-                if (writer != null)
+                if (loClientWriter != null)
                 {
-                    writer.Close();
+                    loClientWriter.Close();
                 }
-                if (writer2 != null)
+                if (loIsinWriter != null)
                 {
-                    writer2.Close();
+                    loIsinWriter.Close();
                 }
                 loLdcommon.gcErrormessage = "SEED STOCK ADDON HOLDING Successfully Completed";
                 if (loLdcommon.gcConn.State == ConnectionState.Open)
@@ -308,13 +308,13 @@ namespace brilarix
                         int.TryParse(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value, out lnLine);
                     }
                 }
-                if (writer != null)
+                if (loClientWriter != null)
                 {
-                    writer.Close();
+                    loClientWriter.Close();
                 }
-                if (writer2 != null)
+                if (loIsinWriter != null)
                 {
-                    writer2.Close();
+                    loIsinWriter.Close();
                 }
                 loLdcommon.gcErrormessage = "Error : " + ex.Message + Environment.NewLine + "Method : " + MethodBase.GetCurrentMethod().Name + " Line No : " + lnLine;
                 loLdcommon.WriteToErrorLog("Brilarix_Stockfile", ex.StackTrace, loLdcommon.gcErrormessage, tcFirmfilter, " ", lcSql);

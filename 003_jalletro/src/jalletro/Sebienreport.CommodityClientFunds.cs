@@ -29,7 +29,7 @@ namespace jalletro
             string lcBranch, lcsubbranch, lcOperation, lcFirmnumber;
             int lnXr;
 
-            DataTable dataTable;
+            DataTable loClientfunds;
 
             try
             {
@@ -189,7 +189,7 @@ namespace jalletro
                 // codes throughout the query, so only rows whose exchange equals the firm number
                 // can appear.
                 lcFirmnumber = EscapeSqlLiteral(loLdcommon.gcFirmnumber);
-                dataTable = new DataTable();
+                loClientfunds = new DataTable();
                 lcsqlcmd = string.Empty;
                 // t1 holds one row per holding with a non-zero balance or margin collateral, with
                 // values converted to the client's report currency. The bs, bm and sc values are
@@ -460,13 +460,13 @@ namespace jalletro
                 // The adapter is kept on loLdcommon. The error message is cleared only after Fill
                 // succeeds.
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcsqlcmd, loLdcommon.gcConn);
-                loLdcommon.moDataadapter.Fill(dataTable);
+                loLdcommon.moDataadapter.Fill(loClientfunds);
                 loLdcommon.gcErrormessage = string.Empty;
                 if (loLdcommon.gcConn.State == ConnectionState.Open)
                 {
                     loLdcommon.gcConn.Close();
                 }
-                return dataTable;
+                return loClientfunds;
                 #endregion
             }
             catch (Exception loEra)

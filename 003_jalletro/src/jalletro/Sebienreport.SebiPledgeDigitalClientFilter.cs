@@ -70,7 +70,7 @@ namespace jalletro
                                     break;
                                 }
                             }
-                            lnCount = checked(lnCount + 1);
+                            lnCount = lnCount + 1;
                         }
                         if (loLdcommon.gnFamilyfilter == 1 || loLdcommon.gnSubFamilyfilter == 1 || loLdcommon.gnDealerfilter == 1 || loLdcommon.gnTeamleaderfilter == 1 || loLdcommon.gnIntroducerfilter == 1 || loLdcommon.gnRelationshipfilter == 1 || loLdcommon.gnCurDealerfilter == 1)
                         {
@@ -118,7 +118,7 @@ namespace jalletro
                                         break;
                                     }
                                 }
-                                lnCount = checked(lnCount + 1);
+                                lnCount = lnCount + 1;
                             }
                         }
                     }
@@ -748,19 +748,19 @@ namespace jalletro
                 }
                 return loBeapesentryreport.DefaultView.ToTable();
             }
-            catch (Exception yy2)
+            catch (Exception loException)
             {
                 lcErrorinfo = string.Empty;
 
-                if (Regex.IsMatch(yy2.StackTrace, StringTable.Get(23252)))
+                if (Regex.IsMatch(loException.StackTrace, StringTable.Get(23252)))
                 {
-                    if (Regex.Match(yy2.StackTrace, StringTable.Get(23252)).Index > 0)
+                    if (Regex.Match(loException.StackTrace, StringTable.Get(23252)).Index > 0)
                     {
-                        lcErrorinfo = Convert.ToString(yy2.StackTrace.Substring(yy2.StackTrace.IndexOf(StringTable.Get(23263), 0) + 6));
+                        lcErrorinfo = Convert.ToString(loException.StackTrace.Substring(loException.StackTrace.IndexOf(StringTable.Get(23263), 0) + 6));
                     }
                 }
-                loLdcommon.gcErrormessage = StringTable.Get(23276) + yy2.Message + Environment.NewLine + StringTable.Get(23323) + MethodBase.GetCurrentMethod().Name + StringTable.Get(23342) + lcErrorinfo;
-                loLdcommon.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, yy2.StackTrace, loLdcommon.gcErrormessage, "", StringTable.Get(5262), lcSql);
+                loLdcommon.gcErrormessage = StringTable.Get(23276) + loException.Message + Environment.NewLine + StringTable.Get(23323) + MethodBase.GetCurrentMethod().Name + StringTable.Get(23342) + lcErrorinfo;
+                loLdcommon.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, loException.StackTrace, loLdcommon.gcErrormessage, "", StringTable.Get(5262), lcSql);
                 if (loLdcommon.gcConn.State == ConnectionState.Open)
                 {
                     loLdcommon.gcConn.Close();

@@ -149,53 +149,53 @@ namespace scripbookactivation
                 while (sr.Peek() != -1)
                 {
                    
-                    double text=0;
+                    double lnParsed=0;
                     string Readline = sr.ReadLine();
                     string[] Scripmasterline = Readline.Split(',');
 
                     var row = loBookactivation.NewRow();
                     row[SearchNValidate.GetResourceValue(6361312)] = Scripmasterline[0];
                     row[SearchNValidate.GetResourceValue(14230926)] = Scripmasterline[1];
-                    if (double.TryParse(Scripmasterline[2], out text))
+                    if (double.TryParse(Scripmasterline[2], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(14161771)] = Scripmasterline[2]; }
                     else { row[SearchNValidate.GetResourceValue(14161771)] = 0; }
-                    if (double.TryParse(Scripmasterline[3], out text))
+                    if (double.TryParse(Scripmasterline[3], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(14161756)] = Scripmasterline[3]; }
                     else { row[SearchNValidate.GetResourceValue(14161756)] = 0; }
                     row[SearchNValidate.GetResourceValue(14161807)] = Scripmasterline[4];
                     row[SearchNValidate.GetResourceValue(443551)] = Scripmasterline[5];
                     row[SearchNValidate.GetResourceValue(14161826)] = Scripmasterline[6];
                     row[SearchNValidate.GetResourceValue(569068)] = Scripmasterline[7];
-                    if (double.TryParse(Scripmasterline[8], out text))
+                    if (double.TryParse(Scripmasterline[8], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(569043)] = Scripmasterline[8]; }
                     else { row[SearchNValidate.GetResourceValue(569043)] = 0; }
                     row[SearchNValidate.GetResourceValue(14161845)] = Scripmasterline[9];
-                    if (double.TryParse(Scripmasterline[10], out text))
+                    if (double.TryParse(Scripmasterline[10], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(14161862)] = Scripmasterline[10]; }
                     else { row[SearchNValidate.GetResourceValue(14161862)] = 0; }
                     row[SearchNValidate.GetResourceValue(14161883)] = Scripmasterline[11];
-                    if (double.TryParse(Scripmasterline[12], out text))
+                    if (double.TryParse(Scripmasterline[12], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(14230949)] = Scripmasterline[12]; }
                     else { row[SearchNValidate.GetResourceValue(14230949)] = 0; }
-                    if (double.TryParse(Scripmasterline[13], out text))
+                    if (double.TryParse(Scripmasterline[13], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(14161902)] = Scripmasterline[13]; }
                     else { row[SearchNValidate.GetResourceValue(14161902)] = 0; }
-                    if (double.TryParse(Scripmasterline[14], out text))
+                    if (double.TryParse(Scripmasterline[14], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(14230966)] = Scripmasterline[14]; }
                     else { row[SearchNValidate.GetResourceValue(14230966)] = 0; }
-                    if (double.TryParse(Scripmasterline[15], out text))
+                    if (double.TryParse(Scripmasterline[15], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(14230989)] = Scripmasterline[15]; }
                     else { row[SearchNValidate.GetResourceValue(14230989)] = 0; }
-                    if (double.TryParse(Scripmasterline[16], out text))
+                    if (double.TryParse(Scripmasterline[16], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(14231016)] = Scripmasterline[16]; }
                     else { row[SearchNValidate.GetResourceValue(14231016)] = 0; }
-                    if (double.TryParse(Scripmasterline[17], out text))
+                    if (double.TryParse(Scripmasterline[17], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(14231037)] = Scripmasterline[17]; }
                     else { row[SearchNValidate.GetResourceValue(14231037)] = 0; }
-                    if (double.TryParse(Scripmasterline[18], out text))
+                    if (double.TryParse(Scripmasterline[18], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(14161970)] = Scripmasterline[18]; }
                     else { row[SearchNValidate.GetResourceValue(14161970)] = 0; }
-                    if (double.TryParse(Scripmasterline[19], out text))
+                    if (double.TryParse(Scripmasterline[19], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(14161989)] = Scripmasterline[19]; }
                     else { row[SearchNValidate.GetResourceValue(14161989)] = 0; }
                     row[SearchNValidate.GetResourceValue(14162010)] = Scripmasterline[20];
@@ -208,91 +208,91 @@ namespace scripbookactivation
                     row[SearchNValidate.GetResourceValue(14162145)] = Scripmasterline[27];
                     row[SearchNValidate.GetResourceValue(14162160)] = Scripmasterline[28];
                     row[SearchNValidate.GetResourceValue(14162179)] = Scripmasterline[29];
-                    if (double.TryParse(Scripmasterline[30], out text))
+                    if (double.TryParse(Scripmasterline[30], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(14162194)] = Scripmasterline[30]; }
                     else { row[SearchNValidate.GetResourceValue(14162194)] = 0; }
-                    if (double.TryParse(Scripmasterline[31], out text))
+                    if (double.TryParse(Scripmasterline[31], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(14162215)] = Scripmasterline[31]; }
                     else { row[SearchNValidate.GetResourceValue(14162215)] = 0; }
-                    if (double.TryParse(Scripmasterline[32], out text))
+                    if (double.TryParse(Scripmasterline[32], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(14162236)] = Scripmasterline[32]; }
                     else { row[SearchNValidate.GetResourceValue(14162236)] = 0; }
-                    if (double.TryParse(Scripmasterline[33], out text))
+                    if (double.TryParse(Scripmasterline[33], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(14162255)] = Scripmasterline[33]; }
                     else { row[SearchNValidate.GetResourceValue(14162255)] = 0; }
-                    if (double.TryParse(Scripmasterline[34], out text))
+                    if (double.TryParse(Scripmasterline[34], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(14162276)] = Scripmasterline[34]; }
                     else { row[SearchNValidate.GetResourceValue(14162276)] = 0; }
-                    if (double.TryParse(Scripmasterline[35], out text))
+                    if (double.TryParse(Scripmasterline[35], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(14162297)] = Scripmasterline[35]; }
                     else { row[SearchNValidate.GetResourceValue(14162297)] = 0; }
-                    if (double.TryParse(Scripmasterline[36], out text))
+                    if (double.TryParse(Scripmasterline[36], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(14162320)] = Scripmasterline[36]; }
                     else { row[SearchNValidate.GetResourceValue(14162320)] = 0; }
-                    if (double.TryParse(Scripmasterline[37], out text))
+                    if (double.TryParse(Scripmasterline[37], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(14162341)] = Scripmasterline[37]; }
                     else { row[SearchNValidate.GetResourceValue(14162341)] = 0; }
-                    if (double.TryParse(Scripmasterline[38], out text))
+                    if (double.TryParse(Scripmasterline[38], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(14162364)] = Scripmasterline[38]; }
                     else { row[SearchNValidate.GetResourceValue(14162364)] = 0; }
-                    if (double.TryParse(Scripmasterline[39], out text))
+                    if (double.TryParse(Scripmasterline[39], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(14162383)] = Scripmasterline[39]; }
                     else { row[SearchNValidate.GetResourceValue(14162383)] = 0; }
-                    if (double.TryParse(Scripmasterline[40], out text))
+                    if (double.TryParse(Scripmasterline[40], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(14162408)] = Scripmasterline[40]; }
                     else { row[SearchNValidate.GetResourceValue(14162408)] = 0; }
-                    if (double.TryParse(Scripmasterline[41], out text))
+                    if (double.TryParse(Scripmasterline[41], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(14162433)] = Scripmasterline[41]; }
                     else { row[SearchNValidate.GetResourceValue(14162433)] = 0; }
-                    if (double.TryParse(Scripmasterline[42], out text))
+                    if (double.TryParse(Scripmasterline[42], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(14162454)] = Scripmasterline[42]; }
                     else { row[SearchNValidate.GetResourceValue(14162454)] = 0; }
                     row[SearchNValidate.GetResourceValue(14162475)] = Scripmasterline[43];
                     row[SearchNValidate.GetResourceValue(14162496)] = Scripmasterline[44];
                     row[SearchNValidate.GetResourceValue(569950)] = Scripmasterline[45];
-                    if (double.TryParse(Scripmasterline[46], out text))
+                    if (double.TryParse(Scripmasterline[46], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(569574)] = Scripmasterline[46]; }
                     else { row[SearchNValidate.GetResourceValue(569574)] = 0; }
-                    if (double.TryParse(Scripmasterline[47], out text))
+                    if (double.TryParse(Scripmasterline[47], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(569539)] = Scripmasterline[47]; }
                     else { row[SearchNValidate.GetResourceValue(569539)] = 0; }
-                    if (double.TryParse(Scripmasterline[48], out text))
+                    if (double.TryParse(Scripmasterline[48], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(569504)] = Scripmasterline[48]; }
                     else { row[SearchNValidate.GetResourceValue(569504)] = 0; }
-                    if (double.TryParse(Scripmasterline[49], out text))
+                    if (double.TryParse(Scripmasterline[49], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(569438)] = Scripmasterline[49]; }
                     else { row[SearchNValidate.GetResourceValue(569438)] = 0; }
 
 
-                    if (double.TryParse(Scripmasterline[50], out text))
+                    if (double.TryParse(Scripmasterline[50], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(14162517)] = Scripmasterline[50]; }
                     else { row[SearchNValidate.GetResourceValue(14162517)] = 0; }
-                    if (double.TryParse(Scripmasterline[51], out text))
+                    if (double.TryParse(Scripmasterline[51], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(14162532)] = Scripmasterline[51]; }
                     else { row[SearchNValidate.GetResourceValue(14162532)] = 0; }
-                    if (double.TryParse(Scripmasterline[52], out text))
+                    if (double.TryParse(Scripmasterline[52], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(14162551)] = Scripmasterline[52]; }
                     else { row[SearchNValidate.GetResourceValue(14162551)] = 0; }
-                    if (double.TryParse(Scripmasterline[53], out text))
+                    if (double.TryParse(Scripmasterline[53], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(5641285)] = Scripmasterline[53]; }
                     else { row[SearchNValidate.GetResourceValue(5641285)] = 0; }
                     row[SearchNValidate.GetResourceValue(14162566)] = Scripmasterline[54];
                     row[SearchNValidate.GetResourceValue(8453295)] = Scripmasterline[55];
-                    if (double.TryParse(Scripmasterline[56], out text))
+                    if (double.TryParse(Scripmasterline[56], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(14162583)] = Scripmasterline[56]; }
                     else { row[SearchNValidate.GetResourceValue(14162583)] = 0; }
                     row[SearchNValidate.GetResourceValue(14162598)] = Scripmasterline[57];
                     row[SearchNValidate.GetResourceValue(14162615)] = Scripmasterline[58];
-                    if (double.TryParse(Scripmasterline[59], out text))
+                    if (double.TryParse(Scripmasterline[59], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(14162630)] = Scripmasterline[59]; }
                     else { row[SearchNValidate.GetResourceValue(14162630)] = 0; }
-                    if (double.TryParse(Scripmasterline[60], out text))
+                    if (double.TryParse(Scripmasterline[60], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(14162643)] = Scripmasterline[60]; }
                     else { row[SearchNValidate.GetResourceValue(14162643)] = 0; }
-                    if (double.TryParse(Scripmasterline[61], out text))
+                    if (double.TryParse(Scripmasterline[61], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(14162656)] = Scripmasterline[61]; }
                     else { row[SearchNValidate.GetResourceValue(14162656)] = 0; }
-                    if (double.TryParse(Scripmasterline[62], out text))
+                    if (double.TryParse(Scripmasterline[62], out lnParsed))
                     { row[SearchNValidate.GetResourceValue(14162667)] = Scripmasterline[62]; }
                     else { row[SearchNValidate.GetResourceValue(14162667)] = 0; }
                     row[SearchNValidate.GetResourceValue(14162835)] = 0;
@@ -377,8 +377,7 @@ namespace scripbookactivation
                 int lnError_Line_Num = 0;
                 if (Regex.IsMatch(Ex.StackTrace, SearchNValidate.GetResourceValue(23252)))
                 {
-                    Match match1 = Regex.Match(Ex.StackTrace, SearchNValidate.GetResourceValue(23252));
-                    if (match1.Index > 0)
+                    if (Regex.Match(Ex.StackTrace, SearchNValidate.GetResourceValue(23252)).Index > 0)
                     {
                         lnError_Line_Num = Convert.ToInt32(Ex.StackTrace.Substring(Ex.StackTrace.IndexOf(SearchNValidate.GetResourceValue(23263), 0) + 6));
                     }

@@ -22,7 +22,7 @@ namespace BLL
             internal Model.getFamilyCrossMonth ToFamilyCrossMonth(DataRow ddr)
             {
                 Model.getFamilyCrossMonth interest = new Model.getFamilyCrossMonth();
-                int num;
+                int rowId;
                 // RowId comes from MonthNumber before the increment, so the first record built
                 // gets the counter's starting value and each later call gets the next integer. For
                 // example, if MonthNumber starts at 0, three rows get RowId 0, 1 and 2, and the
@@ -30,9 +30,9 @@ namespace BLL
                 // lock, so two threads sharing one context could hand out the same RowId. Calls
                 // that rely on unique, gap-free ids have to be made in sequence on a context.
                 // Every call advances the counter, even if the caller later discards the record.
-                num = this.MonthNumber;
-                this.MonthNumber = num + 1;
-                interest.RowId = num;
+                rowId = this.MonthNumber;
+                this.MonthNumber = rowId + 1;
+                interest.RowId = rowId;
                 // The dealer code and name go through StringWithoutTrim, while the branch, region
                 // and zone fields below go through String. The two helpers are kept apart here, so
                 // changing one to the other would change how these two values come out. For every

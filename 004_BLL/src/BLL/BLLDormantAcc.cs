@@ -36,12 +36,12 @@ namespace BLL
         /// </summary>
         public clsZipFile getDormantaccountdetails(DateTime ldTranDate, int tnTotaldays, int tnIncludepreviousyear, string OptionType, out string tcDormantAccfile, bool tldormant, int tnIncludeInstclient, bool IsSMS = false)
         {
-            string[] strArray = OptionType.Split(new string[] { "," }, StringSplitOptions.None);
+            string[] optionParts = OptionType.Split(new string[] { "," }, StringSplitOptions.None);
             tcDormantAccfile = string.Empty;
             var dt = new DALDormantAcc(CurrUserObj).getDormantaccountdetails(ldTranDate, tnTotaldays, tnIncludepreviousyear, OptionType, out tcDormantAccfile, tldormant, tnIncludeInstclient);
             // Only an empty table throws; a null table falls through to the branches below.
             if (dt != null && dt.Rows.Count == 0) throw new Exception("Not able to find dormant client's detail");
-            if (strArray != null && strArray.Length > 1)
+            if (optionParts != null && optionParts.Length > 1)
             {
                 string fileName = "";
                 fileName = Guid.NewGuid().ToString();

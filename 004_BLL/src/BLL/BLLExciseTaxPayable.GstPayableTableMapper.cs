@@ -31,7 +31,7 @@ namespace BLL
                 // Table.Columns.Contains does the same lookup for each optional column and is
                 // repeated for every row. Adding another optional field means adding another
                 // ternary with its own default, in the same style as the fields already here.
-                var obj = new Model.GSTPayableSC
+                var gstPayable = new Model.GSTPayableSC
                 {
                     DTRANSACTIONDATE = bllBase.DateTime(r["DTRANSACTIONDATE"]),
                     CCLIENTCODE = bllBase.String(r["CCLIENTCODE"], true),
@@ -119,7 +119,7 @@ namespace BLL
                 };
                 // A new instance is built for every row, so the records returned never share state
                 // with each other or with the DataRow.
-                return obj;
+                return gstPayable;
             }
         }
 

@@ -11,13 +11,13 @@ namespace BLL
     {
         private List<Model.IequateJobSchedulerLog> ConvertRowsToJobLogs(DataTable dt)
         {
-            List<Model.IequateJobSchedulerLog> s = null;
-            s = (from DataRow row in dt.Rows
+            List<Model.IequateJobSchedulerLog> jobLogs = null;
+            jobLogs = (from DataRow row in dt.Rows
                  select new
                  Model.IequateJobSchedulerLog
                  {
                  }).ToList();
-            return s;
+            return jobLogs;
         }
         public Model.clsZipFile InsertJobDetails(string fileName, bool isDelete, int naspuniqueid)
         {
@@ -47,14 +47,14 @@ namespace BLL
                 }
                 else
                 {
-                    string fullPath2 = CurrUserObj.UserName;
-                    string fullPath3 = CurrUserObj.Password;
+                    string jobUser = CurrUserObj.UserName;
+                    string jobPassword = CurrUserObj.Password;
                     if (list[i].jobFor == 1)
                     {
-                        fullPath2 = "C:/STDIND/";
-                        fullPath3 = ftppassword;
+                        jobUser = "C:/STDIND/";
+                        jobPassword = ftppassword;
                     }
-                    runInstanceParam = string.Format("{0},{1},{2},{3},{4},{5}", fullPath2, fullPath3, CurrUserObj.DataString, CurrUserObj.BranchID, CurrUserObj.FirmNumber, CurrUserObj.FinancialYear);
+                    runInstanceParam = string.Format("{0},{1},{2},{3},{4},{5}", jobUser, jobPassword, CurrUserObj.DataString, CurrUserObj.BranchID, CurrUserObj.FirmNumber, CurrUserObj.FinancialYear);
                     list[i].url = list[i].url + string.Format("{0}&value={1}", list[i].queryString, Protector.EncodeData(runInstanceParam));
                     list[i].Status = new DAL.DALIequateScheduler(CurrUserObj).InsertJobDetails(list[i], isDelete);
                     list[i].IsRunJob = 0;

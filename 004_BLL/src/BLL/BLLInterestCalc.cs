@@ -295,7 +295,7 @@ namespace BLL
             //To Update Option Hisotry
             new dalLDClassLibrary(currUserObj).OptionHistory("Comission", lcTranDesc, lngroupadd, "CALCULATED", "", "", 0, true);
             DataTable dtblLocalDependant = new DataTable();
-            DataTable dt2 = new DataTable();
+            DataTable dtJvInterest = new DataTable();
             DataTable dtJVBLL = new DataTable();
 
             // Any value passed in is discarded. The DAL call sets this to the name of the block
@@ -311,12 +311,12 @@ namespace BLL
             // lcNarr1 carries extra fields separated by A.AY.d31. The second field is the action
             // type, for example "Import", and the third is the mode ("validate", "Export" or
             // anything else). With fewer than two fields both stay empty.
-            string[] array = lcNarr1.Split(new string[] { A.AY.d31 }, StringSplitOptions.None);
-            if (array != null && array.Length >= 2)
+            string[] laNarr1Parts = lcNarr1.Split(new string[] { A.AY.d31 }, StringSplitOptions.None);
+            if (laNarr1Parts != null && laNarr1Parts.Length >= 2)
             {
-                lcActionType = array[1];
-                if (array.Length >= 3)
-                    lcOwnFileName = array[2];
+                lcActionType = laNarr1Parts[1];
+                if (laNarr1Parts.Length >= 3)
+                    lcOwnFileName = laNarr1Parts[2];
             }
 
             try
@@ -356,7 +356,7 @@ namespace BLL
                                     tccgstaccount, tcsgstaccount, tcigstaccount, tcugstaccount, tnapplygst, tcProductcode,
                                     tcClientFilter, tcStartclientcode, tcEndclientcode, tcStartclientname, tcEndclientname,
                                     tcServicestate, tcIncomeIntoffsetaccount, out dtblLocalDependant, out lcOwnFile,
-                                    tnreceiptonrealized, tnMarkettype, bllCommon.filedirectory(currUserObj), tnUsePaymentstop, lnEntireBranch, tnNewformat, out dtJVBLL, out dt2);
+                                    tnreceiptonrealized, tnMarkettype, bllCommon.filedirectory(currUserObj), tnUsePaymentstop, lnEntireBranch, tnNewformat, out dtJVBLL, out dtJvInterest);
 
 
                             // The non-validate, non-export mode writes both tables to XML under
@@ -428,7 +428,7 @@ namespace BLL
                                 tccgstaccount, tcsgstaccount, tcigstaccount, tcugstaccount, tnapplygst, tcProductcode,
                                 tcClientFilter, tcStartclientcode, tcEndclientcode, tcStartclientname, tcEndclientname,
                                 tcServicestate, tcIncomeIntoffsetaccount, out dtblLocalDependant, out lcOwnFile,
-                                tnreceiptonrealized, tnMarkettype, bllCommon.filedirectory(currUserObj), tnUsePaymentstop, lnEntireBranch, tnNewformat, out dtJVBLL, out dt2);
+                                tnreceiptonrealized, tnMarkettype, bllCommon.filedirectory(currUserObj), tnUsePaymentstop, lnEntireBranch, tnNewformat, out dtJVBLL, out dtJvInterest);
                         }
                     }
                     else
@@ -441,7 +441,7 @@ namespace BLL
                                 tccgstaccount, tcsgstaccount, tcigstaccount, tcugstaccount, tnapplygst, tcProductcode,
                                 tcClientFilter, tcStartclientcode, tcEndclientcode, tcStartclientname, tcEndclientname,
                                 tcServicestate, tcIncomeIntoffsetaccount, out dtblLocalDependant, out lcOwnFile,
-                                tnreceiptonrealized, tnMarkettype, bllCommon.filedirectory(currUserObj), tnUsePaymentstop, lnEntireBranch, tnNewformat, out dtJVBLL, out dt2);
+                                tnreceiptonrealized, tnMarkettype, bllCommon.filedirectory(currUserObj), tnUsePaymentstop, lnEntireBranch, tnNewformat, out dtJVBLL, out dtJvInterest);
                     }
                 }
                 else
@@ -567,7 +567,7 @@ namespace BLL
                     }
 
                     // The "ESAFBED" grid uses the Galvetro row type and adds the voucher summary
-                    // from dt2 after the grid details. Other codes add only the grid details.
+                    // from dtJvInterest after the grid details. Other codes add only the grid details.
                     if (lcBranchCode == "ESAFBED")
                     {
                         // Nothing is added when the grid list is empty. JvImport and GstIntDet
@@ -584,7 +584,7 @@ namespace BLL
                             });
                             _Containeradd.Add(new ListContainer
                             {
-                                ListItem = Compressor.ExeByte(getIntJvDetails(dt2))
+                                ListItem = Compressor.ExeByte(getIntJvDetails(dtJvInterest))
                             });
                             chunkslistInterestGalvetroCalcGridSC.Clear();
                             chunkslistInterestGalvetroCalcGridSC = null;

@@ -198,9 +198,9 @@ namespace BLL
                     byte[] buffer = new byte[4096];
                     Stream zippedStream = file.GetInputStream(zipEntry);
                     string fullZipToPath = Path.Combine(downfilename);
-                    using (FileStream streamWriter = File.Create(fullZipToPath))
+                    using (FileStream fileStream = File.Create(fullZipToPath))
                     {
-                        ICSharpCode.SharpZipLib.Core.StreamUtils.Copy(zippedStream, streamWriter, buffer);
+                        ICSharpCode.SharpZipLib.Core.StreamUtils.Copy(zippedStream, fileStream, buffer);
                     }
                 }
             }           
@@ -212,15 +212,15 @@ namespace BLL
             {
                 var clientlist1 = customerDataList.Where(c => c.Firmnumber.Equals(lodrFirmlist.Firmnumber)).ToList();              
                 var FirmClient = clientlist1.GroupBy(c => new { c.Exchcode, c.Exchoperation }).Select(g => new Model.UccRegistration { Exchcode = g.Key.Exchcode, Exchoperation = g.Key.Exchoperation }).ToList();               
-                bool flag = false, lbExchwisecheck = true;
+                bool lbNseCustomerSeen = false, lbExchwisecheck = true;
                 foreach (Model.UccRegistration lodrExchlist in FirmClient)
                 {
                     if (lodrExchlist.Exchcode != null && lodrExchlist.Exchcode.Trim() == LDConstant.NSECustomer)
                     { 
-                        flag = true; 
+                        lbNseCustomerSeen = true; 
                         lbExchwisecheck = true;
                     }
-                    else if ((lodrExchlist.Exchcode != null && (lodrExchlist.Exchcode.Trim() == LDConstant.BSECMUCCCustomer || lodrExchlist.Exchcode.Trim() == LDConstant.BSEMFUCCCustomer)) && flag == true)
+                    else if ((lodrExchlist.Exchcode != null && (lodrExchlist.Exchcode.Trim() == LDConstant.BSECMUCCCustomer || lodrExchlist.Exchcode.Trim() == LDConstant.BSEMFUCCCustomer)) && lbNseCustomerSeen == true)
                     {
                         lbExchwisecheck = false;
                     }
@@ -231,23 +231,23 @@ namespace BLL
                         if (lodrExchlist.Exchcode != null)
                         {
                             var clientlist = clientlist1.Where(c => c.Exchcode.Equals(lodrExchlist.Exchcode)).ToList();
-                            DataTable dt1 = XmlFileWriter.ListToDataTable(clientlist);                           
+                            DataTable dtClients = XmlFileWriter.ListToDataTable(clientlist);                           
                             var outFolder = bllBase.getDownloadPath("") + LDConstant.uccxmlInFilePath + lodrExchlist.Exchcode + "_" + System.Guid.NewGuid().ToString();
-                            dt1.TableName = LDConstant.Client + lodrFirmlist.Firmnumber + "_" + lodrExchlist.Exchcode;
-                            dt1.WriteXml(outFolder, XmlWriteMode.WriteSchema);
+                            dtClients.TableName = LDConstant.Client + lodrFirmlist.Firmnumber + "_" + lodrExchlist.Exchcode;
+                            dtClients.WriteXml(outFolder, XmlWriteMode.WriteSchema);
                             string strFilePath = Reports.StringTable.Get(853115) + lodrFirmlist.Firmnumber + "_" + lodrExchlist.Exchcode;
                             string filePath = String.Empty;
                             string outputPath = bllBase.getDownloadPath("");
                             string lcReqDirectoryPath = Reports.StringTable.Get(853136);
                             string sScriptFile = Reports.StringTable.Get(853185);
                             string lcReqFilePath = Reports.StringTable.Get(385238);
-                            filepath = bllCommon.CreateCSVFile(dt1, filePath, outputPath + strFilePath, lcReqDirectoryPath, sScriptFile, lcReqFilePath, Reports.StringTable.Get(153234), LDConstant.tPreFixVal, false, LDConstant.tMetadataFolderName, LDConstant.tSubjectName, "", false, false);
-                            dt1 = new DataTable();
-                            dt1 = new DAL.dalUccRegrestartion(CurrUserObj).ExecuteUCCproc(lodrFirmlist.Firmnumber, lodrExchlist.Exchcode, lodrExchlist.Exchoperation, tnSelectiveclient, strFilePath, tnOnlyUnexported, tnOnlyPAN, tnEntireBranch, tcBranchcode, tcStartClient, tcEndClient, tnBatchnumber, tnIgnoreInactivecl, tnCompulsorybank, tnBulkModification, tnClearExportedClients, tnCashorDerivative, tnonlyModified, tnBankBranch, tdStartdate, tdEnddate, tnBulkEmailmobilemodification, tnUIDUpdation, tnCommodityItemsTradingstatus, out lstFilename,bllCommon.filedirectory(CurrUserObj), tbAPIlink, tnBulkIncome, tnAccountclosure, tnBSECustodian, tnBulkAddressModification, tnNewFomat, tnBulkBseBankDetails, tnUnfreezeUccFile, tcBSEMOption, tnBSEMBulk);
+                            filepath = bllCommon.CreateCSVFile(dtClients, filePath, outputPath + strFilePath, lcReqDirectoryPath, sScriptFile, lcReqFilePath, Reports.StringTable.Get(153234), LDConstant.tPreFixVal, false, LDConstant.tMetadataFolderName, LDConstant.tSubjectName, "", false, false);
+                            dtClients = new DataTable();
+                            dtClients = new DAL.dalUccRegrestartion(CurrUserObj).ExecuteUCCproc(lodrFirmlist.Firmnumber, lodrExchlist.Exchcode, lodrExchlist.Exchoperation, tnSelectiveclient, strFilePath, tnOnlyUnexported, tnOnlyPAN, tnEntireBranch, tcBranchcode, tcStartClient, tcEndClient, tnBatchnumber, tnIgnoreInactivecl, tnCompulsorybank, tnBulkModification, tnClearExportedClients, tnCashorDerivative, tnonlyModified, tnBankBranch, tdStartdate, tdEnddate, tnBulkEmailmobilemodification, tnUIDUpdation, tnCommodityItemsTradingstatus, out lstFilename,bllCommon.filedirectory(CurrUserObj), tbAPIlink, tnBulkIncome, tnAccountclosure, tnBSECustodian, tnBulkAddressModification, tnNewFomat, tnBulkBseBankDetails, tnUnfreezeUccFile, tcBSEMOption, tnBSEMBulk);
                             string errorMessage = String.Empty;
                             if (DAL.ErrorHelper.HasError(filepath, out errorMessage)) throw new Exception(errorMessage);
                             var existlist = new List<Model.UccRegistration>(lstRejectedcl);
-                            existlist.AddRange(GetRejectedcl(dt1));
+                            existlist.AddRange(GetRejectedcl(dtClients));
                             lstRejectedcl = new List<Model.UccRegistration>(existlist);
                             if (!tbAPIlink) {
                                 for (int i = 0; i <= lstFilename.Count() - 1; i++)
@@ -634,7 +634,7 @@ namespace BLL
             List<string> lstFilename = new List<string>();
             List<Model.ListContainer> lstcol = new List<Model.ListContainer>();
             lcOutFile = new List<string>();
-            int xx = 1;
+            int lnFileNo = 1;
             byte[] objFileByte = Compressor.ConvertFileToByteArr(GetDownloadFilePath(tcxmlFile.Replace(".xml", ".zip")));
             var downfilename = bllBase.getDownloadPath(bllBase.getFileName());
             using (MemoryStream memoryStream = new MemoryStream(objFileByte))
@@ -651,9 +651,9 @@ namespace BLL
                     byte[] buffer = new byte[4096];
                     Stream zippedStream = file.GetInputStream(zipEntry);
                     string fullZipToPath = Path.Combine(downfilename);
-                    using (FileStream streamWriter = File.Create(fullZipToPath))
+                    using (FileStream fileStream = File.Create(fullZipToPath))
                     {
-                        ICSharpCode.SharpZipLib.Core.StreamUtils.Copy(zippedStream, streamWriter, buffer);
+                        ICSharpCode.SharpZipLib.Core.StreamUtils.Copy(zippedStream, fileStream, buffer);
                     }
                 }
             }
@@ -663,29 +663,29 @@ namespace BLL
             foreach (Model.GetFirmMaster lodrFirmlist in lstFirm)
             {
                 var strFilePath = bllBase.getDownloadPath("") + "Server" + System.Guid.NewGuid().ToString();
-                DataTable dt1 = XmlFileWriter.ListToDataTable(customerDataList);                
-                dt1.TableName = "Client" + lodrFirmlist.CUSERFIRMCODE;
-                dt1.WriteXml(strFilePath, XmlWriteMode.WriteSchema);
+                DataTable dtClients = XmlFileWriter.ListToDataTable(customerDataList);                
+                dtClients.TableName = "Client" + lodrFirmlist.CUSERFIRMCODE;
+                dtClients.WriteXml(strFilePath, XmlWriteMode.WriteSchema);
                 string strFilePath1 = "CSVFile" + lodrFirmlist.CUSERFIRMCODE;
                 string filePath1 = string.Empty;
                 string outPath = bllBase.getDownloadPath("");
                 string lcReqDirectoryPath = Reports.StringTable.Get(853136);
                 string sScriptFile = Reports.StringTable.Get(853185);
                 string lcReqFilePath = Reports.StringTable.Get(385238);
-                filepath = bllCommon.CreateCSVFile(dt1, filePath1, outPath + strFilePath1, lcReqDirectoryPath, sScriptFile, lcReqFilePath, "", LDConstant.tPreFixVal, false, LDConstant.tMetadataFolderName, LDConstant.tSubjectName, "", true, false);
-                dt1 = new DataTable();
-                dt1 = new DAL.dalUccRegrestartion(CurrUserObj).CreateKraUccfile(tcExportType, tnClientSelection, strFilePath1, tnOnlyUnexported, tnEntireBranch, tcBranchcode, tcStartClient, tcEndClient, tnIgnoreInactivecl, tnonlyModified, xx, tlKra, tlFatca, tcClientCategory, out lcOutFile, bllCommon.filedirectory(CurrUserObj));
+                filepath = bllCommon.CreateCSVFile(dtClients, filePath1, outPath + strFilePath1, lcReqDirectoryPath, sScriptFile, lcReqFilePath, "", LDConstant.tPreFixVal, false, LDConstant.tMetadataFolderName, LDConstant.tSubjectName, "", true, false);
+                dtClients = new DataTable();
+                dtClients = new DAL.dalUccRegrestartion(CurrUserObj).CreateKraUccfile(tcExportType, tnClientSelection, strFilePath1, tnOnlyUnexported, tnEntireBranch, tcBranchcode, tcStartClient, tcEndClient, tnIgnoreInactivecl, tnonlyModified, lnFileNo, tlKra, tlFatca, tcClientCategory, out lcOutFile, bllCommon.filedirectory(CurrUserObj));
                 string errorMessage = String.Empty;
                 if (DAL.ErrorHelper.HasError(filepath, out errorMessage)) throw new Exception(errorMessage);
                 var existlist = new List<Model.UccRegistration>(lstRejectedcl);
-                existlist.AddRange(GetRejectedKraClients(dt1));
+                existlist.AddRange(GetRejectedKraClients(dtClients));
                 lstRejectedcl = new List<Model.UccRegistration>(existlist);
                 for (int x = 0; x <= lcOutFile.Count() - 1; x++)
                 {
                     lstFilename.Add(lcOutFile[x]);
                 }
-                xx = lstFilename.Count() + 1;
-                writeProgresFile("No of KRAUCC Standard Client Selected from DB for file creation. : " + dt1.Rows.Count);
+                lnFileNo = lstFilename.Count() + 1;
+                writeProgresFile("No of KRAUCC Standard Client Selected from DB for file creation. : " + dtClients.Rows.Count);
                 writeProgresFile("No of KRAUCC Rejected Client : " + lstRejectedcl.Count);                
             }
             writeProgresFile("KRA Client file creation completed.");

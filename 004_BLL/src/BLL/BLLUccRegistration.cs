@@ -472,7 +472,7 @@ namespace BLL
             {
                 try
                 {
-                    rsa.FromXmlString(string.IsNullOrWhiteSpace(publicKey) ? publicKeyString.ToString() : publicKey);
+                    rsa.FromXmlString(string.IsNullOrWhiteSpace(publicKey) ? publicKeyString : publicKey);
                     var encryptedData = rsa.Encrypt(bytesToEncrypt, false);
                     var base64Encrypted = Convert.ToBase64String(encryptedData);
                     return base64Encrypted;
@@ -555,7 +555,7 @@ namespace BLL
             objHttpWebRequest.KeepAlive = true;
             HttpWebResponse httpWebResponse = (HttpWebResponse)objHttpWebRequest.GetResponse();
             StreamReader objStreamReader = new StreamReader(httpWebResponse.GetResponseStream(), Encoding.UTF8);
-            String lcresponse = objStreamReader.ReadToEnd().ToString();
+            String lcresponse = objStreamReader.ReadToEnd();
             return lcresponse;
         }
         public Model.clsZipFile Converttabletolist(DataTable dt, string tcExchange)
@@ -872,7 +872,7 @@ namespace BLL
         public void writeProgresFile(string line)
         {
             string fileName = "/progress_Status.txt";
-            string path = bllBase.getDownloadPath("") + fileName.ToString().Trim();
+            string path = bllBase.getDownloadPath("") + fileName.Trim();
             using (StreamWriter outputFile = new StreamWriter(path, true))
             {
                 outputFile.WriteLine(line);

@@ -20,9 +20,9 @@ namespace BLL
         /// </summary>
         public static string ListToCSV<T>(List<T> data)
         {
-            DataTable dt1 = new DataTable();
-            dt1 = XmlFileWriter.ListToDataTable(data);
-            return DataTableToCSV(dt1, true, ",");
+            DataTable dtList = new DataTable();
+            dtList = XmlFileWriter.ListToDataTable(data);
+            return DataTableToCSV(dtList, true, ",");
         }
         public static string DataTableToCSV(DataTable dataTable, bool HeaderReq = true, string Seperator = ",")
         {

@@ -27,7 +27,7 @@ namespace BLL
             DataTable dt = null;
 
             string xPath = bllBase.getDownloadPath("");
-            List<ListContainer> abc = new List<ListContainer>();
+            List<ListContainer> containers = new List<ListContainer>();
 
             dt = new dalRcptEntMvmt(CurrUserObj).getReceiptEntryMovement(vClientCode);
 
@@ -46,10 +46,10 @@ namespace BLL
                 // WriteSchema embeds the column types in the file so it can be read back into a
                 // DataTable with the same columns.
                 dt.WriteXml(vFileName, XmlWriteMode.WriteSchema);
-                abc = Compressor.AddCollection(Compressor.ExeByte(list));
+                containers = Compressor.AddCollection(Compressor.ExeByte(list));
             }
 
-            return Compressor.Execute(abc);
+            return Compressor.Execute(containers);
         }
 
         public bool setReceiptEntryMovement( string vReceiptSpanXmlFile, string vClientCode)

@@ -296,13 +296,13 @@ namespace BLL
                     // serialized on lockObject.
                     lock (lockObject)
                     {
-                        StreamWriter streamWriter = null;
+                        StreamWriter loErrorWriter = null;
                         // Opened in append mode with today's date in the name, so repeated
                         // failures on one day gather in one file.
                         String lcFileToRecord = String.Format(@"{0}/BHAVError_{1:yyyyMMdd}.txt", bllBase.getDownloadPath("", false), System.DateTime.Today);
-                        streamWriter = new StreamWriter(@lcFileToRecord, true);
-                        streamWriter.WriteLine("Data Corrept OR null");
-                        streamWriter.Close();
+                        loErrorWriter = new StreamWriter(@lcFileToRecord, true);
+                        loErrorWriter.WriteLine("Data Corrept OR null");
+                        loErrorWriter.Close();
                     }
                 }
                 catch (Exception) { }
@@ -365,11 +365,11 @@ namespace BLL
                                 // go through lockObject to keep writes from interleaving.
                                 lock (lockObject)
                                 {
-                                    StreamWriter streamWriter = null;
+                                    StreamWriter loErrorWriter = null;
                                     String lcFileToRecord = String.Format(@"{0}/INSTRUMENTError_{1:yyyyMMdd}.txt", bllBase.getDownloadPath("", false), System.DateTime.Today);
-                                    streamWriter = new StreamWriter(@lcFileToRecord, true);
-                                    streamWriter.WriteLine("Data Corrept OR null" + lsSymbol);
-                                    streamWriter.Close();
+                                    loErrorWriter = new StreamWriter(@lcFileToRecord, true);
+                                    loErrorWriter.WriteLine("Data Corrept OR null" + lsSymbol);
+                                    loErrorWriter.Close();
                                 }
                             }
                             catch (Exception eFile) { }

@@ -251,7 +251,7 @@ namespace BLL
             string lcClientcode = string.Empty;
             string lcInstCode = string.Empty;
             string lcScripcode = string.Empty;
-            DateTime ldAudadate = Convert.ToDateTime(System.DateTime.Today);
+            DateTime ldAudadate = System.DateTime.Today;
             string lcBuysell = string.Empty;
             double lnMarketRate = 0.00;
             double lnStrikePrice = 0.00;

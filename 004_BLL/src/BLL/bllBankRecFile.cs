@@ -160,8 +160,8 @@ namespace BLL
             // Fields map to columns purely by position, so the order of these Add calls must match
             // the column order of the file. The variables holding each column are not used
             // afterwards.
-            var dt1 = loClidt1.Columns.Add("kccd", typeof(string));
-            var dt21 = loClidt1.Columns.Add("kvdt", typeof(string));
+            var lkVoucherNo = loClidt1.Columns.Add("kccd", typeof(string));
+            var lkVoucherDate = loClidt1.Columns.Add("kvdt", typeof(string));
             var lkBankCode = loClidt1.Columns.Add("kbcd", typeof(string));
             var lkExch = loClidt1.Columns.Add("kexchcd", typeof(string));
             var lkBranchCode = loClidt1.Columns.Add("kbrcd", typeof(string));

@@ -429,9 +429,9 @@ namespace BLL
             {
                 // Stock-adjust status 2 marks the file-driven run; the DP-list run above uses 1.
                 nStkAdjuststatus = 2;
-                 Byte[] bt = Compressor.ConvertFileToByteArr(GetDownloadFilePath(tcScripxmlfile));
-                 Byte[] bt2 = Compressor.getUncompressByteArray(bt);
-                List<Model.ScripDataSC> lstScrip = Serialization.Server.Deserialize(bt2) as List<Model.ScripDataSC>;
+                 Byte[] btCompressed = Compressor.ConvertFileToByteArr(GetDownloadFilePath(tcScripxmlfile));
+                 Byte[] btUncompressed = Compressor.getUncompressByteArray(btCompressed);
+                List<Model.ScripDataSC> lstScrip = Serialization.Server.Deserialize(btUncompressed) as List<Model.ScripDataSC>;
               
                 dt = XmlFileWriter.ListToDataTable(lstScrip);
                 // Each scrip is resolved by ISIN and allocation code. It then runs with its own
@@ -449,9 +449,9 @@ namespace BLL
                         {
                             dt = new dalBeneficiarydivallocation(CurrUserObj).getBenDivAllocation(item.CSCRIPCODE, item.tdValiduptodt, Convert.ToDouble(item.NSTARTRATIO), tnDebitqtyforDiv, tcXmlFile, tlAllocationbyqty, nStkAdjuststatus);
 
-                            List<Model.BeneficiaryDivAllocationSC> lstBenDivAllocation1 =new List<Model.BeneficiaryDivAllocationSC>();
-                            lstBenDivAllocation1 = FilldataBenDivallocation(dt, tlAllocationbyqty, Convert.ToDateTime(item.tdValiduptodt));
-                            lstBenDivAllocation.AddRange(lstBenDivAllocation1);
+                            List<Model.BeneficiaryDivAllocationSC> lstScripAllocation =new List<Model.BeneficiaryDivAllocationSC>();
+                            lstScripAllocation = FilldataBenDivallocation(dt, tlAllocationbyqty, Convert.ToDateTime(item.tdValiduptodt));
+                            lstBenDivAllocation.AddRange(lstScripAllocation);
                             item.CREMARKS = StringTable.Get(200981);
                         }
                         catch (Exception ex)
@@ -477,17 +477,17 @@ namespace BLL
        //Poa allocation
            
 
-            DataTable dt2 = new DataTable();
+            DataTable dtPoaAllocation = new DataTable();
             // POA allocation uses the single-scrip arguments whichever branch ran above. The
             // transaction date is passed as both the record date and the end date.
-            dt2 = new dalBeneficiarydivallocation(CurrUserObj).getPoaDivAllocation(tcScripcode, tdTransactiondt,
+            dtPoaAllocation = new dalBeneficiarydivallocation(CurrUserObj).getPoaDivAllocation(tcScripcode, tdTransactiondt,
                                                                                      tnRatepershare, tdTransactiondt,true);
             // A null or empty result leaves the POA list empty rather than null.
-            if (dt2 != null)
+            if (dtPoaAllocation != null)
             {
-                if (dt2.Rows.Count > 0)
+                if (dtPoaAllocation.Rows.Count > 0)
                 {
-                    lstPoadALLOCATION = GetPoaAllocation(dt2, tdTransactiondt);
+                    lstPoadALLOCATION = GetPoaAllocation(dtPoaAllocation, tdTransactiondt);
                 }
 
             }
@@ -603,12 +603,12 @@ namespace BLL
             string poamsg = string.Empty;
             DataTable dtResponse = new DataTable();
             DataTable dtbeneforCollection;
-            Byte[] bt = Compressor.ConvertFileToByteArr(GetDownloadFilePath(tcXmlfilename));
-            Byte[] bt2 = Compressor.getUncompressByteArray(bt);
+            Byte[] btCompressed = Compressor.ConvertFileToByteArr(GetDownloadFilePath(tcXmlfilename));
+            Byte[] btUncompressed = Compressor.getUncompressByteArray(btCompressed);
             // The file must unpack to at least two entries, or indexing throws. Both must
             // deserialize to the allocation list type; the as-casts give null otherwise and the
             // next calls fail.
-            List<Model.ListContainer> lst = Serialization.Server.Deserialize(bt2) as List<Model.ListContainer>;
+            List<Model.ListContainer> lst = Serialization.Server.Deserialize(btUncompressed) as List<Model.ListContainer>;
             List<Model.BeneficiaryDivAllocationSC> lstBenDivAllocation =
                 Serialization.Server.Deserialize(Compressor.getUncompressByteArray(lst[0].ListItem)) as
                 List<Model.BeneficiaryDivAllocationSC>;
@@ -731,9 +731,9 @@ namespace BLL
             // branch below.
             if (!string.IsNullOrEmpty(tcScripxmlfile))
             {
-                Byte[] bt = Compressor.ConvertFileToByteArr(GetDownloadFilePath(tcScripxmlfile));
-                Byte[] bt2 = Compressor.getUncompressByteArray(bt);
-                lstScrip = Serialization.Server.Deserialize(bt2) as List<Model.ScripDataSC>;
+                Byte[] btCompressed = Compressor.ConvertFileToByteArr(GetDownloadFilePath(tcScripxmlfile));
+                Byte[] btUncompressed = Compressor.getUncompressByteArray(btCompressed);
+                lstScrip = Serialization.Server.Deserialize(btUncompressed) as List<Model.ScripDataSC>;
             }
 
           
@@ -761,10 +761,10 @@ namespace BLL
                                                                                                      item.NSTARTRATIO),
                                                                                                  Convert.ToDateTime(
                                                                                                      item.tdValiduptodt));
-                            List<Model.BeneficiaryDivAllocationSC> lstPoolDivallocation1 = new List<Model.BeneficiaryDivAllocationSC>();
-                            lstPoolDivallocation1 = FilldataBenDivallocationpoa(dt, item.tdStartdt,
+                            List<Model.BeneficiaryDivAllocationSC> lstScripPoolAllocation = new List<Model.BeneficiaryDivAllocationSC>();
+                            lstScripPoolAllocation = FilldataBenDivallocationpoa(dt, item.tdStartdt,
                                                                                   Convert.ToDateTime(item.tdValiduptodt));
-                            lstPoolDivallocation.AddRange(lstPoolDivallocation1);
+                            lstPoolDivallocation.AddRange(lstScripPoolAllocation);
                             item.CREMARKS = StringTable.Get(200981);
                         }
                         catch (Exception ex)
@@ -898,9 +898,9 @@ namespace BLL
         {
             DataTable dt = new DataTable();
             string msg = string.Empty;
-            Byte[] bt = Compressor.ConvertFileToByteArr(GetDownloadFilePath(tcXmlFile));
-            Byte[] bt2 = Compressor.getUncompressByteArray(bt);
-            List<Model.getiopallocation> lstBenDivAllocation = Serialization.Server.Deserialize(bt2) as List<Model.getiopallocation>;
+            Byte[] btCompressed = Compressor.ConvertFileToByteArr(GetDownloadFilePath(tcXmlFile));
+            Byte[] btUncompressed = Compressor.getUncompressByteArray(btCompressed);
+            List<Model.getiopallocation> lstBenDivAllocation = Serialization.Server.Deserialize(btUncompressed) as List<Model.getiopallocation>;
            
             dt = XmlFileWriter.ListToDataTable(lstBenDivAllocation);
             dt.TableName = StringTable.Get(219863);
@@ -935,9 +935,9 @@ namespace BLL
         if (mListDpid != null && mListDpid.Count > 0 && !string.IsNullOrWhiteSpace(mListDpid[0].CCATEGORY))
        {
            string tcScripXmlFile = mListDpid[0].CCATEGORY;
-            Byte[] bt = Compressor.ConvertFileToByteArr(GetDownloadFilePath(tcScripXmlFile));
-            Byte[] bt2 = Compressor.getUncompressByteArray(bt);
-            lstScrip = Serialization.Server.Deserialize(bt2) as List<Model.ScripDataSC>;
+            Byte[] btCompressed = Compressor.ConvertFileToByteArr(GetDownloadFilePath(tcScripXmlFile));
+            Byte[] btUncompressed = Compressor.getUncompressByteArray(btCompressed);
+            lstScrip = Serialization.Server.Deserialize(btUncompressed) as List<Model.ScripDataSC>;
             dt = XmlFileWriter.ListToDataTable(lstScrip);
             if (lstScrip.Count > 0)
             {
@@ -955,9 +955,9 @@ namespace BLL
                             // the end date, and NSTARTRATIO is used as the rate.
                             dt = new dalBeneficiarydivallocation(CurrUserObj).getPoaDivAllocation(item.CSCRIPCODE, item.tdValiduptodt, Convert.ToDouble(item.NSTARTRATIO), item.tdValiduptodt, false);
 
-                            List<Model.BeneficiaryDivAllocationSC> lstBenDivAllocation1 = new List<Model.BeneficiaryDivAllocationSC>();
-                            lstBenDivAllocation1 = GetPoaAllocation(dt, Convert.ToDateTime(item.tdValiduptodt));
-                            lstBenDivAllocation.AddRange(lstBenDivAllocation1);
+                            List<Model.BeneficiaryDivAllocationSC> lstScripAllocation = new List<Model.BeneficiaryDivAllocationSC>();
+                            lstScripAllocation = GetPoaAllocation(dt, Convert.ToDateTime(item.tdValiduptodt));
+                            lstBenDivAllocation.AddRange(lstScripAllocation);
                             item.CREMARKS = StringTable.Get(200981);
                         }
                         catch (Exception ex)
@@ -1062,9 +1062,9 @@ namespace BLL
        string poamsg = string.Empty;
        DataTable dtbeneforCollection = new DataTable();
        new dalLDClassLibrary(CurrUserObj).OptionHistory(StringTable.Get(193927), StringTable.Get(220083), 2785, StringTable.Get(11423), String.Empty, String.Empty, 0, true, 1);
-       Byte[] bt = Compressor.ConvertFileToByteArr(GetDownloadFilePath(tcXmlfile));
-       Byte[] bt2 = Compressor.getUncompressByteArray(bt);
-       List<Model.BeneficiaryDivAllocationSC> lstpoaBenDivAllocation =Serialization.Server.Deserialize(bt2) as List<Model.BeneficiaryDivAllocationSC>;
+       Byte[] btCompressed = Compressor.ConvertFileToByteArr(GetDownloadFilePath(tcXmlfile));
+       Byte[] btUncompressed = Compressor.getUncompressByteArray(btCompressed);
+       List<Model.BeneficiaryDivAllocationSC> lstpoaBenDivAllocation =Serialization.Server.Deserialize(btUncompressed) as List<Model.BeneficiaryDivAllocationSC>;
         // An empty list makes no DAL call and returns an empty string.
         if (lstpoaBenDivAllocation.Count > 0)
         {

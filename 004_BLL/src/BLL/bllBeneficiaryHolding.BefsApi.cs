@@ -134,32 +134,32 @@ namespace BLL
 
 				foreach (DataTable dt in ds.Tables)
 				{
-					DataTable dt1 = dt;
+					DataTable dtTransactions = dt;
 
-					if (dt1 != null && dt1.Rows.Count > 0)
+					if (dtTransactions != null && dtTransactions.Rows.Count > 0)
 					{
 						if (CurrentUser.lcLicVal == "BEF20858")
 						{
-							List<DataRow> lstRows = dt1.AsEnumerable().Where(row => !(string.Equals(row.Field<string>("Beneficiary_Holder_Category"), "011", StringComparison.OrdinalIgnoreCase) || string.Equals(row.Field<string>("Beneficiary_Holder_Category"), "021", StringComparison.OrdinalIgnoreCase))).ToList();
+							List<DataRow> lstRows = dtTransactions.AsEnumerable().Where(row => !(string.Equals(row.Field<string>("Beneficiary_Holder_Category"), "011", StringComparison.OrdinalIgnoreCase) || string.Equals(row.Field<string>("Beneficiary_Holder_Category"), "021", StringComparison.OrdinalIgnoreCase))).ToList();
 							if (lstRows.Count == 0) continue;
-							dt1 = lstRows.CopyToDataTable();
+							dtTransactions = lstRows.CopyToDataTable();
 						}
 
 						apiMessageCode = string.Empty;
 
-						tasNumber = Convert.ToString(dt1.Rows[0]["Trans_Advice_SlipNo"]).Trim();
-						lcDate = new bllBeneficiaryHolding(CurrentUser).ConvertDate(Convert.ToString(dt1.Rows[0]["Trans_MessageCreateDate"]), "dd/MM/yyyy", "yyyy-MM-dd");
-						messageCode = Convert.ToString(dt1.Rows[0]["Trans_MessageCode"]);
+						tasNumber = Convert.ToString(dtTransactions.Rows[0]["Trans_Advice_SlipNo"]).Trim();
+						lcDate = new bllBeneficiaryHolding(CurrentUser).ConvertDate(Convert.ToString(dtTransactions.Rows[0]["Trans_MessageCreateDate"]), "dd/MM/yyyy", "yyyy-MM-dd");
+						messageCode = Convert.ToString(dtTransactions.Rows[0]["Trans_MessageCode"]);
 						if (compactOutput)
 						{
-							lcFileNameExt = ",\"DLMS_Txn_Msg_HDR\" : { \"tasNumber\": \"" + tasNumber + "\",\"creationDate\": \"" + lcDate + "\",\"messageCode\": \"" + Convert.ToString(dt1.Rows[0]["Trans_MessageCode"]) + "\"}";
+							lcFileNameExt = ",\"DLMS_Txn_Msg_HDR\" : { \"tasNumber\": \"" + tasNumber + "\",\"creationDate\": \"" + lcDate + "\",\"messageCode\": \"" + Convert.ToString(dtTransactions.Rows[0]["Trans_MessageCode"]) + "\"}";
 						}
 						else
 						{
-							lcFileNameExt = ",\"DLMS_Txn_Msg_HDR\" : { \"tasNumber\": \"" + tasNumber + "\", \"creationDate\": \"" + lcDate + "\", \"messageCode\": \"" + Convert.ToString(dt1.Rows[0]["Trans_MessageCode"]) + "\"}";
+							lcFileNameExt = ",\"DLMS_Txn_Msg_HDR\" : { \"tasNumber\": \"" + tasNumber + "\", \"creationDate\": \"" + lcDate + "\", \"messageCode\": \"" + Convert.ToString(dtTransactions.Rows[0]["Trans_MessageCode"]) + "\"}";
 						}
 
-						DataTable dtConverted = ConvertTable(dt1);
+						DataTable dtConverted = ConvertTable(dtTransactions);
 
 						if (chunkSize > 0)
 						{
@@ -172,19 +172,19 @@ namespace BLL
 							{
 								foreach (DataTable drow in lstdt)
 								{
-									DataTable dt2 = drow;
+									DataTable dtChunk = drow;
 
 									I = (int)Convert.ToDateTime(lcDate).DayOfWeek;
 									string ltcJson;
 									string lcFileNameGzip;
 									string ltcResponse;
-									DataTable dt3;
+									DataTable dtResponse;
 									string ltcSucessCount;
 									while(true)
                                     {
 										ltcJson = string.Empty;
 
-										ltcJson = CreatJson(dt2, lcFileNameExt, tcExchangecode);
+										ltcJson = CreatJson(dtChunk, lcFileNameExt, tcExchangecode);
 
 										int offset = ((int)DateTime.Now.DayOfWeek + 6) % 7;
 										lcTxtFileName = bllBase.getDownloadPath("", false) + tasNumber + "_" + lcDate.Replace("-", "") + "_" + I.ToString().PadLeft(2, '0') + ".txt";
@@ -217,17 +217,17 @@ namespace BLL
 										if (ltcResponse.Contains("Status 0 It was not possible to reach the desired address")) { I++; throw new Exception(ltcResponse); }
 										else
 										{
-											dt3 = new bllPOAPayin(CurrentUser).JsonStringToDataTable(ltcResponse);
+											dtResponse = new bllPOAPayin(CurrentUser).JsonStringToDataTable(ltcResponse);
 
 											ltcSucessCount = string.Empty;
 
-											if (dt3 != null && dt3.Rows.Count > 0)
+											if (dtResponse != null && dtResponse.Rows.Count > 0)
 											{
-												if (dt3.Columns.Contains("code")) apiMessageCode = Convert.ToString(dt3.Rows[0]["code"]);
-												else if (dt3.Columns.Contains("status")) apiMessageCode = Convert.ToString(dt3.Rows[0]["status"]);
+												if (dtResponse.Columns.Contains("code")) apiMessageCode = Convert.ToString(dtResponse.Rows[0]["code"]);
+												else if (dtResponse.Columns.Contains("status")) apiMessageCode = Convert.ToString(dtResponse.Rows[0]["status"]);
 
-												if (dt3.Columns.Contains("total_successful_records")) ltcSucessCount = Convert.ToString(dt3.Rows[0]["total_successful_records"]);
-												else if (dt3.Columns.Contains("info")) ltcSucessCount = Convert.ToString(dt3.Rows[0]["info"]);
+												if (dtResponse.Columns.Contains("total_successful_records")) ltcSucessCount = Convert.ToString(dtResponse.Rows[0]["total_successful_records"]);
+												else if (dtResponse.Columns.Contains("info")) ltcSucessCount = Convert.ToString(dtResponse.Rows[0]["info"]);
 
 												if (!string.IsNullOrWhiteSpace(ltcSucessCount) && ltcSucessCount.Trim() == "FAIL") ltcSucessCount = ResponseStatus(apiMessageCode);
 											}
@@ -254,8 +254,8 @@ namespace BLL
 										}
 									}
 
-									dt3 = new bllPOAPayin(CurrentUser).JsonStringToDataTable(ltcResult);
-									if (dt3 != null && dt3.Rows.Count > 0 && dt3.Columns.Contains("delivery_rrn")) { dt3.DefaultView.Sort = "delivery_rrn"; dt3 = dt3.DefaultView.ToTable(); dtExpBen.Merge(dt3); }
+									dtResponse = new bllPOAPayin(CurrentUser).JsonStringToDataTable(ltcResult);
+									if (dtResponse != null && dtResponse.Rows.Count > 0 && dtResponse.Columns.Contains("delivery_rrn")) { dtResponse.DefaultView.Sort = "delivery_rrn"; dtResponse = dtResponse.DefaultView.ToTable(); dtExpBen.Merge(dtResponse); }
 
 									lnCnt = lnCnt + 1;
 									int n = getProgressCnt(lnCnt, lstdt.Count);

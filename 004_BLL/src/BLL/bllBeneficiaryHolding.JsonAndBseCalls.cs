@@ -195,13 +195,11 @@ namespace BLL
         {
             if (!dt.Columns.Contains("Client_Gr_Id"))
             {
-                DataColumn dataColumn = null;
-                DataColumn dataColumn1 = new DataColumn("Client_Gr_Id");
-                dataColumn1.DataType = typeof(string);
+                DataColumn clientGroupColumn = new DataColumn("Client_Gr_Id");
+                clientGroupColumn.DataType = typeof(string);
                 // The empty-string default means rows get "" in this column instead of DBNull.
-                dataColumn1.DefaultValue = "";
-                dataColumn = dataColumn1;
-                dt.Columns.Add(dataColumn);
+                clientGroupColumn.DefaultValue = "";
+                dt.Columns.Add(clientGroupColumn);
             }
             if (dt.Columns.Contains("Encumbered")) dt.Columns.Remove("Encumbered");
             if (dt.Columns.Contains("OffMktPledge")) dt.Columns.Remove("OffMktPledge");

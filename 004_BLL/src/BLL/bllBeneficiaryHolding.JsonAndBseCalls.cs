@@ -271,17 +271,17 @@ namespace BLL
                     jsonString.Append("{");
                     for (int j = 0; j < dataSet.Tables[0].Columns.Count; j++)
                     {
-                        if (dataSet.Tables[0].Columns[j].ColumnName.ToString().Trim() == "Depository_Cd" || dataSet.Tables[0].Columns[j].ColumnName.ToString().Trim() == "Broker_Cd" || dataSet.Tables[0].Columns[j].ColumnName.ToString().Trim() == "Client_Cd")
+                        if (dataSet.Tables[0].Columns[j].ColumnName.Trim() == "Depository_Cd" || dataSet.Tables[0].Columns[j].ColumnName.Trim() == "Broker_Cd" || dataSet.Tables[0].Columns[j].ColumnName.Trim() == "Client_Cd")
                         {
                             if (j < dataSet.Tables[0].Columns.Count - 1)
                             {
                                 // Only the three code columns have CR LF pairs removed; other
                                 // values are only trimmed.
-                                jsonString.Append("\"" + dataSet.Tables[0].Columns[j].ColumnName.ToString().Trim() + "\":" + "\"" + dataSet.Tables[0].Rows[i][j].ToString().Trim().Replace("\r\n", "") + "\"" + ",");
+                                jsonString.Append("\"" + dataSet.Tables[0].Columns[j].ColumnName.Trim() + "\":" + "\"" + dataSet.Tables[0].Rows[i][j].ToString().Trim().Replace("\r\n", "") + "\"" + ",");
                             }
                             else if (j == dataSet.Tables[0].Columns.Count - 1)
                             {
-                                jsonString.Append("\"" + dataSet.Tables[0].Columns[j].ColumnName.ToString().Trim() + "\":" + "\"" + dataSet.Tables[0].Rows[i][j].ToString().Trim().Replace("\r\n", "") + "\"");
+                                jsonString.Append("\"" + dataSet.Tables[0].Columns[j].ColumnName.Trim() + "\":" + "\"" + dataSet.Tables[0].Rows[i][j].ToString().Trim().Replace("\r\n", "") + "\"");
                             }
                         }
                         else
@@ -289,16 +289,16 @@ namespace BLL
                             string lcValue = dataSet.Tables[0].Rows[i][j].ToString().Trim();
                             // The column name is compared without case, but the exchange code must
                             // be exactly "B" or "X" in upper case.
-                            if (dataSet.Tables[0].Columns[j].ColumnName.ToString().Trim().ToUpper() == "RSN_CD" && (tcExchangecode == "B" || tcExchangecode == "X")) lcValue = "";
+                            if (dataSet.Tables[0].Columns[j].ColumnName.Trim().ToUpper() == "RSN_CD" && (tcExchangecode == "B" || tcExchangecode == "X")) lcValue = "";
                             if (j < dataSet.Tables[0].Columns.Count - 1)
                             {
                                 // A trailing comma goes after every column but the last, so each
                                 // object closes without a dangling comma.
-                                jsonString.Append("\"" + dataSet.Tables[0].Columns[j].ColumnName.ToString().Trim() + "\":" + "\"" + lcValue + "\"" + ",");
+                                jsonString.Append("\"" + dataSet.Tables[0].Columns[j].ColumnName.Trim() + "\":" + "\"" + lcValue + "\"" + ",");
                             }
                             else if (j == dataSet.Tables[0].Columns.Count - 1)
                             {
-                                jsonString.Append("\"" + dataSet.Tables[0].Columns[j].ColumnName.ToString().Trim() + "\":" + "\"" + lcValue + "\"" + "");
+                                jsonString.Append("\"" + dataSet.Tables[0].Columns[j].ColumnName.Trim() + "\":" + "\"" + lcValue + "\"" + "");
                             }
                         }
 
@@ -414,7 +414,7 @@ namespace BLL
                 // The response body is always decoded as UTF-8, whatever charset the server
                 // declares.
                 StreamReader strmreader1 = new StreamReader(apiResweb.GetResponseStream(), Encoding.UTF8);
-                return strmreader1.ReadToEnd().ToString();
+                return strmreader1.ReadToEnd();
             }
             catch (Exception ex)
             {

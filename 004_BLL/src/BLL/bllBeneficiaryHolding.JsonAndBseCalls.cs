@@ -413,8 +413,8 @@ namespace BLL
                 apiResweb = (HttpWebResponse)apiServiceWebRequestCred.GetResponse();
                 // The response body is always decoded as UTF-8, whatever charset the server
                 // declares.
-                StreamReader strmreader1 = new StreamReader(apiResweb.GetResponseStream(), Encoding.UTF8);
-                return strmreader1.ReadToEnd();
+                StreamReader responseReader = new StreamReader(apiResweb.GetResponseStream(), Encoding.UTF8);
+                return responseReader.ReadToEnd();
             }
             catch (Exception ex)
             {

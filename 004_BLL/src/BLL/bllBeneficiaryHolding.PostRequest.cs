@@ -30,7 +30,7 @@ namespace BLL
         {
             System.Net.WebProxy proxy = null;
             HttpClientHandler clientHandler = new HttpClientHandler();
-            string requestUrl = string.Empty;
+            string responseText = string.Empty;
 
             try
             {
@@ -86,13 +86,13 @@ namespace BLL
                         }
 
                         // Basic credential is the Base64 of "code:account".
-                        string sumText = Convert.ToBase64String(Encoding.UTF8.GetBytes(bankCode + DALGen.String.Colon + accountNumber));
+                        string basicCredential = Convert.ToBase64String(Encoding.UTF8.GetBytes(bankCode + DALGen.String.Colon + accountNumber));
 
                         DateTime tm = DateTime.Now;
                         // Request id is a 14-digit local timestamp, a colon and a random number
                         // from 6 to 999998. It is then Base64 encoded for the X-Request-ID header.
-                        string errorText = tm.ToString("yyyyMMddHHmmss") + ":" + new Random().Next(6, 999999).ToString();
-                        string contentText = Convert.ToBase64String(Encoding.UTF8.GetBytes(errorText));
+                        string requestIdText = tm.ToString("yyyyMMddHHmmss") + ":" + new Random().Next(6, 999999).ToString();
+                        string requestId = Convert.ToBase64String(Encoding.UTF8.GetBytes(requestIdText));
 
                         using (var webClient = new System.Net.WebClient())
                         {
@@ -109,14 +109,14 @@ namespace BLL
                             }
                             else
                             {
-                                webClient.Headers["X-Request-ID"] = contentText;
+                                webClient.Headers["X-Request-ID"] = requestId;
                                 // Matches are exact. A Result that contains "https" but equals
                                 // none of these values sends only X-Request-ID, with no content
                                 // type or Authorization.
                                 if (Result == "https")
                                 {
                                     webClient.Headers[HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
-                                    webClient.Headers["Authorization"] = DALGen.String.BasicSpace + sumText;
+                                    webClient.Headers["Authorization"] = DALGen.String.BasicSpace + basicCredential;
                                 }
                                 else if (Result == DALGen.String.HttpsPostSandboxapisafaricom)
                                 {
@@ -124,7 +124,7 @@ namespace BLL
                                     webClient.Headers["Authorization"] = DALGen.String.BearerSpace + Credentials;
 
                                     bllBase.WriteLog("5", DALGen.String.BearerSpace + "****", "BeneficiaryHolding", true, true);
-                                    bllBase.WriteLog("5", DALGen.String.Dashscruid + contentText, "BeneficiaryHolding", true, true);
+                                    bllBase.WriteLog("5", DALGen.String.Dashscruid + requestId, "BeneficiaryHolding", true, true);
                                 }
                                 else if (Result == DALGen.String.HttpsPostUatapisabincocom)
                                 {
@@ -208,11 +208,11 @@ namespace BLL
                     // like a normal reply.
                     HttpResponseMessage response = await httpClient.PostAsync(ProxyAddress, new ByteArrayContent(ResponseBytes));
                     byte[] responseBytes = await response.Content.ReadAsByteArrayAsync();
-                    requestUrl = Encoding.UTF8.GetString(responseBytes);
+                    responseText = Encoding.UTF8.GetString(responseBytes);
                     #endregion
 
 
-                    bllBase.WriteLog("5", DALGen.String.ReturnsSpace + requestUrl, "BeneficiaryHolding", true, true);
+                    bllBase.WriteLog("5", DALGen.String.ReturnsSpace + responseText, "BeneficiaryHolding", true, true);
                 }
                 catch (Exception ex)
                 {
@@ -237,11 +237,11 @@ namespace BLL
                     fallbackReader.BaseStream.CopyTo(fallbackMemoryStream);
                     fallbackBytes = fallbackMemoryStream.ToArray();
                 }
-                requestUrl = Encoding.UTF8.GetString(fallbackBytes);
+                responseText = Encoding.UTF8.GetString(fallbackBytes);
 
 
-                bllBase.WriteLog("5", retryWebException.Message + DALGen.String.Space + retryWebException.StackTrace + DALGen.String.GreaterRSPon + requestUrl, "BeneficiaryHolding", true, true);
-                return requestUrl;
+                bllBase.WriteLog("5", retryWebException.Message + DALGen.String.Space + retryWebException.StackTrace + DALGen.String.GreaterRSPon + responseText, "BeneficiaryHolding", true, true);
+                return responseText;
             }
             catch (Exception ex)
             {
@@ -251,7 +251,7 @@ namespace BLL
                 throw fallbackException;
             }
 
-            return requestUrl;
+            return responseText;
         }
         #endregion
     }

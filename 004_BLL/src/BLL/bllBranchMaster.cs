@@ -212,11 +212,11 @@ namespace BLL
                 List<Model.GetBranchMaster> lstBranchMaster = bllCommon.FillGetBranchMasterSC(dt);
 
 
-                List<Model.ListContainer> obj = new List<Model.ListContainer>();
+                List<Model.ListContainer> lstContainer = new List<Model.ListContainer>();
                 // Positions fix the client contract: 0 to 6 are the first seven DAL lists, then
                 // regions, terminal groups, branches, country, state, city, and the eighth DAL
                 // list last.
-                obj = Compressor.AddCollection(Compressor.ExeByte(CountryList), Compressor.ExeByte(StateList), Compressor.ExeByte(CityList), Compressor.ExeByte(BranchTypeList), Compressor.ExeByte(BranchSubTypeList),
+                lstContainer = Compressor.AddCollection(Compressor.ExeByte(CountryList), Compressor.ExeByte(StateList), Compressor.ExeByte(CityList), Compressor.ExeByte(BranchTypeList), Compressor.ExeByte(BranchSubTypeList),
                     Compressor.ExeByte(dtbranchCodes), Compressor.ExeByte(dtlocationdesc),
                 Compressor.ExeByte(lstRegionmaster), Compressor.ExeByte(lstCtcliGroup), Compressor.ExeByte(lstBranchMaster), Compressor.ExeByte(dtCountry), Compressor.ExeByte(dtState), Compressor.ExeByte(dtCity), Compressor.ExeByte(dtlocationList)
                 );
@@ -238,10 +238,10 @@ namespace BLL
                     dt = new dalLDClassLibrary(CurrUserObj).GetNarrationDetails(tnDataMode, tnDetailIndex, string.Empty, tccode, tnDate, tcModuleCode);
 
 
-                    obj.Add(new Model.ListContainer() { ListItem = Compressor.ExeByte(lstSeriesmaster) });
-                    obj.Add(new Model.ListContainer() { ListItem = Compressor.ExeByte(bllCommon.FillgetNarrationmasterSC(dt)) });
+                    lstContainer.Add(new Model.ListContainer() { ListItem = Compressor.ExeByte(lstSeriesmaster) });
+                    lstContainer.Add(new Model.ListContainer() { ListItem = Compressor.ExeByte(bllCommon.FillgetNarrationmasterSC(dt)) });
                 }
-                return Compressor.Execute<List<Model.ListContainer>>(obj);
+                return Compressor.Execute<List<Model.ListContainer>>(lstContainer);
             }
             else
                 return null;

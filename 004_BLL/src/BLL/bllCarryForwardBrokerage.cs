@@ -277,8 +277,7 @@ namespace BLL
         public DataTable getCarryForwardBrokerageForPrinting(string tcFilterString)
         {
             string errorMsg = string.Empty;
-            DataTable dataTable= new DAL.dalCarryForwardBrokerage(CurrUserObj).GetCarryForwardBrokerageBrowse(tcFilterString, "", ref errorMsg);
-            return dataTable;
+            return new DAL.dalCarryForwardBrokerage(CurrUserObj).GetCarryForwardBrokerageBrowse(tcFilterString, "", ref errorMsg);
         }
         
     }

@@ -72,8 +72,8 @@ namespace BLL
             if (UserAction == DatabaseActions.SingleSave && File.Exists(bllBase.getDownloadPath("", false) + DatabaseActions.SingleSave))
                 FileName = DatabaseActions.SingleSave;
 
-            byte[] array = Compressor.ConvertFileToByteArr(bllBase.getDownloadPath("", false) + FileName);
-            byte[] DecompressbyteArray = Compressor.getUncompressByteArray(array, "");
+            byte[] CompressedbyteArray = Compressor.ConvertFileToByteArr(bllBase.getDownloadPath("", false) + FileName);
+            byte[] DecompressbyteArray = Compressor.getUncompressByteArray(CompressedbyteArray, "");
             List<ListContainer> list = Serialization.Server.Deserialize(DecompressbyteArray) as List<ListContainer>;
 
             List<object> objlist = new List<object>();
@@ -206,8 +206,7 @@ namespace BLL
             {
                 dt = clientInfoDal.getClientCodeTerm(TerminalCode);
                 //Model Data
-                clsZipFile g = Compressor.Execute(ToClientDetailsUnmasked(dt), true, false, "");
-                return g;
+                return Compressor.Execute(ToClientDetailsUnmasked(dt), true, false, "");
             }
             catch (Exception ex)
             {
@@ -233,8 +232,7 @@ namespace BLL
             {
                 dt = clientInfoDal.UserdefineDetails("", "", ClientCode);
                 List<UserdefinedDetailsSC> result = ConvertToUserdefinedDetailsList(dt);
-                clsZipFile zip = Compressor.Execute(result, true, false, "");
-                return zip;
+                return Compressor.Execute(result, true, false, "");
             }
             catch (Exception ex)
             {

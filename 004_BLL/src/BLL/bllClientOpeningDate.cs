@@ -373,10 +373,10 @@ namespace BLL
                     }).OrderBy(p => p.CCLIENTNAME).ToList();
                 }
                 RMClientResponse result = null;
-                foreach (var list in getNewDatalist)
+                foreach (var clientResponse in getNewDatalist)
                 {
-                    result = new DAL.dalClientOpeningDate(currentUserObj).UpdateRecord(list);
-                    getDatalist.Add(list);
+                    result = new DAL.dalClientOpeningDate(currentUserObj).UpdateRecord(clientResponse);
+                    getDatalist.Add(clientResponse);
                 }
                 List<Model.SMSSEND> lstSendSMS = new List<Model.SMSSEND>();
                 string errorMsg = string.Empty;

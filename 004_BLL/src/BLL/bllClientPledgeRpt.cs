@@ -92,7 +92,7 @@ namespace BLL
                 {
                     // A new GUID in the name keeps concurrent runs from writing to the same file
                     // in the shared download folder.
-                    string cFilename = "PLEDGERPTAPP" + ((System.Guid)Guid.NewGuid()).ToString() + ".txt";
+                    string cFilename = "PLEDGERPTAPP" + Guid.NewGuid().ToString() + ".txt";
                     string cFilepath = bllBase.getDownloadPath(string.Empty, false) + cFilename;
                     new bllContracts(CurrUserObj).DigitalDatFile(ctempselectedclients, cFilepath, false);
                     // The copy to the default folder is skipped when no folder is configured or a
@@ -152,7 +152,7 @@ namespace BLL
                 tczipfile = Compressor.createZip(bllBase.getFileName(), cExportfileslist.ToArray());
                 // The returned zip holds the serialized client list, separate from the export-file
                 // zip given through tczipfile.
-                return (Model.clsZipFile)Compressor.Execute<List<Model.ClientPledgeRptSC>>(clist, true, false, "");
+                return Compressor.Execute<List<Model.ClientPledgeRptSC>>(clist, true, false, "");
 
             }
             // Reached when the "FILE" branch gets a null table from the data layer; callers must
@@ -241,9 +241,7 @@ namespace BLL
             tcExportfile = string.Empty;
             string creportname = string.Empty;
 
-            DataTable ctempselectedclients = new DAL.dalClientPledgeRpt(CurrUserObj).getClientPledgeDet(tdTransactiondate, tnIncludemarginaccount, tnReconciledbalanceonly, tnIncludebenmarginaccount, tdMarketdate, tcClientfilter, tcStartclientcode, tcEndclientcode, tcStartclientname, tcEndclientname, tdSpanDate, tnRecomade, tnEntireClientDetails, cApplicationUrl, out tcExportfile, tnSegmentactivation, tcOperation, tdHoldingdate, tnIncludebentopoolstk, tdBentopoolstartdate, tdBentopoolenddate, tnFutureflag, tdFuturedate, tnIgnoreeconfirm, tnAngleselection, tnExcludesebiexceptional, tnDaytodaypledge, out creportname);
-
-            return ctempselectedclients;
+            return new DAL.dalClientPledgeRpt(CurrUserObj).getClientPledgeDet(tdTransactiondate, tnIncludemarginaccount, tnReconciledbalanceonly, tnIncludebenmarginaccount, tdMarketdate, tcClientfilter, tcStartclientcode, tcEndclientcode, tcStartclientname, tcEndclientname, tdSpanDate, tnRecomade, tnEntireClientDetails, cApplicationUrl, out tcExportfile, tnSegmentactivation, tcOperation, tdHoldingdate, tnIncludebentopoolstk, tdBentopoolstartdate, tdBentopoolenddate, tnFutureflag, tdFuturedate, tnIgnoreeconfirm, tnAngleselection, tnExcludesebiexceptional, tnDaytodaypledge, out creportname);
 
         }
 
@@ -281,7 +279,7 @@ namespace BLL
             // tczipfile wraps only the export file from the report step; the returned zip holds
             // the printed text file.
             tczipfile = Compressor.createZip(bllBase.getFileName(), new string[] { tcExportfile });
-            return (Model.clsZipFile)ServerZip.fnZipData(objprnt.tcOutputfile);
+            return ServerZip.fnZipData(objprnt.tcOutputfile);
 
         }
 

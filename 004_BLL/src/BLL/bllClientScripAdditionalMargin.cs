@@ -29,8 +29,7 @@ namespace BLL
 
         public bool getClientCheck(string tcTermcode)
         {
-            bool vCount = new dalClientScripAdditionalMargin(CurrUserObj).dalClientScriptAddMarginClientCheck(tcTermcode);
-            return vCount;
+            return new dalClientScripAdditionalMargin(CurrUserObj).dalClientScriptAddMarginClientCheck(tcTermcode);
         }
 
         /// <summary>
@@ -176,7 +175,7 @@ namespace BLL
             {
                 GetDirPath lget = new GetDirPath
                 {
-                    DirPath = pDataTable.Rows[0][0].ToString().ToString(),
+                    DirPath = pDataTable.Rows[0][0].ToString(),
                 };
                 return lget;
             }
@@ -204,20 +203,20 @@ namespace BLL
             DateTime vDate = DateTime.Now; 
             String vTSstamp=string.Empty;
             String vFname = string.Empty;
-            byte[] baz;
-            byte[] zab;
+            byte[] vFileBytes;
+            byte[] vUncompressedBytes;
 
             // The timestamp makes the output name differ from one second to the next.
             vTSstamp = vDate.ToString("yyyyMMddhhmmss");
             vFname = "Equate" + vTSstamp +".txt";
             // SaveFileName is confined to the download folder before the file is read.
-            baz = Compressor.ConvertFileToByteArr(fnPathInFolder(vFilename, SaveFileName));
+            vFileBytes = Compressor.ConvertFileToByteArr(fnPathInFolder(vFilename, SaveFileName));
             // The file holds a compressed, serialized List<EquateInstrumentSave>.
-            zab = Compressor.getUncompressByteArray(baz, "");
+            vUncompressedBytes = Compressor.getUncompressByteArray(vFileBytes, "");
 
             List<EquateInstrumentSave> vList = new List<EquateInstrumentSave>();
             // The "as" cast yields null when the payload is a different type.
-            vList = Serialization.Server.Deserialize(zab) as List<EquateInstrumentSave>;
+            vList = Serialization.Server.Deserialize(vUncompressedBytes) as List<EquateInstrumentSave>;
 
             _FileStream = null;
             _StreamWriter = null;
@@ -252,12 +251,12 @@ namespace BLL
             // The procedure reads the file from the server directory reported by filedirectory,
             // not from the local download path.
             var vGetDirPath = bllCommon.filedirectory(CurrUserObj);
-            EquateProcParameters obj = new EquateProcParameters();
-            obj.icUserAction = cUserAction;
-            obj.icFileDirectory = vGetDirPath.DirPath;
-            obj.icCSAMUsedFile = vFname;
+            EquateProcParameters vProcParams = new EquateProcParameters();
+            vProcParams.icUserAction = cUserAction;
+            vProcParams.icFileDirectory = vGetDirPath.DirPath;
+            vProcParams.icCSAMUsedFile = vFname;
 
-            vResult = new dalClientScripAdditionalMargin(CurrUserObj).ExProcCSAMusedMast(obj);
+            vResult = new dalClientScripAdditionalMargin(CurrUserObj).ExProcCSAMusedMast(vProcParams);
             var vErrMsg = string.Empty;
             // An error reported inside the result string becomes an exception carrying the
             // extracted message.

@@ -155,11 +155,11 @@ namespace BLL
             string ErrorCode = String.Empty;
             DataTable dt = new DataTable();
 
-            string s = String.Empty;
-            s = new dalCmsBank(CurrUserObj).AddUpdateDelOperation(mCMSData, UserAction, tcOptionName);
+            string strResult = String.Empty;
+            strResult = new dalCmsBank(CurrUserObj).AddUpdateDelOperation(mCMSData, UserAction, tcOptionName);
             // A failed result from the data layer is raised as an exception carrying the error
             // code. On success the code from HasError is returned to the caller.
-            if (!s.StartsWith("The Record(s) has been ") && ErrorHelper.HasError(s, out ErrorCode))
+            if (!strResult.StartsWith("The Record(s) has been ") && ErrorHelper.HasError(strResult, out ErrorCode))
                 throw new Exception(ErrorCode);
             return ErrorCode;
         }

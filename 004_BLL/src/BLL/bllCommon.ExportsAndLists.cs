@@ -163,18 +163,18 @@ namespace BLL
 
                 //Use the Assembly class
                 Assembly myDLL = Assembly.LoadFile(HostingEnvironment.ApplicationPhysicalPath + @"Addons/" + dllPath);
-                object obj = Activator.CreateInstance(myDLL.GetType("ICSharpCode.SharpZipLib.Zip.Compression.Streams.CreateDLL"));
+                object zipHelper = Activator.CreateInstance(myDLL.GetType("ICSharpCode.SharpZipLib.Zip.Compression.Streams.CreateDLL"));
 
                 // Array.Find returns null when a member name is absent, and the
                 // NullReferenceException that follows in Invoke or SetValue ends in the catch.
-                System.Reflection.MethodInfo[] allmethods = (obj).GetType().GetMethods();
-                System.Reflection.PropertyInfo[] allProperties = (obj).GetType().GetProperties();
+                System.Reflection.MethodInfo[] allmethods = (zipHelper).GetType().GetMethods();
+                System.Reflection.PropertyInfo[] allProperties = (zipHelper).GetType().GetProperties();
                 // The helper's "IsNativeFlat" flag decides whether zipping happens at all. When it
                 // is false the method returns a failure message without creating a file.
-                lcFlag = (bool)Array.Find(allmethods, t => t.Name == "FetchString").Invoke(obj, new Object[] { "IsNativeFlat" });
+                lcFlag = (bool)Array.Find(allmethods, t => t.Name == "FetchString").Invoke(zipHelper, new Object[] { "IsNativeFlat" });
 
                 // CurDir is set before any file call on the helper.
-                Array.Find(allProperties, t => t.Name == "CurDir").SetValue(obj, HostingEnvironment.ApplicationPhysicalPath + @"Addons", null);
+                Array.Find(allProperties, t => t.Name == "CurDir").SetValue(zipHelper, HostingEnvironment.ApplicationPhysicalPath + @"Addons", null);
 
                 // A single ArrayList argument is unwrapped into the name list, so callers may pass
                 // either separate names or one list. With no arguments at all, indexing [0] throws
@@ -191,7 +191,7 @@ namespace BLL
                     lcOutputFile = Guid.NewGuid().ToString().Substring(0, 5) + "_" + DateTime.Today.ToString("ddMMMMyyyy");
                     lcFilepath = bllBase.PathCombine(bllBase.getDownloadPath("", false), lcOutputFile + ".zip");
 
-                    object result = Array.Find(allmethods, t => t.Name == "OpenFile").Invoke(obj, new Object[] { lcFilepath });
+                    object result = Array.Find(allmethods, t => t.Name == "OpenFile").Invoke(zipHelper, new Object[] { lcFilepath });
 
                     for (int fieldscount = 0; fieldscount <= lcFileName.Length - 1; fieldscount++)
                     {
@@ -203,21 +203,21 @@ namespace BLL
                             // The helper's Version text has its prefix stripped and must then
                             // parse as an integer. A non-numeric remainder throws and ends in the
                             // catch.
-                            string lcversion = System.Convert.ToString(Array.Find(allProperties, t => t.Name == "Version").GetValue(obj)).Replace("ICSharpCode.SharpZipLib.dll Version = ", "");
+                            string lcversion = System.Convert.ToString(Array.Find(allProperties, t => t.Name == "Version").GetValue(zipHelper)).Replace("ICSharpCode.SharpZipLib.dll Version = ", "");
                             if ((Convert.ToInt32(lcversion) >= 9410))
                             {
-                                object resultCnvtToZIP = Array.Find(allmethods, t => t.Name == "AddFileWithCompress").Invoke(obj, new Object[] { lcFile, false });
+                                object resultCnvtToZIP = Array.Find(allmethods, t => t.Name == "AddFileWithCompress").Invoke(zipHelper, new Object[] { lcFile, false });
                             }
                             else
                             {
-                                object resultCnvtToZIP = Array.Find(allmethods, t => t.Name == "AddFile").Invoke(obj, new Object[] { lcFile });
+                                object resultCnvtToZIP = Array.Find(allmethods, t => t.Name == "AddFile").Invoke(zipHelper, new Object[] { lcFile });
                             }
                         }
                     }
 
                     // The archive is closed before it is read back, so the bytes read below come
                     // from the finished file.
-                    object resultCloseZIP = Array.Find(allmethods, t => t.Name == "CloseFile").Invoke(obj, new Object[] { });
+                    object resultCloseZIP = Array.Find(allmethods, t => t.Name == "CloseFile").Invoke(zipHelper, new Object[] { });
                 }
                 else
                 {
@@ -236,7 +236,7 @@ namespace BLL
                     zipcontent = r.ReadBytes(Convert.ToInt32(fs.Length));
 
 
-                    clsZipFile row = new clsZipFile()
+                    clsZipFile zipFile = new clsZipFile()
                     {
                         ZipName = lcOutputFile,
                         ZipStream = zipcontent
@@ -245,7 +245,7 @@ namespace BLL
                     r.Close();
                     zipcontent = null;
 
-                    return row;
+                    return zipFile;
                 }
                 else
                 {
@@ -258,7 +258,7 @@ namespace BLL
 
                     return new clsZipFile()
                     {
-                        ZipName = "Not able to Zip/Find the file " + (string)(Array.Find(allProperties, t => t.Name == "Version").GetValue(obj, null)),
+                        ZipName = "Not able to Zip/Find the file " + (string)(Array.Find(allProperties, t => t.Name == "Version").GetValue(zipHelper, null)),
                     };
                 }
             }

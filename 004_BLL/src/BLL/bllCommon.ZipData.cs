@@ -19,7 +19,7 @@ namespace BLL {
             bool lOk = false;
             FileStream fS = null;
             BinaryReader bR = null;
-            Byte[] sT = null;
+            Byte[] fileContent = null;
             string lcFileFullName = null;
 
             try {
@@ -41,34 +41,34 @@ namespace BLL {
                 Assembly asm = System.Reflection.Assembly.LoadFile(HostingEnvironment.ApplicationPhysicalPath + @"bin\" + binFile);
                 // The zip library is driven only through reflection, so members are looked up by
                 // name and Find takes the first member with that name.
-                object obj = Activator.CreateInstance(asm.GetType("Ionic.Zip.ZipFile"));
+                object zipFile = Activator.CreateInstance(asm.GetType("Ionic.Zip.ZipFile"));
 
-                MethodInfo[] methodInfos = obj.GetType().GetMethods();
-                PropertyInfo[] prop = obj.GetType().GetProperties();
-
-
-                lOk = (bool)(methodInfos).ToList().Find(x => x.Name == "IsZipFile").Invoke(obj, new object[] { bllBase.PathCombine(lcPath, lcFileName) + lcFileExt });
+                MethodInfo[] methodInfos = zipFile.GetType().GetMethods();
+                PropertyInfo[] prop = zipFile.GetType().GetProperties();
 
 
-                prop.ToList().Find(x => x.Name == "TempFileFolder").SetValue(obj, (HostingEnvironment.ApplicationPhysicalPath + @"temp\"), null);
+                lOk = (bool)(methodInfos).ToList().Find(x => x.Name == "IsZipFile").Invoke(zipFile, new object[] { bllBase.PathCombine(lcPath, lcFileName) + lcFileExt });
+
+
+                prop.ToList().Find(x => x.Name == "TempFileFolder").SetValue(zipFile, (HostingEnvironment.ApplicationPhysicalPath + @"temp\"), null);
 
                 if (lOk) {
 
                     lcFileFullName = bllBase.PathCombine(lcPath, lcFileName);
 
-                    string version = Convert.ToString(prop.ToList().Find(x => x.Name == "LibraryVersion").GetValue(obj)).Replace(".", "");
+                    string version = Convert.ToString(prop.ToList().Find(x => x.Name == "LibraryVersion").GetValue(zipFile)).Replace(".", "");
 
                     if (Convert.ToInt32(version) >= 9410) {
 
-                        obj = methodInfos.ToList().Find(x => x.Name == "Read").Invoke(obj, new object[] { lcFileFullName + lcFileExt, false });
+                        zipFile = methodInfos.ToList().Find(x => x.Name == "Read").Invoke(zipFile, new object[] { lcFileFullName + lcFileExt, false });
                     } else {
-                        obj = (methodInfos).ToList().Find(x => x.Name == "Read").Invoke(obj, new object[] { lcFileFullName + lcFileExt });
+                        zipFile = (methodInfos).ToList().Find(x => x.Name == "Read").Invoke(zipFile, new object[] { lcFileFullName + lcFileExt });
                     }
 
                     //get un compress data from the zip file
-                    methodInfos.ToList().Find(x => x.Name == "ExtractAll").Invoke(obj, new object[] { lcFileFullName + @"\ac.dll" });
+                    methodInfos.ToList().Find(x => x.Name == "ExtractAll").Invoke(zipFile, new object[] { lcFileFullName + @"\ac.dll" });
 
-                    methodInfos.ToList().Find(x => x.Name == "Close").Invoke(obj, new object[] { });
+                    methodInfos.ToList().Find(x => x.Name == "Close").Invoke(zipFile, new object[] { });
                 } else {
                     // An invalid archive returns only a message and leaves ZipStream null.
                     return new clsZipFile { ZipName = @"Not a valid zip file..." };
@@ -84,28 +84,28 @@ namespace BLL {
                     bR = new BinaryReader(fS);
                     // Convert.ToInt32 overflows for files of 2 GB or more, and that error is
                     // returned through the catch.
-                    sT = bR.ReadBytes(Convert.ToInt32(fS.Length));
+                    fileContent = bR.ReadBytes(Convert.ToInt32(fS.Length));
 
 
 
                     clsZipFile lcZipDetails = new clsZipFile {
                         ZipName = lcFileName + lcFileExt,
-                        ZipStream = sT
+                        ZipStream = fileContent
                     };
 
                     fS.Close();
                     bR.Close();
-                    sT = null;
+                    fileContent = null;
 
                     return lcZipDetails;
                 }
 
-                sT = null;
+                fileContent = null;
 
                 fS = null;
                 bR = null;
 
-                return new clsZipFile { ZipName = @"Error in zipping the file ... " + (string)prop.ToList().Find(x => x.Name == "ErrorAction").GetValue(obj, null) };
+                return new clsZipFile { ZipName = @"Error in zipping the file ... " + (string)prop.ToList().Find(x => x.Name == "ErrorAction").GetValue(zipFile, null) };
 
             } catch (Exception err) {
                 // Every failure comes back as text in ZipName with no ZipStream, so callers must

@@ -479,7 +479,7 @@ namespace BLL
             string tcChangedata = "Dos Excel";
             new dalLDClassLibrary(currUserobj).OptionHistory("LogTime", tcChangedata, trCode, "", "", "", 0, true, 1);
 
-            string[] array = ctxtFilename.Split('|');
+            string[] filenameParts = ctxtFilename.Split('|');
 
             DataSet ds_Print = new DataSet();
             ds_Print = new dalDerivativesMarket(currUserobj).getDerivativeDetails(lcsubstring);
@@ -504,7 +504,7 @@ namespace BLL
             Reports.DerivativesMarketPrinter _DPDerivativeExcel = new Reports.DerivativesMarketPrinter();
 
             _DPDerivativeExcel.tcReportselect = p_OutputType;
-            _DPDerivativeExcel.tcOutputfile = array[0] + ".xls";
+            _DPDerivativeExcel.tcOutputfile = filenameParts[0] + ".xls";
 
             _DPDerivativeExcel.tnTotcopies = tnCopies;
 
@@ -514,7 +514,7 @@ namespace BLL
 
             _DPDerivativeExcel.gcFirmname = companyName;
 
-            _DPDerivativeExcel.PrintDerivativesBody(_DerivativesMarket, array[1], array[2], lcsubstring);
+            _DPDerivativeExcel.PrintDerivativesBody(_DerivativesMarket, filenameParts[1], filenameParts[2], lcsubstring);
             return ServerZip.fnZipData(_DPDerivativeExcel.tcOutputfile);
         }
 

@@ -166,9 +166,9 @@ namespace BLL
             }
             else
             {
-                List<ListContainer> obj = new List<ListContainer>();
+                List<ListContainer> emptyList = new List<ListContainer>();
                 p_opType = string.Empty;
-                return Compressor.Execute(obj, true);
+                return Compressor.Execute(emptyList, true);
             }
         }
     }

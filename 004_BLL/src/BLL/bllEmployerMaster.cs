@@ -88,12 +88,12 @@ namespace BLL
             else
             {
                 string amount = NSALARY.ToString("#0.00", CultureInfo.InvariantCulture);
-                var array = Convert.ToString(amount).Split('.');
+                var amountParts = Convert.ToString(amount).Split('.');
                 // Substring at the full length yields an empty string, so PadLeft replaces every
                 // integer digit with a star. For example, 1234.5 formats as "1234.50" and comes
                 // out as "****.**".
-                var integer = array[0].Substring(array[0].Length).PadLeft(array[0].Length, '*');
-                var fraction = array[1];
+                var integer = amountParts[0].Substring(amountParts[0].Length).PadLeft(amountParts[0].Length, '*');
+                var fraction = amountParts[1];
                 // The "#0.00" format always gives two fraction digits, so the fraction is starred
                 // too and the "00" branch is not reached with that format.
                 string maskedAmount = integer + "." + ((fraction.Count() > 1) ?

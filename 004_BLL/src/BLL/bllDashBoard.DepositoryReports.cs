@@ -123,8 +123,7 @@ namespace BLL
             dataset = new DAL.dalDashBoard(CurrUserObj).GetCDSLFinancialStatement(vFirmNumber, vClientCode, vFromDate, vToDate, vFinancialYear);
             // The second table in the financial statement set is used. A result with fewer than
             // two tables throws here.
-            DataTable dt = dataset.Tables[1];
-            return dt;
+            return dataset.Tables[1];
         }
 
 
@@ -200,8 +199,7 @@ namespace BLL
                 CurrUserObj.IsNsdlAuthoriseUser = GetNsdlAuthention(p_FromClientCode, vDp_ID);
 
             // vError is set to empty above and then reassigned by the data layer call.
-            DataSet ds = new DAL.dalDashBoard(CurrUserObj).NSDLClientWiseLedger(p_FromTransactionDate, p_ToTransactionDate, p_EntireClient, p_BranchCode, p_FromFamilyCode, p_ToFamilyCode, p_GroupCode, p_UDSClientId, p_FromClientName, p_ToClientName, p_FromClientCode, p_ToClientCode, p_SortOrder, p_FinancialYear, p_FiredFrom, vFirmNumber, out vError);
-            return ds;
+            return new DAL.dalDashBoard(CurrUserObj).NSDLClientWiseLedger(p_FromTransactionDate, p_ToTransactionDate, p_EntireClient, p_BranchCode, p_FromFamilyCode, p_ToFamilyCode, p_GroupCode, p_UDSClientId, p_FromClientName, p_ToClientName, p_FromClientCode, p_ToClientCode, p_SortOrder, p_FinancialYear, p_FiredFrom, vFirmNumber, out vError);
         }
 
         /// <summary>

@@ -115,7 +115,7 @@ namespace BLL
         int vallan = 0;
         List<ExchSpanMarginSC> sc = new List<ExchSpanMarginSC>();
         
-        settlementTable = new dalLDClassLibrary((modUser)CurrUserObj).getSettlementmaster(settlementNo, settlementType, exchCode, groupCode, vallan, tdTransactiondate,true);
+        settlementTable = new dalLDClassLibrary(CurrUserObj).getSettlementmaster(settlementNo, settlementType, exchCode, groupCode, vallan, tdTransactiondate,true);
 
         // Two of the options keep only settlements whose CSEGMENTPERMITTED matches one fixed
         // value. The other options each have their own filter, and any option not listed gets the
@@ -238,7 +238,7 @@ namespace BLL
            
             // The run is logged once before any settlement is processed, whether or not the
             // settlements later succeed.
-            new dalLDClassLibrary((modUser)CurrUserObj).OptionHistory(Reports.StringTable.Get(797714), Reports.StringTable.Get(797745), 1141, Reports.StringTable.Get(11423), "", "", 0, true, 1);
+            new dalLDClassLibrary(CurrUserObj).OptionHistory(Reports.StringTable.Get(797714), Reports.StringTable.Get(797745), 1141, Reports.StringTable.Get(11423), "", "", 0, true, 1);
             // Each settlement catches its own errors, so one failure does not stop the batch. The
             // error is written to Settle.ErrorFlag and added as an entry in the results.
             foreach (getSettlementMaster Settle in ListParam)
@@ -267,7 +267,7 @@ namespace BLL
             {
                 // MUTFILE is bounded to the download folder. The download path itself is also
                 // passed so the data layer can write its output there.
-                vDataTableOut = new dalExchangeSpanMargin((modUser)CurrUserObj).OddLotconversion(Settle.EXCHCODE, Settle.GROUPCODE, bllBase.Int32(Settle.VALLAN), DownloadFilePath(Settle.MUTFILE), bllBase.DateTime(Settle.OP_DATE), bllBase.DateTime(Settle.CL_DATE), bllBase.getDownloadPath("", false), Settle.GROUPNAME, string.Empty, Settle.OPERATION);
+                vDataTableOut = new dalExchangeSpanMargin(CurrUserObj).OddLotconversion(Settle.EXCHCODE, Settle.GROUPCODE, bllBase.Int32(Settle.VALLAN), DownloadFilePath(Settle.MUTFILE), bllBase.DateTime(Settle.OP_DATE), bllBase.DateTime(Settle.CL_DATE), bllBase.getDownloadPath("", false), Settle.GROUPNAME, string.Empty, Settle.OPERATION);
 
                 if (vDataTableOut != null && vDataTableOut.Rows.Count > 0)
                     oddLotList = FillRecord(vDataTableOut);
@@ -371,9 +371,9 @@ namespace BLL
             string redmFile = string.Empty;
             try
             {
-                new dalLDClassLibrary((modUser)CurrUserObj).OptionHistory(Reports.StringTable.Get(797714), Reports.StringTable.Get(797856), 1141, Reports.StringTable.Get(368550), settle.EXCHCODE, settle.GROUPCODE, bllBase.Double(settle.VALLAN), true, 1);
+                new dalLDClassLibrary(CurrUserObj).OptionHistory(Reports.StringTable.Get(797714), Reports.StringTable.Get(797856), 1141, Reports.StringTable.Get(368550), settle.EXCHCODE, settle.GROUPCODE, bllBase.Double(settle.VALLAN), true, 1);
 
-                result = new dalExchangeSpanMargin((modUser)CurrUserObj).SaveOddlotconversion(DownloadFilePath(fileName), settle.EXCHCODE, settle.GROUPCODE, bllBase.Int32(settle.VALLAN), bllBase.getDownloadPath("", false), settle.SELECTOPDATE, out redmFile);
+                result = new dalExchangeSpanMargin(CurrUserObj).SaveOddlotconversion(DownloadFilePath(fileName), settle.EXCHCODE, settle.GROUPCODE, bllBase.Int32(settle.VALLAN), bllBase.getDownloadPath("", false), settle.SELECTOPDATE, out redmFile);
                 // The data layer reports failure through the returned string, not by throwing, so
                 // the string is turned into an exception to reach the catch block.
                 if (DAL.ErrorHelper.HasError(result, out errorMessage))
@@ -430,9 +430,7 @@ namespace BLL
             {
                 ListItem = Compressor.ExeByte(extraContainerList, "")
             });
-            var result = Compressor.Execute(resultContainerList, true,false);
-           
-            return result;
+            return Compressor.Execute(resultContainerList, true,false);
         }
 
         /// <summary>
@@ -447,9 +445,9 @@ namespace BLL
                 bool imported;
 
                 int settlementType = 1;
-                imported = new dalExchangeSpanMargin(CurrUserObj).ImportMg17spanexchangemargin(item.EXCHCODE, item.GROUPCODE, (int)item.VALLAN, item.OPERATION, tdTransactiondate, DownloadFilePath(item.NEWFILENAME), settlementType, item.TNAPPLYREVERSEMARGIN, out marginTable, item.tcMainFilename);
+                imported = new dalExchangeSpanMargin(CurrUserObj).ImportMg17spanexchangemargin(item.EXCHCODE, item.GROUPCODE, item.VALLAN, item.OPERATION, tdTransactiondate, DownloadFilePath(item.NEWFILENAME), settlementType, item.TNAPPLYREVERSEMARGIN, out marginTable, item.tcMainFilename);
 
-                new dalLDClassLibrary((modUser)CurrUserObj).OptionHistory(Reports.StringTable.Get(795916), Reports.StringTable.Get(797982), 2701, Reports.StringTable.Get(368550), item.EXCHCODE, item.GROUPCODE, item.VALLAN, true, 1);
+                new dalLDClassLibrary(CurrUserObj).OptionHistory(Reports.StringTable.Get(795916), Reports.StringTable.Get(797982), 2701, Reports.StringTable.Get(368550), item.EXCHCODE, item.GROUPCODE, item.VALLAN, true, 1);
 
                 // An import that yields no margin rows is treated as a failure, and its error
                 // entry is added to the margin list.
@@ -504,15 +502,15 @@ namespace BLL
 
                 // The returned message is never checked, so failures are detected only through
                 // exceptions and empty margin tables.
-                lcmessage = new dalExchangeSpanMargin(CurrUserObj).Importspanexchangemargin(item.EXCHCODE, item.GROUPCODE, (int)item.VALLAN, item.OPERATION, tdTransactiondate, DownloadFilePath(item.NEWFILENAME), vnSettlementType, item.TNEXTRAMARGIN, item.TNAPPLYREVERSEMARGIN, item.TNSCRIPVARMARGIN, item.TNBENMARGINCREDIT, out vDataTableOut, out vDataTableMargin, item.TNMCXCURPREMIUM, item.TNINCLUDEMTMMARGIN, item.tcNewExchmarginfile2, item.tcNewSpecialfile, item.tnIgnoreSebimtfstock, item.tcMainFilename, item.tcMainfilename2, item.tcMainSpecialfile, item.tnNewformat, item.tcNewMg17File, item.tcMainMg17Filename, item.tnOnlyApprovedScrip, item.tnPeakformat, item.tnExchangepledgestocks, item.tn5050logic, item.tnExtramvmmargin, bllBase.Int32(item.tnCommonFileformat), item.tcOption, out vDataTableOut1, item.tnMcxMrgfile,item.tcMainASMFilename,item.tcNewASMFile,item.tnIncludeownaccount);
+                lcmessage = new dalExchangeSpanMargin(CurrUserObj).Importspanexchangemargin(item.EXCHCODE, item.GROUPCODE, item.VALLAN, item.OPERATION, tdTransactiondate, DownloadFilePath(item.NEWFILENAME), vnSettlementType, item.TNEXTRAMARGIN, item.TNAPPLYREVERSEMARGIN, item.TNSCRIPVARMARGIN, item.TNBENMARGINCREDIT, out vDataTableOut, out vDataTableMargin, item.TNMCXCURPREMIUM, item.TNINCLUDEMTMMARGIN, item.tcNewExchmarginfile2, item.tcNewSpecialfile, item.tnIgnoreSebimtfstock, item.tcMainFilename, item.tcMainfilename2, item.tcMainSpecialfile, item.tnNewformat, item.tcNewMg17File, item.tcMainMg17Filename, item.tnOnlyApprovedScrip, item.tnPeakformat, item.tnExchangepledgestocks, item.tn5050logic, item.tnExtramvmmargin, bllBase.Int32(item.tnCommonFileformat), item.tcOption, out vDataTableOut1, item.tnMcxMrgfile,item.tcMainASMFilename,item.tcNewASMFile,item.tnIncludeownaccount);
 
 
                 // Both branches log the same kind of history entry but with a different
                 // description and a different number, chosen by the option.
                 if (item.tcOption.Equals(Reports.StringTable.Get(797949)))
-                    new dalLDClassLibrary((modUser)CurrUserObj).OptionHistory(Reports.StringTable.Get(795916), Reports.StringTable.Get(798102), 3053, Reports.StringTable.Get(368550), item.EXCHCODE, item.GROUPCODE, item.VALLAN, true, 1);
+                    new dalLDClassLibrary(CurrUserObj).OptionHistory(Reports.StringTable.Get(795916), Reports.StringTable.Get(798102), 3053, Reports.StringTable.Get(368550), item.EXCHCODE, item.GROUPCODE, item.VALLAN, true, 1);
                 else
-                    new dalLDClassLibrary((modUser)CurrUserObj).OptionHistory(Reports.StringTable.Get(795916), Reports.StringTable.Get(798225), 2330, Reports.StringTable.Get(368550), item.EXCHCODE, item.GROUPCODE, item.VALLAN, true, 1);
+                    new dalLDClassLibrary(CurrUserObj).OptionHistory(Reports.StringTable.Get(795916), Reports.StringTable.Get(798225), 2330, Reports.StringTable.Get(368550), item.EXCHCODE, item.GROUPCODE, item.VALLAN, true, 1);
 
 
                 // The extra-output table is written to XML before any row checks, so it is written
@@ -683,18 +681,18 @@ namespace BLL
 
             DataTable vDataTable = new DataTable();
             new dalLDClassLibrary(CurrUserObj).OptionHistory(Reports.StringTable.Get(387175), Reports.StringTable.Get(798367) + tdIlliquiddate.ToString(Reports.StringTable.Get(8791)) + Reports.StringTable.Get(798486), 2587, Reports.StringTable.Get(11423), "", "", 0, true, 1);
-            vDataTableOut = new dalExchangeSpanMargin((modUser)CurrUserObj).FrrNowVarmargin(tdIlliquiddate, DownloadFilePath(tcScripmasterfile), DownloadFilePath(csvfile[0]), DownloadFilePath(csvfile[1]), out vDataTable, downloadPath);
+            vDataTableOut = new dalExchangeSpanMargin(CurrUserObj).FrrNowVarmargin(tdIlliquiddate, DownloadFilePath(tcScripmasterfile), DownloadFilePath(csvfile[0]), DownloadFilePath(csvfile[1]), out vDataTable, downloadPath);
 
             // The output files listed in the second table are zipped. When there are none, an
             // empty clsZipFile is passed, and its ZipStream is passed along as it stands.
             if (vDataTable != null && vDataTable.Rows.Count > 0)
             {
-                string[] glist = (vDataTable.AsEnumerable().Select(row => (string)row[Reports.StringTable.Get(65798)])).ToArray();
-                zipFile = Compressor.createZip(bllBase.getFileName(), glist);
+                string[] outputFiles = (vDataTable.AsEnumerable().Select(row => (string)row[Reports.StringTable.Get(65798)])).ToArray();
+                zipFile = Compressor.createZip(bllBase.getFileName(), outputFiles);
             }
-            List<ModExchActSC> o = FillExchAct(vDataTableOut);
+            List<ModExchActSC> exchActList = FillExchAct(vDataTableOut);
            
-            containers = Compressor.AddCollection(Compressor.ExeByte(o, ""), zipFile.ZipStream);
+            containers = Compressor.AddCollection(Compressor.ExeByte(exchActList, ""), zipFile.ZipStream);
 
             return Compressor.Execute(containers,true,false);
         }
@@ -708,7 +706,7 @@ namespace BLL
         public string SaveFrrNowVarmargin(DateTime tdTransct, string tcSaveFile)
         {
             string lcReturnMessage = string.Empty;
-            new dalLDClassLibrary((modUser)CurrUserObj).OptionHistory(Reports.StringTable.Get(387175), Reports.StringTable.Get(798367) + tdTransct.ToString(Reports.StringTable.Get(8791)) + Reports.StringTable.Get(798505), 2587, Reports.StringTable.Get(11423), "", "", 0, true, 1);
+            new dalLDClassLibrary(CurrUserObj).OptionHistory(Reports.StringTable.Get(387175), Reports.StringTable.Get(798367) + tdTransct.ToString(Reports.StringTable.Get(8791)) + Reports.StringTable.Get(798505), 2587, Reports.StringTable.Get(11423), "", "", 0, true, 1);
 
 
             byte[] FileBytes = Compressor.ConvertFileToByteArr(DownloadFilePath(tcSaveFile));
@@ -719,9 +717,9 @@ namespace BLL
 
             int cnt = 1;
             string returnStr = string.Empty;
-            foreach (ModExchActSC obj in ListFRRCA)
+            foreach (ModExchActSC exchAct in ListFRRCA)
             {
-                returnStr = returnStr + System.Convert.ToString(cnt++) + Reports.StringTable.Get(12527) + (obj.CSEARCHCODE == "" ? Reports.StringTable.Get(8730) : obj.CSEARCHCODE) + Reports.StringTable.Get(12527) + (System.Math.Round(obj.NHAIRCUT, 4, MidpointRounding.AwayFromZero)) + Reports.StringTable.Get(623473);
+                returnStr = returnStr + System.Convert.ToString(cnt++) + Reports.StringTable.Get(12527) + (exchAct.CSEARCHCODE == "" ? Reports.StringTable.Get(8730) : exchAct.CSEARCHCODE) + Reports.StringTable.Get(12527) + (System.Math.Round(exchAct.NHAIRCUT, 4, MidpointRounding.AwayFromZero)) + Reports.StringTable.Get(623473);
             }
 
             string tcFileName = bllBase.getFileName() + Reports.StringTable.Get(35049);
@@ -738,7 +736,7 @@ namespace BLL
             BufferOut = null;
             objWrite.Dispose();
 
-            lcReturnMessage = new dalExchangeSpanMargin((modUser)CurrUserObj).SaveCorpappro( tdTransct, tcFileName, bllCommon.filedirectory(CurrUserObj));
+            lcReturnMessage = new dalExchangeSpanMargin(CurrUserObj).SaveCorpappro( tdTransct, tcFileName, bllCommon.filedirectory(CurrUserObj));
             // One specific reply from the data layer is replaced with a different message before
             // the error check runs.
             if (lcReturnMessage == Reports.StringTable.Get(14561))

@@ -38,13 +38,13 @@ namespace BLL
         {
             List<Model.getExchangemaster> Objresult = new List<Model.getExchangemaster>();
             DataSet vDs = new dalLDClassLibrary(CurrUserObj).GetExchangeDetails(0, 2);//Selecting all exchanges with segment type = Equity (Option Type is not required)                                              
-            Model.ListContainerObj obj = new Model.ListContainerObj();
+            Model.ListContainerObj emptyContainer = new Model.ListContainerObj();
             // Without a first table the list stays empty, and an empty XML file is still written.
             if (vDs != null && vDs.Tables.Count > 0)
                 Objresult = FillgetExchangemaster(vDs.Tables[0]);
 
             XmlFileWriter.ListToXml<Model.getExchangemaster>(Objresult, "ExchangeDetails.xml");
-            return Compressor.Execute<Model.ListContainerObj>(obj, true, false);
+            return Compressor.Execute<Model.ListContainerObj>(emptyContainer, true, false);
         }
 
         /// <summary>
@@ -310,7 +310,7 @@ namespace BLL
             List<Model.ModSEBIMFTPosition> objModpos_NEW = new List<Model.ModSEBIMFTPosition>();
             List<Model.ModSEBIMFTPosition> objModpos_output = new List<ModSEBIMFTPosition>();
             List<Model.ModSEBIMFTPosition> objModpos_output_HAIRCUT = new List<ModSEBIMFTPosition>();
-            Model.clsZipFile obj = new Model.clsZipFile();
+            Model.clsZipFile zipFile = new Model.clsZipFile();
             String oFileName_eodcash = string.Empty, oFileName_mrgncash = string.Empty, oFileName_elm = string.Empty, oFileName_indemn = string.Empty, oFileName_Temp = string.Empty;
             try
             {
@@ -369,7 +369,7 @@ namespace BLL
                                     dataList_new.Add(new Model.ListContainer { ListItem = Compressor.ExeByte<List<Model.ModSEBIMFTPosition>>(objModpos_output_HAIRCUT) });
                                 }
                             }
-                            zipStreamList.Add(new Model.ListContainer { ListItem = obj.ZipStream });
+                            zipStreamList.Add(new Model.ListContainer { ListItem = zipFile.ZipStream });
                             // objModpos_NEW is always empty on success. It is still added so that
                             // outputList keeps one entry per exchange run.
                             outputList.Add(new Model.ListContainer { ListItem = Compressor.ExeByte<List<Model.ModSEBIMFTPosition>>(objModpos_NEW) });
@@ -389,7 +389,7 @@ namespace BLL
                                 // zips made in parallel do not share a name.
                                 String pcZipName = bllBase.getFileName() + ExchangeArray[nCounter].ToLower();
                                 FilesSourceList.AddRange(pcFileName_Temp);
-                                obj = Compressor.createZip(pcZipName, pcFileName_Temp);
+                                zipFile = Compressor.createZip(pcZipName, pcFileName_Temp);
                             }
 
                             if (aDs_eodcash.Tables[1] != null && aDs_eodcash.Tables[1].Rows.Count > 0)
@@ -399,7 +399,7 @@ namespace BLL
                             else
                                 throw new Exception("No records found");
 
-                            zipStreamList.Add(new Model.ListContainer { ListItem = obj.ZipStream });
+                            zipStreamList.Add(new Model.ListContainer { ListItem = zipFile.ZipStream });
                             dataList_new.Add(new Model.ListContainer { ListItem = Compressor.ExeByte<List<Model.ModSEBIMFTPosition>>(objModpos) });
                             outputList.Add(new Model.ListContainer { ListItem = Compressor.ExeByte<List<Model.ModSEBIMFTPosition>>(objModpos_NEW) });
                         }
@@ -410,7 +410,7 @@ namespace BLL
             {
                 lock (forLock)
                 {
-                    zipStreamList.Add(new Model.ListContainer { ListItem = obj.ZipStream });
+                    zipStreamList.Add(new Model.ListContainer { ListItem = zipFile.ZipStream });
                     objModpos.Add(new Model.ModSEBIMFTPosition { ERROR = e.Message.ToString(), EXCHANGE = ExchangeArray[nCounter], CREMARKS = "Error" });
                     objModpos_NEW.Add(new Model.ModSEBIMFTPosition { ERROR = e.Message.ToString(), EXCHANGE = ExchangeArray[nCounter] });
                     dataList_new.Add(new Model.ListContainer { ListItem = Compressor.ExeByte<List<Model.ModSEBIMFTPosition>>(objModpos) });
@@ -482,7 +482,7 @@ namespace BLL
             int nCounter = (int)counter;
             List<Model.ModFTPositionExport> objModpos = new List<Model.ModFTPositionExport>();
             List<Model.FTPositionExportGrid> objModpos_output = new List<Model.FTPositionExportGrid>();
-            Model.clsZipFile obj = new Model.clsZipFile();
+            Model.clsZipFile zipFile = new Model.clsZipFile();
             try
             {
                 String pcPath = bllBase.getDownloadPath("", false);
@@ -508,7 +508,7 @@ namespace BLL
                             segmentList.Add(segmentArray[nCounter]);
                             String pcZipName = bllBase.getFileName() + ExchangeArray[nCounter].ToLower();
                             FilesSourceList.AddRange(pcFileName_Temp);
-                            obj = Compressor.createZip(pcZipName, pcFileName_Temp);
+                            zipFile = Compressor.createZip(pcZipName, pcFileName_Temp);
                         }
 
                         // A missing table 1 or table 2 each becomes the "No records found" error
@@ -529,7 +529,7 @@ namespace BLL
 
                         // The three shared lists each receive one entry per exchange, under the
                         // same lock, whether the run succeeds or goes through the catch block.
-                        zipStreamList.Add(new Model.ListContainer { ListItem = obj.ZipStream });
+                        zipStreamList.Add(new Model.ListContainer { ListItem = zipFile.ZipStream });
                         dataList_new.Add(new Model.ListContainer { ListItem = Compressor.ExeByte<List<Model.ModFTPositionExport>>(objModpos) });
                         outputList.Add(new Model.ListContainer { ListItem = Compressor.ExeByte<List<Model.FTPositionExportGrid>>(objModpos_output) });
                     }
@@ -539,7 +539,7 @@ namespace BLL
             {
                 lock (forLock)
                 {
-                    zipStreamList.Add(new Model.ListContainer { ListItem = obj.ZipStream });
+                    zipStreamList.Add(new Model.ListContainer { ListItem = zipFile.ZipStream });
                     objModpos.Add(new Model.ModFTPositionExport { ERROR = e.Message.ToString(), EXCHANGE = ExchangeArray[nCounter], CREMARKS = "Error" });
                     objModpos_output.Add(new Model.FTPositionExportGrid { ERROR = e.Message.ToString(), EXCHANGE = ExchangeArray[nCounter] });
                     dataList_new.Add(new Model.ListContainer { ListItem = Compressor.ExeByte<List<Model.ModFTPositionExport>>(objModpos) });

@@ -229,9 +229,7 @@ namespace BLL
             financeScreenDal = new DAL.dalFinanceScreen(CurrUserObj);
             try
             {
-                DataTable dt = financeScreenDal.getClientlisttable(tnAngleselection, tnDatasessionid, tcDbfalias, OrderCriteria, tcMainstring, tcSubstring, "personal");
-
-                return dt;
+                return financeScreenDal.getClientlisttable(tnAngleselection, tnDatasessionid, tcDbfalias, OrderCriteria, tcMainstring, tcSubstring, "personal");
             }
             catch (Exception ex)
             {

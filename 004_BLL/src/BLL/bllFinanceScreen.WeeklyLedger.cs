@@ -17,7 +17,7 @@ namespace BLL
             p_OutputType = "";
             p_SEBINo = "";
             DataTable lcReturnTable = new DataTable();
-            DataSet dataTable = new DataSet();
+            DataSet dsLedgerStock = new DataSet();
             DataSet WeeklyFinTable = new DataSet();
             List<Model.ListContainer> containers = new List<Model.ListContainer>();
             int tnFinancialyear = 0;
@@ -55,31 +55,31 @@ namespace BLL
                 // database, and its first table is used as the data.
                 if (File.Exists(bllBase.getDownloadPath("", false) + "WeeklyFinTable.xml"))
                 {
-                    dataTable.Tables.Clear();
-                    dataTable.ReadXml(bllBase.getDownloadPath("", false) + "WeeklyFinTable.xml");
+                    dsLedgerStock.Tables.Clear();
+                    dsLedgerStock.ReadXml(bllBase.getDownloadPath("", false) + "WeeklyFinTable.xml");
                 }
                 else
                 {
-                    dataTable = financeScreenDal.getWeeklyLedgerStock(tdStartDate, tdEndDate, tcClientCode, tcClientcodefilter, PreFinancialYear, tcProductfilter, tnFinancialyear, tnPrintonlybounced, tnPrintonlyFailures, tdTransactiondate, tnIgnoreeconfirm, tnEPN80, tnIncludemarginacc, tnIncludeinstitution, tnIncludereverseepi, tnImportedfile, tcImportedfile);
+                    dsLedgerStock = financeScreenDal.getWeeklyLedgerStock(tdStartDate, tdEndDate, tcClientCode, tcClientcodefilter, PreFinancialYear, tcProductfilter, tnFinancialyear, tnPrintonlybounced, tnPrintonlyFailures, tdTransactiondate, tnIgnoreeconfirm, tnEPN80, tnIncludemarginacc, tnIncludeinstitution, tnIncludereverseepi, tnImportedfile, tcImportedfile);
                 }
 
                 string lcFile = string.Format("DailyBhavcopy_{0}.xml", Guid.NewGuid());
                 string lcOutputFile = string.Format(@"{0}{1}", bllBase.getDownloadPath("", false), lcFile);
                 // Each call writes a new GUID-named file, so concurrent requests never overwrite
                 // each other's XML; p_OutputType returns that same full path.
-                dataTable.Tables[0].WriteXml(lcOutputFile, XmlWriteMode.WriteSchema);
+                dsLedgerStock.Tables[0].WriteXml(lcOutputFile, XmlWriteMode.WriteSchema);
                 p_OutputType = bllBase.getDownloadPath("", false) + lcFile;
                 if (tcProductfilter == Model.Constant.FINANCE_WEEKLY_LEDGER_Download || tcProductfilter == Model.Constant.FINANCE_WEEKLY_CLI_LEDGER)
                 {
                     List<Model.getClientlisttable> costacc = new List<Model.getClientlisttable>();
-                    costacc = FillWeeklyAccounts(dataTable.Tables[0]);
+                    costacc = FillWeeklyAccounts(dsLedgerStock.Tables[0]);
                     containers = Compressor.AddCollection(new[] { Compressor.ExeByte(costacc, "") });
                     return Compressor.Execute(containers, true, false, "");
                 }
                 else
                 {
                     List<Model.EmailLogGrid> costacc = new List<Model.EmailLogGrid>();
-                    costacc = FillSubWeeklyClient(dataTable.Tables[0], CurrUserObj.FirmNumber);
+                    costacc = FillSubWeeklyClient(dsLedgerStock.Tables[0], CurrUserObj.FirmNumber);
                     containers = Compressor.AddCollection(new[] { Compressor.ExeByte(costacc, "") });
 
                     // The e-mail option is matched case-insensitively against "YES"; when it is
@@ -135,17 +135,17 @@ namespace BLL
                     p_SEBINo = vEntity.SEBINO;
                 }
                 financeScreenDal = new DAL.dalFinanceScreen(CurrUserObj);
-                dataTable = financeScreenDal.getWeeklyLedgerStock(tdStartDate, tdEndDate, tcClientCode, tcClientcodefilter, PreFinancialYear, tcProductfilter, tnFinancialyear, tnPrintonlybounced, tnPrintonlyFailures, tdTransactiondate, tnIgnoreeconfirm, tnEPN80, tnIncludemarginacc, tnIncludeinstitution, tnIncludereverseepi, tnImportedfile, tcImportedfile);
+                dsLedgerStock = financeScreenDal.getWeeklyLedgerStock(tdStartDate, tdEndDate, tcClientCode, tcClientcodefilter, PreFinancialYear, tcProductfilter, tnFinancialyear, tnPrintonlybounced, tnPrintonlyFailures, tdTransactiondate, tnIgnoreeconfirm, tnEPN80, tnIncludemarginacc, tnIncludeinstitution, tnIncludereverseepi, tnImportedfile, tcImportedfile);
                 DataTable companymast, setuppara, FInVouchTable, FinRejVouchTable, FinClearingMInTable;
                 DataSet FinNSECMStockTable;
 
                 companymast = new evviLorClassLibrary(CurrUserObj).getFirmCreationMaster();
                 setuppara = new evviLorClassLibrary(CurrUserObj).getsetupparameters(0, 1);
-                FInVouchTable = dataTable.Tables[0];
+                FInVouchTable = dsLedgerStock.Tables[0];
                 FInVouchTable.TableName = "FINVOUCHTABLE";
-                FinRejVouchTable = dataTable.Tables[1];
+                FinRejVouchTable = dsLedgerStock.Tables[1];
                 FinRejVouchTable.TableName = "FINREJVOUCHTABLE";
-                FinClearingMInTable = dataTable.Tables[2];
+                FinClearingMInTable = dsLedgerStock.Tables[2];
                 FinClearingMInTable.TableName = "FINCLEARINGMINTABLE";
                 companymast.TableName = "COMPANYMAST";
                 setuppara.TableName = "SETUPPARA";
@@ -157,8 +157,8 @@ namespace BLL
                 FinNSECMStockTable.Tables.Add(setuppara.Copy());
                 // The stored procedure must return at least five tables; tables 3 and 4 are copied
                 // under their own names.
-                FinNSECMStockTable.Tables.Add(dataTable.Tables[3].Copy());
-                FinNSECMStockTable.Tables.Add(dataTable.Tables[4].Copy());
+                FinNSECMStockTable.Tables.Add(dsLedgerStock.Tables[3].Copy());
+                FinNSECMStockTable.Tables.Add(dsLedgerStock.Tables[4].Copy());
                 string lcFile = string.Format("DailyBhavcopy_{0}.xml", Guid.NewGuid());
                 string lcOutputFile = string.Format(@"{0}{1}", bllBase.getDownloadPath("", false), lcFile);
                 // The XML written here lacks the company table added below, so the server-dir
@@ -193,7 +193,7 @@ namespace BLL
                 WeeklyFinTable = financeScreenDal.getWeeklyFinanceStock(tdStartDate, tdEndDate, tcClientCode, tcClientcodefilter, PreFinancialYear, tcProductfilter, tnVirtualLedger, tnEPN80, tnIncludemarginacc, tnIncludereverseepi, tnImportedfile, tcImportedfile);
 
                 financeScreenDal = new DAL.dalFinanceScreen(CurrUserObj);
-                dataTable = financeScreenDal.getWeeklyLedgerStock(tdStartDate, tdEndDate, tcClientCode, tcClientcodefilter, PreFinancialYear, tcProductfilter, tnVirtualLedger, tnPrintonlybounced, tnPrintonlyFailures, tdTransactiondate, tnIgnoreeconfirm, tnEPN80, tnIncludemarginacc, tnIncludeinstitution, tnIncludereverseepi, tnImportedfile, tcImportedfile);
+                dsLedgerStock = financeScreenDal.getWeeklyLedgerStock(tdStartDate, tdEndDate, tcClientCode, tcClientcodefilter, PreFinancialYear, tcProductfilter, tnVirtualLedger, tnPrintonlybounced, tnPrintonlyFailures, tdTransactiondate, tnIgnoreeconfirm, tnEPN80, tnIncludemarginacc, tnIncludeinstitution, tnIncludereverseepi, tnImportedfile, tcImportedfile);
 
 
                 // Each list stays null when its source table is missing, and the four containers
@@ -211,15 +211,15 @@ namespace BLL
                 }
 
                 List<Model.getWeeklyLedgerClearStk> FinClearTable = null;
-                if (dataTable != null && dataTable.Tables.Count >= 1)
+                if (dsLedgerStock != null && dsLedgerStock.Tables.Count >= 1)
                 {
-                    FinClearTable = FillWeekClearStk(dataTable.Tables[0]);
+                    FinClearTable = FillWeekClearStk(dsLedgerStock.Tables[0]);
                 }
 
                 List<Model.getWeeklyLedgerUNClearStk> FinUNClearTable = null;
-                if (dataTable != null && dataTable.Tables.Count >= 2)
+                if (dsLedgerStock != null && dsLedgerStock.Tables.Count >= 2)
                 {
-                    FinUNClearTable = FillWeekUNClearStk(dataTable.Tables[1]);
+                    FinUNClearTable = FillWeekUNClearStk(dsLedgerStock.Tables[1]);
                 }
 
                 containers = Compressor.AddCollection(new[] { Compressor.ExeByte(FinDaltdclivalTable, ""), Compressor.ExeByte(FinclivaltdTopTable, ""), Compressor.ExeByte(FinClearTable, ""), Compressor.ExeByte(FinUNClearTable, "") });
@@ -314,8 +314,7 @@ namespace BLL
 
         public DataSet getCompanyDetails()
         {
-            DataSet returnVal = new DAL.dalContracts(CurrUserObj).GetFirmDetails();
-            return returnVal;
+            return new DAL.dalContracts(CurrUserObj).GetFirmDetails();
         }
 
         /// <summary>
@@ -325,7 +324,7 @@ namespace BLL
         public DataSet getWeeklyLedgerPDF(DateTime tdStartDate, DateTime tdEndDate, string tcClientCode, string tcClientcodefilter, string PreFinancialYear, int tnVirtualLedger, out string p_OutputType, out string p_SEBINo, int tnPrintonlybounced, int tnPrintonlyFailures, DateTime tdTransactiondate, int tnIgnoreeconfirm, int tnEPN80 , int tnIncludemarginacc, int tnIncludeinstitution, int tnIncludereverseepi, int tnImportedfile, string tcImportedfile)
         {
             DataTable lcReturnTable = new DataTable();
-            DataSet dataTable = new DataSet();
+            DataSet dsLedgerStock = new DataSet();
             DataTable companymast = new DataTable();
             DataTable setuppara = new DataTable();
             DataTable finHeaderTable = new DataTable();
@@ -353,14 +352,14 @@ namespace BLL
 
                 financeScreenDal = new DAL.dalFinanceScreen(CurrUserObj);
                 // Always queries with the exchange product filter, whatever screen called it.
-                dataTable = financeScreenDal.getWeeklyLedgerStock(tdStartDate, tdEndDate, tcClientCode, tcClientcodefilter, PreFinancialYear, Model.Constant.FINANCE_WEEKLY_Exchange, tnVirtualLedger, tnPrintonlybounced, tnPrintonlyFailures, tdTransactiondate, tnIgnoreeconfirm, tnEPN80, tnIncludemarginacc, tnIncludeinstitution, tnIncludereverseepi, tnImportedfile, tcImportedfile);
+                dsLedgerStock = financeScreenDal.getWeeklyLedgerStock(tdStartDate, tdEndDate, tcClientCode, tcClientcodefilter, PreFinancialYear, Model.Constant.FINANCE_WEEKLY_Exchange, tnVirtualLedger, tnPrintonlybounced, tnPrintonlyFailures, tdTransactiondate, tnIgnoreeconfirm, tnEPN80, tnIncludemarginacc, tnIncludeinstitution, tnIncludereverseepi, tnImportedfile, tcImportedfile);
                 companymast = new evviLorClassLibrary(CurrUserObj).getFirmCreationMaster();
                 setuppara = new evviLorClassLibrary(CurrUserObj).getsetupparameters(0, 1);
-                finHeaderTable = dataTable.Tables[0];
+                finHeaderTable = dsLedgerStock.Tables[0];
                 finHeaderTable.TableName = "FINVOUCHTABLE";
-                finBodyTable = dataTable.Tables[1];
+                finBodyTable = dsLedgerStock.Tables[1];
                 finBodyTable.TableName = "FINREJVOUCHTABLE";
-                finFooterTable = dataTable.Tables[2];
+                finFooterTable = dsLedgerStock.Tables[2];
                 finFooterTable.TableName = "FINCLEARINGMINTABLE";
                 companymast.TableName = "COMPANYMAST";
                 setuppara.TableName = "SETUPPARA";
@@ -372,8 +371,8 @@ namespace BLL
                 FinNSECMStockTable.Tables.Add(finFooterTable.Copy());
                 FinNSECMStockTable.Tables.Add(companymast.Copy());
                 FinNSECMStockTable.Tables.Add(setuppara.Copy());
-                FinNSECMStockTable.Tables.Add(dataTable.Tables[3].Copy());
-                FinNSECMStockTable.Tables.Add(dataTable.Tables[4].Copy());
+                FinNSECMStockTable.Tables.Add(dsLedgerStock.Tables[3].Copy());
+                FinNSECMStockTable.Tables.Add(dsLedgerStock.Tables[4].Copy());
                 if (tnVirtualLedger != 1)
                 {
                     string lcFile = string.Format("DailyBhavcopy_{0}.xml", Guid.NewGuid());
@@ -391,7 +390,7 @@ namespace BLL
             }
             finally
             {
-                DisposeDataSet(ref dataTable);
+                DisposeDataSet(ref dsLedgerStock);
                 DisposeDataTable(ref lcReturnTable);
                 DisposeDataTable(ref companymast);
                 DisposeDataTable(ref setuppara);

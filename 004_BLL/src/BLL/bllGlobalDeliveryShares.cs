@@ -33,8 +33,7 @@ namespace BLL
                 dt = dalobj.getClientList(_Angleselection, _Ordercriteria, _Cashstring, _Fostring, tdPoadate);
                 // FillAccounts runs before the finally block disposes dt. If the table came back
                 // null, a null list is what gets compressed.
-                clsZipFile obj = Compressor.Execute(FillAccounts(dt), true, false);
-                return obj;
+                return Compressor.Execute(FillAccounts(dt), true, false);
             }
             catch (Exception ex)
             {
@@ -136,8 +135,7 @@ namespace BLL
                 // The records are first turned into bytes and wrapped in a container list, and
                 // only that list is compressed.
                 listobj = Compressor.AddCollection(Compressor.ExeByte(list));
-                clsZipFile obj = Compressor.Execute(listobj, true, false);
-                return obj;
+                return Compressor.Execute(listobj, true, false);
             }
             catch (Exception ex)
             {

@@ -14,83 +14,83 @@ namespace BLL
     {
 	private DataTable PrepareExportTable(DataTable dat)
         {
-            DataTable dataTable = dat;
+            DataTable exportTable = dat;
             // The new columns use DefaultValue, so every existing row gets that value when the
             // column is added. The number column starts empty and is filled below.
-            DataColumn dataColumn = new DataColumn(Reports.StringTable.EXCHHEADER(806777), typeof(string));
-            dataColumn.DefaultValue = "";
-            dataTable.Columns.Add(dataColumn);
-            DataColumn dataColumn1 = new DataColumn(Reports.StringTable.EXCHHEADER(806788), typeof(string));
-            dataColumn1.DefaultValue = Reports.StringTable.EXCHHEADER(109945);
-            dataTable.Columns.Add(dataColumn1);
-            DataColumn dataColumn2 = new DataColumn(Reports.StringTable.EXCHHEADER(527478), typeof(string));
-            dataColumn2.DefaultValue = Reports.StringTable.EXCHHEADER(8730);
-            dataTable.Columns.Add(dataColumn2);
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(257101));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(149230));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(806801));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(31232));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(31255));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(204161));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(317026));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(291583));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(291504));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(291475));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(804891));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(288856));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(256940));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(806836));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(806419));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(806861));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(806882));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(227842));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(806909));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(414720));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(806934));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(806955));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(259526));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(259549));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(259576));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(806986));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(807021));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(807056));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(807087));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(807128));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(286250));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(807155));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(290186));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(804951));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(807168));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(807193));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(290186));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(804951));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(807168));
-            RemoveColumn(dataTable, Reports.StringTable.EXCHHEADER(807193));
+            DataColumn serialColumn = new DataColumn(Reports.StringTable.EXCHHEADER(806777), typeof(string));
+            serialColumn.DefaultValue = "";
+            exportTable.Columns.Add(serialColumn);
+            DataColumn firstDefaultColumn = new DataColumn(Reports.StringTable.EXCHHEADER(806788), typeof(string));
+            firstDefaultColumn.DefaultValue = Reports.StringTable.EXCHHEADER(109945);
+            exportTable.Columns.Add(firstDefaultColumn);
+            DataColumn secondDefaultColumn = new DataColumn(Reports.StringTable.EXCHHEADER(527478), typeof(string));
+            secondDefaultColumn.DefaultValue = Reports.StringTable.EXCHHEADER(8730);
+            exportTable.Columns.Add(secondDefaultColumn);
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(257101));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(149230));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(806801));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(31232));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(31255));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(204161));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(317026));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(291583));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(291504));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(291475));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(804891));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(288856));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(256940));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(806836));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(806419));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(806861));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(806882));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(227842));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(806909));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(414720));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(806934));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(806955));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(259526));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(259549));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(259576));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(806986));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(807021));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(807056));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(807087));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(807128));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(286250));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(807155));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(290186));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(804951));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(807168));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(807193));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(290186));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(804951));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(807168));
+            RemoveColumn(exportTable, Reports.StringTable.EXCHHEADER(807193));
             // Ordinals are set one after another, and each move shifts the columns after it.
             // Changing this order changes the final layout. Columns not named here keep their
             // relative order after position 9.
-            SetColumnOrdinal(dataTable, Reports.StringTable.EXCHHEADER(806777), 0);
-            SetColumnOrdinal(dataTable, Reports.StringTable.EXCHHEADER(204532), 1);
-            SetColumnOrdinal(dataTable, Reports.StringTable.EXCHHEADER(204140), 2);
-            SetColumnOrdinal(dataTable, Reports.StringTable.EXCHHEADER(291556), 3);
-            SetColumnOrdinal(dataTable, Reports.StringTable.EXCHHEADER(256925), 4);
-            SetColumnOrdinal(dataTable, Reports.StringTable.EXCHHEADER(288881), 5);
-            SetColumnOrdinal(dataTable, Reports.StringTable.EXCHHEADER(806788), 6);
-            SetColumnOrdinal(dataTable, Reports.StringTable.EXCHHEADER(804709), 7);
-            SetColumnOrdinal(dataTable, Reports.StringTable.EXCHHEADER(527478), 8);
-            SetColumnOrdinal(dataTable, Reports.StringTable.EXCHHEADER(193189), 9);
+            SetColumnOrdinal(exportTable, Reports.StringTable.EXCHHEADER(806777), 0);
+            SetColumnOrdinal(exportTable, Reports.StringTable.EXCHHEADER(204532), 1);
+            SetColumnOrdinal(exportTable, Reports.StringTable.EXCHHEADER(204140), 2);
+            SetColumnOrdinal(exportTable, Reports.StringTable.EXCHHEADER(291556), 3);
+            SetColumnOrdinal(exportTable, Reports.StringTable.EXCHHEADER(256925), 4);
+            SetColumnOrdinal(exportTable, Reports.StringTable.EXCHHEADER(288881), 5);
+            SetColumnOrdinal(exportTable, Reports.StringTable.EXCHHEADER(806788), 6);
+            SetColumnOrdinal(exportTable, Reports.StringTable.EXCHHEADER(804709), 7);
+            SetColumnOrdinal(exportTable, Reports.StringTable.EXCHHEADER(527478), 8);
+            SetColumnOrdinal(exportTable, Reports.StringTable.EXCHHEADER(193189), 9);
             // Rows are numbered from 1 in the current row order and stored as strings. For
             // example, three rows become "1", "2" and "3".
             int i = 0;
-            foreach (DataRow row in dataTable.Rows)
+            foreach (DataRow row in exportTable.Rows)
             {
                 i++;
                 row[Reports.StringTable.EXCHHEADER(806777)] = Convert.ToString(i);
             }
             // Accepting changes makes the numbering and new column values part of the original
             // state, so the table reports no pending modifications.
-            dataTable.AcceptChanges();
-            return dataTable;
+            exportTable.AcceptChanges();
+            return exportTable;
         }
 
 		private void OnCalculateDocumentVariable(object sender, DevExpress.XtraRichEdit.CalculateDocumentVariableEventArgs e)
@@ -227,10 +227,9 @@ namespace BLL
                 XmlFileWriter.DataSetToXml(data, xmlName);
                 _emptyRstZipFile = Compressor.createZip(xmlName, new string[] { bllBase.getDownloadPath(Reports.StringTable.EXCHHEADER(14842), false) + xmlName + Reports.StringTable.EXCHHEADER(14615) });
             }
-            var _exchSpanMarginSC = _listExpDem;
             // The container order is the settlement list, then CDSL rows, then NSDL rows. Anything
             // that unpacks it depends on that order.
-            containers = Compressor.AddCollection(new Byte[][] { Compressor.ExeByte(_exchSpanMarginSC, Reports.StringTable.EXCHHEADER(14842)), Compressor.ExeByte(cdslDematRows, string.Empty), Compressor.ExeByte(nsdlDematRows, string.Empty) });
+            containers = Compressor.AddCollection(new Byte[][] { Compressor.ExeByte(_listExpDem, Reports.StringTable.EXCHHEADER(14842)), Compressor.ExeByte(cdslDematRows, string.Empty), Compressor.ExeByte(nsdlDematRows, string.Empty) });
             zipFiles.Add(Compressor.Execute(containers, true, false, string.Empty));
             zipFiles.Add(Compressor.Execute(Compressor.AddCollection(new Byte[][] { Compressor.ExeByte(_listBenfCDSL, Reports.StringTable.EXCHHEADER(14842)), Compressor.ExeByte(_listAllbFlatCDSL, Reports.StringTable.EXCHHEADER(14842)) }), true, false, string.Empty));
             data.Dispose();

@@ -403,7 +403,7 @@ namespace BLL
                     MARGIN1 = 0,
                     MARGIN2 = 0,
                     MARGIN3 = 0,
-                    VALLAN = System.Convert.ToInt32(0),
+                    VALLAN = 0,
                     GROUPCODE = "",
                     EXCHCODE = "",
                     NSPAN_SPRD_CHRG_LEG = 0,

@@ -270,8 +270,7 @@ namespace BLL
 
         public string GetInitialStmtDatFiles(string tcFosettlementfilter, string tcStartclientcode, string tcEndclientcode, string tcStartclientname, string tcEndclientname, string tcFileLocation, DateTime trasdt)
         {
-            string mclsZipFile = new dalIntialMarginStatement(CurrUserObj).GetMarginStatDatFiles(new Model.InitialMarginParam { tcFosettlementfilter = tcFosettlementfilter, tcStartclientcode = tcStartclientcode, tcEndclientcode = tcEndclientcode, tcStartclientname = tcStartclientname, tcEndclientname = tcEndclientname }, tcFileLocation, trasdt, "");
-            return mclsZipFile;
+            return new dalIntialMarginStatement(CurrUserObj).GetMarginStatDatFiles(new Model.InitialMarginParam { tcFosettlementfilter = tcFosettlementfilter, tcStartclientcode = tcStartclientcode, tcEndclientcode = tcEndclientcode, tcStartclientname = tcStartclientname, tcEndclientname = tcEndclientname }, tcFileLocation, trasdt, "");
         }
 
         public Model.clsZipFile LoadIntiakMarginGrid(Model.InitialMarginParam tcInitialMarginParam)
@@ -316,10 +315,10 @@ namespace BLL
 
         public List<Model.EmailLogGrid> fnEmailStatusSC(DataTable dataTable, string lcOptionName = "Finance")
         {
-            List<Model.EmailLogGrid> lstmodIntialMargStatCollShare = new List<Model.EmailLogGrid>();
+            List<Model.EmailLogGrid> lstEmailLog = new List<Model.EmailLogGrid>();
             try
             {
-               lstmodIntialMargStatCollShare = dataTable.Rows.Cast<DataRow>().Select((DataRow dr) => new Model.EmailLogGrid
+               lstEmailLog = dataTable.Rows.Cast<DataRow>().Select((DataRow dr) => new Model.EmailLogGrid
                 {
                     CCLIENTCODE = BLLConverter.GetString(dr, "OOWNCODE"),
                     CCLIENTNAME = BLLConverter.GetString(dr, "CLIENTNAME"),
@@ -332,15 +331,15 @@ namespace BLL
             {
                 throw;
             }
-            return lstmodIntialMargStatCollShare;
+            return lstEmailLog;
         }
 
         public List<Model.modSpanUtiSC> fnlodmodSpanUtiSC(DataTable dataTable)
         {
-            List<Model.modSpanUtiSC> lstmodBullbearSC = new List<Model.modSpanUtiSC>();
+            List<Model.modSpanUtiSC> lstSpanUti = new List<Model.modSpanUtiSC>();
             try
             {
-                lstmodBullbearSC = dataTable.Rows.Cast<DataRow>().Select((DataRow dr) => new Model.modSpanUtiSC
+                lstSpanUti = dataTable.Rows.Cast<DataRow>().Select((DataRow dr) => new Model.modSpanUtiSC
                 {
                     CCLIENTCODE = BLLConverter.GetString(dr, "CCLIENTCODE"),
                     CEXCHCODE = BLLConverter.GetString(dr, "CEXCHCODE"),
@@ -356,7 +355,7 @@ namespace BLL
             {
                 throw;
             }
-            return lstmodBullbearSC;
+            return lstSpanUti;
         }
 
         public List<Model.modBullbearSC> fnloBullBear(DataTable dataTable)

@@ -29,10 +29,10 @@ namespace BLL
                 DataSet ds = new dalIntraDayPayout(CurrUserObj).GetClientDetails(tcClientcode, tcFormstatus);
                 if (ds != null)
                 {
-                    var data = GetClientDetails(ds.Tables[0]);
-                    var data1 = getBankDetails(ds.Tables[1]);
-                    FinalList.Add(new ListContainer() { ListItem = Compressor.ExeByte(data, "") });
-                    FinalList.Add(new ListContainer() { ListItem = Compressor.ExeByte(data1, "") });
+                    var clientDetails = GetClientDetails(ds.Tables[0]);
+                    var bankDetails = getBankDetails(ds.Tables[1]);
+                    FinalList.Add(new ListContainer() { ListItem = Compressor.ExeByte(clientDetails, "") });
+                    FinalList.Add(new ListContainer() { ListItem = Compressor.ExeByte(bankDetails, "") });
 
                 }
             }
@@ -41,12 +41,12 @@ namespace BLL
                 DataSet ds = new dalIntraDayPayout(CurrUserObj).GetClientDetailsPending(tcClientcode, tcFormstatus);
                 if (ds != null)
                 {
-                    var obj = getpaycliBank(ds.Tables[0]);
-                    var data = GetClientDetails(ds.Tables[1]);
-                    var data1 = getBankDetails(ds.Tables[2]);
-                    FinalList.Add(new ListContainer() { ListItem = Compressor.ExeByte(obj, "") });
-                    FinalList.Add(new ListContainer() { ListItem = Compressor.ExeByte(data, "") });
-                    FinalList.Add(new ListContainer() { ListItem = Compressor.ExeByte(data1, "") });
+                    var payRequest = getpaycliBank(ds.Tables[0]);
+                    var clientDetails = GetClientDetails(ds.Tables[1]);
+                    var bankDetails = getBankDetails(ds.Tables[2]);
+                    FinalList.Add(new ListContainer() { ListItem = Compressor.ExeByte(payRequest, "") });
+                    FinalList.Add(new ListContainer() { ListItem = Compressor.ExeByte(clientDetails, "") });
+                    FinalList.Add(new ListContainer() { ListItem = Compressor.ExeByte(bankDetails, "") });
                 }
             }
 
@@ -334,8 +334,7 @@ namespace BLL
             string Filename = DateTime.Now.ToString("ddMMyyyy") + "_" + Guid.NewGuid().ToString();
             string tcsFile = @"PayRequest" + Filename;
             XmlFileWriter.ListToXml(objVerif, tcsFile);
-            string Result = new dalIntraDayPayout(CurrUserObj).IntraDayVeriSave(tcsFile + ".xml", out tnBatchNo) ? "TRUE" : "FALSE";
-            return Result;
+            return new dalIntraDayPayout(CurrUserObj).IntraDayVeriSave(tcsFile + ".xml", out tnBatchNo) ? "TRUE" : "FALSE";
         }
 
         public Model.clsZipFile GetBankChqDetails()

@@ -57,35 +57,35 @@ namespace BLL
             string tcMessage1 = "";
             string tcType = "";
             string tcMainstring = NSE_API.ApiConstants.STRING_ONE;
-            dalLDClassLibrary obj = new dalLDClassLibrary(CurrUserObj);
+            dalLDClassLibrary ldLibrary = new dalLDClassLibrary(CurrUserObj);
             RoleButton = null;
             try
             {
 
                 if (tcOptionType == "1")
-                    RoleButton = obj.RolesCheck("Journal Voucher Register", "", "");
+                    RoleButton = ldLibrary.RolesCheck("Journal Voucher Register", "", "");
 
-                obj = new dalLDClassLibrary(CurrUserObj);
-                List<Model.GetBranchMaster> getBranchMaster = bllCommon.FillGetBranchMasterSC(obj.GetBranchMaster(tnFlag, tnSeriesCodeType, tcSeriescode, tcType, tcMessage1, tcMainstring));
+                ldLibrary = new dalLDClassLibrary(CurrUserObj);
+                List<Model.GetBranchMaster> getBranchMaster = bllCommon.FillGetBranchMasterSC(ldLibrary.GetBranchMaster(tnFlag, tnSeriesCodeType, tcSeriescode, tcType, tcMessage1, tcMainstring));
 
                 tnFlag = 2;
-                obj = new dalLDClassLibrary(CurrUserObj);
-                DataSet ds = obj.GetExchangeDetails(tnSeriesCodeType, tnFlag);
+                ldLibrary = new dalLDClassLibrary(CurrUserObj);
+                DataSet ds = ldLibrary.GetExchangeDetails(tnSeriesCodeType, tnFlag);
 
                 List<Model.getExchangemaster> source = bllCommon.FillgetExchangemasterSC(ds.Tables[0]);
 
-                obj = new dalLDClassLibrary(CurrUserObj);
-                List<Model.GetProductMaster> GetProductMasters = bllCommon.FillGetProductMasterSC(obj.GetProductMaster(tnFlag, tnSeriesCodeType, tcSeriescode, tcType, tcMessage1));
+                ldLibrary = new dalLDClassLibrary(CurrUserObj);
+                List<Model.GetProductMaster> GetProductMasters = bllCommon.FillGetProductMasterSC(ldLibrary.GetProductMaster(tnFlag, tnSeriesCodeType, tcSeriescode, tcType, tcMessage1));
 
-                obj = new dalLDClassLibrary(CurrUserObj);
-                List<Model.GetZonalMaster> GetZonalMasters = bllCommon.FillGetZonalMasterSC(obj.GetZonalMaster(tnFlag, tnSeriesCodeType, tcSeriescode, tcType, tcMessage1));
+                ldLibrary = new dalLDClassLibrary(CurrUserObj);
+                List<Model.GetZonalMaster> GetZonalMasters = bllCommon.FillGetZonalMasterSC(ldLibrary.GetZonalMaster(tnFlag, tnSeriesCodeType, tcSeriescode, tcType, tcMessage1));
 
-                obj = new dalLDClassLibrary(CurrUserObj);
+                ldLibrary = new dalLDClassLibrary(CurrUserObj);
                 tnFlag = 2;
-                List<Model.GetRegionMaster> GetRegionMasters = bllCommon.FillGetRegionMasterSC(obj.GetRegionmaster(tnFlag, tnSeriesCodeType, tcSeriescode, tcType, tcMessage1));
+                List<Model.GetRegionMaster> GetRegionMasters = bllCommon.FillGetRegionMasterSC(ldLibrary.GetRegionmaster(tnFlag, tnSeriesCodeType, tcSeriescode, tcType, tcMessage1));
 
-                obj = new dalLDClassLibrary(CurrUserObj);
-                List<Model.GetFirmMaster> GetFirmMasters = bllCommon.FillGetFirmMasterSC(obj.GetFirmMaster(""));
+                ldLibrary = new dalLDClassLibrary(CurrUserObj);
+                List<Model.GetFirmMaster> GetFirmMasters = bllCommon.FillGetFirmMasterSC(ldLibrary.GetFirmMaster(""));
 
                 DataTable dt = new DataTable();
                 dt = new DAL.DALStateWiseStamp(CurrUserObj).getStatelookup();
@@ -94,14 +94,14 @@ namespace BLL
 
                 List<Model.getClientlisttable> getClientlisttable = new List<Model.getClientlisttable>();
 
-                obj = new dalLDClassLibrary(CurrUserObj);
-                DataTable DKD = obj.getFinancialyearlist(CurrUserObj.FirmNumber);
-                List<Model.GetSetupParameters> getBranchMasters = bllCommon.FillGetFinancialyear(DKD);
+                ldLibrary = new dalLDClassLibrary(CurrUserObj);
+                DataTable dtFinancialYears = ldLibrary.getFinancialyearlist(CurrUserObj.FirmNumber);
+                List<Model.GetSetupParameters> getFinancialYears = bllCommon.FillGetFinancialyear(dtFinancialYears);
 
 
 
                 List<ListContainer> lcont = new List<ListContainer>();
-                lcont = Compressor.AddCollection(Compressor.ExeByte(getBranchMaster), Compressor.ExeByte(source), Compressor.ExeByte(GetProductMasters), Compressor.ExeByte(GetZonalMasters), Compressor.ExeByte(GetRegionMasters), Compressor.ExeByte(GetFirmMasters), Compressor.ExeByte(list), Compressor.ExeByte(getBranchMasters));
+                lcont = Compressor.AddCollection(Compressor.ExeByte(getBranchMaster), Compressor.ExeByte(source), Compressor.ExeByte(GetProductMasters), Compressor.ExeByte(GetZonalMasters), Compressor.ExeByte(GetRegionMasters), Compressor.ExeByte(GetFirmMasters), Compressor.ExeByte(list), Compressor.ExeByte(getFinancialYears));
                 getBranchMaster.Clear();
                 getBranchMaster = null;
                 source.Clear();
@@ -118,8 +118,8 @@ namespace BLL
                 list = null;
                 DisposeDataTable(ref dt);
                 DisposeDataTable(ref dt);
-                getBranchMasters.Clear();
-                getBranchMasters = null;
+                getFinancialYears.Clear();
+                getFinancialYears = null;
                 DisposeDataSet(ref ds);
                 return Compressor.Execute(lcont);
                 
@@ -131,8 +131,8 @@ namespace BLL
             }
             finally
             {
-                obj.Dispose();
-                obj = null;
+                ldLibrary.Dispose();
+                ldLibrary = null;
             }
         }
         private List<Model.StateSC> PopulateList(DataTable tblGetNetworkMaster)
@@ -164,7 +164,7 @@ namespace BLL
             string tcMessage = ApiConstants.STRING_ONE;
             int tnSortingType = 0;
             string tcOutputFilePath = bllBase.getDownloadPath() + "journalvoucher.xml";
-            dalJournalRegister obj = new dalJournalRegister(CurrUserObj);
+            dalJournalRegister journalDal = new dalJournalRegister(CurrUserObj);
             try
             {
                 if (File.Exists(tcOutputFilePath))
@@ -172,7 +172,7 @@ namespace BLL
                     ldt.ReadXml(tcOutputFilePath);
                 }
                 else
-                    ldt = obj.getJournalvoucher(tnFlag, tcNewDate, tcSubstring, tcMessage, tnIgnorestartdate, tnIgnorefirmnumber, tdStartdate, tdEnddate, tnParticularexchange, tcExchangefilter, tnParticularbranch, tcBranchfilter, tnSpecialjv, tnSortingType, tnEntireZone, tcZonefilter, tnEntireregion, tcRegionfilter, tcFirmfilter, PreFinancialYear);
+                    ldt = journalDal.getJournalvoucher(tnFlag, tcNewDate, tcSubstring, tcMessage, tnIgnorestartdate, tnIgnorefirmnumber, tdStartdate, tdEnddate, tnParticularexchange, tcExchangefilter, tnParticularbranch, tcBranchfilter, tnSpecialjv, tnSortingType, tnEntireZone, tcZonefilter, tnEntireregion, tcRegionfilter, tcFirmfilter, PreFinancialYear);
 
                 XmlFileWriter.DataTableToXml(ldt, Guid.NewGuid().ToString(), true);
 
@@ -198,8 +198,8 @@ namespace BLL
             finally
             {
                 DisposeDataTable(ref ldt);
-                obj.Dispose();
-                obj = null;
+                journalDal.Dispose();
+                journalDal = null;
             }
 
         }
@@ -355,60 +355,60 @@ namespace BLL
             {
                 if (ldt != null && ldt.Rows.Count > 0)
                 {
-                    DosJournalReg.Ledger obj = new DosJournalReg.Ledger(CurrUserObj);
-                    obj.tcReportselect = tnFileType == 0 ? "JOURNAL_VOUCHER_REGISTER" : tnFileType == 1 ? "JOURNAL_CREDIT_VOUCHER_REGISTER" : tnFileType == 3 ? "JOURNAL_DEBIT_VOUCHER_REGISTER" : "";
-                    obj.gcFinancialyear = PreFinancialYear;
-                    obj.tcOutputfile = tcfilename == "" ? "JOURNAL_VOUCHER_REGISTER" : tcfilename +   ".txt";
-                    obj.tnTotcopies = tncopies;
-                    obj.tnConfirmation = tnIgnorestartdate;
+                    DosJournalReg.Ledger dosLedger = new DosJournalReg.Ledger(CurrUserObj);
+                    dosLedger.tcReportselect = tnFileType == 0 ? "JOURNAL_VOUCHER_REGISTER" : tnFileType == 1 ? "JOURNAL_CREDIT_VOUCHER_REGISTER" : tnFileType == 3 ? "JOURNAL_DEBIT_VOUCHER_REGISTER" : "";
+                    dosLedger.gcFinancialyear = PreFinancialYear;
+                    dosLedger.tcOutputfile = tcfilename == "" ? "JOURNAL_VOUCHER_REGISTER" : tcfilename +   ".txt";
+                    dosLedger.tnTotcopies = tncopies;
+                    dosLedger.tnConfirmation = tnIgnorestartdate;
 
-                    obj.tdStartdate = tdStartdate;
-                    obj.tdEnddate = tdEnddate;
-                    obj.gcFirmname = tcFirmname;
+                    dosLedger.tdStartdate = tdStartdate;
+                    dosLedger.tdEnddate = tdEnddate;
+                    dosLedger.gcFirmname = tcFirmname;
                     if (tnParticularbranch == 1)
                     {
                         string[] vals = tcBranchfilter.Split(',');
-                        obj.tcBrCode = "(" + (vals.Count() > 3 ? vals[0] + "','" + vals[1] + "','" + vals[2] + "','.... " : tcBranchfilter);
+                        dosLedger.tcBrCode = "(" + (vals.Count() > 3 ? vals[0] + "','" + vals[1] + "','" + vals[2] + "','.... " : tcBranchfilter);
                     }
                     else if (tnParticularbranch == 0)
-                        obj.tcBrCode = "(All";
+                        dosLedger.tcBrCode = "(All";
                     if (tnParticularexchange == 1)
                     {
                         string[] vals = tcExchangefilter.Split(';');
-                        obj.tcExchangecode = "(" + (vals.Count() > 3 ? vals[0] + "','" + vals[1] + "','" + vals[2] + "','.... " : tcExchangefilter);
+                        dosLedger.tcExchangecode = "(" + (vals.Count() > 3 ? vals[0] + "','" + vals[1] + "','" + vals[2] + "','.... " : tcExchangefilter);
                     }
                     else if (tnParticularexchange == 0)
-                        obj.tcExchangecode = "(All";
+                        dosLedger.tcExchangecode = "(All";
 
                     if (tnEntireZone == 0)
                     {
                         string[] vals = tcZonefilter.Split(',');
-                        obj.tcZonecode = "(" + (vals.Count() > 3 ? vals[0] + "','" + vals[1] + "','" + vals[2] + "','.... " : tcZonefilter);
+                        dosLedger.tcZonecode = "(" + (vals.Count() > 3 ? vals[0] + "','" + vals[1] + "','" + vals[2] + "','.... " : tcZonefilter);
                     }
                     else if (tnEntireZone == 1)
                     {
-                        obj.tcZonecode = "(All";
+                        dosLedger.tcZonecode = "(All";
                     }
                     if (tnEntireregion == 0)
                     {
                         string[] vals = tcRegionfilter.Split(',');
-                        obj.tcRegioncode = "(" + (vals.Count() > 3 ? vals[0] + "','" + vals[1] + "','" + vals[2] + "','.... " : tcRegionfilter);
+                        dosLedger.tcRegioncode = "(" + (vals.Count() > 3 ? vals[0] + "','" + vals[1] + "','" + vals[2] + "','.... " : tcRegionfilter);
                     }
                     else if (tnEntireregion == 1)
                     {
-                        obj.tcRegioncode = "(All";
+                        dosLedger.tcRegioncode = "(All";
                     }
                     if (tnIgnorefirmnumber == 1)
                     {
                         string[] vals = tcFirmfilter.Split(',');
-                        obj.tcClientName = "'" + (vals.Count() > 3 ? vals[0] + "','" + vals[1] + "','" + vals[2] + "','.... " : tcFirmfilter);
+                        dosLedger.tcClientName = "'" + (vals.Count() > 3 ? vals[0] + "','" + vals[1] + "','" + vals[2] + "','.... " : tcFirmfilter);
                     }
                     else if (tnIgnorefirmnumber == 0)
-                        obj.tcClientName = "All";
-                    obj.PrintBody(ldt.DefaultView.ToTable());
+                        dosLedger.tcClientName = "All";
+                    dosLedger.PrintBody(ldt.DefaultView.ToTable());
 
                     p_OutputType = "";
-                    return ServerZip.fnZipData(obj.tcOutputfile);
+                    return ServerZip.fnZipData(dosLedger.tcOutputfile);
                 }
             }
 

@@ -56,7 +56,7 @@ namespace Reports
             {
                 this.GetRundate(this.CurrUserObj);
                 this.GetOptionSelect(false, "");
-                string text = string.Empty;
+                string lcClientcode = string.Empty;
                 // Each pass prints one full copy. The line and page counters and the running totals
                 // restart at the top of each copy.
                 for (int i = 0; i <= this.tnTotcopies - 1; i++)
@@ -84,7 +84,7 @@ namespace Reports
                     IEnumerator enumerator = dt.Rows.GetEnumerator();
                     while (enumerator.MoveNext())
                     {
-                        DataRow dataRow = (DataRow) enumerator.Current;
+                        DataRow loRow = (DataRow) enumerator.Current;
                         // The page breaks after 62 printed rows. The footer resets lnPlineno to 0,
                         // so this count restarts on every page, and the header is printed before
                         // the next row.
@@ -97,80 +97,80 @@ namespace Reports
 
                         // This always assigns the empty string declared before the copy loop, on
                         // every row.
-                        this.tcClientcode = text;
+                        this.tcClientcode = lcClientcode;
                         // Each row is laid out in fixed-width columns. Every value is trimmed,
                         // padded and then cut to exact width, so a long value is truncated, never
                         // widening the line. Columns: account 10, product 20, debit amounts
                         // 12/12/12, credit 13/12/12, balances 14 each. A value whose text is
                         // exactly "0.00" prints as blanks. For example, 1234.5 prints as
                         // "1,234.50" right-aligned in 12 characters.
-                        string str = this.lcCpi12 + this.lcCondensemode + Convert.ToString(dataRow["hous_acc_no"]).Trim().PadRight(10)
-                            .Substring(0, 10) + Convert.ToString(dataRow["prod_code"]).Trim().PadRight(20)
-                            .Substring(0, 20) + Convert.ToString(dataRow["drLC"].ToString().Equals("0.00")
+                        string lcRowLine = this.lcCpi12 + this.lcCondensemode + Convert.ToString(loRow["hous_acc_no"]).Trim().PadRight(10)
+                            .Substring(0, 10) + Convert.ToString(loRow["prod_code"]).Trim().PadRight(20)
+                            .Substring(0, 20) + Convert.ToString(loRow["drLC"].ToString().Equals("0.00")
                                 ? ""
-                                : Convert.ToString(string.Format("{0:N2}", dataRow["drLC"]))).Trim().PadLeft(12)
-                            .Substring(0, 12) + Convert.ToString(dataRow["drFC"].ToString().Equals("0.00")
+                                : Convert.ToString(string.Format("{0:N2}", loRow["drLC"]))).Trim().PadLeft(12)
+                            .Substring(0, 12) + Convert.ToString(loRow["drFC"].ToString().Equals("0.00")
                                 ? ""
-                                : Convert.ToString(string.Format("{0:N2}", dataRow["drFC"]))).Trim().PadLeft(12)
-                            .Substring(0, 12) + Convert.ToString(dataRow["drEQ"].ToString().Equals("0.00")
+                                : Convert.ToString(string.Format("{0:N2}", loRow["drFC"]))).Trim().PadLeft(12)
+                            .Substring(0, 12) + Convert.ToString(loRow["drEQ"].ToString().Equals("0.00")
                                 ? ""
-                                : Convert.ToString(string.Format("{0:N2}", dataRow["drEQ"]))).Trim().PadLeft(12)
-                            .Substring(0, 12) + Convert.ToString(dataRow["crLC"].ToString().Equals("0.00")
+                                : Convert.ToString(string.Format("{0:N2}", loRow["drEQ"]))).Trim().PadLeft(12)
+                            .Substring(0, 12) + Convert.ToString(loRow["crLC"].ToString().Equals("0.00")
                                 ? ""
-                                : Convert.ToString(string.Format("{0:N2}", dataRow["crLC"]))).Trim().PadLeft(13)
-                            .Substring(0, 13) + Convert.ToString(dataRow["crFC"].ToString().Equals("0.00")
+                                : Convert.ToString(string.Format("{0:N2}", loRow["crLC"]))).Trim().PadLeft(13)
+                            .Substring(0, 13) + Convert.ToString(loRow["crFC"].ToString().Equals("0.00")
                                 ? ""
-                                : Convert.ToString(string.Format("{0:N2}", dataRow["crFC"]))).Trim().PadLeft(12)
-                            .Substring(0, 12) + Convert.ToString(dataRow["crEQ"].ToString().Equals("0.00")
+                                : Convert.ToString(string.Format("{0:N2}", loRow["crFC"]))).Trim().PadLeft(12)
+                            .Substring(0, 12) + Convert.ToString(loRow["crEQ"].ToString().Equals("0.00")
                                 ? ""
-                                : Convert.ToString(string.Format("{0:N2}", dataRow["crEQ"]))).Trim().PadLeft(12)
-                            .Substring(0, 12) + Convert.ToString(dataRow["baLC"].ToString().Equals("0.00")
+                                : Convert.ToString(string.Format("{0:N2}", loRow["crEQ"]))).Trim().PadLeft(12)
+                            .Substring(0, 12) + Convert.ToString(loRow["baLC"].ToString().Equals("0.00")
                                 ? ""
-                                : Convert.ToString(string.Format("{0:N2}", dataRow["baLC"]))).Trim().PadLeft(14)
-                            .Substring(0, 14) + Convert.ToString(dataRow[StringTable.Get(1485304)].ToString().Equals("0.00")
+                                : Convert.ToString(string.Format("{0:N2}", loRow["baLC"]))).Trim().PadLeft(14)
+                            .Substring(0, 14) + Convert.ToString(loRow[StringTable.Get(1485304)].ToString().Equals("0.00")
                                 ? ""
-                                : Convert.ToString(string.Format("{0:N2}", dataRow[StringTable.Get(1485304)]))).Trim().PadLeft(14)
-                            .Substring(0, 14) + Convert.ToString(dataRow[StringTable.Get(1485323)].ToString().Equals("0.00")
+                                : Convert.ToString(string.Format("{0:N2}", loRow[StringTable.Get(1485304)]))).Trim().PadLeft(14)
+                            .Substring(0, 14) + Convert.ToString(loRow[StringTable.Get(1485323)].ToString().Equals("0.00")
                                 ? ""
-                                : Convert.ToString(string.Format("{0:N2}", dataRow[StringTable.Get(1485323)]))).Trim().PadLeft(14)
-                            .Substring(0, 14) + Convert.ToString(dataRow["baFC"].ToString().Equals("0.00")
+                                : Convert.ToString(string.Format("{0:N2}", loRow[StringTable.Get(1485323)]))).Trim().PadLeft(14)
+                            .Substring(0, 14) + Convert.ToString(loRow["baFC"].ToString().Equals("0.00")
                                 ? ""
-                                : Convert.ToString(string.Format("{0:N2}", dataRow["baFC"]))).Trim().PadLeft(14)
-                            .Substring(0, 14) + Convert.ToString(dataRow["baEQ"].ToString().Equals("0.00")
+                                : Convert.ToString(string.Format("{0:N2}", loRow["baFC"]))).Trim().PadLeft(14)
+                            .Substring(0, 14) + Convert.ToString(loRow["baEQ"].ToString().Equals("0.00")
                                 ? ""
-                                : Convert.ToString(string.Format("{0:N2}", dataRow["baEQ"]))).Trim().PadLeft(14)
+                                : Convert.ToString(string.Format("{0:N2}", loRow["baEQ"]))).Trim().PadLeft(14)
                             .Substring(0, 14);
-                        str += FreeTextFont.AcASUnderlined;
-                        this.tnTotdrLC += (!string.IsNullOrEmpty(dataRow["drLC"].ToString())
-                            ? Convert.ToDouble(dataRow["drLC"])
+                        lcRowLine += FreeTextFont.AcASUnderlined;
+                        this.tnTotdrLC += (!string.IsNullOrEmpty(loRow["drLC"].ToString())
+                            ? Convert.ToDouble(loRow["drLC"])
                             : 0.0);
-                        this.tnTotdrFC += (!string.IsNullOrEmpty(dataRow["drFC"].ToString())
-                            ? Convert.ToDouble(dataRow["drFC"])
+                        this.tnTotdrFC += (!string.IsNullOrEmpty(loRow["drFC"].ToString())
+                            ? Convert.ToDouble(loRow["drFC"])
                             : 0.0);
-                        this.tnTotdrEQ += (!string.IsNullOrEmpty(dataRow["drEQ"].ToString())
-                            ? Convert.ToDouble(dataRow["drEQ"])
+                        this.tnTotdrEQ += (!string.IsNullOrEmpty(loRow["drEQ"].ToString())
+                            ? Convert.ToDouble(loRow["drEQ"])
                             : 0.0);
-                        this.tnTotcrLC += (!string.IsNullOrEmpty(dataRow["crLC"].ToString())
-                            ? Convert.ToDouble(dataRow["crLC"])
+                        this.tnTotcrLC += (!string.IsNullOrEmpty(loRow["crLC"].ToString())
+                            ? Convert.ToDouble(loRow["crLC"])
                             : 0.0);
-                        this.tnTotcrFC += (!string.IsNullOrEmpty(dataRow["crFC"].ToString())
-                            ? Convert.ToDouble(dataRow["crFC"])
+                        this.tnTotcrFC += (!string.IsNullOrEmpty(loRow["crFC"].ToString())
+                            ? Convert.ToDouble(loRow["crFC"])
                             : 0.0);
-                        this.tnTotcrEQ += (!string.IsNullOrEmpty(dataRow["crEQ"].ToString())
-                            ? Convert.ToDouble(dataRow["crEQ"])
+                        this.tnTotcrEQ += (!string.IsNullOrEmpty(loRow["crEQ"].ToString())
+                            ? Convert.ToDouble(loRow["crEQ"])
                             : 0.0);
-                        this.tnTotbaLC += (!string.IsNullOrEmpty(dataRow["baLC"].ToString())
-                            ? Convert.ToDouble(dataRow["baLC"])
+                        this.tnTotbaLC += (!string.IsNullOrEmpty(loRow["baLC"].ToString())
+                            ? Convert.ToDouble(loRow["baLC"])
                             : 0.0);
-                        this.tnTotbaFC += (!string.IsNullOrEmpty(dataRow["baFC"].ToString())
-                            ? Convert.ToDouble(dataRow["baFC"])
+                        this.tnTotbaFC += (!string.IsNullOrEmpty(loRow["baFC"].ToString())
+                            ? Convert.ToDouble(loRow["baFC"])
                             : 0.0);
-                        this.tnTotbaEQ += (!string.IsNullOrEmpty(dataRow["baEQ"].ToString())
-                            ? Convert.ToDouble(dataRow["baEQ"])
+                        this.tnTotbaEQ += (!string.IsNullOrEmpty(loRow["baEQ"].ToString())
+                            ? Convert.ToDouble(loRow["baEQ"])
                             : 0.0);
                         // The underline attribute appended above is part of every row string, not
                         // only the last one.
-                        this.WritetoFile(this.lnSameLine, str);
+                        this.WritetoFile(this.lnSameLine, lcRowLine);
                         this.lnPlineno++;
                     }
 
@@ -221,11 +221,9 @@ namespace Reports
                 this.WritetoFile(1, new string('-', 175));
                 this.lnPlineno++;
                 this.WritetoFile(1, this.lcPrintLine);
-                int num = this.lnPlineno;
-                this.lnPlineno = num + 1;
+                this.lnPlineno++;
                 this.WritetoFile(1, new string('-', 175));
-                num = this.lnPlineno;
-                this.lnPlineno = num + 1;
+                this.lnPlineno++;
                 // Only the six debit and credit totals are cleared here, so the three balance
                 // totals keep growing across the pages of a copy.
                 this.tnTotdrLC = 0.0;

@@ -56,7 +56,7 @@ namespace Reports
                     IEnumerator enumerator = dt.Rows.GetEnumerator();
                     while (enumerator.MoveNext())
                     {
-                        DataRow dataRow = (DataRow) enumerator.Current;
+                        DataRow loRow = (DataRow) enumerator.Current;
                         this.llBottomconfirmation = false;
                         if (this.lnPlineno >= this.lnPgbreak)
                         {
@@ -70,36 +70,36 @@ namespace Reports
 
                         // Condensed mode is switched on only when the report selection is not
                         // "SUMMARISED". The header applies the same rule.
-                        string text = (this.tcReportselect != "SUMMARISED") ? this.lcCondensemode : "";
-                        string str = text + Convert.ToString(dataRow["CODE"]).Trim().PadRight(5)
-                            .Substring(0, 5) + Convert.ToString(dataRow["OLD_ACCT_NO"]).Trim().PadRight(10)
-                            .Substring(0, 10) + Convert.ToString(dataRow["BRNCH"]).Trim().PadRight(5)
-                            .Substring(0, 5) + Convert.ToString(dataRow["SQ"]).Trim().PadRight(9)
-                            .Substring(0, 9) + Convert.ToString(dataRow["TIN_NO"]).Trim().PadRight(12)
-                            .Substring(0, 12) + Convert.ToString(dataRow["SHRT_TTL"]).Trim().PadRight(24)
-                            .Substring(0, 24) + "  " + Convert.ToString(dataRow["NAT_COD"]).Trim().PadRight(2)
-                            .Substring(0, 2) + Convert.ToString(dataRow["ACCT_ID_NO"]).Trim().PadRight(12)
-                            .Substring(0, 12) + Convert.ToString(dataRow["PROD_COD"]).Trim().PadRight(11)
-                            .Substring(0, 11) + Convert.ToString(dataRow["SYS_COD_REF6"]).Trim().PadRight(20)
-                            .Substring(0, 20) + FreeTextFont.Condensed + " " + Convert.ToString(dataRow["REMRKS"]).Trim().PadRight(2)
-                            .Substring(0, 2) + Convert.ToString(dataRow["SEX"]).Trim().PadRight(4)
-                            .Substring(0, 4) + Convert.ToString(dataRow["TEL_NO"]).Trim().PadRight(13)
-                            .Substring(0, 13) + Convert.ToString(dataRow["SPECIFIC_REMARKS"]).Trim().PadRight(23)
-                            .Substring(0, 23) + FreeTextFont.Condensed + " " + Convert.ToString(dataRow["CURR_COD"]).Trim().PadRight(2)
+                        string lcRowPrefix = (this.tcReportselect != "SUMMARISED") ? this.lcCondensemode : "";
+                        string lcRowLine = lcRowPrefix + Convert.ToString(loRow["CODE"]).Trim().PadRight(5)
+                            .Substring(0, 5) + Convert.ToString(loRow["OLD_ACCT_NO"]).Trim().PadRight(10)
+                            .Substring(0, 10) + Convert.ToString(loRow["BRNCH"]).Trim().PadRight(5)
+                            .Substring(0, 5) + Convert.ToString(loRow["SQ"]).Trim().PadRight(9)
+                            .Substring(0, 9) + Convert.ToString(loRow["TIN_NO"]).Trim().PadRight(12)
+                            .Substring(0, 12) + Convert.ToString(loRow["SHRT_TTL"]).Trim().PadRight(24)
+                            .Substring(0, 24) + "  " + Convert.ToString(loRow["NAT_COD"]).Trim().PadRight(2)
+                            .Substring(0, 2) + Convert.ToString(loRow["ACCT_ID_NO"]).Trim().PadRight(12)
+                            .Substring(0, 12) + Convert.ToString(loRow["PROD_COD"]).Trim().PadRight(11)
+                            .Substring(0, 11) + Convert.ToString(loRow["SYS_COD_REF6"]).Trim().PadRight(20)
+                            .Substring(0, 20) + FreeTextFont.Condensed + " " + Convert.ToString(loRow["REMRKS"]).Trim().PadRight(2)
+                            .Substring(0, 2) + Convert.ToString(loRow["SEX"]).Trim().PadRight(4)
+                            .Substring(0, 4) + Convert.ToString(loRow["TEL_NO"]).Trim().PadRight(13)
+                            .Substring(0, 13) + Convert.ToString(loRow["SPECIFIC_REMARKS"]).Trim().PadRight(23)
+                            .Substring(0, 23) + FreeTextFont.Condensed + " " + Convert.ToString(loRow["CURR_COD"]).Trim().PadRight(2)
                             .Substring(0, 2);
                         // Only currency code "048" gets the overdraft limit column, padded or cut
                         // to 15 characters. All other rows end right after the currency code.
-                        if (Convert.ToString(dataRow["CURR_COD"]).Trim() == "048")
+                        if (Convert.ToString(loRow["CURR_COD"]).Trim() == "048")
                         {
-                            str += Convert.ToString(dataRow["OVERDRAFT_LIMIT"]).Trim().PadRight(15)
+                            lcRowLine += Convert.ToString(loRow["OVERDRAFT_LIMIT"]).Trim().PadRight(15)
                                 .Substring(0, 15) + FreeTextFont.AcASUnderlined;
                         }
                         else
                         {
-                            str += FreeTextFont.AcASUnderlined;
+                            lcRowLine += FreeTextFont.AcASUnderlined;
                         }
 
-                        this.WritetoFile(1, str);
+                        this.WritetoFile(1, lcRowLine);
                         this.lnPlineno++;
                     }
 

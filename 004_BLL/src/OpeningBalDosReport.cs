@@ -55,7 +55,7 @@ public class OpeningBalDosReport
                     // before the next heading.
                     if (tcBrCode != lcBrCode || tcExchangecode != lcExchange)
                     {
-                        prnBottom(loDataRow["Exchangecode"].ToString().Trim(), loDataRow["br_code"].ToString().ToString().Trim());
+                        prnBottom(loDataRow["Exchangecode"].ToString().Trim(), loDataRow["br_code"].ToString().Trim());
                         lnPageno = lnPageno + 1;
                         tcExchangecode = loDataRow["Exchangecode"].ToString().Trim();
                         tcBrCode = loDataRow["br_code"].ToString().Trim();

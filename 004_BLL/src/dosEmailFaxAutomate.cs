@@ -67,7 +67,7 @@ public class dosEmailFaxAutomate
                     if (tcClientcode != lcClientActCdetemp)
                     {
                         // The client arguments are passed but not used by PageBreak.
-                        PageBreak(row["ClientActualCode"].ToString().Trim(), row["ClientName"].ToString().ToString().Trim());
+                        PageBreak(row["ClientActualCode"].ToString().Trim(), row["ClientName"].ToString().Trim());
                         lnPageno = lnPageno + 1;
                         tcClientcode = row["ClientActualCode"].ToString().Trim();
                         tcClientName = row["ClientName"].ToString().Trim();

@@ -164,7 +164,7 @@ public class CommonContractNCDX
                 lcTlcust = Convert.ToString(loDataTable.Rows[43][5]);
                 lnPlines78 = Convert.ToInt16(loDataTable.Rows[44][5]);
 
-                DataRow dataRow = null;
+                DataRow drLastControl = null;
 
                 // One full pass per copy; line and page counters restart so every copy paginates
                 // the same way.
@@ -176,7 +176,7 @@ public class CommonContractNCDX
 
                     foreach (DataRow drControl in lods.Tables["tbl_Control"].Rows)
                     {
-                        dataRow = drControl;
+                        drLastControl = drControl;
                         DataTable dtPayThroughDetail = lods.Tables["tbl_CPMMasterPayThroughDetail"];
 
                         // lnPlines49 is the last body line of a page; reaching it closes the page
@@ -202,7 +202,7 @@ public class CommonContractNCDX
                         // ControlNo and grouped per InvoiceNo, so each invoice is printed as its
                         // own block. A null ControlNo throws on Trim.
                         var rsSelectedInv = from row in lods.Tables["tbl_MasterRpt"].AsEnumerable()
-                                            where row.Field<string>("ControlNo").Trim() == dataRow.Field<string>("ControlNo").Trim()
+                                            where row.Field<string>("ControlNo").Trim() == drLastControl.Field<string>("ControlNo").Trim()
                                             group row by row.Field<string>("InvoiceNo") into grp
                                             select grp;
 
@@ -213,16 +213,16 @@ public class CommonContractNCDX
 
                             // Each invoice block prints its lines and its own footer, then
                             // printReport closes the page, so every invoice ends on a page break.
-                            printDtlRpt(dtSelectedTblInv, dataRow, dtPayThroughDetail, lods.Tables["tbl_INST_CPM"]);
+                            printDtlRpt(dtSelectedTblInv, drLastControl, dtPayThroughDetail, lods.Tables["tbl_INST_CPM"]);
                             printReport(drControl, dtPayThroughDetail);
                         }
 
                     }
 
 
-                    // dataRow holds the last control row after the loop; it stays null when
+                    // drLastControl holds the last control row after the loop; it stays null when
                     // tbl_Control is empty, and the footer then reads from null.
-                    PrintFooter(dataRow, lods.Tables["tbl_INST_CPM"], lods.Tables["tbl_INST"]);
+                    PrintFooter(drLastControl, lods.Tables["tbl_INST_CPM"], lods.Tables["tbl_INST"]);
 
                 }
 

@@ -617,13 +617,13 @@ namespace BLL
 
                 for (int i = 0; i < poaData.Rows.Count; i++)
                 {
-                    DataRow dataRow = poaData.Rows[i];
+                    DataRow poaRow = poaData.Rows[i];
 
                     bool newGroup = false;
 
-                    if (ivKey.Trim() != Convert.ToString(dataRow[StringTable.Get(256940)]).Trim())
+                    if (ivKey.Trim() != Convert.ToString(poaRow[StringTable.Get(256940)]).Trim())
                     {
-                        ivKey = Convert.ToString(dataRow[StringTable.Get(256940)]).Trim();
+                        ivKey = Convert.ToString(poaRow[StringTable.Get(256940)]).Trim();
 
                         decKey = getServerKey(ivKey);
 
@@ -655,50 +655,50 @@ namespace BLL
                         tblGotIv.Add(new ChargeLabelPair { Str1 = ivKey, Str2 = decKey });
                     }
 
-                    ivKey = Convert.ToString(dataRow[StringTable.Get(256940)]).Trim();
+                    ivKey = Convert.ToString(poaRow[StringTable.Get(256940)]).Trim();
 
                     int Nxt = i + 1 < rowCnt ? i + 1 : 0;
 
-                    string sBookType = tcBooktype == StringTable.Get(221797) ? Convert.ToString(dataRow[StringTable.Get(259374)]) : Convert.ToString(dataRow[StringTable.Get(259347)]);
+                    string sBookType = tcBooktype == StringTable.Get(221797) ? Convert.ToString(poaRow[StringTable.Get(259374)]) : Convert.ToString(poaRow[StringTable.Get(259347)]);
 
                     string sJournal = tcBooktype == StringTable.Get(221797) ? StringTable.Get(259428) : StringTable.Get(259423);
 
-                    seqno = Convert.ToString(dataRow[StringTable.Get(256940)]).PadLeft(8, '0').Substring(3);
+                    seqno = Convert.ToString(poaRow[StringTable.Get(256940)]).PadLeft(8, '0').Substring(3);
 
                     recordBody = recordBody + StringTable.Get(259433) + i.ToString() +
                       StringTable.Get(259480) +
-                      dataRow[StringTable.Get(256940)]?.ToString() + dataRow[StringTable.Get(256925)]?.ToString() +
+                      poaRow[StringTable.Get(256940)]?.ToString() + poaRow[StringTable.Get(256925)]?.ToString() +
                       StringTable.Get(259501) +
-                      dataRow[StringTable.Get(259526)]?.ToString() + dataRow[StringTable.Get(259549)]?.ToString() + dataRow[StringTable.Get(259576)]?.ToString() +
-                      dataRow[StringTable.Get(205014)]?.ToString() + StringTable.Get(259603) +
-                      dataRow[StringTable.Get(259626)]?.ToString() +
+                      poaRow[StringTable.Get(259526)]?.ToString() + poaRow[StringTable.Get(259549)]?.ToString() + poaRow[StringTable.Get(259576)]?.ToString() +
+                      poaRow[StringTable.Get(205014)]?.ToString() + StringTable.Get(259603) +
+                      poaRow[StringTable.Get(259626)]?.ToString() +
                       StringTable.Get(259669) +
                       sBookType + StringTable.Get(259694) +
-                      dataRow[StringTable.Get(259717)]?.ToString() + dataRow[StringTable.Get(259734)]?.ToString() +
-                      StringTable.Get(259755) + (Convert.ToString(dataRow[StringTable.Get(259790)]) == StringTable.Get(14870)
+                      poaRow[StringTable.Get(259717)]?.ToString() + poaRow[StringTable.Get(259734)]?.ToString() +
+                      StringTable.Get(259755) + (Convert.ToString(poaRow[StringTable.Get(259790)]) == StringTable.Get(14870)
                       ? StringTable.Get(259809) : StringTable.Get(14870)) + StringTable.Get(259812) + CurrUserObj.UserName + StringTable.Get(259861) +
-                      Convert.ToString(dataRow[StringTable.Get(193189)]).Trim() +
-                      StringTable.Get(259988) + dataRow[StringTable.Get(260009)]?.ToString() +
+                      Convert.ToString(poaRow[StringTable.Get(193189)]).Trim() +
+                      StringTable.Get(259988) + poaRow[StringTable.Get(260009)]?.ToString() +
                       StringTable.Get(260034) +
-                      sJournal + StringTable.Get(260065) + dataRow[StringTable.Get(259626)]?.ToString() + StringTable.Get(260086) +
-                      Convert.ToString(dataRow[StringTable.Get(231146)]) + StringTable.Get(110141);
+                      sJournal + StringTable.Get(260065) + poaRow[StringTable.Get(259626)]?.ToString() + StringTable.Get(260086) +
+                      Convert.ToString(poaRow[StringTable.Get(231146)]) + StringTable.Get(110141);
 
                     recordBody += StringTable.Get(260111);
 
                     jsonLines = StringTable.Get(260138) + i.ToString() + StringTable.Get(260183) +
-                        dataRow[StringTable.Get(204532)]?.ToString() + StringTable.Get(260206) +
-                        dataRow[StringTable.Get(260225)]?.ToString() +
+                        poaRow[StringTable.Get(204532)]?.ToString() + StringTable.Get(260206) +
+                        poaRow[StringTable.Get(260225)]?.ToString() +
                         StringTable.Get(260246) + i.ToString() + StringTable.Get(35550);
 
                     if (Nxt > 0)
                     {
-                        if (object.Equals(dataRow[StringTable.Get(31232)], poaData.Rows[Nxt][StringTable.Get(31232)]))
+                        if (object.Equals(poaRow[StringTable.Get(31232)], poaData.Rows[Nxt][StringTable.Get(31232)]))
                         {
-                            i = Nxt; dataRow = poaData.Rows[i];
+                            i = Nxt; poaRow = poaData.Rows[i];
 
                             jsonLines = jsonLines + StringTable.Get(260293) + i.ToString() + StringTable.Get(260183) +
-                                  dataRow[StringTable.Get(204532)]?.ToString() + StringTable.Get(260206) +
-                                  dataRow[StringTable.Get(260225)]?.ToString() +
+                                  poaRow[StringTable.Get(204532)]?.ToString() + StringTable.Get(260206) +
+                                  poaRow[StringTable.Get(260225)]?.ToString() +
                                   StringTable.Get(260246) + i.ToString() + StringTable.Get(35550);
                         }
                     }

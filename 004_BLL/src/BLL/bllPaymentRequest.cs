@@ -68,8 +68,8 @@ namespace BLL
         public clsZipFile LD_SCSIPayProcessDetails()
         {
             MaxFinYearCheck(AldeRiaFundsTransferPaymentRequest.NameOfForm);
-            var obj = new dalPaymentRequest(CurrUserObj).GetSCSIPayProcessDetails();
-            return Compressor.Execute(ProcessScsiPayDetails(obj), true, false, "");
+            var vDataTable = new dalPaymentRequest(CurrUserObj).GetSCSIPayProcessDetails();
+            return Compressor.Execute(ProcessScsiPayDetails(vDataTable), true, false, "");
         }
 
         private List<Model.tblPay> ProcessScsiPayDetails(DataTable vDataTable)

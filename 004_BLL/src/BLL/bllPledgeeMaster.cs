@@ -23,8 +23,7 @@ namespace BLL
             RoleButton = null;
             if (!RecordNum.HasValue)
                 RoleButton = new DAL.dalLDClassLibrary(currUserobj).RolesCheck("IFRBR.DSP0550.ENBDSBL", "IFRBR.DSP0550.DISBL", "IFRBR.DSP0550.PRNBTN");
-            DAL.dalPledgeeMaster obj = new DAL.dalPledgeeMaster(currUserobj);
-            DataSet entiredtl = obj.GetPledgeeMaster(RecordNum, AllRecords, tcCalledFor, out vcount);
+            DataSet entiredtl = new DAL.dalPledgeeMaster(currUserobj).GetPledgeeMaster(RecordNum, AllRecords, tcCalledFor, out vcount);
             // When a second result table exists, its first cell replaces the count from the data
             // layer; a second table with no rows would throw here.
             if (entiredtl.Tables.Count > 1)

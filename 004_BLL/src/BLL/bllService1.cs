@@ -379,10 +379,10 @@ namespace BLL
 
                     DirectoryEntry Ent = new DirectoryEntry(Url, Serch, password);
                     
-                    object obj = Ent.NativeObject;
+                    object nativeObject = Ent.NativeObject;
                     if (bllBase.WebConfigDirectVal(Resource.strAppSettingstblLDAuth) == Resource.strT1 || bllBase.WebConfigDirectVal(Resource.strAppSettingstblLDAuth) == Resource.strT2)
                     {
-                        if (obj != null)
+                        if (nativeObject != null)
                         {
                             System.IO.File.AppendAllText(bllBase.getDownloadPath() + Resource.strFileLogCAS, Resource.strLDAPLogsIfelese);
                             DataTable Dt = LDDataTable(Resource.str_PDSApplicationLDAccess, Resource.str_PDSApplicationLDAccess, CurrentUser.DataString, Resource.strExec + EscapeSqlLiteral(userName) + Resource.strWithQuote + EscapeSqlLiteral(password) + Resource.strQquotee);

@@ -118,14 +118,14 @@ namespace BLL
             {
                 vCount = Convert.ToInt32(ds.Tables[1].Rows[0][0]);
             }
-            List<Model.TerminalEntity> obj = GettrmData(ds.Tables[0]);
+            List<Model.TerminalEntity> TermList = GettrmData(ds.Tables[0]);
             
-            if (obj.Count > 0)
+            if (TermList.Count > 0)
             {
-                DataSet ds1 = new DAL.Masters.dalTerminal(CurrUserObj).getClientNames(obj[0]);
-                FillgetClientNameS(ds1, obj[0]);
+                DataSet ds1 = new DAL.Masters.dalTerminal(CurrUserObj).getClientNames(TermList[0]);
+                FillgetClientNameS(ds1, TermList[0]);
             }
-            return Compressor.Execute(obj, true);
+            return Compressor.Execute(TermList, true);
         }
 
         private List<Model.TerminalEntity> GettrmData(DataTable dt)

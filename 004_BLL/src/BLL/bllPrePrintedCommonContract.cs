@@ -139,23 +139,22 @@ namespace BLL
                 // licence not listed here uses CommonContractDosPrint.
                 if (CurrUserObj.lcLicVal == "FENREVEL")
                 {
-                    var obj = new CommonContractDosLorvoliaPrint.Ledger(CurrUserObj);
+                    var printer = new CommonContractDosLorvoliaPrint.Ledger(CurrUserObj);
                     // PDF and JPG requests are turned into their TEXT counterparts, because these
                     // printers only write text files. For example, "PDFDETAIL" becomes
                     // "TEXTDETAIL".
-                    obj.tcReportselect = ReportType.Replace("PDF", "TEXT").Replace("JPG", "TEXT");
-                    obj.tnTotcopies = tnCopies;
+                    printer.tcReportselect = ReportType.Replace("PDF", "TEXT").Replace("JPG", "TEXT");
+                    printer.tnTotcopies = tnCopies;
                     // The output file name comes from bllBase.getFileName(). ServerZip then reads
                     // the file back by that same name, so tcOutputfile must be set before
                     // PrintBody runs.
-                    obj.tcOutputfile = string.Format("{0:ddmmyy_hhmm_ss}.txt", bllBase.getFileName());
+                    printer.tcOutputfile = string.Format("{0:ddmmyy_hhmm_ss}.txt", bllBase.getFileName());
                     // ToTable passes a copy of the view, so the printer cannot change the setup
                     // table loaded here.
-                    obj.PrintBody(dtGetContractSetUp.DefaultView.ToTable(), listCommonContract ,dataSet , tnGSTContract);
+                    printer.PrintBody(dtGetContractSetUp.DefaultView.ToTable(), listCommonContract ,dataSet , tnGSTContract);
                     // Zips the text file that PrintBody just wrote and returns it in place of the
                     // raw file.
-                    var objData = ServerZip.fnZipData(obj.tcOutputfile);
-                    return objData;
+                    return ServerZip.fnZipData(printer.tcOutputfile);
                 }
                 else if (CurrUserObj.lcLicVal == "BelrorelPrint" || CurrUserObj.lcLicVal == "FenriBex" || CurrUserObj.lcLicVal == "BriroRel" || CurrUserObj.lcLicVal == "TALREREX" || CurrUserObj.lcLicVal == "ElsaTix")
                 {
@@ -169,23 +168,21 @@ namespace BLL
                     if (dtGetContractSetUp.Rows.Count > 72 && Convert.ToInt16(dtGetContractSetUp.Rows[72][5]) > 0)
                         leftAlignment = "YES";
 
-                    var obj = new CommonContractDosBelrorelPrint.Ledger(CurrUserObj, leftAlignment);
-                    obj.tcReportselect = ReportType.Replace("PDF", "TEXT").Replace("JPG", "TEXT");
-                    obj.tnTotcopies = tnCopies;
-                    obj.tcOutputfile = string.Format("{0:ddmmyy_hhmm_ss}.txt", bllBase.getFileName());
-                    obj.PrintBody(dtGetContractSetUp.DefaultView.ToTable(), listCommonContract , dataSet ,tnGSTContract);
-                    var objData = ServerZip.fnZipData(obj.tcOutputfile);
-                    return objData;
+                    var printer = new CommonContractDosBelrorelPrint.Ledger(CurrUserObj, leftAlignment);
+                    printer.tcReportselect = ReportType.Replace("PDF", "TEXT").Replace("JPG", "TEXT");
+                    printer.tnTotcopies = tnCopies;
+                    printer.tcOutputfile = string.Format("{0:ddmmyy_hhmm_ss}.txt", bllBase.getFileName());
+                    printer.PrintBody(dtGetContractSetUp.DefaultView.ToTable(), listCommonContract , dataSet ,tnGSTContract);
+                    return ServerZip.fnZipData(printer.tcOutputfile);
                 }
                 else
                 {
-                    var obj = new CommonContractDosPrint.Ledger(CurrUserObj);
-                    obj.tcReportselect = ReportType.Replace("PDF", "TEXT").Replace("JPG", "TEXT");
-                    obj.tnTotcopies = tnCopies;
-                    obj.tcOutputfile = string.Format("{0:ddmmyy_hhmm_ss}.txt", bllBase.getFileName());
-                    obj.PrintBody(dtGetContractSetUp.DefaultView.ToTable(), listCommonContract , dataSet ,tnGSTContract);
-                    var objData = ServerZip.fnZipData(obj.tcOutputfile);
-                    return objData;
+                    var printer = new CommonContractDosPrint.Ledger(CurrUserObj);
+                    printer.tcReportselect = ReportType.Replace("PDF", "TEXT").Replace("JPG", "TEXT");
+                    printer.tnTotcopies = tnCopies;
+                    printer.tcOutputfile = string.Format("{0:ddmmyy_hhmm_ss}.txt", bllBase.getFileName());
+                    printer.PrintBody(dtGetContractSetUp.DefaultView.ToTable(), listCommonContract , dataSet ,tnGSTContract);
+                    return ServerZip.fnZipData(printer.tcOutputfile);
                 }
 
             }
@@ -208,16 +205,15 @@ namespace BLL
 
             if (dtGetContractSetUp.Rows.Count > 0)
             {
-                var obj = new CommonContractNCDX.Ledger(CurrUserObj);
+                var printer = new CommonContractNCDX.Ledger(CurrUserObj);
                 // The print mode is always "TEXT" here, whatever ReportType asks for.
-                obj.tcReportselect = "TEXT";
-                obj.tnTotcopies = tnCopies;
-                obj.tcOutputfile = string.Format("{0:ddmmyy_hhmm_ss}.txt", bllBase.getFileName());
+                printer.tcReportselect = "TEXT";
+                printer.tnTotcopies = tnCopies;
+                printer.tcOutputfile = string.Format("{0:ddmmyy_hhmm_ss}.txt", bllBase.getFileName());
                 // This printer takes only the setup table and the dataset. It gets no contract
                 // list and no GST flag.
-                obj.PrintBody(dtGetContractSetUp.DefaultView.ToTable(), dataSet);
-                var objData = ServerZip.fnZipData(obj.tcOutputfile);
-                return objData;
+                printer.PrintBody(dtGetContractSetUp.DefaultView.ToTable(), dataSet);
+                return ServerZip.fnZipData(printer.tcOutputfile);
             }
             else
                 throw new Exception("Prerequisite : Prepered Set-Up not found.");
@@ -238,13 +234,12 @@ namespace BLL
 
             if (dtGetContractSetUp.Rows.Count > 0)
             {
-                var obj = new CommonContractDosPrintMCX.Ledger(CurrUserObj);
-                obj.tcReportselect = "TEXT";
-                obj.tnTotcopies = tnCopies;
-                obj.tcOutputfile = string.Format("{0:ddmmyy_hhmm_ss}.txt", bllBase.getFileName());
-                obj.PrintBody(dtGetContractSetUp.DefaultView.ToTable(), dataSet);
-                var objData = ServerZip.fnZipData(obj.tcOutputfile);
-                return objData;
+                var printer = new CommonContractDosPrintMCX.Ledger(CurrUserObj);
+                printer.tcReportselect = "TEXT";
+                printer.tnTotcopies = tnCopies;
+                printer.tcOutputfile = string.Format("{0:ddmmyy_hhmm_ss}.txt", bllBase.getFileName());
+                printer.PrintBody(dtGetContractSetUp.DefaultView.ToTable(), dataSet);
+                return ServerZip.fnZipData(printer.tcOutputfile);
             }
             else
                 throw new Exception("Prerequisite : Prepered Set-Up not found.");

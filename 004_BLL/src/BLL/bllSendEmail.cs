@@ -51,7 +51,7 @@ namespace BLL
 				int _urowhandle = 0;
 				List1 = DT.Rows.Cast<DataRow>().Select(odr =>
 				{
-					var obj = new Model.ReportDetailsEmailSend
+					return new Model.ReportDetailsEmailSend
 					{
 						cReportCode = BLLConverter.GetString(odr, "cReportCode"),
 						cReportName = BLLConverter.GetString(odr, "cReportName"),
@@ -60,7 +60,6 @@ namespace BLL
 						RowState = Constants.RowState_Server_Safe_Unchanged,
 						urowhandle = _urowhandle++
 					};
-					return obj;
 				}).ToList();
 
 				lcSQL = lcSQL.Replace("ORDER BY 1", "");
@@ -69,7 +68,7 @@ namespace BLL
 				_urowhandle = 0;
 				List2 = DT.Rows.Cast<DataRow>().Select(odr =>
 				{
-					var obj = new Model.ReportDetailsEmailSend
+					return new Model.ReportDetailsEmailSend
 					{
 						cReportCode = BLLConverter.GetString(odr, "cReportCode"),
 						cReportName = BLLConverter.GetString(odr, "cReportName"),
@@ -78,7 +77,6 @@ namespace BLL
 						RowState = Constants.RowState_Server_Safe_Unchanged,
 						urowhandle = _urowhandle++
 					};
-					return obj;
 				}).ToList();
 
 				UncompressCollection = Compressor.AddCollection(new[]
@@ -125,12 +123,11 @@ namespace BLL
 			{
 				listReportBody = DT.Rows.Cast<DataRow>().Select(odr =>
 			   {
-				   var obj = new Model.RptMailBody
+				   return new Model.RptMailBody
 				   {
 					   cReportCode = BLLConverter.GetString(odr, "cReportCode"),
 					   cReportBody = BLLConverter.GetString(odr, "cReportBody")
 				   };
-				   return obj;
 			   }).ToList();
 			}
 
@@ -221,7 +218,7 @@ namespace BLL
 			int _urowhandle = 0;
 			List1 = DT.Rows.Cast<DataRow>().Select(odr =>
 			{
-				var obj = new Model.SendEmailClientDetails
+				return new Model.SendEmailClientDetails
 				{
 					cClientCode = BLLConverter.GetString(odr, "cClientCode"),
 					cClientName = BLLConverter.GetString(odr, "cClientName"),
@@ -233,7 +230,6 @@ namespace BLL
 					RowState = Constants.RowState_Server_Safe_Unchanged,
 					urowhandle = _urowhandle++
 				};
-				return obj;
 			}).ToList();
 
 			List<Model.ListContainer> UncompressCollection = new List<Model.ListContainer>();

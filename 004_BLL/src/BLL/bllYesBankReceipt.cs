@@ -110,8 +110,7 @@ namespace BLL
         public clsZipFile YesBank(string tcYesbankfile)
         {
             var dt = new dalYesBankReceipt(currUserobj).YesBank(PathCombine(getDownloadPath(""), tcYesbankfile));
-            List<modYesBank> list = FillGenerate(dt);
-            return list.Execute(true, false);
+            return FillGenerate(dt).Execute(true, false);
         }
         List<modYesBank> FillGenerate(DataTable dt)
         {
@@ -450,14 +449,14 @@ namespace BLL
                 {
                     string subaccnum = string.Empty;
                     string subaccnums = string.Empty;
-                    string[] array = data[i].Split('|');
-                    if (array[3].Trim().Length < 10)
+                    string[] fields = data[i].Split('|');
+                    if (fields[3].Trim().Length < 10)
                     {
-                        subaccnums = array[3];
+                        subaccnums = fields[3];
                     }
                     else
                     {
-                        subaccnum = array[3].Substring(array[3].Length - 10, 10);
+                        subaccnum = fields[3].Substring(fields[3].Length - 10, 10);
                         for (int k = 0; k < 10; k++)
                         {
                             if (subaccnum.Substring(k, 1) == "0")
@@ -474,10 +473,10 @@ namespace BLL
                             }
                         }
                     }
-                    DataRow dr = dt.Rows.Add(array[0], array[1], array[2], subaccnums, array[4], array[5], array[6], array[7], array[8], array[9], array[10], array[11], array[12],
-                        array[13], array[14], array[15], array[16], array[17], array[18], array[19], array[20], array[21], array[22], array[23], array[24], array[25],
-                        array[26], array[27], array[28], array[29], array[30], array[31], array[32], array[33], array[34], array[35], array[36], array[37], array[38],
-                        array[39], array[40], array[41], array[42], array[43], array[44], BranchCode);
+                    DataRow dr = dt.Rows.Add(fields[0], fields[1], fields[2], subaccnums, fields[4], fields[5], fields[6], fields[7], fields[8], fields[9], fields[10], fields[11], fields[12],
+                        fields[13], fields[14], fields[15], fields[16], fields[17], fields[18], fields[19], fields[20], fields[21], fields[22], fields[23], fields[24], fields[25],
+                        fields[26], fields[27], fields[28], fields[29], fields[30], fields[31], fields[32], fields[33], fields[34], fields[35], fields[36], fields[37], fields[38],
+                        fields[39], fields[40], fields[41], fields[42], fields[43], fields[44], BranchCode);
                 }
                 dt.TableName = Common.Settlementfundstransfer.atombanktable;
                 string tnFileName = Common.Settlementfundstransfer.yesbank + Guid.NewGuid().ToString();

@@ -140,7 +140,7 @@ namespace BLL
                 int cCreatenthModule = (int)ModuleList.FIN;
                 // Records that the user opened this option in the option history before the data
                 // is read.
-                var text = new dalLDClassLibrary(CurrUserObj).OptionHistory(cLogUserName, lcOptionName, cCreatenthModule);
+                var lnHistoryResult = new dalLDClassLibrary(CurrUserObj).OptionHistory(cLogUserName, lcOptionName, cCreatenthModule);
                 // for print-Start 
                 int n = 0;
                 string cFirmCode = A.Resources.FirmCode;

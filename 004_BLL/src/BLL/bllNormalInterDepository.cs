@@ -643,7 +643,7 @@ namespace BLL
             string strSQL = new dalNormalInterDepository(currUserobj).getNotionalTransferExport(tcDownloadpath, tcXmlfile, tdExecutiondate, tnDirectexport, tnTransnet,
                                     tnSettlementPocket, tcDepository, tcOperation, tcExchangecode, tnSettlement, tcGroupCode, tcDpCode, out FileCol, tnCommonFileformat);
 
-            vFileDetail = Compressor.createZip(bllBase.getFileName(), FileCol.AsEnumerable().Select(ss1 => (string)ss1.Field<string>("Filename")).ToArray());
+            vFileDetail = Compressor.createZip(bllBase.getFileName(), FileCol.AsEnumerable().Select(ss1 => ss1.Field<string>("Filename")).ToArray());
             if (DAL.ErrorHelper.HasError(strSQL, out strErrMessage))
             {
                 throw new Exception(strErrMessage);

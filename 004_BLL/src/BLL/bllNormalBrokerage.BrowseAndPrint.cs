@@ -62,9 +62,9 @@ namespace BLL
 
                         string fullPathname = Path.Combine(lcfilename);
 
-                        using (FileStream streamWriter = File.Create(fullPathname))
+                        using (FileStream outputFile = File.Create(fullPathname))
                         {
-                            StreamUtils.Copy(zipStream, streamWriter, data);
+                            StreamUtils.Copy(zipStream, outputFile, data);
                         }
                     }
                 }

@@ -494,9 +494,9 @@ namespace BLL
 
                     string fullPath = System.IO.Path.Combine(filepath_HeaderImage_TC7);
 
-                    using (FileStream streamWriter = File.Create(fullPath))
+                    using (FileStream outputFile = File.Create(fullPath))
                     {
-                        StreamUtils.Copy(stream, streamWriter, buffer1);
+                        StreamUtils.Copy(stream, outputFile, buffer1);
                     }
                 }
             }

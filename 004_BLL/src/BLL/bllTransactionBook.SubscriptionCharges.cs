@@ -355,23 +355,23 @@ namespace BLL
                         //Process one
                         for (int rst = 0; rst < dostransferrecords.Count; rst++)
                         {
-                            var obj = dostransferrecords[rst];
+                            var transferRecord = dostransferrecords[rst];
 
                             // Branch order matters. Status 8 to 11 also fits the tasks[0] test
                             // further down, but these rows land here in the excess bucket
                             // (tasks[1]), one summary row per record, because this test runs
                             // first.
-                            if (((obj.Errorstatus >= 1 && obj.Errorstatus <= 5) || (obj.Errorstatus >= 7 && obj.Errorstatus <= 12)) ||
-                                obj.Errorstatus >= 206//OR it is a fixed collateral then no error
+                            if (((transferRecord.Errorstatus >= 1 && transferRecord.Errorstatus <= 5) || (transferRecord.Errorstatus >= 7 && transferRecord.Errorstatus <= 12)) ||
+                                transferRecord.Errorstatus >= 206//OR it is a fixed collateral then no error
                                 ) // In case of discrepency excess or less
                             {
                                 tasks[1].Add(new ModZoomMarTrans()
                                 {
-                                    Aselectioninfo = obj.Marketdate.ToShortDateString()
+                                    Aselectioninfo = transferRecord.Marketdate.ToShortDateString()
                                 ,
-                                    Trantype = "No. Of Acc Via NSE in " + obj.Reporationacccode + "  ( " + obj.No_of_acc_via_nse + " ) "
+                                    Trantype = "No. Of Acc Via NSE in " + transferRecord.Reporationacccode + "  ( " + transferRecord.No_of_acc_via_nse + " ) "
                                 ,
-                                    Actualbookingqty = obj.No_of_acc_via_nse
+                                    Actualbookingqty = transferRecord.No_of_acc_via_nse
                                 ,
                                     Tocloseqty = 0,
                                     Booktime = 0,
@@ -467,18 +467,18 @@ namespace BLL
                                     Rowcount = 0
                             });
                             }
-                            else if (((obj.Errorstatus >= 13 && obj.Errorstatus <= 15) || obj.Errorstatus >= 306) && !obj.Tails) // In case of pledgee rePledgee balance non matching
+                            else if (((transferRecord.Errorstatus >= 13 && transferRecord.Errorstatus <= 15) || transferRecord.Errorstatus >= 306) && !transferRecord.Tails) // In case of pledgee rePledgee balance non matching
                             {
                                 // Four blank lead-in rows go in front of each mismatching record,
                                 // followed below by one row per heading.
                                 for (int r = 1; r <= 4; r++)
                                     tasks[2].Add(new ModZoomMarTrans()
                                     {
-                                        Aselectioninfo = obj.Marketdate.ToShortDateString()
+                                        Aselectioninfo = transferRecord.Marketdate.ToShortDateString()
                                     ,
-                                        Trantype = "No. Of Acc Via NSE in " + obj.Reporationacccode + "  ( " + obj.No_of_acc_via_nse + " ) "
+                                        Trantype = "No. Of Acc Via NSE in " + transferRecord.Reporationacccode + "  ( " + transferRecord.No_of_acc_via_nse + " ) "
                                     ,
-                                        Actualbookingqty = obj.No_of_acc_via_nse
+                                        Actualbookingqty = transferRecord.No_of_acc_via_nse
                                     ,
                                         Tocloseqty = 0,
                                         Booktime = 0,
@@ -580,8 +580,8 @@ namespace BLL
                                 // = 15 reads el1arr[8], so at least nine parts are needed. With
                                 // the 11 default headings, c = 9 reads el1arr[5], so six are
                                 // needed.
-                                var el1arr = obj.Ledgerbalance.Split(new char[] { '|' });
-                                var el2arr = obj.Reporatedledbalance.Split(new char[] { '|' });
+                                var el1arr = transferRecord.Ledgerbalance.Split(new char[] { '|' });
+                                var el2arr = transferRecord.Reporatedledbalance.Split(new char[] { '|' });
 
                                 for (var c = 0; c < headings.Count(); c++)
                                 {
@@ -591,11 +591,11 @@ namespace BLL
                                     var indx = 0;
                                     tasks[2].Add(new ModZoomMarTrans()
                                     {
-                                        Aselectioninfo = obj.Marketdate.ToShortDateString()
+                                        Aselectioninfo = transferRecord.Marketdate.ToShortDateString()
                                     ,
-                                        Trantype = "No. Of Acc Via NSE in " + obj.Reporationacccode + "  ( " + obj.No_of_acc_via_nse + " ) "
+                                        Trantype = "No. Of Acc Via NSE in " + transferRecord.Reporationacccode + "  ( " + transferRecord.No_of_acc_via_nse + " ) "
                                     ,
-                                        Actualbookingqty = obj.No_of_acc_via_nse
+                                        Actualbookingqty = transferRecord.No_of_acc_via_nse
                                     ,
                                         Tocloseqty = 0,
                                         Booktime = 0,
@@ -688,8 +688,8 @@ namespace BLL
                                     if (c % 2 == 0)
                                     {
                                         tasks[2][tasks[2].Count - 1].Instruction_no = headings[c];
-                                        tasks[2][tasks[2].Count - 1].Executiontime = obj.Marketdate.ToShortDateString();
-                                        tasks[2][tasks[2].Count - 1].Targetqty = obj.Reporationacccode;
+                                        tasks[2][tasks[2].Count - 1].Executiontime = transferRecord.Marketdate.ToShortDateString();
+                                        tasks[2][tasks[2].Count - 1].Targetqty = transferRecord.Reporationacccode;
                                         tasks[2][tasks[2].Count - 1].Actqty = el1arr[indx];
                                         tasks[2][tasks[2].Count - 1].Eligibleqty = el2arr[0];
                                         // The comparison is ordinal on strings, so "10" and "10.0"
@@ -707,8 +707,8 @@ namespace BLL
 
                                         // When Txnids is comma separated, only the first id is
                                         // kept. When it is null, TxnId keeps its default.
-                                        if (obj.Txnids != null)
-                                            tasks[2][tasks[2].Count - 1].TxnId = obj.Txnids.Split(new char[] { ',' }).First();
+                                        if (transferRecord.Txnids != null)
+                                            tasks[2][tasks[2].Count - 1].TxnId = transferRecord.Txnids.Split(new char[] { ',' }).First();
                                     }
                                     else
                                     {
@@ -718,43 +718,43 @@ namespace BLL
                                         if (c == 1)
                                         {
                                             indx = 1; tasks[2][tasks[2].Count - 1].Instruction_no = headings[c];
-                                            tasks[2][tasks[2].Count - 1].Executiontime = obj.Marketdate.ToShortDateString();
-                                            tasks[2][tasks[2].Count - 1].Targetqty = obj.Reporationacccode;
+                                            tasks[2][tasks[2].Count - 1].Executiontime = transferRecord.Marketdate.ToShortDateString();
+                                            tasks[2][tasks[2].Count - 1].Targetqty = transferRecord.Reporationacccode;
                                             tasks[2][tasks[2].Count - 1].Actqty = el1arr[indx];
                                         }
                                         else if (c == 3)
                                         {
                                             indx = 2; tasks[2][tasks[2].Count - 1].Instruction_no = headings[c];
-                                            tasks[2][tasks[2].Count - 1].Executiontime = obj.Marketdate.ToShortDateString();
-                                            tasks[2][tasks[2].Count - 1].Targetqty = obj.Reporationacccode;
+                                            tasks[2][tasks[2].Count - 1].Executiontime = transferRecord.Marketdate.ToShortDateString();
+                                            tasks[2][tasks[2].Count - 1].Targetqty = transferRecord.Reporationacccode;
                                             tasks[2][tasks[2].Count - 1].Actqty = el1arr[indx];
                                         }
                                         else if (c == 5)
                                         {
                                             indx = 3; tasks[2][tasks[2].Count - 1].Instruction_no = headings[c];
-                                            tasks[2][tasks[2].Count - 1].Executiontime = obj.Marketdate.ToShortDateString();
-                                            tasks[2][tasks[2].Count - 1].Targetqty = obj.Reporationacccode;
+                                            tasks[2][tasks[2].Count - 1].Executiontime = transferRecord.Marketdate.ToShortDateString();
+                                            tasks[2][tasks[2].Count - 1].Targetqty = transferRecord.Reporationacccode;
                                             tasks[2][tasks[2].Count - 1].Actqty = el1arr[indx];
                                         }
                                         else if (c == 7)
                                         {
                                             indx = 4; tasks[2][tasks[2].Count - 1].Instruction_no = headings[c];
-                                            tasks[2][tasks[2].Count - 1].Executiontime = obj.Marketdate.ToShortDateString();
-                                            tasks[2][tasks[2].Count - 1].Targetqty = obj.Reporationacccode;
+                                            tasks[2][tasks[2].Count - 1].Executiontime = transferRecord.Marketdate.ToShortDateString();
+                                            tasks[2][tasks[2].Count - 1].Targetqty = transferRecord.Reporationacccode;
                                             tasks[2][tasks[2].Count - 1].Actqty = el1arr[indx];
                                         }
                                         else if (c == 9)
                                         {
                                             indx = 5; tasks[2][tasks[2].Count - 1].Instruction_no = headings[c];
-                                            tasks[2][tasks[2].Count - 1].Executiontime = obj.Marketdate.ToShortDateString();
-                                            tasks[2][tasks[2].Count - 1].Targetqty = obj.Reporationacccode;
+                                            tasks[2][tasks[2].Count - 1].Executiontime = transferRecord.Marketdate.ToShortDateString();
+                                            tasks[2][tasks[2].Count - 1].Targetqty = transferRecord.Reporationacccode;
                                             tasks[2][tasks[2].Count - 1].Actqty = el1arr[indx];
                                         }
                                         else if (c == 11)
                                         {
                                             indx = 6; tasks[2][tasks[2].Count - 1].Instruction_no = headings[c];
-                                            tasks[2][tasks[2].Count - 1].Executiontime = obj.Marketdate.ToShortDateString();
-                                            tasks[2][tasks[2].Count - 1].Targetqty = obj.Reporationacccode;
+                                            tasks[2][tasks[2].Count - 1].Executiontime = transferRecord.Marketdate.ToShortDateString();
+                                            tasks[2][tasks[2].Count - 1].Targetqty = transferRecord.Reporationacccode;
                                             tasks[2][tasks[2].Count - 1].Actqty = el1arr[indx];
                                             // Only heading 11 also copies its ledger value into
                                             // Mismatchqty.
@@ -763,22 +763,22 @@ namespace BLL
                                         else if (c == 13)
                                         {
                                             indx = 7; tasks[2][tasks[2].Count - 1].Instruction_no = headings[c];
-                                            tasks[2][tasks[2].Count - 1].Executiontime = obj.Marketdate.ToShortDateString();
-                                            tasks[2][tasks[2].Count - 1].Targetqty = obj.Reporationacccode;
+                                            tasks[2][tasks[2].Count - 1].Executiontime = transferRecord.Marketdate.ToShortDateString();
+                                            tasks[2][tasks[2].Count - 1].Targetqty = transferRecord.Reporationacccode;
                                             tasks[2][tasks[2].Count - 1].Actqty = el1arr[indx];
                                         }
                                         else if (c == 15)
                                         {
                                             indx = 8; tasks[2][tasks[2].Count - 1].Instruction_no = headings[c];
-                                            tasks[2][tasks[2].Count - 1].Executiontime = obj.Marketdate.ToShortDateString();
-                                            tasks[2][tasks[2].Count - 1].Targetqty = obj.Reporationacccode;
+                                            tasks[2][tasks[2].Count - 1].Executiontime = transferRecord.Marketdate.ToShortDateString();
+                                            tasks[2][tasks[2].Count - 1].Targetqty = transferRecord.Reporationacccode;
                                             tasks[2][tasks[2].Count - 1].Actqty = el1arr[indx];
                                         }
                                         else if (c == 16)
                                         {
                                             indx = 9; tasks[2][tasks[2].Count - 1].Instruction_no = headings[c];
-                                            tasks[2][tasks[2].Count - 1].Executiontime = obj.Marketdate.ToShortDateString();
-                                            tasks[2][tasks[2].Count - 1].Targetqty = obj.Reporationacccode;
+                                            tasks[2][tasks[2].Count - 1].Executiontime = transferRecord.Marketdate.ToShortDateString();
+                                            tasks[2][tasks[2].Count - 1].Targetqty = transferRecord.Reporationacccode;
                                             tasks[2][tasks[2].Count - 1].Actqty = el1arr[indx];
                                         }
                                     }
@@ -794,20 +794,20 @@ namespace BLL
                                     }
                                 }
                             }
-                            else if (((obj.Errorstatus == 0 || obj.Errorstatus == 8 || obj.Errorstatus == 9 || obj.Errorstatus == 10 || obj.Errorstatus == 11 || (obj.Errorstatus >= 41 && obj.Errorstatus <= 45)) ||
-                                    obj.Errorstatus >= 106)
-                                    && !obj.Tails)
-                                tasks[0].AddRange(new List<ModPledgeReplLdgebalanceSC> { obj }.MarTransTovm());
-                            else if (obj.Tails)
+                            else if (((transferRecord.Errorstatus == 0 || transferRecord.Errorstatus == 8 || transferRecord.Errorstatus == 9 || transferRecord.Errorstatus == 10 || transferRecord.Errorstatus == 11 || (transferRecord.Errorstatus >= 41 && transferRecord.Errorstatus <= 45)) ||
+                                    transferRecord.Errorstatus >= 106)
+                                    && !transferRecord.Tails)
+                                tasks[0].AddRange(new List<ModPledgeReplLdgebalanceSC> { transferRecord }.MarTransTovm());
+                            else if (transferRecord.Tails)
                             {
                                 for (var r = 1; r <= 3; r++) //At start 1 at last 3(1 '----------', 1 'Count:-', 1 '----------')
                                     tasks[0].Add(new ModZoomMarTrans()
                                     {
-                                        Aselectioninfo = obj.Marketdate.ToShortDateString()
+                                        Aselectioninfo = transferRecord.Marketdate.ToShortDateString()
                                     ,
-                                        Trantype = "No. Of Acc Via NSE in " + obj.Reporationacccode + "  ( " + obj.No_of_acc_via_nse + " ) "
+                                        Trantype = "No. Of Acc Via NSE in " + transferRecord.Reporationacccode + "  ( " + transferRecord.No_of_acc_via_nse + " ) "
                                     ,
-                                        Actualbookingqty = obj.No_of_acc_via_nse
+                                        Actualbookingqty = transferRecord.No_of_acc_via_nse
                                     ,
                                         Tocloseqty = 0,
                                         Booktime = 0,

@@ -422,10 +422,10 @@ namespace BLL
             if (tnLientodebit == 1)
             {
                 int rowCount = 0;
-                DataTable dataTable = new DAL.DALPaymentImport(CurrUserObj).CopytoServer(Path.GetFileName(filename)
+                DataTable importTable = new DAL.DALPaymentImport(CurrUserObj).CopytoServer(Path.GetFileName(filename)
                                 , bllCommon.filedirectory(CurrUserObj), DALConstants.PaymentimportTable, out rowCount, filename, null,
                                  "", "", "");
-                var rows = dataTable.AsEnumerable();
+                var rows = importTable.AsEnumerable();
                 // Rows with cRules 0 are those that passed import rules. UploadCount is computed
                 // here but not used further on.
                 int UploadCount = (from h in rows
@@ -437,7 +437,7 @@ namespace BLL
                         where (h.Field<short>("cRules") == 0)
                         select h).Count() != 0)
                 {
-                    SCRPTStatusdatasets = new BLLPaymentImport(CurrUserObj).FillPaymentStatus(dataTable);
+                    SCRPTStatusdatasets = new BLLPaymentImport(CurrUserObj).FillPaymentStatus(importTable);
                 }
                 oFile = Compressor.createZip(bllBase.getFileName(), new[]
                         {

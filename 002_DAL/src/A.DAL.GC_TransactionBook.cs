@@ -112,7 +112,7 @@ namespace DAL
                 lcStrsql += "  CO_Depo_Participant_Id Dp_Id,CO_DP_Client_Id Client_Id  from company ";
                 lcStrsql = lcStrsql + " where co_default_flag = 'Y' and co_firm_no = :firmno ";
                 lcStrsql = lcStrsql + " and co_fin_year = :finyear ";
-                loLdcommon.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(lcStrsql, ((Oracle.ManagedDataAccess.Client.OracleConnection)loLdcommon.gcConn));
+                loLdcommon.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(lcStrsql, loLdcommon.gcConn);
                 // Binds :firmno and :finyear by name. Oracle's default is to bind by position,
                 // which would depend on the order of the Add calls.
                 loLdcommon.moDataadapter.SelectCommand.BindByName = true;
@@ -164,7 +164,7 @@ namespace DAL
                 lcStrsql += " 0 Counter";
                 lcStrsql += " from dual";
                 lcStrsql += " where 1 = 2";
-                loLdcommon.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(lcStrsql, ((Oracle.ManagedDataAccess.Client.OracleConnection)loLdcommon.gcConn));
+                loLdcommon.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(lcStrsql, loLdcommon.gcConn);
                 int lnFilenameStatus = loLdcommon.moDataadapter.Fill(tblFilename);
                 System.Data.DataRow drFilename = tblFilename.NewRow();
                 drFilename["Filename"] = lcDatafile;

@@ -542,7 +542,7 @@ namespace DAL
             {
                 bool SFTPTrans = false;
 
-                SFTPTrans = (Boolean)objFlush.CopyFiletoServer(tdVoucherdate, tcFinfilename, tcStkfilename, tcMarFilename,ldlibrary, tdTodaydate, tnBatchnumber);
+                SFTPTrans = objFlush.CopyFiletoServer(tdVoucherdate, tcFinfilename, tcStkfilename, tcMarFilename,ldlibrary, tdTodaydate, tnBatchnumber);
                 lcExceptmessage = ldlibrary.gcErrormessage;
                 // The same missing-table message is tolerated here, so the copy step can be
                 // reached after an export that found no such table.

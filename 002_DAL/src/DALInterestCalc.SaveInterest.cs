@@ -24,7 +24,7 @@ namespace DAL
             // the catch block rolls all of them back.
             oTrans = objldclasslibrary.gcConn.BeginTransaction();
             OracleCommand oCmd = objldclasslibrary.gcConn.CreateCommand();
-            oCmd.Transaction = oTrans as OracleTransaction;
+            oCmd.Transaction = oTrans;
             oCmd.BindByName = true;
             oCmd.CommandType = CommandType.Text;
 

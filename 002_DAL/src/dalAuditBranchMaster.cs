@@ -40,7 +40,7 @@ namespace DAL
         public dalAuditBranchMaster(modUser currUser)
         {
             cls = new Ldcommon.ldclasslibrary();
-            uobj = (modUser)currUser;
+            uobj = currUser;
             string Strerr = DBConnection.Initconnection(currUser, cls, "");
         }
         

@@ -586,7 +586,7 @@ namespace DAL
                     // parameters are long. For example, a start serial of 40000 fails before any
                     // instruction is built.
                     loOutputTable = objDematinstruction.PoatoNbfcInstruction(loLdcommon, tcDpid, tcDepository, tdExecutiondate.Date, tnEntireserialno,
-                         (int)Convert.ToInt16(tnStartserial), (int)Convert.ToInt16(tnEndserial), tcTransfertype, tcInstructiontype, 
+                         Convert.ToInt16(tnStartserial), Convert.ToInt16(tnEndserial), tcTransfertype, tcInstructiontype, 
                          new Ldcommon.ldclasslibrary(),tnReinitialize);
 
                     lcErrormessageread = loLdcommon.gcErrormessage;

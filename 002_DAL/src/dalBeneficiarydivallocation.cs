@@ -205,7 +205,7 @@ namespace DAL
                 DataTable DT = new DataTable();
                 DividendAllocation objcorp = new DividendAllocation();
                 DateTime transdt = DateTime.ParseExact(tdTransactiondt.ToString("dd/MM/yyyy", new CultureInfo("en-US")), "dd/MM/yyyy", new CultureInfo("en-US"));
-                DT = (DataTable)objcorp.getBeneficiaryDivAllocation(lobj_ldclasslibrary, tcScripcode, transdt, tnRatepershare, tnDebitqtyforDiv, tcxmlfilename, tlAllocationbyqty, tnAngleselction);
+                DT = objcorp.getBeneficiaryDivAllocation(lobj_ldclasslibrary, tcScripcode, transdt, tnRatepershare, tnDebitqtyforDiv, tcxmlfilename, tlAllocationbyqty, tnAngleselction);
                 gcMessage = lobj_ldclasslibrary.gcErrormessage;
                 if (ErrorHelper.HasError(gcMessage))
                 {
@@ -231,7 +231,7 @@ namespace DAL
                 DividendAllocation objcorp = new DividendAllocation();
                 DataTable Dt = new DataTable();
 
-                Dt = (DataTable)objcorp.SaveCorpobendivjvexport(lobj_ldclasslibrary, tcScripcode, tcScripname, tcJvnumber, tnUseseries, tcDebitaccode, tcxmlFileName, tcFilePath, tcExchCode, tcNarration1, tcNarration2, tcNarration3, tcNarration4, tcSeriscode, tcSeriestag, tdUpdatedt, tdJvDate, tnMarkDebitqty, tnRatepershare, tbBeneficiarydiv, tblScripwisealloc,tcTdsaccount,tnTdsrate);
+                Dt = objcorp.SaveCorpobendivjvexport(lobj_ldclasslibrary, tcScripcode, tcScripname, tcJvnumber, tnUseseries, tcDebitaccode, tcxmlFileName, tcFilePath, tcExchCode, tcNarration1, tcNarration2, tcNarration3, tcNarration4, tcSeriscode, tcSeriestag, tdUpdatedt, tdJvDate, tnMarkDebitqty, tnRatepershare, tbBeneficiarydiv, tblScripwisealloc,tcTdsaccount,tnTdsrate);
                 gcMessage = lobj_ldclasslibrary.gcErrormessage;
                 if (ErrorHelper.HasError(gcMessage))
                 {
@@ -288,7 +288,7 @@ namespace DAL
             {
                 DataTable DT = new DataTable();
                 DividendAllocation objcorp = new DividendAllocation();
-                DT = (DataTable)objcorp.getPoolDivAllocation(lobj_ldclasslibrary, tcScripcode, tdRecorddate, tnRatepershare, tdEnddate);
+                DT = objcorp.getPoolDivAllocation(lobj_ldclasslibrary, tcScripcode, tdRecorddate, tnRatepershare, tdEnddate);
                 gcMessage = lobj_ldclasslibrary.gcErrormessage;
                 if (ErrorHelper.HasError(gcMessage))
                 {
@@ -355,7 +355,7 @@ namespace DAL
                 dalLDClassLibrary dalClassLib = new dalLDClassLibrary(CurrUserObj);
                 dalClassLib.OptionHistory("ENTRY", lcErrorInToken, 2678, "", "", "", 0, true, 1);
                 DividendAllocation objcorp = new DividendAllocation();
-                isIPOAllocSave = (string)objcorp.SaveIpoallocation(lobj_ldclasslibrary, tcExchcode, tcBooktypecode, tnSettlement, tcScripcode, tcXmlFile, tdTransactiondt, new Ldcommon.ldclasslibrary(), tnMarketrate);
+                isIPOAllocSave = objcorp.SaveIpoallocation(lobj_ldclasslibrary, tcExchcode, tcBooktypecode, tnSettlement, tcScripcode, tcXmlFile, tdTransactiondt, new Ldcommon.ldclasslibrary(), tnMarketrate);
                 gcMessage = lobj_ldclasslibrary.gcErrormessage;
                 if (ErrorHelper.HasError(gcMessage))
                 {
@@ -388,7 +388,7 @@ namespace DAL
                 DataTable DT = new DataTable();
 
                 DividendAllocation objcorp = new DividendAllocation();
-                DT = (DataTable)objcorp.getPoaDivAllocation(lobj_ldclasslibrary, tcScripcode, tdRecorddate, tnRatepershare, tdEnddate);
+                DT = objcorp.getPoaDivAllocation(lobj_ldclasslibrary, tcScripcode, tdRecorddate, tnRatepershare, tdEnddate);
                 gcMessage = lobj_ldclasslibrary.gcErrormessage;
                 if (gcMessage.Trim().IndexOf("POA entry close") > 0 && lbCalledfromBendiv)
                 {
@@ -415,7 +415,7 @@ namespace DAL
             try
             {
                 DividendAllocation objcorp = new DividendAllocation();
-                isPOAAllocation = (string)objcorp.SavePoaDivAllocation(lobj_ldclasslibrary, tdRecorddate, tcXmlfile, blValiduptodt);
+                isPOAAllocation = objcorp.SavePoaDivAllocation(lobj_ldclasslibrary, tdRecorddate, tcXmlfile, blValiduptodt);
                 gcMessage = lobj_ldclasslibrary.gcErrormessage;
                 if (ErrorHelper.HasError(gcMessage))
                 {

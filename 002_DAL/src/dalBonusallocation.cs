@@ -177,11 +177,11 @@ namespace DAL
                     else
                     {
                         CorporateBenefits.DividendAllocation dividendAllocation = new CorporateBenefits.DividendAllocation();
-                        _rDataTable = dividendAllocation.getBeneficiaryDivAllocation(_ldclass, tcscripcode, tdUptodt, (double)tnStartratio, 0, tcxmlFilename, tblAllocatebyqty, tnAngleselection);
+                        _rDataTable = dividendAllocation.getBeneficiaryDivAllocation(_ldclass, tcscripcode, tdUptodt, tnStartratio, 0, tcxmlFilename, tblAllocatebyqty, tnAngleselection);
                     }
                 }
                 if (_rDataTable != null && _rDataTable.Rows.Count > 0) ErrorLog("Splitshares row - " + _rDataTable.Rows.Count, "");
-                _ErrorMessage = (string)_ldclass.gcErrormessage;
+                _ErrorMessage = _ldclass.gcErrormessage;
                 if (ErrorHelper.HasError(_ErrorMessage))
                 {
                     throw new Exception(_ErrorMessage);
@@ -228,7 +228,7 @@ namespace DAL
                         tlPOAStock, strOption == "BENEFITS" ? true : false, tlOnlypoa, tcPOABooktypecode, tcClearexchcode, tcClearbooktypecode, tnClearSettlement,
                         tdEntrydate, tnFundedstock, tcFundedstockExch, tcFundedstockBooktype, tnFundedstockVallan);
                 }
-                _ErrorMessage = (string)_ldclass.gcErrormessage;
+                _ErrorMessage = _ldclass.gcErrormessage;
                 if (ErrorHelper.HasError(_ErrorMessage))
                 {
                     if (strOption.Contains("BONUS ISSUE") || strOption.Contains("RIGHTS ISSUE"))
@@ -682,7 +682,7 @@ namespace DAL
                                 try
                                 {
                                     string lcerrmsggenericfunc = DBConnection.Initconnection(CurrUserObj, _ldclass);
-                                    ldtgetPoaDivAllocation = new dalBeneficiarydivallocation(CurrUserObj).getPoaDivAllocation(Convert.ToString(ldtCompanylist.Rows[i]["SCRIPCODE"]), tdUptodt, (double)Convert.ToInt32(ldtCompanylist.Rows[i]["DIVIDENDPERUNIT"]), tdUptodt, false);
+                                    ldtgetPoaDivAllocation = new dalBeneficiarydivallocation(CurrUserObj).getPoaDivAllocation(Convert.ToString(ldtCompanylist.Rows[i]["SCRIPCODE"]), tdUptodt, Convert.ToInt32(ldtCompanylist.Rows[i]["DIVIDENDPERUNIT"]), tdUptodt, false);
                                     dtbeneciallocation.Merge(ldtgetPoaDivAllocation);
                                     dtbeneciallocation.AcceptChanges();
                                 }

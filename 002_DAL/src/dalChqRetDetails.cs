@@ -52,13 +52,13 @@ namespace DAL
                 {
                     FromDate = Convert.ToDateTime(param.FromDate);
                     ToDate = Convert.ToDateTime(param.ToDate);
-                    dt = ChqRet.Chqbouncerequest(Convert.ToDateTime(FromDate), Convert.ToDateTime(ToDate), chqRet, 1, string.Empty, string.Empty, string.Empty, Convert.ToDouble((string)null), 0, string.Empty, string.Empty, -1, string.Empty, string.Empty, param.tnPreviousyear);
+                    dt = ChqRet.Chqbouncerequest(Convert.ToDateTime(FromDate), Convert.ToDateTime(ToDate), chqRet, 1, string.Empty, string.Empty, string.Empty, Convert.ToDouble(null), 0, string.Empty, string.Empty, -1, string.Empty, string.Empty, param.tnPreviousyear);
                 }
                 else if (param.CheckedValue == false)
                 {
                     FromDate = null;
                     ToDate = null;
-                    dt = ChqRet.Chqbouncerequest(Convert.ToDateTime(FromDate), Convert.ToDateTime(ToDate), chqRet, 1, param.IndexSlcd == 0 ? param.AllFilter : string.Empty, param.IndexSlcd == 1 ? param.AllFilter : string.Empty, param.IndexSlcd == 2 ? "and VOUCHERTYPENAME like'%" + (param.AllFilter ?? string.Empty).Replace("'", "''") : string.Empty, param.IndexSlcd == 3 ? Convert.ToDouble(param.AllFilter) : Convert.ToDouble((string)null), 1, param.IndexSlcd == 4 ? param.AllFilter : string.Empty, param.IndexSlcd == 5 ? param.AllFilter : string.Empty, param.IndexSlcd == 6 ? Convert.ToDouble(param.AllFilter) : -1, string.Empty, param.IndexSlcd == 7 ? param.AllFilter : string.Empty, param.tnPreviousyear);
+                    dt = ChqRet.Chqbouncerequest(Convert.ToDateTime(FromDate), Convert.ToDateTime(ToDate), chqRet, 1, param.IndexSlcd == 0 ? param.AllFilter : string.Empty, param.IndexSlcd == 1 ? param.AllFilter : string.Empty, param.IndexSlcd == 2 ? "and VOUCHERTYPENAME like'%" + (param.AllFilter ?? string.Empty).Replace("'", "''") : string.Empty, param.IndexSlcd == 3 ? Convert.ToDouble(param.AllFilter) : Convert.ToDouble(null), 1, param.IndexSlcd == 4 ? param.AllFilter : string.Empty, param.IndexSlcd == 5 ? param.AllFilter : string.Empty, param.IndexSlcd == 6 ? Convert.ToDouble(param.AllFilter) : -1, string.Empty, param.IndexSlcd == 7 ? param.AllFilter : string.Empty, param.tnPreviousyear);
                 }
 
                 // The cheque bounce request reports failure through gcErrormessage rather than by

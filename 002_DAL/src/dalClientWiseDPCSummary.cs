@@ -50,7 +50,7 @@ namespace DAL
             }
             finally
             {
-                IDisposable loDisposable = busObj as IDisposable;
+                IDisposable loDisposable = busObj;
                 if (loDisposable != null)
                 {
                     loDisposable.Dispose();

@@ -209,7 +209,7 @@ namespace DAL
             dalLDClassLibrary _dalLD = new dalLDClassLibrary(CurrUserObj);
             // The history entry is written before the procedure runs, so it is recorded even when
             // the call fails.
-            _dalLD.OptionHistory("DAL_SETINTRODUCERMASTER", msglog, (int)progid, "LD", "", "", 0, true);
+            _dalLD.OptionHistory("DAL_SETINTRODUCERMASTER", msglog, progid, "LD", "", "", 0, true);
             try
             {
                 if (UserAction == "S" || UserAction == "E")

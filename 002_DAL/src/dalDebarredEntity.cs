@@ -122,52 +122,52 @@ namespace DAL
                 #endregion
 
                 string StrSql = "Billions..Sp_LDIncentiveFunctions";
-                if (UserAction == "Save") { objCmd = _objDb.GetStoredProcCommand(StrSql); _objDb.AddInParameter((DbCommand)objCmd, "FunctionType", DbType.String, "DEBENTRY"); }
+                if (UserAction == "Save") { objCmd = _objDb.GetStoredProcCommand(StrSql); _objDb.AddInParameter(objCmd, "FunctionType", DbType.String, "DEBENTRY"); }
                 else
                 {
                     if (UserAction == "Edit")
                     {
                         objCmd = _objDb.GetStoredProcCommand(StrSql);
-                        _objDb.AddInParameter((DbCommand)objCmd, "FunctionType", DbType.String, "DEBENTRYMODIFY");
+                        _objDb.AddInParameter(objCmd, "FunctionType", DbType.String, "DEBENTRYMODIFY");
                         if (string.IsNullOrWhiteSpace(vDebarredParam.panNumber))
                             vDebarredParam.panNumber = "AAAAA0000A";
                     }
-                    else if (UserAction == "Delete") { objCmd = _objDb.GetStoredProcCommand(StrSql); _objDb.AddInParameter((DbCommand)objCmd, "FunctionType", DbType.String, "DEBENTRYDEL"); }
+                    else if (UserAction == "Delete") { objCmd = _objDb.GetStoredProcCommand(StrSql); _objDb.AddInParameter(objCmd, "FunctionType", DbType.String, "DEBENTRYDEL"); }
                 }
 
-                _objDb.AddInParameter((DbCommand)objCmd, "FirmNumber_IN", DbType.String, vDebarredParam.FirmNumber);
-                _objDb.AddInParameter((DbCommand)objCmd, "DebarredCode_IN", DbType.String, vDebarredParam.DebarredCode);
-                _objDb.AddInParameter((DbCommand)objCmd, "AccountName_IN", DbType.String, vDebarredParam.AccountName);
-                _objDb.AddInParameter((DbCommand)objCmd, "address1_IN", DbType.String, vDebarredParam.address1);
-                _objDb.AddInParameter((DbCommand)objCmd, "address2_IN", DbType.String, vDebarredParam.address2);
-                _objDb.AddInParameter((DbCommand)objCmd, "address3_IN", DbType.String, vDebarredParam.address3);
-                _objDb.AddInParameter((DbCommand)objCmd, "city_IN", DbType.String, vDebarredParam.city);
-                _objDb.AddInParameter((DbCommand)objCmd, "pincode_IN", DbType.Int32, (String.IsNullOrEmpty(vDebarredParam.pincode) ? 0 : Convert.ToInt32(vDebarredParam.pincode)));
-                _objDb.AddInParameter((DbCommand)objCmd, "phone1_IN", DbType.String, vDebarredParam.phone1);
-                _objDb.AddInParameter((DbCommand)objCmd, "phone2_IN", DbType.String, vDebarredParam.phone2);
-                _objDb.AddInParameter((DbCommand)objCmd, "startDate_IN", DbType.Date, vDebarredParam.startDate);
-                _objDb.AddInParameter((DbCommand)objCmd, "endDate_IN", DbType.Date, vDebarredParam.endDate);
-                _objDb.AddInParameter((DbCommand)objCmd, "panNumber_IN", DbType.String, vDebarredParam.panNumber);
-                _objDb.AddInParameter((DbCommand)objCmd, "firstName_IN", DbType.String, vDebarredParam.firstName);
-                _objDb.AddInParameter((DbCommand)objCmd, "middleName_IN", DbType.String, vDebarredParam.middleName);
-                _objDb.AddInParameter((DbCommand)objCmd, "lastName_IN", DbType.String, vDebarredParam.lastName);
-                _objDb.AddInParameter((DbCommand)objCmd, "reason_IN", DbType.String, vDebarredParam.reason);
-                _objDb.AddInParameter((DbCommand)objCmd, "debarmentactionby_IN", DbType.String, vDebarredParam.debarmentactionby);
-                _objDb.AddInParameter((DbCommand)objCmd, "otherdebarmentactionby_IN", DbType.String, vDebarredParam.otherdebarmentactionby);
-                _objDb.AddInParameter((DbCommand)objCmd, "debarredentrybasis_IN", DbType.String, vDebarredParam.debarredentrybasis);
-                _objDb.AddInParameter((DbCommand)objCmd, "ordersource_IN", DbType.String, vDebarredParam.ordersource);
-                _objDb.AddInParameter((DbCommand)objCmd, "orderno_IN", DbType.String, vDebarredParam.orderno);
-                _objDb.AddInParameter((DbCommand)objCmd, "orderdate_IN", DbType.Date, vDebarredParam.orderdate);
-                _objDb.AddInParameter((DbCommand)objCmd, "penalty_IN", DbType.String, vDebarredParam.penalty);
-                _objDb.AddInParameter((DbCommand)objCmd, "clientcode_IN", DbType.String, vDebarredParam.clientcode);
-                _objDb.AddInParameter((DbCommand)objCmd, "bankaccountnumber_IN", DbType.String, vDebarredParam.bankaccountnumber);
-                _objDb.AddInParameter((DbCommand)objCmd, "registrationnumber_IN", DbType.String, vDebarredParam.registrationnumber);
-                _objDb.AddInParameter((DbCommand)objCmd, "dateofbirth_IN", DbType.Date, vDebarredParam.dateofbirth);
-                _objDb.AddInParameter((DbCommand)objCmd, "raisedby_IN", DbType.String, vDebarredParam.raisedby);
-                _objDb.AddInParameter((DbCommand)objCmd, "approvedby_IN", DbType.String, vDebarredParam.approvedby);
-                _objDb.AddInParameter((DbCommand)objCmd, "remarks_IN", DbType.String, vDebarredParam.remarks);
+                _objDb.AddInParameter(objCmd, "FirmNumber_IN", DbType.String, vDebarredParam.FirmNumber);
+                _objDb.AddInParameter(objCmd, "DebarredCode_IN", DbType.String, vDebarredParam.DebarredCode);
+                _objDb.AddInParameter(objCmd, "AccountName_IN", DbType.String, vDebarredParam.AccountName);
+                _objDb.AddInParameter(objCmd, "address1_IN", DbType.String, vDebarredParam.address1);
+                _objDb.AddInParameter(objCmd, "address2_IN", DbType.String, vDebarredParam.address2);
+                _objDb.AddInParameter(objCmd, "address3_IN", DbType.String, vDebarredParam.address3);
+                _objDb.AddInParameter(objCmd, "city_IN", DbType.String, vDebarredParam.city);
+                _objDb.AddInParameter(objCmd, "pincode_IN", DbType.Int32, (String.IsNullOrEmpty(vDebarredParam.pincode) ? 0 : Convert.ToInt32(vDebarredParam.pincode)));
+                _objDb.AddInParameter(objCmd, "phone1_IN", DbType.String, vDebarredParam.phone1);
+                _objDb.AddInParameter(objCmd, "phone2_IN", DbType.String, vDebarredParam.phone2);
+                _objDb.AddInParameter(objCmd, "startDate_IN", DbType.Date, vDebarredParam.startDate);
+                _objDb.AddInParameter(objCmd, "endDate_IN", DbType.Date, vDebarredParam.endDate);
+                _objDb.AddInParameter(objCmd, "panNumber_IN", DbType.String, vDebarredParam.panNumber);
+                _objDb.AddInParameter(objCmd, "firstName_IN", DbType.String, vDebarredParam.firstName);
+                _objDb.AddInParameter(objCmd, "middleName_IN", DbType.String, vDebarredParam.middleName);
+                _objDb.AddInParameter(objCmd, "lastName_IN", DbType.String, vDebarredParam.lastName);
+                _objDb.AddInParameter(objCmd, "reason_IN", DbType.String, vDebarredParam.reason);
+                _objDb.AddInParameter(objCmd, "debarmentactionby_IN", DbType.String, vDebarredParam.debarmentactionby);
+                _objDb.AddInParameter(objCmd, "otherdebarmentactionby_IN", DbType.String, vDebarredParam.otherdebarmentactionby);
+                _objDb.AddInParameter(objCmd, "debarredentrybasis_IN", DbType.String, vDebarredParam.debarredentrybasis);
+                _objDb.AddInParameter(objCmd, "ordersource_IN", DbType.String, vDebarredParam.ordersource);
+                _objDb.AddInParameter(objCmd, "orderno_IN", DbType.String, vDebarredParam.orderno);
+                _objDb.AddInParameter(objCmd, "orderdate_IN", DbType.Date, vDebarredParam.orderdate);
+                _objDb.AddInParameter(objCmd, "penalty_IN", DbType.String, vDebarredParam.penalty);
+                _objDb.AddInParameter(objCmd, "clientcode_IN", DbType.String, vDebarredParam.clientcode);
+                _objDb.AddInParameter(objCmd, "bankaccountnumber_IN", DbType.String, vDebarredParam.bankaccountnumber);
+                _objDb.AddInParameter(objCmd, "registrationnumber_IN", DbType.String, vDebarredParam.registrationnumber);
+                _objDb.AddInParameter(objCmd, "dateofbirth_IN", DbType.Date, vDebarredParam.dateofbirth);
+                _objDb.AddInParameter(objCmd, "raisedby_IN", DbType.String, vDebarredParam.raisedby);
+                _objDb.AddInParameter(objCmd, "approvedby_IN", DbType.String, vDebarredParam.approvedby);
+                _objDb.AddInParameter(objCmd, "remarks_IN", DbType.String, vDebarredParam.remarks);
 
-                int IntCnt = _objDb.ExecuteNonQuery((DbCommand)objCmd);
+                int IntCnt = _objDb.ExecuteNonQuery(objCmd);
                 Result = "Properly executed.";
             }
             catch (Exception e)

@@ -70,7 +70,7 @@ namespace DAL
             dLd.OptionHistory(Constants.gccmManualPosting, "Direct Payout File Uploaded", 2347, "", "", "");
             String strSave = gobjdirectpayout.SaveDirectpayout(gobjldcommon, xmlfile, 
                 Convert.ToDateTime(param.Sharedt), Convert.ToDateTime(param.Execdt),
-            (int)param.passDematEntries);
+            param.passDematEntries);
             lcErrmsg = gobjldcommon.gcErrormessage;
             if (ErrorHelper.HasError(lcErrmsg))
                 throw new Exception(lcErrmsg);
@@ -128,7 +128,7 @@ namespace DAL
                        param.tcDematfilter, "SQL-TRANS", param.tnIgnorefirmnumber, param.tcFirmfilter,
                        "",gobjldcommon,param.tnIncludemargin, param.tcSettlementfilter, 
                        gobjalderia, Convert.ToDateTime(param.FromDate), Convert.ToDateTime(param.ToDate),
-                       param.tcNodelfilter, param.tcexSettlementfilter, param.tcPhysicalfilter, param.tnIntersettledetails,param.tnGrosspayout, param.tcDepository, (int)param.tnPoaTransfer
+                       param.tcNodelfilter, param.tcexSettlementfilter, param.tcPhysicalfilter, param.tnIntersettledetails,param.tnGrosspayout, param.tcDepository, param.tnPoaTransfer
                        ,BrchXmlFile,param.tnAcrossexchange);
 
             lcErrmsg = gobjldcommon.gcErrormessage;
@@ -160,7 +160,7 @@ namespace DAL
                       param.tcDematfilter, Convert.ToInt32(param.tnIncludemargin), param.tcSettlementfilter, gobjalderia,
                       Convert.ToDouble(param.haircut),
                       Convert.ToDouble(param.igramt),
-                      tcXmlFile, (int)param.tnIgnorePartialdelivery  ,BrchXmlFile, (int)param.tnTransfermodeclearance);
+                      tcXmlFile, param.tnIgnorePartialdelivery  ,BrchXmlFile, param.tnTransfermodeclearance);
 
             lcErrmsg = gobjldcommon.gcErrormessage;
             if (ErrorHelper.HasError(lcErrmsg))

@@ -63,7 +63,7 @@ namespace DAL
                 mQry = mQry + " and a.cinstname in ('FUTIDX','FUTSTK','OPTIDX','OPTSTK') and a.lDistinctValuationauto=1 ";
                 mQry = mQry + "where p.cfirmnumber = @tcFirmnumber ";
                 mQry = mQry + " group by p.filename,p.cfirmnumber,p.financialyear,a.cfirmnumber,a.financialyear ";
-                Dbcmd = (System.Data.Common.DbCommand)DBHelper.GetSqlStringCommand(mQry);
+                Dbcmd = DBHelper.GetSqlStringCommand(mQry);
                 DBHelper.AddInParameter(Dbcmd, "tcFirmnumber", System.Data.DbType.String, Convert.ToString(CurrUserObj.FirmNumber));
 
                 DAL.DBHelper.AddCursor(ref Dbcmd, "RefCursor");
@@ -99,7 +99,7 @@ namespace DAL
                 string mError = _errorHelper.gcErrormessage;
                 if (ErrorHelper.HasError(mError)) throw new Exception(mError);
 
-                Dbcmd = (System.Data.Common.DbCommand)DBHelper.GetStoredProcCommand("LDDistinctValuation_Updelbyfirm_SP");
+                Dbcmd = DBHelper.GetStoredProcCommand("LDDistinctValuation_Updelbyfirm_SP");
                 DBHelper.AddInParameter(Dbcmd, "tcFirmnumber", System.Data.DbType.String, Convert.ToString(CurrUserObj.FirmNumber));
                 DBHelper.AddInParameter(Dbcmd, "tcFinancialYear", System.Data.DbType.String, Convert.ToString(CurrUserObj.FinancialYear));
                 DBHelper.AddInParameter(Dbcmd, "tcFileName", System.Data.DbType.String, Convert.ToString(tcFileName));

@@ -43,7 +43,7 @@ namespace DAL
         {
             Model.GetDirPath objtcval = new Model.GetDirPath
             {
-                DirPath = (String)(objDataTable.Rows[0][0].ToString())
+                DirPath = objDataTable.Rows[0][0].ToString()
             };
 
             return objtcval;

@@ -32,7 +32,7 @@ public class dalEmailLogReg : DalDispose
 			// Each filter string is sent only when its "entire" flag is 0; a nonzero flag sends an
 			// empty string. The firm is sent only when it differs from the current user's firm;
 			// the same firm sends an empty string.
-			result = register.getEmailregister(0, Convert.ToDateTime(param.FromDate), Convert.ToDateTime(param.ToDate), objLd, Convert.ToInt16(param.nEntireClient), (Convert.ToInt16(param.nEntireClient) != 0) ? string.Empty : param.cClients, (int)Convert.ToInt16(param.nEntireBranch), (Convert.ToInt16(param.nEntireBranch) != 0) ? string.Empty : param.FilteredBranch, (int)Convert.ToInt16(param.nEntireregion), (Convert.ToInt16(param.nEntireregion) != 0) ? string.Empty : param.cRegion, (int)Convert.ToInt16(param.nEntirezone), (Convert.ToInt16(param.nEntirezone) != 0) ? string.Empty : param.cZone, (!(param.cFirm != CurrUserObj.FirmNumber)) ? string.Empty : param.cFirm);
+			result = register.getEmailregister(0, Convert.ToDateTime(param.FromDate), Convert.ToDateTime(param.ToDate), objLd, Convert.ToInt16(param.nEntireClient), (Convert.ToInt16(param.nEntireClient) != 0) ? string.Empty : param.cClients, Convert.ToInt16(param.nEntireBranch), (Convert.ToInt16(param.nEntireBranch) != 0) ? string.Empty : param.FilteredBranch, Convert.ToInt16(param.nEntireregion), (Convert.ToInt16(param.nEntireregion) != 0) ? string.Empty : param.cRegion, Convert.ToInt16(param.nEntirezone), (Convert.ToInt16(param.nEntirezone) != 0) ? string.Empty : param.cZone, (!(param.cFirm != CurrUserObj.FirmNumber)) ? string.Empty : param.cFirm);
 			strError = objLd.gcErrormessage;
 			if (ErrorHelper.HasError(strError))
 			{

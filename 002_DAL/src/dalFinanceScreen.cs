@@ -38,7 +38,7 @@ namespace DAL
             {
                 ldtDigitaldetails = external.Financedigitalclifilter(ObjLDClass, tcClientFilter, tnSortorder, tdStartdate, tdEnddate, tnAngleselection, tcClientnamefilter, tcDigitalprovider, bllBase.getDownloadPath(), new Ldcommon.ldclasslibrary(), tlDigital, tnPrintonlybounced, tnPrintonlyFailures, tdTransactiondate, tnIgnoreeconfirm, tnIncludeinstitution, tnImportedfile, bllBase.getDownloadPathPath(tcImportedfile));
 
-                string retstring = (string)ObjLDClass.gcErrormessage;
+                string retstring = ObjLDClass.gcErrormessage;
                 if (ErrorHelper.HasError(retstring))
                     throw new Exception(retstring);
             }
@@ -79,7 +79,7 @@ namespace DAL
                     objFinanceFilterCriteria.ExchangeName, objFinanceFilterCriteria.IncludeMargin,
                     tnPrintacctwithouttran, objFinanceFilterCriteria.tnIgnoreinactiveclient);
 
-                string lcerrorMessage = (string)ObjLDClass.gcErrormessage;
+                string lcerrorMessage = ObjLDClass.gcErrormessage;
                 if (ErrorHelper.HasError(lcerrorMessage))
                 {
                     throw new Exception(lcerrorMessage);
@@ -122,7 +122,7 @@ namespace DAL
             try
             {
                 dtGetView = objExt.getClientlisttable(tnAngleselection, tnDatasessionid, tcDbfalias, OrderCriteria, tcMainstring, tcSubstring, tcBackend, ObjLDClass);
-                string strErrormsg = (string)ObjLDClass.gcErrormessage;
+                string strErrormsg = ObjLDClass.gcErrormessage;
                 if (ErrorHelper.HasError(strErrormsg))
                 {
                     throw new Exception(strErrormsg);
@@ -169,7 +169,7 @@ namespace DAL
                 ObjLDClass.gcFinancialyear = finyr;
                 _CurrentUser.FinancialYear = finyr;
 
-                strErrormsg = (string)ObjLDClass.gcErrormessage;
+                strErrormsg = ObjLDClass.gcErrormessage;
                 if (!strErrormsg.StartsWith("OK") && ErrorHelper.HasError(strErrormsg))
                 {
                     throw new Exception(strErrormsg);
@@ -192,7 +192,7 @@ namespace DAL
             try
             {
                 dtGetView = objExt.getClientlisttable(50, 0, "", "1=1 /*n4||v*> AND AC.act_name /*n2||v*> 'A'", strFilterCriteria, "", "", ObjLDClass);
-                string strErrormsg = (string)ObjLDClass.gcErrormessage;
+                string strErrormsg = ObjLDClass.gcErrormessage;
                 if (ErrorHelper.HasError(strErrormsg))
                 {
                     throw new Exception(strErrormsg);
@@ -236,7 +236,7 @@ namespace DAL
                 dtGetView = objGetSub.getClientsubInformation(tnAngleselection, tnDatasessionid, tcDbfalias,
                     tcMainstring, tcSubstring, ObjLDClass);
 
-                string strErrormsg = (string)ObjLDClass.gcErrormessage;
+                string strErrormsg = ObjLDClass.gcErrormessage;
                 if (ErrorHelper.HasError(strErrormsg))
                 {
                     throw new Exception(strErrormsg);
@@ -323,7 +323,7 @@ namespace DAL
                     bllBase.ConvetDateSeperator(tdEnddate), tnParticularExchange, tcExchange, tnEconfirmFlag,
                     tnPrintacctwithouttran,tnOnlyactiveclients);
 
-                string strErrormsg = (string)ObjLDClass.gcErrormessage;
+                string strErrormsg = ObjLDClass.gcErrormessage;
                 if (ErrorHelper.HasError(strErrormsg))
                 {
                     throw new Exception(strErrormsg);
@@ -365,7 +365,7 @@ namespace DAL
                     dtGetView = objGetSub.getInspectionledger(ObjLDClass, tdStartDate, tdEndDate, tcClientCode, tcClientcodefilter, tcProductfilter, tnVirtualLedger, tnEPN80, tnIncludemarginacc);
                     ObjLDClass.gcFinancialyear = finyr;
                     _CurrentUser.FinancialYear = finyr;
-                    strErrormsg = (string)ObjLDClass.gcErrormessage;
+                    strErrormsg = ObjLDClass.gcErrormessage;
                     if (ErrorHelper.HasError(strErrormsg))
                     {
                         throw new Exception(strErrormsg);
@@ -397,7 +397,7 @@ namespace DAL
                 }
 
                 dtGetView = objGetSub.getWeeklyledger(ObjLDClass, tdStartDate, tdEndDate, tcClientCode, tcClientcodefilter, "", "", tnVirtualLedger, tnEPN80, tnIncludemarginacc, tnIncludereverseepi, tnImportedfile, bllBase.getDownloadPathPath(tcImportedfile));
-                string strErrormsg = (string)ObjLDClass.gcErrormessage;
+                string strErrormsg = ObjLDClass.gcErrormessage;
                 DataTable clLedger = new DataTable();
                 DataTable clStock = new DataTable();
                 var query = dtGetView.AsEnumerable();
@@ -446,7 +446,7 @@ namespace DAL
                 }
                 ldtDigitaldetails = downloadexternal.Financedigitalclifilter(ObjLDClass, contclicodefilter, 0, tdStartDate, tdEndDate, 1, "", "", "", new Ldcommon.ldclasslibrary(), true, tnPrintonlybounced, tnPrintonlyFailures, tdTransactiondate, tnIgnoreeconfirm, tnIncludeinstitution, tnImportedfile, bllBase.getDownloadPath() + tcImportedfile);
 
-                string retstring = (string)ObjLDClass.gcErrormessage;
+                string retstring = ObjLDClass.gcErrormessage;
                 if (ErrorHelper.HasError(retstring))
                     throw new Exception(retstring);
                 DataTable dtConnectionData = new dalLDClassLibrary(_CurrentUser).LD_DataTable("select connection_name from resapp.firm_connection where firm_number = " + _CurrentUser.FirmNumber + " and username = '" + (_CurrentUser.UserName ?? "").Replace("'", "''") + "'", true);
@@ -512,7 +512,7 @@ namespace DAL
                 if (tcProductfilter == "10007")
                 {
                     dtDigitaldetails = external.Financedigitalclifilter(ObjLDClass, tcClientCode1, 0, tdStartDate, tdEndDate, 1, "", "", "", ObjAldeRia, false, tnPrintonlybounced, tnPrintonlyFailures, tdTransactiondate, tnIgnoreeconfirm, tnIncludeinstitution, tnImportedfile, bllBase.getDownloadPathPath(tcImportedfile));
-                    string retstring = (string)ObjLDClass.gcErrormessage;
+                    string retstring = ObjLDClass.gcErrormessage;
                     if (ErrorHelper.HasError(retstring))
                         throw new Exception("Exception in getting Digital details");
                     string error = DBConnection.Initconnection(_CurrentUser, ObjLDClass, "");
@@ -520,7 +520,7 @@ namespace DAL
                         dtGetView = external.getWeeklyledger(ObjLDClass, tdStartDate, tdEndDate, tcClientCode, "", tcClientCode1, "", tnVirtualLedger, tnEpn80, tnIncludemarginacc, tnIncludereverseepi, tnImportedfile, bllBase.getDownloadPathPath(tcImportedfile));
                     else
                         dtGetView = external.getWeeklyledger(ObjLDClass, tdStartDate, tdEndDate, tcClientCode, tcClientcodefilter, "", "", tnVirtualLedger, tnEpn80, tnIncludemarginacc, tnIncludereverseepi, tnImportedfile, bllBase.getDownloadPathPath(tcImportedfile));
-                    retstring = (string)ObjLDClass.gcErrormessage;
+                    retstring = ObjLDClass.gcErrormessage;
                     if (ErrorHelper.HasError(retstring) && !retstring.Contains("NO DATA FOUND"))
                         throw new Exception(retstring);
                     var query = dtGetView.AsEnumerable();
@@ -543,7 +543,7 @@ namespace DAL
                         dsGetView = external.getWeeklystock(ObjLDClass, tdStartDate, tdEndDate, tcClientCode, "", tcClientCode1, "", "", "", tnImportedfile, tcImportedfile);
                     else
                         dsGetView = external.getWeeklystock(ObjLDClass, tdStartDate, tdEndDate, tcClientCode, tcClientcodefilter, "", "", "", "", tnImportedfile, tcImportedfile);
-                    retstring = (string)ObjLDClass.gcErrormessage;
+                    retstring = ObjLDClass.gcErrormessage;
                     if (ErrorHelper.HasError(retstring) && !retstring.Contains("NO DATA FOUND"))
                         throw new Exception(retstring);
 
@@ -570,7 +570,7 @@ namespace DAL
                             dtDigitaldetails.ReadXml(bllBase.getDownloadPath() + @"\Digitaldetails.xml");
                         else
                             dtDigitaldetails = external.Financedigitalclifilter(ObjLDClass, tcClientCode1, 0, tdStartDate, tdEndDate, 1, "", "", "", ObjAldeRia, false, tnPrintonlybounced, tnPrintonlyFailures, tdTransactiondate, tnIgnoreeconfirm, tnIncludeinstitution, tnImportedfile, bllBase.getDownloadPathPath(tcImportedfile));
-                        string retstring = (string)ObjLDClass.gcErrormessage;
+                        string retstring = ObjLDClass.gcErrormessage;
                         if (ErrorHelper.HasError(retstring) && !retstring.Contains("NO DATA FOUND"))
                             throw new Exception(retstring);
                         if (dtDigitaldetails == null)
@@ -623,8 +623,8 @@ namespace DAL
                     dtDetailShow = objExternal.getCDSLVoucherDetails(tcFinYear, tcVoucherNo, tcClientCode, ObjLDClass, ref tcGridDtl);
                 }
 
-                if (ErrorHelper.HasError((string)ObjLDClass.gcErrormessage))
-                    throw new Exception((string)ObjLDClass.gcErrormessage);
+                if (ErrorHelper.HasError(ObjLDClass.gcErrormessage))
+                    throw new Exception(ObjLDClass.gcErrormessage);
 
 
             }

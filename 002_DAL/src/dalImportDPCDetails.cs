@@ -125,7 +125,7 @@ namespace DAL
                 }
 
                 // The transaction wraps the single procedure call.
-                OracleConnection loConn = (OracleConnection)loLdCommon.gcConn;
+                OracleConnection loConn = loLdCommon.gcConn;
                 lotransact = loConn.BeginTransaction();
                 OracleCommand loCmd = loConn.CreateCommand();
                 loCmd.CommandText = lcStoredProc;

@@ -53,7 +53,7 @@ namespace DAL
                 dalLDClassLibrary objldclass = new dalLDClassLibrary(mCurrentUserObj);
                 // The history entry is written before the query, so it exists even when the query
                 // then fails.
-                objldclass.OptionHistory("INSERT", loglThis, (Int32)cPrgmIdn, "Loaded Client List", "", "", 0);
+                objldclass.OptionHistory("INSERT", loglThis, cPrgmIdn, "Loaded Client List", "", "", 0);
 
                 DataTable ldtbl = new DataTable();
 
@@ -198,7 +198,7 @@ namespace DAL
                 short cPrgmIdn = 859;
 
                 dalLDClassLibrary objldclass = new dalLDClassLibrary(mCurrentUserObj);
-                objldclass.OptionHistory("INSERT", mcLoggedHistory, (Int32)cPrgmIdn, "Loaded Client List", "", "", 0);
+                objldclass.OptionHistory("INSERT", mcLoggedHistory, cPrgmIdn, "Loaded Client List", "", "", 0);
 
                 DataSet ldtbl = new DataSet();
 

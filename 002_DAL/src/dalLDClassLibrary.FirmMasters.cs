@@ -31,8 +31,8 @@ namespace DAL
                 myCommand.CommandText = "INSERT INTO  ACCLOG (UNQINDEX, USERNAME, TSESSION, LOGINDT, IPADRESS, USERDESKTOP, SYNCDT, IPADDRESSDATE) ";
 
                 myCommand.CommandText += " values((SELECT NVL(MAX(UNQINDEX),0)+1 FROM ACCLOG), :USER_NAME ,:TSESSION , SYSDATE, :IPADDRESS ,  'WebLogin' , '' , sysdate)";
-                OracleParameter username_param = myCommand.Parameters.Add("USER_NAME", (object)"<user-name>");
-                OracleParameter tsession_param = myCommand.Parameters.Add("TSESSION", (object)"<session>");
+                OracleParameter username_param = myCommand.Parameters.Add("USER_NAME", "<user-name>");
+                OracleParameter tsession_param = myCommand.Parameters.Add("TSESSION", "<session>");
 
                 int rowsAffected = myCommand.ExecuteNonQuery();
 

@@ -292,7 +292,7 @@ namespace DAL
             OracleTransaction Ortrn = null;
             try
             {
-                if (((System.Data.Common.DbConnection)(loLdcommon.gcConn)).State != ConnectionState.Open)
+                if (loLdcommon.gcConn.State != ConnectionState.Open)
                 {
                     loLdcommon.gcErrormessage = "Connection Establishment failed!.Please login again.";
                     return 0;
@@ -301,7 +301,7 @@ namespace DAL
                 if (Environment.Is64BitOperatingSystem == true && Environment.Is64BitProcess == false)
                 {
                     loLdcommon.gcErrormessage = "This Branch does not support this Transaction.Please log out and in using the NX64BIT entry ";
-                    if (((System.Data.Common.DbConnection)(loLdcommon.gcConn)).State == ConnectionState.Open) { ((System.Data.Common.DbConnection)(loLdcommon.gcConn)).Close(); }
+                    if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
                     return 0;
                 }
 
@@ -331,11 +331,11 @@ namespace DAL
                     if (lnTurnnumber == 0)
                     {
                         loLdcommon.gcErrormessage = "Table Number is not Available";
-                        if (((System.Data.Common.DbConnection)(loLdcommon.gcConn)).State == ConnectionState.Open) { ((System.Data.Common.DbConnection)(loLdcommon.gcConn)).Close(); }
+                        if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
                         return 0;
                     }
-                    ((System.Data.Common.DbCommand)(Orcmd)).CommandText = "update wscript.wtablenumber set lastnumber = lastnumber + 1 where TABLENAME = 'REPORTGENSTATS' ";
-                    ((System.Data.Common.DbCommand)(Orcmd)).ExecuteNonQuery();
+                    Orcmd.CommandText = "update wscript.wtablenumber set lastnumber = lastnumber + 1 where TABLENAME = 'REPORTGENSTATS' ";
+                    Orcmd.ExecuteNonQuery();
                     tbTranothers_table?.Rows.Clear();
                     tbTranothers_table?.Dispose();
                     tbTranothers_table = null;
@@ -362,22 +362,22 @@ namespace DAL
 
                 lcQuery = lcQuery + ")";
 
-                ((System.Data.Common.DbParameterCollection)(Orcmd.Parameters)).Clear();
+                Orcmd.Parameters.Clear();
                 // The report type is padded to 30 characters, for example "MG13" becomes "MG13"
                 // followed by 26 spaces. A null report type throws here and ends in the catch,
                 // returning 0.
                 Orcmd.Parameters.Add("tcReporttype", OracleDbType.Varchar2).Value = tcReporttype.PadRight(30, ' ');
                 // A null user is bound as database NULL rather than failing.
                 Orcmd.Parameters.Add("tcUser", OracleDbType.Varchar2).Value = (object)tcUser ?? DBNull.Value;
-                ((System.Data.Common.DbCommand)(Orcmd)).CommandType = CommandType.Text;
-                ((System.Data.Common.DbCommand)(Orcmd)).CommandText = lcQuery;
+                Orcmd.CommandType = CommandType.Text;
+                Orcmd.CommandText = lcQuery;
                 Orcmd.ArrayBindCount = 0;
                 // Needed because :tcUser occurs twice; binding by position would expect three
                 // parameters.
                 Orcmd.BindByName = true;
-                ((System.Data.Common.DbCommand)(Orcmd)).ExecuteNonQuery();
+                Orcmd.ExecuteNonQuery();
 
-                ((System.Data.Common.DbTransaction)(Ortrn)).Commit();
+                Ortrn.Commit();
 
                 ((System.ComponentModel.Component)(Orcmd))?.Dispose();
                 Orcmd = null;
@@ -394,7 +394,7 @@ namespace DAL
                 int lnLineno = 0;
                 // Rollback runs only once the transaction has begun; failures before that point
                 // have nothing to undo.
-                if (Ortrn != null) { ((System.Data.Common.DbTransaction)(Ortrn)).Rollback(); }
+                if (Ortrn != null) { Ortrn.Rollback(); }
 
                 if (System.Text.RegularExpressions.Regex.IsMatch(Ex.StackTrace, @".cs:line"))
                 {
@@ -409,7 +409,7 @@ namespace DAL
                 loLdcommon.gcErrormessage = "Error in executing Query." + Ex.Message + Environment.NewLine + "Method Name :" + System.Reflection.MethodBase.GetCurrentMethod().Name + "Line Number :" + lnLineno.ToString();
                 loLdcommon.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, Ex.StackTrace, loLdcommon.gcErrormessage, loLdcommon.gcFirmnumber, loLdcommon.gcUserid, "");
 
-                if (((System.Data.Common.DbConnection)(loLdcommon.gcConn)).State == ConnectionState.Open) { ((System.Data.Common.DbConnection)(loLdcommon.gcConn)).Close(); }
+                if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
                 // Every failure path returns 0 and leaves its reason in gcErrormessage; callers
                 // must read that message, since 0 alone does not tell the cases apart.
                 return 0;

@@ -47,7 +47,7 @@ namespace DAL
                 
                 System.Data.DataTable loSegTable = new System.Data.DataTable();
                 System.Data.DataTable ltbl_CurrnetMargin = new System.Data.DataTable();
-                loSegTable = loAldeRia.getSettlementmaster(tnDatasessionid, (short)9, "", "", Convert.ToInt16(0), tdTransactiondate, loLdcommon);
+                loSegTable = loAldeRia.getSettlementmaster(tnDatasessionid, 9, "", "", Convert.ToInt16(0), tdTransactiondate, loLdcommon);
                 if ((loLdcommon.gcErrormessage.Substring(0, 2) != "OK"))
                 {
                     if ((loLdcommon.gcConn.State == System.Data.ConnectionState.Open))
@@ -148,7 +148,7 @@ namespace DAL
                 }
                 
                 loSegTable.Clear();
-                loSegTable = loAldeRia.getSettlementmaster(tnDatasessionid, (short)9, "", "", Convert.ToInt16(0), tdTranlessdate, loLdcommon);
+                loSegTable = loAldeRia.getSettlementmaster(tnDatasessionid, 9, "", "", Convert.ToInt16(0), tdTranlessdate, loLdcommon);
                 if ((loLdcommon.gcErrormessage.Substring(0, 2) != "OK"))
                 {
                     if ((loLdcommon.gcConn.State == System.Data.ConnectionState.Open))

@@ -139,7 +139,7 @@ namespace DAL
                 OracleParameter lcpcexchange;
                 OracleParameter lcpcbooktypecode;
                 OracleParameter lcpnvallan;
-                lcCommad.ArrayBindCount =(int) Convert.ToInt16(tcScripcode.Count());
+                lcCommad.ArrayBindCount = Convert.ToInt16(tcScripcode.Count());
 
 
 
@@ -230,7 +230,7 @@ namespace DAL
                 lcTransaction = mLdCommon.gcConn.BeginTransaction();
                 lcCommad.Transaction = lcTransaction;
                 lcCommad.BindByName = true;
-                lcCommad.ArrayBindCount = (int)Convert.ToInt16(tcScripcode.Count());
+                lcCommad.ArrayBindCount = Convert.ToInt16(tcScripcode.Count());
 
 
                 OracleParameter lcpcHavalaMktRate;
@@ -338,7 +338,7 @@ namespace DAL
                 lcTransaction = mLdCommon.gcConn.BeginTransaction();
                 lcCommad.Transaction = lcTransaction;
                 lcCommad.BindByName = true;
-                lcCommad.ArrayBindCount = (int)Convert.ToInt16(tcScripcode.Count());
+                lcCommad.ArrayBindCount = Convert.ToInt16(tcScripcode.Count());
                 OracleParameter lcpcvolbuyer;
                 OracleParameter lcpcvolsellper;
                 OracleParameter lcpcpurmargin;
@@ -447,7 +447,7 @@ namespace DAL
                 lcTransaction = mLdCommon.gcConn.BeginTransaction();
                 lcCommad.Transaction = lcTransaction;
                 lcCommad.BindByName = true;
-                lcCommad.ArrayBindCount = (int)Convert.ToInt16(tcScripcode.Count());
+                lcCommad.ArrayBindCount = Convert.ToInt16(tcScripcode.Count());
                 OracleParameter lcpcpdmargin;
                 OracleParameter lcpcsdmargin;
                 OracleParameter lcpcscripcode;

@@ -1124,7 +1124,7 @@ namespace DAL
                         // Array binding inserts one row per list entry in a single execute, and
                         // every bound array must have exactly this length. Convert.ToInt16 throws
                         // above 32767 entries, and the method then returns null.
-                        cmd.ArrayBindCount = (Int32)Convert.ToInt16(System.Linq.Enumerable.Count<string>(Global_Isinlist));
+                        cmd.ArrayBindCount = Convert.ToInt16(System.Linq.Enumerable.Count<string>(Global_Isinlist));
                         // The ISIN is bound as a 12-character fixed field and the beneficiary code
                         // as a 12-character one.
                         Oracle.ManagedDataAccess.Client.OracleParameter txtIsin = new Oracle.ManagedDataAccess.Client.OracleParameter(@":sin", Oracle.ManagedDataAccess.Client.OracleDbType.Char, 12, System.Data.ParameterDirection.Input);

@@ -50,9 +50,9 @@ namespace DAL
             var toDs = new DataTable();
 
             var lobjBenholding = new beneficiaryholding.benholding();
-            toDs = lobjBenholding.getPooltransaction(1, (int)param.nEntireexchange, param.cExchangecode,
-                                                               param.cTransactiontype, param.Startdate, param.Enddate, objCurrentDbConnectivity, param.cDepository, (int)param.nIncludedirectpayout, param.cScripfilter, param.cClientfilter,
-                                                               (int)param.nEntirebranch, param.cBranchfilter, (int)param.nEntireregion, param.cRegionfilter, (int)param.nEntirezone, param.cZonefilter);
+            toDs = lobjBenholding.getPooltransaction(1, param.nEntireexchange, param.cExchangecode,
+                                                               param.cTransactiontype, param.Startdate, param.Enddate, objCurrentDbConnectivity, param.cDepository, param.nIncludedirectpayout, param.cScripfilter, param.cClientfilter,
+                                                               param.nEntirebranch, param.cBranchfilter, param.nEntireregion, param.cRegionfilter, param.nEntirezone, param.cZonefilter);
 
             // Pool-transaction failures come back as text on the connectivity object and are
             // turned into an exception here.

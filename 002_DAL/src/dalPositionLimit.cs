@@ -84,9 +84,9 @@ namespace DAL
                 {
                     lstcExchange.Add(lstPosLmt[iRow].cExchange);
                     lstcSymbol.Add(lstPosLmt[iRow].cSymbol);
-                    lnScripLimit.Add((double)lstPosLmt[iRow].nScripLimit);
-                    lnClientLimit.Add((double)lstPosLmt[iRow].nClientLimit);
-                    lnTMmeberLimit.Add((double)lstPosLmt[iRow].nTMmeberLimit);
+                    lnScripLimit.Add(lstPosLmt[iRow].nScripLimit);
+                    lnClientLimit.Add(lstPosLmt[iRow].nClientLimit);
+                    lnTMmeberLimit.Add(lstPosLmt[iRow].nTMmeberLimit);
                     lstcFirmnumber.Add(Convert.ToString(_errorHelper.gcFirmnumber));
                 }
                 oCmd.CommandText = "Update ldpositionlimit Set ";

@@ -51,7 +51,7 @@ namespace DAL
                 // FMCode is appended to the data string, and the "!" argument is passed as a
                 // separator. The result is cast to DataSet, so a different return type throws here
                 // and the exception is rewrapped by the catch below.
-                ds = (DataSet)vSnapshot.ClientSnapShot(vRakshakUserName, vRakshakUserPassword, vRakshakDatstring + FMCode, vTransactionDate, vClientCode, "",
+                ds = vSnapshot.ClientSnapShot(vRakshakUserName, vRakshakUserPassword, vRakshakDatstring + FMCode, vTransactionDate, vClientCode, "",
                     BranchCode, vBranchCode, "!", vIncludespan, vUseFoQuery, -1, false);
                 // These are the call parameters joined with "!", with the password replaced by
                 // asterisks. If the library call throws, this line is never reached.
@@ -127,7 +127,7 @@ namespace DAL
                 }
 
                 ClsClientSnapShot vSnapshot = new ClsClientSnapShot();
-                ds = (DataSet)vSnapshot.ClientSnapShot(vRakshakUserName, vRakshakUserPassword, vRakshakDatstring + FMCode, vTransactionDate, vClientCode, "",
+                ds = vSnapshot.ClientSnapShot(vRakshakUserName, vRakshakUserPassword, vRakshakDatstring + FMCode, vTransactionDate, vClientCode, "",
                     BranchCode, vBranchCode, "!", vIncludespan, vUseFoQuery, -1, false);
                 string vsusername = vRakshakUserName + "!" + "****" + "!" + vRakshakDatstring + "!" + FMCode + "!" + vTransactionDate.ToString("dd-MMM-yyyy") + "!" + vClientCode + "!" +
 BranchCode + "!" + vBranchCode + "!" + vIncludespan.ToString() + "!" + vUseFoQuery.ToString() + "!-1!Error:" + vSnapshot.ClientSnapShotErrorMessage;

@@ -100,7 +100,7 @@ namespace DAL
                 dalLDClassLibrary objdal = new dalLDClassLibrary(CurrUserObj);
                 // The audit entry is written before the query runs, so the view is logged even if
                 // the query then fails.
-                objdal.OptionHistory("20", tcstatus, (int)necessary, "", "", "", 0, true, 1);
+                objdal.OptionHistory("20", tcstatus, necessary, "", "", "", 0, true, 1);
                 objDataset = adminDB.ExecuteDataSet(cmd);
 
             }
@@ -156,7 +156,7 @@ namespace DAL
                 string tcstatus = "View ClientFilescan Stored Procedure " + "PRC_UPDATECOROPRATESCANFILE";
                 short necessary = 2567;
                 dalLDClassLibrary objdal = new dalLDClassLibrary(CurrUserObj);
-                objdal.OptionHistory("20", tcstatus, (int)necessary, "", "", "", 0, true, 1);
+                objdal.OptionHistory("20", tcstatus, necessary, "", "", "", 0, true, 1);
                 cmd = adminDB.GetStoredProcCommand("PRC_UPDATECOROPRATESCANFILE");
                 adminDB.AddInParameter(cmd, "IN_USERACTION", DbType.String, UserAction);
                 adminDB.AddInParameter(cmd, "IN_OWNCODE", DbType.String, objGetClientListCrietria.OOWNCODE);

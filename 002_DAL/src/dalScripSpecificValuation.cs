@@ -52,7 +52,7 @@ namespace DAL
             DataTable dtscrip = new DataTable();
             try
             {
-                dtscrip = objscripvaluation.Clispecificvaluation(param.ClientCode, ldclassLibrary, (int)param.AngleSelcn);
+                dtscrip = objscripvaluation.Clispecificvaluation(param.ClientCode, ldclassLibrary, param.AngleSelcn);
                 // Errors come back through ldclassLibrary.gcErrormessage rather than as
                 // exceptions, so it must be read right after the call and before the connection is
                 // killed.

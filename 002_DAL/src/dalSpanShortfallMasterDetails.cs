@@ -126,7 +126,7 @@ namespace DAL
                 int lnmenu_id = 15;
                 string action = (Convert.ToString(_List.cChargeCode) + '|' + (tcUseraction.Substring(0, 1) == "A" ? "A" : (tcUseraction.Substring(0, 1) == "T" ? "T" : "E")));
 
-                new dalLDClassLibrary(CurrUserObj).OptionHistory("TMTSPANSHORTFALLMASTER", action, (int)lnmenu_id, "F9", "", "", 0, true, 1);
+                new dalLDClassLibrary(CurrUserObj).OptionHistory("TMTSPANSHORTFALLMASTER", action, lnmenu_id, "F9", "", "", 0, true, 1);
 
                 if (tcUseraction.Substring(0, 1) == "A" || tcUseraction.Substring(0, 1) == "T")
                 {

@@ -87,7 +87,7 @@ namespace DAL
                 DBHelper.AddCursor(ref cmd, "cv_TerminalBrokerage");
                 DBHelper.AddCursor(ref cmd, "cv_TerminalBrokerage");
 
-                ldsTerminalBrokerage = DB.ExecuteDataSet((DbCommand)cmd);
+                ldsTerminalBrokerage = DB.ExecuteDataSet(cmd);
 
                 if (ldsTerminalBrokerage.Tables[0].Rows.Count > 0)
                 {
@@ -98,7 +98,7 @@ namespace DAL
                     mySql += "and software ='" + ldsTerminalBrokerage.Tables[0].Rows[0][3] + "'";
                     mySql += "and rownum=1";
 
-                    ldtSetValuation = (DataTable)new dalLDClassLibrary(CurrUserObj).LD_DataTable(mySql, true);
+                    ldtSetValuation = new dalLDClassLibrary(CurrUserObj).LD_DataTable(mySql, true);
 
                     ldsTerminalBrokerage.Tables.Add(ldtSetValuation);
                 }

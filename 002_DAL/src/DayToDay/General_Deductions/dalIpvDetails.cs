@@ -136,7 +136,7 @@ namespace DAL.DayToDay.General_Deductions
 
                 // The cast requires gcConn to be a DbConnection. A closed connection is set up
                 // again before the update so the call does not run on it closed.
-                if (((System.Data.Common.DbConnection)oLDClass.gcConn).State == ConnectionState.Closed)
+                if (oLDClass.gcConn.State == ConnectionState.Closed)
                 {
                     DBConnection.Initconnection(CurrUserObj, oLDClass, "");
                 }

@@ -291,9 +291,9 @@ namespace Ageing
                 }
                 if (oSw != null) oSw.Close();
                 if (oSw1 != null) oSw1.Close();
-                loLdcommon.setUserImportFilesstat(tdFinancedate, "sebiblocknewpurchase_oldAgeing - Prospectcash file", lcSetivnumberfilepath, "", "", 0, (Int64)lnFilecount, (Int64)lnFilecounter, new FileInfo(lcSetivnumberfilepath).Length, File.GetLastWriteTime(lcSetivnumberfilepath));
+                loLdcommon.setUserImportFilesstat(tdFinancedate, "sebiblocknewpurchase_oldAgeing - Prospectcash file", lcSetivnumberfilepath, "", "", 0, lnFilecount, lnFilecounter, new FileInfo(lcSetivnumberfilepath).Length, File.GetLastWriteTime(lcSetivnumberfilepath));
                 loLdcommon.setUserImportFilesstat(tdFinancedate, "sebiblocknewpurchase_oldAgeing - Prospectder file",
-                    lcSetprostkvtnumberfilepath, "", "", 0, (Int64)lnFilecount, (Int64)lnFilecounter1, new FileInfo(lcSetprostkvtnumberfilepath).Length,
+                    lcSetprostkvtnumberfilepath, "", "", 0, lnFilecount, lnFilecounter1, new FileInfo(lcSetprostkvtnumberfilepath).Length,
                     File.GetLastWriteTime(lcSetprostkvtnumberfilepath));
 
                 loLdcommon.gcErrormessage = "smscddcproj_VB_808-Success";

@@ -176,7 +176,7 @@ namespace Auditreports {
                                 + ((loldclasslibrary.gnCloudcomputing == 0 ? "ATM" : "") + ("\' AND LOG_ENTRY_FINANCIALYEAR = \'" 
                                 + (loldclasslibrary.gnCloudcomputing == 1 ? " TRUNC(LOG_ENTRY_DATE) Group by LOG_ENTRY_SYSTEMMENU order by JUNIORMENUHEADER asc" : "" + (loldclasslibrary.gcFinancialyear + "\' GROUP BY LOG_ENTRY_SYSTEMMENU order by JUNIORMENUHEADER asc"))))))));
                 loldclasslibrary.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(lcSqlStatement, loldclasslibrary.gcConn);
-                int ColumnsReturned = ((int)(loldclasslibrary.moDataadapter.Fill(loFiring)));
+                int ColumnsReturned = loldclasslibrary.moDataadapter.Fill(loFiring);
                 loVoucher = new System.Data.DataTable();
                 lcSqlStatement = "select LOG_ENTRY_SYSTEMMENU as MENUNUMBER, ";
                 lcSqlStatement = (lcSqlStatement + " SUM(CASE WHEN LOG_ENTRY_OPERATION = 5 THEN 1 ELSE 0 END ) as C1, SUM(CASE WHEN LOG_ENTRY_OPERATION = 6 THEN 1 ELSE 0 END ) AS M1, ");
@@ -194,7 +194,7 @@ namespace Auditreports {
                                 + ((loldclasslibrary.gnCloudcomputing == 0 ? "ATM" : "") + ("\' AND LOG_ENTRY_FINANCIALYEAR = \'" 
                                 + (loldclasslibrary.gnCloudcomputing == 1 ? " TRUNC(LOG_ENTRY_DATE) Group by LOG_ENTRY_JUNIORMENUHEADER , LOG_ENTRY_JUNIORMENUGROUP order by MENUNUMBER asc" : "" + (loldclasslibrary.gcFinancialyear + "\' GROUP BY LOG_ENTRY_JUNIORMENUHEADER , LOG_ENTRY_JUNIORMENUGROUP order by MENUNUMBER asc"))))))));
                 loldclasslibrary.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(lcSqlStatement, loldclasslibrary.gcConn);
-                int ColumnsReturned1 = ((int)(loldclasslibrary.moDataadapter.Fill(loAllvoucher)));
+                int ColumnsReturned1 = loldclasslibrary.moDataadapter.Fill(loAllvoucher);
                 loServicevoucher = new System.Data.DataTable();
                 lcSqlStatement = "select LOG_ENTRY_SYSTEMOPERATION as SYSTEMOPERATION, LOG_ENTRY_OPERATION AS OPERATION, ";
                 lcSqlStatement = (lcSqlStatement + " SUM(CASE WHEN LOG_ENTRY_OPERATION = 5 THEN 1 ELSE 0 END ) as C1, SUM(CASE WHEN LOG_ENTRY_OPERATION = 6 THEN 1 ELSE 0 END ) AS M1, ");

@@ -268,7 +268,7 @@ namespace CorporateBenefits
                         // POSTFLAG must convert to a short. A missing or non-numeric value throws,
                         // which rolls back all work done so far in the transaction.
                         short lnPosted = Convert.ToInt16(loDttemp.Rows[lnRow]["POSTFLAG"]);
-                        if (lnPosted.Equals((short)0))
+                        if (lnPosted.Equals(0))
                         {
                             ldttemp1 = new DataTable();
                             // One sequence value is fetched per unposted row and becomes that
@@ -318,7 +318,7 @@ namespace CorporateBenefits
                         // later applied with the POA book type, the POA exchange and book, and
                         // lnFirmNum in place of the clearing settlement values.
                         short lnPosted = Convert.ToInt16(loDttemp.Rows[lnRow]["POSTFLAG"]);
-                        if (lnPosted.Equals((short)0))
+                        if (lnPosted.Equals(0))
                         {
                             ldttemp1 = new DataTable();
                             lcsql = "SELECT NUSERID.NEXTVAL FROM dual";

@@ -171,7 +171,7 @@ namespace DematInsertion
                 lcQuery += " trn_settrecdtl.setd_status =1 And trn_settrecdtl.setd_slipnodipp Is Not Null And upper(trn_settrecdtl.setd_slipnodipp) != 'NON DEMAT' ";
                 lcQuery += " order by trn_settrecdtl.setd_seqno";
 
-                loLdcommon.moDataadapter = new OracleDataAdapter(lcQuery, (OracleConnection)loLdcommon.gcConn);
+                loLdcommon.moDataadapter = new OracleDataAdapter(lcQuery, loLdcommon.gcConn);
                 loLdcommon.moDataadapter.Fill(loSettlementReceiptDetail);
                 loSettlementReceiptDetail.Columns.Add("sled_sharetype");
                 loSettlementReceiptDetail.Columns.Add("sl_company");
@@ -202,7 +202,7 @@ namespace DematInsertion
                 lcQuery += "sled_slipseqno =  sled_scripseqno ";
                 lcQuery += "and sl_boidtype = 'D' and 1 = 2 order by sled_seqnmbr";
 
-                loLdcommon.moDataadapter = new OracleDataAdapter(lcQuery, (OracleConnection)loLdcommon.gcConn);
+                loLdcommon.moDataadapter = new OracleDataAdapter(lcQuery, loLdcommon.gcConn);
                 loLdcommon.moDataadapter.Fill(loSlipdetails);
                 foreach (string lcColumn in new string[] { "setd_dpid", "setd_settno", "setd_scripname", "setd_boom", "setd_exhcange", "setd_boseries", "setd_closeoutloss", "setd_closeoutprofit", "setd_seriesdays", "sl_company" })
                 {

@@ -175,7 +175,7 @@ namespace Inspection
                 // binds by position and would need one parameter per occurrence, in order.
                 loDataadapter.SelectCommand.BindByName = true;
                 loDataadapter.SelectCommand.Parameters.Add("FIRMNO", loLdcommon.gcFirmnumber);
-                loDataadapter.SelectCommand.Parameters.Add("YEARNO", (object)loLdcommon.gnFinancialyear);
+                loDataadapter.SelectCommand.Parameters.Add("YEARNO", loLdcommon.gnFinancialyear);
                 // The adapter is kept on loLdcommon, so after this call the shared object refers
                 // to this query and its parameters.
                 loLdcommon.moDataadapter = loDataadapter;

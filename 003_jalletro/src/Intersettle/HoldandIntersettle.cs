@@ -349,7 +349,7 @@ namespace Intersettle {
                 // The adapter is stored on loLdcommon, so it stays reachable there after this call
                 // returns.
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcSql,loLdcommon.gcConn);
-                OracleCommand loCommand = ((OracleDataAdapter)loLdcommon.moDataadapter).SelectCommand;
+                OracleCommand loCommand = loLdcommon.moDataadapter.SelectCommand;
                 // Parameters are matched by name, not position. The branch and filter parameters
                 // are added before ":pfirm" but appear after it in the SQL text.
                 loCommand.BindByName = true;

@@ -33,7 +33,7 @@ namespace Ldcommon
 						object loValue = taParameters[lnParameter + 1];
 						OracleParameter loParameter = loCommand.CreateParameter();
 						loParameter.ParameterName = lcName;
-						loParameter.Value = loValue is bool ? (object)((bool)loValue ? 1 : 0) : (loValue ?? DBNull.Value);
+						loParameter.Value = loValue is bool ? (bool)loValue ? 1 : 0 : (loValue ?? DBNull.Value);
 						if (Array.IndexOf(taOutputs, lcName) >= 0)
 						{
 							loParameter.Direction = ParameterDirection.InputOutput;

@@ -599,7 +599,7 @@ namespace Shortage
                     lcCmd.CommandText = "update slipbook ";
                     lcCmd.CommandText += " set slipcontrol = :1 ";
                     lcCmd.CommandText += "where firmno = :2 and operation = :3 and slipbookid = :4 and exccode = :5 and booktype = :6";
-                    lcCmd.Parameters.Add("1", (object)Convert.ToInt32(loSlipbook.Rows[0]["Slipcontrol"]));
+                    lcCmd.Parameters.Add("1", Convert.ToInt32(loSlipbook.Rows[0]["Slipcontrol"]));
                     lcCmd.Parameters.Add(":2", loLdcommon.gcFirmnumber);
                     lcCmd.Parameters.Add(":3", loSlipbook.Rows[0]["Operation"]);
                     lcCmd.Parameters.Add(":4", loSlipbook.Rows[0]["Slipbookid"]);
@@ -680,7 +680,7 @@ namespace Shortage
                                 lcCmd.CommandText += " set slipcontrol = :1 ";
                                 lcCmd.CommandText += "where firmno = :2 and operation = :3 and slipbookid = :4 and exccode = :5 and booktype = :6";
                                 lcCmd.Parameters.Clear();
-                                lcCmd.Parameters.Add("1", (object)Convert.ToInt32(loSlipbook.Rows[0]["Slipcontrol"]));
+                                lcCmd.Parameters.Add("1", Convert.ToInt32(loSlipbook.Rows[0]["Slipcontrol"]));
                                 lcCmd.Parameters.Add(":2", loLdcommon.gcFirmnumber);
                                 lcCmd.Parameters.Add(":3", loSlipbook.Rows[0]["Operation"]);
                                 lcCmd.Parameters.Add(":4", loSlipbook.Rows[0]["Slipbookid"]);
@@ -778,7 +778,7 @@ namespace Shortage
 
                 for (ln_permtkncnt = 0; ln_permtkncnt <= loDataconfig.Rows.Count - 1; ln_permtkncnt++)
                 {
-                    lnSerialno.Add((long)Convert.ToInt32(loDataconfig.Rows[ln_permtkncnt]["serialno"]));
+                    lnSerialno.Add(Convert.ToInt32(loDataconfig.Rows[ln_permtkncnt]["serialno"]));
                 }
 
                 DateTime ldMaxdate = new DateTime(2999, 12, 31);

@@ -102,7 +102,7 @@ namespace Veldevio
                 lcSql = lcSql + " from dual";
                 lcSql = lcSql + " where 1 = 2";
                 #endregion
-                loldclasslibrary.moDataadapter = new OracleDataAdapter(lcSql, (OracleConnection)loldclasslibrary.gcConn);
+                loldclasslibrary.moDataadapter = new OracleDataAdapter(lcSql, loldclasslibrary.gcConn);
                 var lnRows = loldclasslibrary.moDataadapter.Fill(tblFilename);
                 // Stays null when no firm filter is given. In that case the single :firmno
                 // parameter is used instead of the in-list.
@@ -692,7 +692,7 @@ namespace Veldevio
                     lcSql = lcSql + " ORDER by dealercode";
                 }
 
-                OracleCommand loCommand = new OracleCommand(lcSql, (OracleConnection)loldclasslibrary.gcConn);
+                OracleCommand loCommand = new OracleCommand(lcSql, loldclasslibrary.gcConn);
                 // Parameters are matched by name rather than by position. Each named parameter may
                 // therefore appear several times in the SQL but be added only once.
                 loCommand.BindByName = true;

@@ -92,106 +92,106 @@ namespace beneficiarytoclient {
                 loSettlement = loAldeRia.getSettlementmaster(tnDatasessionid, lnRetvalue, tcExchangecode, tcBooktypecode, tnSettlement, System.DateTime.Now, loLdcommon);
                 if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK") {
                     if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
-                    return (DataSet)null;
+                    return null;
                 }
 
                 if ((loSettlement.Rows.Count == 0)) {
                     loLdcommon.gcErrormessage = "Entered exchange / booktype / settlement code not found in settlement master!!!";
                     if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
-                    return (DataSet)null;
+                    return null;
                 }
                 if ((tdEffectivedate > tdFinupto)) {
                     loLdcommon.gcErrormessage = "Query from date cannot be greater than financial period date!!!";
                     if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
-                    return (DataSet)null;
+                    return null;
                 }
 
                 if ((tdTransferdate.Date < Convert.ToDateTime(loSettlement.Rows[0]["begindate"])
                     || tdTransferdate.Date > Convert.ToDateTime(loSettlement.Rows[0]["enddate"]))) {
                     loLdcommon.gcErrormessage = "Transfer date not in the exchange settlement period!!!";
                     if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
-                    return (DataSet)null;
+                    return null;
                 }
 
                 if (tdPayoutdate < tdTodaydate.AddDays(-3)) {
                     loLdcommon.gcErrormessage = "Payout date cannot be lesser than today date!!!";
                     if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
-                    return (DataSet)null;
+                    return null;
                 }
 
                 loSetuppara = loLdcommon.getsetupparameters(tnDatasessionid, 1);
                 if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK") {
                     if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
-                    return (DataSet)null;
+                    return null;
                 }
                 if ((tdFinupto.Date < Convert.ToDateTime(loSetuppara.Rows[0]["begindate"]) || tdFinupto.Date > Convert.ToDateTime(loSetuppara.Rows[0]["enddate"]))) {
                     loLdcommon.gcErrormessage = "Query from date not in the financial period date!!!";
                     if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
-                    return (DataSet)null;
+                    return null;
                 }
                 if ((tdHoldingupto.Date < Convert.ToDateTime(loSetuppara.Rows[0]["begindate"]) || tdHoldingupto.Date > Convert.ToDateTime(loSetuppara.Rows[0]["enddate"]))) {
                     loLdcommon.gcErrormessage = "Query from date not in the financial period date!!!";
                     if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
-                    return (DataSet)null;
+                    return null;
                 }
                 if ((tdExecutiondate.Date < Convert.ToDateTime(loSetuppara.Rows[0]["begindate"]) || tdExecutiondate.Date > Convert.ToDateTime(loSetuppara.Rows[0]["enddate"]))) {
                     loLdcommon.gcErrormessage = "Execustion date not in the financial period date!!!";
                     if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
-                    return (DataSet)null;
+                    return null;
                 }
                 if ((tdPayoutdate < Convert.ToDateTime(loSetuppara.Rows[0]["begindate"]) || tdPayoutdate > Convert.ToDateTime(loSetuppara.Rows[0]["enddate"]))) {
                     loLdcommon.gcErrormessage = "Payout date not in the financial date!!!";
                     if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
-                    return (DataSet)null;
+                    return null;
                 }
 
                 if (tnIgnoreamount < 0) {
                     loLdcommon.gcErrormessage = "Ignore amount cannot be negative!!!";
                     if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
-                    return (DataSet)null;
+                    return null;
                 }
                 if (tnHaircut < 0) {
                     loLdcommon.gcErrormessage = "Haircut cannot be negative!!!";
                     if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
-                    return (DataSet)null;
+                    return null;
                 }
 
 
                 lnRetvalue = loLdcommon.checklockstatus("80", tcExchangecode, tcBooktypecode, tnSettlement, "15", DateAndTime.Now, false);
                 if (lnRetvalue == 0) {
                     if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
-                    return (DataSet)null;
+                    return null;
                 }
 
 
                 if ((tcBendetails == string.Empty) || (tcDematdetails == string.Empty) || (tcBencolldetails == string.Empty)) {
                     loLdcommon.gcErrormessage = "Check the selection window data streams!!!";
                     if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
-                    return (DataSet)null;
+                    return null;
                 }
 
 
                 loDpmaster = loLdmasters.getdpmaster(1, tnDatasessionid, "dpid", "dpmaster.dpid = '" + (tcDpid ?? string.Empty).Replace("'", "''") + "'", "", tcBackend, loLdcommon);
                 if (loLdcommon.gcErrormessage.Substring(0, 2) != "00") {
                     if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
-                    return (DataSet)null;
+                    return null;
                 }
                 if (loDpmaster.Rows.Count == 0) {
                     loLdcommon.gcErrormessage = "Given dpid " + tcDpid + " not found in Dp code master!!!";
                     if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
-                    return (DataSet)null;
+                    return null;
                 }
 
 
                 loBenmaster = loAldeRia.getBenmaster(1, tnDatasessionid, "firmnumber,bencoll.settlementtype,bencoll.settlementno,dpgeneral.transpaytype", tcBendetails, "", tcBackend, loLdcommon);
                 if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK") {
                     if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
-                    return (DataSet)null;
+                    return null;
                 }
                 if (loBenmaster.Rows.Count == 0) {
                     loLdcommon.gcErrormessage = "No benficiaries matching the selected accounts!!!";
                     if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
-                    return (DataSet)null;
+                    return null;
                 }
 
 
@@ -846,7 +846,7 @@ namespace beneficiarytoclient {
                 if (loDT.Rows.Count == 0) {
                     if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
                     loLdcommon.gcErrormessage = "No records found !";
-                    return (DataSet)null;
+                    return null;
                 }
 
                 // calculate marginformula
@@ -949,7 +949,7 @@ namespace beneficiarytoclient {
                 loLdcommon.gcErrormessage = "Error = " + loe.Message + (Environment.NewLine) + "Method = " + System.Reflection.MethodBase.GetCurrentMethod().Name + " at Line Number = " + lnLinenumber;
                 loLdcommon.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, loe.StackTrace, loLdcommon.gcErrormessage, loLdcommon.gcFirmnumber, loLdcommon.gcUserid, lcCmdtext);
                 if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
-                return (DataSet)null;
+                return null;
             }
         }
     }

@@ -88,9 +88,9 @@ namespace bentopooltransfer
                 // counts as success.
                 if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                 {
-                    if ((loLdcommon.gcConn as OracleConnection).State == ConnectionState.Open)
+                    if (loLdcommon.gcConn.State == ConnectionState.Open)
                     {
-                        (loLdcommon.gcConn as OracleConnection).Close();   // Close the connection
+                        loLdcommon.gcConn.Close();   // Close the connection
                     }
                     return null;
                 }
@@ -100,9 +100,9 @@ namespace bentopooltransfer
                 if (dtslipbook.Rows.Count == 0)
                 {
                     loLdcommon.gcErrormessage = "Nsdlprocessing_ConfigError";
-                    if ((loLdcommon.gcConn as OracleConnection).State == ConnectionState.Open)
+                    if (loLdcommon.gcConn.State == ConnectionState.Open)
                     {
-                        (loLdcommon.gcConn as OracleConnection).Close();   // Close the connection
+                        loLdcommon.gcConn.Close();   // Close the connection
                     }
                     return null;
                 }
@@ -579,9 +579,9 @@ namespace bentopooltransfer
                     if (lrOfferrow == null)
                     {
                         loLdcommon.gcErrormessage = "Nsdlexport_Missingslipbook";
-                        if ((loLdcommon.gcConn as OracleConnection).State == ConnectionState.Open)
+                        if (loLdcommon.gcConn.State == ConnectionState.Open)
                         {
-                            (loLdcommon.gcConn as OracleConnection).Close();   // Close the connection
+                            loLdcommon.gcConn.Close();   // Close the connection
                         }
                         return null;
                     }
@@ -787,9 +787,9 @@ namespace bentopooltransfer
                             if (lrOfferrow == null)
                             {
                                 loLdcommon.gcErrormessage = "Nsdlexport_Missingslipbook";
-                                if ((loLdcommon.gcConn as OracleConnection).State == ConnectionState.Open)
+                                if (loLdcommon.gcConn.State == ConnectionState.Open)
                                 {
-                                    (loLdcommon.gcConn as OracleConnection).Close();   // Close the connection
+                                    loLdcommon.gcConn.Close();   // Close the connection
                                 }
                                 return null;
                             }
@@ -922,9 +922,9 @@ namespace bentopooltransfer
                     if (lrOfferrow == null)
                     {
                         loLdcommon.gcErrormessage = "Nsdlexport_Missingslipbook";
-                        if ((loLdcommon.gcConn as OracleConnection).State == ConnectionState.Open)
+                        if (loLdcommon.gcConn.State == ConnectionState.Open)
                         {
-                            (loLdcommon.gcConn as OracleConnection).Close();   // Close the connection
+                            loLdcommon.gcConn.Close();   // Close the connection
                         }
                         return null;
                     }
@@ -1077,9 +1077,9 @@ namespace bentopooltransfer
                             if (lrOfferrow == null)
                             {
                                 loLdcommon.gcErrormessage = "Nsdlexport_Missingslipbook";
-                                if ((loLdcommon.gcConn as OracleConnection).State == ConnectionState.Open)
+                                if (loLdcommon.gcConn.State == ConnectionState.Open)
                                 {
-                                    (loLdcommon.gcConn as OracleConnection).Close();   // Close the connection
+                                    loLdcommon.gcConn.Close();   // Close the connection
                                 }
                                 return null;
                             }
@@ -1266,9 +1266,9 @@ namespace bentopooltransfer
                     loStreamwriter.Close();
                 }
 
-                if ((loLdcommon.gcConn as OracleConnection).State == ConnectionState.Open)
+                if (loLdcommon.gcConn.State == ConnectionState.Open)
                 {
-                    (loLdcommon.gcConn as OracleConnection).Close();   // Close the connection
+                    loLdcommon.gcConn.Close();   // Close the connection
                 }
 
                 return null;

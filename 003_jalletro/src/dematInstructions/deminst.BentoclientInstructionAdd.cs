@@ -195,7 +195,7 @@ namespace dematInstructions
 
                 // Setup row 0 must carry the clientstartdate and clientenddate columns used for
                 // the date check.
-                loDatasetup = (DataTable)loLdcommon.getsetupparameters(1, 1);
+                loDatasetup = loLdcommon.getsetupparameters(1, 1);
 
                 // The outcome of getsetupparameters is reported only through the first two
                 // characters of gcErrormessage.

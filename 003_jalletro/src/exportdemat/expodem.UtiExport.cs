@@ -190,7 +190,7 @@ namespace exportdemat
                 // The names given here do not match the :placeholders in the text. BindByName is
                 // not set, so ODP.NET binds these by position, and their order must follow the
                 // placeholders in the statement.
-                loDataCommand.Parameters.Add("Ser0001", (object)Convert.ToInt32(loSmst.Rows[0]["serialno"]));
+                loDataCommand.Parameters.Add("Ser0001", Convert.ToInt32(loSmst.Rows[0]["serialno"]));
                 loDataCommand.Parameters.Add("Fir0004", loLdcommon.gcFirmnumber);
                 loDataCommand.Parameters.Add("Exc0001", loSmst.Rows[0]["exchangecode"]);
                 loDataCommand.Parameters.Add("Fin0001", loSmst.Rows[0]["finyear"]);
@@ -241,7 +241,7 @@ namespace exportdemat
                 loSelectCommand.Parameters.Add("firmnumber", loLdcommon.gcFirmnumber);
                 loSelectCommand.Parameters.Add("exchangecode", tcExchangecode);
                 loSelectCommand.Parameters.Add("booktypecode", tcBooktypecode);
-                loSelectCommand.Parameters.Add("vallan", (object)tnVallan);
+                loSelectCommand.Parameters.Add("vallan", tnVallan);
                 loSelectCommand.Parameters.Add("executiondate", tdExecutiondate.Date);
                 loSelectCommand.Parameters.Add("processedflag", lcProcessedflag);
                 loSelectCommand.Parameters.Add("depository", tcDepository);
@@ -471,7 +471,7 @@ namespace exportdemat
                     loDataCommand.CommandText = "update slipbook set serialno = :serialno";
                     loDataCommand.CommandText = loDataCommand.CommandText + " where firmnumber = :firmnumber and exchangecode = :exchangecode";
                     loDataCommand.CommandText = loDataCommand.CommandText + " and finyear = :finyear and booktypecode = :booktypecode and bookcode = :bookcode";
-                    loDataCommand.Parameters.Add("Ser0001", (object)Convert.ToInt32(loSmst.Rows[0]["serialno"]));
+                    loDataCommand.Parameters.Add("Ser0001", Convert.ToInt32(loSmst.Rows[0]["serialno"]));
                     loDataCommand.Parameters.Add("Fir0004", loLdcommon.gcFirmnumber);
                     loDataCommand.Parameters.Add("Exc0001", loSmst.Rows[0]["exchangecode"]);
                     loDataCommand.Parameters.Add("Fin0001", loSmst.Rows[0]["finyear"]);
@@ -645,7 +645,7 @@ namespace exportdemat
                 loDataCommand.CommandText = "update slipbook set serialno = :serialno";
                 loDataCommand.CommandText = loDataCommand.CommandText + " where firmnumber = :firmnumber and exchangecode = :exchangecode";
                 loDataCommand.CommandText = loDataCommand.CommandText + " and finyear = :finyear and booktypecode = :booktypecode and bookcode = :bookcode";
-                loDataCommand.Parameters.Add("Ser0001", (object)Convert.ToInt32(loSmst.Rows[0]["serialno"]));
+                loDataCommand.Parameters.Add("Ser0001", Convert.ToInt32(loSmst.Rows[0]["serialno"]));
                 loDataCommand.Parameters.Add("Fir0004", loLdcommon.gcFirmnumber);
                 loDataCommand.Parameters.Add("Exc0001", loSmst.Rows[0]["exchangecode"]);
                 loDataCommand.Parameters.Add("Fin0001", loSmst.Rows[0]["finyear"]);
@@ -671,7 +671,7 @@ namespace exportdemat
                 loSelectCommand.Parameters.Add("firmnumber", loLdcommon.gcFirmnumber);
                 loSelectCommand.Parameters.Add("exchangecode", tcExchangecode);
                 loSelectCommand.Parameters.Add("booktypecode", tcBooktypecode);
-                loSelectCommand.Parameters.Add("vallan", (object)tnVallan);
+                loSelectCommand.Parameters.Add("vallan", tnVallan);
                 loSelectCommand.Parameters.Add("executiondate", tdExecutiondate.Date);
                 loSelectCommand.Parameters.Add("processedflag", lcProcessedflag);
                 loSelectCommand.Parameters.Add("depository", tcDepository);
@@ -741,7 +741,7 @@ namespace exportdemat
                 loDataCommand.CommandText = "update slipbook set serialno = :serialno";
                 loDataCommand.CommandText = loDataCommand.CommandText + " where firmnumber = :firmnumber and exchangecode = :exchangecode";
                 loDataCommand.CommandText = loDataCommand.CommandText + " and finyear = :finyear and booktypecode = :booktypecode and bookcode = :bookcode";
-                loDataCommand.Parameters.Add("Ser0001", (object)Convert.ToInt32(loSmst.Rows[0]["serialno"]));
+                loDataCommand.Parameters.Add("Ser0001", Convert.ToInt32(loSmst.Rows[0]["serialno"]));
                 loDataCommand.Parameters.Add("Fir0004", loLdcommon.gcFirmnumber);
                 loDataCommand.Parameters.Add("Exc0001", loSmst.Rows[0]["exchangecode"]);
                 loDataCommand.Parameters.Add("Fin0001", loSmst.Rows[0]["finyear"]);

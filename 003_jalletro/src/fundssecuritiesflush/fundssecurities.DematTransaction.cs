@@ -190,7 +190,7 @@ namespace fundssecuritiesflush
                 // :tcFirmnumber.
                 loDataadapter.SelectCommand.Parameters.Add(new OracleParameter("tcFirmnumber", (object)loldclasslibrary.gcFirmnumber ?? DBNull.Value));
                 loldclasslibrary.moDataadapter = loDataadapter;
-                ((System.Data.Common.DbDataAdapter)loldclasslibrary.moDataadapter).Fill(lodata);
+                loldclasslibrary.moDataadapter.Fill(lodata);
                 // An empty result is an error only when unsettled rows were requested. With
                 // tnConsiderallsettle set, an empty table is returned instead of null.
                 if (lodata.Rows.Count == 0 && tnConsiderallsettle==0)

@@ -49,7 +49,7 @@ namespace fundssecuritiesflush
                             // Quotes each entry and stops at the first blank entry after the
                             // current one. For example, {"B1","B2","",""} becomes "('B1','B2')".
                             // The first entry is always added, even if it is blank.
-                            for (i = 0; i <= (int)(loLdcommon.gaSubbranchho.Length - 1); i++)
+                            for (i = 0; i <= loLdcommon.gaSubbranchho.Length - 1; i++)
                             {
                                 lcStrBranchCodeH += "'" + loLdcommon.gaSubbranchho[i] + "'";
                                 if (i + 1 <= loLdcommon.gaSubbranchho.Length - 1)
@@ -78,7 +78,7 @@ namespace fundssecuritiesflush
                                 lcStrSubBranchCode += "(";
                                 // The same stop-at-first-blank rule applies here as for the
                                 // head-office list.
-                                for (i = 0; i <= (int)(loLdcommon.gaSubbranchcode.Length - 1); i++)
+                                for (i = 0; i <= loLdcommon.gaSubbranchcode.Length - 1; i++)
                                 {
                                     if (loLdcommon.gnFamilyfilter == 1)
                                     {

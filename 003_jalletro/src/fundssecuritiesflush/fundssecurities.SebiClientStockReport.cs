@@ -27,7 +27,7 @@ namespace fundssecuritiesflush
                 {
                     // Error code 1 is looked up with this line's number. The connection must
                     // already be open; this method never opens it.
-                    loLdcommon.gcErrormessage = loLdcommon.GetBusinessClassErrorMessage(((System.Diagnostics.StackFrame)(new System.Diagnostics.StackTrace(new System.Diagnostics.StackFrame(true))).GetFrame(0)).GetFileLineNumber(), 1);
+                    loLdcommon.gcErrormessage = loLdcommon.GetBusinessClassErrorMessage((new System.Diagnostics.StackTrace(new System.Diagnostics.StackFrame(true))).GetFrame(0).GetFileLineNumber(), 1);
                     return null;
                 }
                 // A 32-bit process on a 64-bit OS is rejected with code 205, and the connection is
@@ -36,7 +36,7 @@ namespace fundssecuritiesflush
                 {
                     if (!Environment.Is64BitProcess)
                     {
-                        loLdcommon.gcErrormessage = loLdcommon.GetBusinessClassErrorMessage(((System.Diagnostics.StackFrame)(new System.Diagnostics.StackTrace(new System.Diagnostics.StackFrame(true))).GetFrame(0)).GetFileLineNumber(), 205);
+                        loLdcommon.gcErrormessage = loLdcommon.GetBusinessClassErrorMessage((new System.Diagnostics.StackTrace(new System.Diagnostics.StackFrame(true))).GetFrame(0).GetFileLineNumber(), 205);
                         if (loLdcommon.gcConn.State == ConnectionState.Open)
                         {
                             loLdcommon.gcConn.Close();

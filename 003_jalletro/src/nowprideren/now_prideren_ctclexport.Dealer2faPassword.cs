@@ -169,7 +169,7 @@ namespace nowprideren
                 if (tlPriderenfile)
                 {
                     loLdcommon.setUserImportFilesstat(DateTime.Now, "2FAPASSWORD", lcDealerfile.Trim() + "", "", "", 0,
-                        (long)FileTotalFirms, (long)FileTotalRecords, (new System.IO.FileInfo(lcDealerfile).Length), File.GetLastWriteTime(lcDealerfile));
+                        FileTotalFirms, FileTotalRecords, (new System.IO.FileInfo(lcDealerfile).Length), File.GetLastWriteTime(lcDealerfile));
                 }
                 else
                 {

@@ -245,7 +245,7 @@ namespace tranpluspos
                     laParameters.Add(new OracleParameter("booktypecode", tcBooktypecode));
                 }
 
-                OracleCommand locommand = new OracleCommand(lcsqlstring, (OracleConnection)loLdcommon.gcConn);
+                OracleCommand locommand = new OracleCommand(lcsqlstring, loLdcommon.gcConn);
                 // Binding by name is needed because parameters are added in a different order from
                 // where they appear in the text.
                 locommand.BindByName = true;
@@ -267,7 +267,7 @@ namespace tranpluspos
                 lcsqlstring = "select sgroupname,sgroupcode,sgroupcode+'-'+groupname as customer from groupcode where scategoryid='CLIENT' and  scategorycode='MAKER'";
 
 
-                loLdcommon.moDataadapter = new OracleDataAdapter(lcsqlstring, (OracleConnection)loLdcommon.gcConn);
+                loLdcommon.moDataadapter = new OracleDataAdapter(lcsqlstring, loLdcommon.gcConn);
                 loLdcommon.moDataadapter.Fill(laData2);
 
 

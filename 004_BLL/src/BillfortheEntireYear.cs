@@ -165,7 +165,7 @@ public class BillfortheEntireYear
                                        + "-@" + ((Convert.ToString(varfourtiary.NCRRATE) == "0.00" | Convert.ToString(varfourtiary.NCRRATE) == "")
                                        ? "".PadLeft(9)
                                        : (Convert.ToDouble(varfourtiary.NCRRATE)).ToString("#,##0.00", CultureInfo.InvariantCulture).PadLeft(9).Substring(0, 9))
-                                       + "/" + ((DateTime)varfourtiary.DCREDITDATE).ToString("dd/MM/yyyy").Replace("-", "").PadLeft(10)
+                                       + "/" + varfourtiary.DCREDITDATE.ToString("dd/MM/yyyy").Replace("-", "").PadLeft(10)
                                        + "" + (varfourtiary.PCSCRIPNAME).ToString().Trim().PadRight(20).Substring(0, 20)
                                        + " " + (varfourtiary.CCRMARKER).ToString().Trim().PadRight(2).Substring(0, 2)
                                        + " " + ((Convert.ToString(varfourtiary.NDRAMOUNT) == "0.00" | Convert.ToString(varfourtiary.NDRAMOUNT) == "")
@@ -177,7 +177,7 @@ public class BillfortheEntireYear
                                        + "-@" + ((Convert.ToString(varfourtiary.NDRRATE) == "0.00" | Convert.ToString(varfourtiary.NDRRATE) == "")
                                        ? "".PadLeft(9)
                                        : (Convert.ToDouble(varfourtiary.NDRRATE)).ToString("#,##0.00", CultureInfo.InvariantCulture).PadLeft(9).Substring(0, 9))
-                                       + "/" + ((DateTime)varfourtiary.DDREDITDATE).ToString("dd/MM/yyyy").Replace("-", "").PadLeft(10)
+                                       + "/" + varfourtiary.DDREDITDATE.ToString("dd/MM/yyyy").Replace("-", "").PadLeft(10)
                                        + "";
 
                                 // The totals add the raw amounts, including zero amounts that

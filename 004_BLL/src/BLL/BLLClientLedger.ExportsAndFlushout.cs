@@ -34,7 +34,7 @@ namespace BLL
 			List<Model.StockPickup> stockPickups = new List<Model.StockPickup>();
 			List<Model.BenTransfer> benTransfers = new List<Model.BenTransfer>();
 			List<Model.ListContainer> containers = new List<Model.ListContainer>();
-			DataSet exportData = new DAL.DALClientLedger(CurrUserObj).BradeLinfindemexport(tdStartdate, bllBase.getDownloadPath("", false), fileName[0], xmlFileName + ".xml", tcExchangecode, fileName[1], tdVoucherdate, tdTodaydate, tdPoadate, tdMarketdate, tcDatacriteria, tnClearstocks, tnCollateraladd, tnApplyhaircut, (int)tnConsideralldone, tnScripvarmargin, tnBatchnumber, tdIlliquiddate, tnIgnoreSebimtfproduct, tnPledgeignore, tdPledgedate, tnExcludeFutureoffmarket, tnIgnorecusaaccount, tdPayindate);
+			DataSet exportData = new DAL.DALClientLedger(CurrUserObj).BradeLinfindemexport(tdStartdate, bllBase.getDownloadPath("", false), fileName[0], xmlFileName + ".xml", tcExchangecode, fileName[1], tdVoucherdate, tdTodaydate, tdPoadate, tdMarketdate, tcDatacriteria, tnClearstocks, tnCollateraladd, tnApplyhaircut, tnConsideralldone, tnScripvarmargin, tnBatchnumber, tdIlliquiddate, tnIgnoreSebimtfproduct, tnPledgeignore, tdPledgedate, tnExcludeFutureoffmarket, tnIgnorecusaaccount, tdPayindate);
 			exportData.WriteXml(bllBase.getDownloadPath("", false) + "BradeLinfindemexport" + "_Clisum_Sch.xml", XmlWriteMode.WriteSchema);
 			if (exportData != null)
 			{

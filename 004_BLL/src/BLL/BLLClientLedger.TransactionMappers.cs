@@ -152,10 +152,10 @@ namespace BLL
                 CPICKUPDEPOSITORY = bllBase.String(row[Reports.StringTable.Get(1348642)], true),
                 CISINCODE = bllBase.String(row[Reports.StringTable.Get(204532)], true),
                 CMARGINACCOUNT = bllBase.String(row[Reports.StringTable.Get(967988)], true),
-                NSTOCKPICKUPMARKETVALUE = (double)bllBase.Int64(row[Reports.StringTable.Get(687432)]),
-                NSTOCKPICKUPRELEASEVALUE = (double)bllBase.Int64(row[Reports.StringTable.Get(687504)]),
-                NTODEL = (double)bllBase.Int64(row[Reports.StringTable.Get(1348677)]),
-                NMARGINQTY = (double)bllBase.Int64(row[Reports.StringTable.Get(291975)]),
+                NSTOCKPICKUPMARKETVALUE = bllBase.Int64(row[Reports.StringTable.Get(687432)]),
+                NSTOCKPICKUPRELEASEVALUE = bllBase.Int64(row[Reports.StringTable.Get(687504)]),
+                NTODEL = bllBase.Int64(row[Reports.StringTable.Get(1348677)]),
+                NMARGINQTY = bllBase.Int64(row[Reports.StringTable.Get(291975)]),
                 cPowerofAttorney = bllBase.String(row[Reports.StringTable.Get(516553)], true),
                 NPLEDGEQTY = bllBase.Double(row[Reports.StringTable.Get(1095318)])
             };

@@ -118,7 +118,7 @@ namespace BLL
             RoleButton = null;
             // The permission lookup for the setup screen runs before the settings load and is
             // returned through the out parameter alongside the compressed data.
-            RoleButton = new DAL.dalLDClassLibrary(CurrUserObj).RolesCheck("0607", (string)null, (string)null);
+            RoleButton = new DAL.dalLDClassLibrary(CurrUserObj).RolesCheck("0607", null, null);
             DataTable dt1 = new DataTable();
             dt1 = new DAL.DALPrePrintChequeSetup(CurrUserObj).getChequeSetup(tcBankCode, tcBranchCode);
             return Compressor.Execute(ConvertToListForChequeSetup(dt1), true, false, "");

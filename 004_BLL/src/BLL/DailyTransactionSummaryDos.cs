@@ -44,9 +44,9 @@ namespace BLL
                     // The opening group key is read from the first row by column position (0, 2
                     // and 3), not by name, so the table's column order must match; an empty table
                     // throws here.
-                    tcExchangecode = ((DataRow)loDataTable.Columns["exchangecode"].Table.Rows[0]).ItemArray[0].ToString().Trim();
-                    tcBooktypecode = ((DataRow)loDataTable.Columns["booktypecode"].Table.Rows[0]).ItemArray[2].ToString().Trim();
-                    tcSettlementNo = ((DataRow)loDataTable.Columns["reference3"].Table.Rows[0]).ItemArray[3].ToString().Trim();
+                    tcExchangecode = loDataTable.Columns["exchangecode"].Table.Rows[0].ItemArray[0].ToString().Trim();
+                    tcBooktypecode = loDataTable.Columns["booktypecode"].Table.Rows[0].ItemArray[2].ToString().Trim();
+                    tcSettlementNo = loDataTable.Columns["reference3"].Table.Rows[0].ItemArray[3].ToString().Trim();
                     PrintHeader(OptionType);
                     lcHeaderline = lcHeaderstart + "TIME OF TRADE - " + tcExchangecode + ":-SYSTEM/USER TYPE - " + tcBooktypecode + ": SETTLEMENT No. - " + tcSettlementNo;
                     WritetoFile(1, lcHeaderline);

@@ -17,10 +17,10 @@ namespace BLL
         {
             // The column check is evaluated per row against the table schema, so the result is the
             // same for every row of a given table.
-            return DT.Rows.Cast<DataRow>().Select<DataRow, tblOperatorSC>((Func<DataRow, tblOperatorSC>)(S => new tblOperatorSC()
+            return DT.Rows.Cast<DataRow>().Select<DataRow, tblOperatorSC>(S => new tblOperatorSC()
             {
                 COPERATOR = DT.Columns.Contains("COPERATOR") ? bllBase.String(S["COPERATOR"], true) : ""
-            })).ToList<tblOperatorSC>();
+            }).ToList<tblOperatorSC>();
         }
 
         public List<AuditClientMasterSC> AuditDataFill(DataTable dt)
@@ -31,7 +31,7 @@ namespace BLL
             // check, so a table lacking it throws instead of defaulting. The old investor group
             // and old branch code come from CINVESTORGROUP and CBRANCHCODE, not COLD-prefixed
             // columns, and both stock-exchange codes are read as doubles into N-prefixed fields.
-            return dt.Rows.Cast<DataRow>().Select<DataRow, AuditClientMasterSC>((Func<DataRow, AuditClientMasterSC>)(S => new AuditClientMasterSC()
+            return dt.Rows.Cast<DataRow>().Select<DataRow, AuditClientMasterSC>(S => new AuditClientMasterSC()
             {
                 CCLIENTCODE = dt.Columns.Contains("CCLIENTCODE") ? bllBase.String(S["CCLIENTCODE"], true) : "",
                 COLDCLIENTCODE = dt.Columns.Contains("COLDCLIENTCODE") ? bllBase.String(S["COLDCLIENTCODE"], true) : "",
@@ -65,7 +65,7 @@ namespace BLL
                 CMACHINEIP = dt.Columns.Contains("CMACHINEIP") ? bllBase.String(S["CMACHINEIP"], true) : "",
                 DMODIFIEDDATE = bllBase.DateTime(S["DMODIFIEDDATE"]),
                 CMODIFIEDBY = dt.Columns.Contains("CMODIFIEDBY") ? bllBase.String(S["CMODIFIEDBY"], true) : ""
-            })).ToList<AuditClientMasterSC>();
+            }).ToList<AuditClientMasterSC>();
         }
     }
 }

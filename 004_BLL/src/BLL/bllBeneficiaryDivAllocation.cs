@@ -704,7 +704,7 @@ namespace BLL
                        new Model.BeneficiaryDivAllocationSC
                        {
 
-                           JVNUMBER = (long)bllBase.Int32(tblRow[StringTable.Get(1115182)]),
+                           JVNUMBER = bllBase.Int32(tblRow[StringTable.Get(1115182)]),
 
                        }).ToList();
             }

@@ -87,7 +87,7 @@ namespace BLL
             dalCashBankChkrMaker objclass = new dalCashBankChkrMaker(CurrUserObj);
             dtchartofaccounts = objclass.getCashbankcheckermaker(tdStartdate, tdEnddate, mode, nCompanyCode, cClientcode, cUserCode, cappName, tcvouchertype,
                tnParticularexchange, tcExchangecode, tnEntirebranch, tcBranchcode, tnProductcode, tnEntireZone, tcZonefilter, tnEntireregion, tcRegionfilter, PreFinancialYear);
-            ((DalDispose)objclass).Dispose(); objclass = null;
+            objclass.Dispose(); objclass = null;
 
             List<CashBankCheckerMakerSC> SC_obj = FillCashBankCheckerMakerSC(dtchartofaccounts);
             List<ListContainer> objlstcontainer = new List<ListContainer>();
@@ -184,7 +184,7 @@ namespace BLL
                 dalCashBankChkrMaker objclass = new dalCashBankChkrMaker(CurrUserObj);
                 dtchartofaccounts = objclass.getCashbankcheckermaker(tdStartdate, tdEnddate, mode, nCompanyCode, cClientcode, cUserCode, cappName, tcvouchertype,
                     tnParticularexchange, tcExchangecode, tnEntirebranch, tcBranchcode, tnProductcode, tnEntireZone, tcZonefilter, tnEntireregion, tcRegionfilter, PreFinancialYear);
-                ((DalDispose)objclass).Dispose(); objclass = null;
+                objclass.Dispose(); objclass = null;
 
                 DataView myDataView = new DataView(dtchartofaccounts);
 

@@ -817,7 +817,7 @@ namespace BLL
         {
             var dalCompMast = new DAL.dalCashBankPayDetails(this.CurrUserObj);
             var Msg = dalCompMast.CashBankProcedure(vCashBankParam);
-            ((DAL.DalDispose)dalCompMast).Dispose();
+            dalCompMast.Dispose();
             dalCompMast = null;
             string ErrorDescription = string.Empty;
             if (DAL.ErrorHelper.HasError(Msg, out ErrorDescription))
@@ -830,7 +830,7 @@ namespace BLL
         {
             var dalCompMast = new DAL.dalCashBankPayDetails(this.CurrUserObj);
             var Msg = dalCompMast.JournalProcedure(vJournalParam, bllCommon.filedirectory(this.CurrUserObj));
-            ((DAL.DalDispose)dalCompMast).Dispose();
+            dalCompMast.Dispose();
             dalCompMast = null;
             string ErrorDescription = string.Empty;
             if (DAL.ErrorHelper.HasError(Msg, out ErrorDescription))

@@ -26,7 +26,7 @@ namespace BLL
         private void DisposeDal()
         {
             if (dalObj != null)
-                ((DAL.DalDispose)dalObj).Dispose();
+                dalObj.Dispose();
             dalObj = null;
         }
 

@@ -240,7 +240,7 @@ namespace BLL
 
                     dtcrsdeclarationSH = Convert.ToString(Table.Columns.Contains(CDSProperties.secondHolderCompliance.dtcrsdeclarationSH)
                         ? (bllBase.DateTime(row[CDSProperties.secondHolderCompliance.dtcrsdeclarationSH]) != System.DateTime.MinValue
-                            ? bllBase.DateTime(row[CDSProperties.secondHolderCompliance.dtcrsdeclarationSH]) as System.DateTime?
+                            ? bllBase.DateTime(row[CDSProperties.secondHolderCompliance.dtcrsdeclarationSH])
                             : DefaultDate)
                         : DefaultDate)
                 };

@@ -23,7 +23,7 @@ namespace BLL
             // filters, the internal code and the three dates come from the caller.
             loTable = loDAL.Dematreversal(1, 0, String.Empty, String.Empty, tcInternalfilter, tcDematsettlementfilter, tcInternalcode, tdSettleTrDate, tdDematTrDate, tdPurcTrDate);
 
-            ((DAL.DalDispose)loDAL).Dispose();
+            loDAL.Dispose();
             loDAL = null;
 
             List<ModDematRevrseSC> loModelCollection = ToDematRevrseList(loTable);
@@ -45,7 +45,7 @@ namespace BLL
 
             loTable = loDAL.Provisionalauctiondr(tnDratleastavg, tcInternalsettlementfilter, tcCashsettlementfilter, tnMarkuppercentage, tdTransactiondate, tnApplystdrate, tnInternalshortage, tcExchangecode, tcBooktypecode, tnSettlement, tcOption, tcSecondbooktypecode, tnNextsettlement);
 
-            ((DAL.DalDispose)loDAL).Dispose();
+            loDAL.Dispose();
             loDAL = null;
 
             List<ModProviAuctderSC> loModelCollection = ToProvAuctList(loTable);
@@ -98,7 +98,7 @@ namespace BLL
                 // This cleanup runs on success and on error. It releases the table and the
                 // data-layer object that was in use last.
                 DisposeDataTable(ref loTable);
-                ((DAL.DalDispose)loDAL).Dispose();
+                loDAL.Dispose();
                 loDAL = null;
                 loDecompress = null;
                 loDecompressInbyte = null;
@@ -122,7 +122,7 @@ namespace BLL
             XmlFileWriter.ListToXml<ModDematRevrseSC>(loModelCollection, tcXmlFilename);
             lcRetMessage = loDAL.SaveDematreversal(lcFilePath + Reports.StringTable.Get(14615),  tdTransactiondate, tcInternalcode,  tcRevExchange,  tcReverseBooktype,  tnRevSettlement);
             
-            ((DAL.DalDispose)loDAL).Dispose();
+            loDAL.Dispose();
             loDAL = null;
 
             string errorMessage = string.Empty;
@@ -150,7 +150,7 @@ namespace BLL
                 XmlFileWriter.ListToXml<ModContractRegSC>(loModelCollection, tcXmlFilename);
                 lcRetMessage = loDAL.saveContractregister(lcFilePath + Reports.StringTable.Get(14615));
                                 
-                ((DAL.DalDispose)loDAL).Dispose();
+                loDAL.Dispose();
                 loDAL = null;
             }
             else
@@ -162,7 +162,7 @@ namespace BLL
                     List<ModContractRegSC> loModelCollection = Serialization.Server.Deserialize(loDecompressInbyte) as List<ModContractRegSC>;
                     lcRetMessage = loDAL.SaveContractCancel(loModelCollection, tcReversalbooktype, tnRevStockexchange, tdReversalDate);
                     
-                    ((DAL.DalDispose)loDAL).Dispose();
+                    loDAL.Dispose();
                     loDAL = null;
                 }
                 else

@@ -119,7 +119,7 @@ namespace BLL
                 // Looks up the product description in context.Table by matching the byte column
                 // NPRODCODE to PRODUCTCODE. If no row matches, FirstOrDefault returns null. If
                 // several match, the first one wins.
-                CommonContractEntity.ProductDesc = context.Table.AsEnumerable().Where((DataRow x) => (int)x.Field<byte>("NPRODCODE") == (int)BLLConverter.GetInt16(dataRows.dataRows1, "PRODUCTCODE")).Select(delegate (DataRow bt)
+                CommonContractEntity.ProductDesc = context.Table.AsEnumerable().Where((DataRow x) => x.Field<byte>("NPRODCODE") == BLLConverter.GetInt16(dataRows.dataRows1, "PRODUCTCODE")).Select(delegate (DataRow bt)
                 {
                     DataRow bt2 = bt;
                     return BLLConverter.GetString(bt2, "CPRODDES");

@@ -84,7 +84,7 @@ namespace BLL
                                     tcpdfpwd, _vpath, refprintdatedays, refpanmask, sStartDateFilter,
                                     sEndDateFilter, tnIgnoreeconfirm, tnIgnoreFamily, refShowHsnCode,
                                     tnEntirecontract, tnStartcontractno, tnEndcontractno, tcpath, tnIgnoresubbroker, _vpath, "",0, tnIgnoreinstitution
-                                    ,(bool)!Nsecheck,0,0,0);
+                                    , !Nsecheck,0,0,0);
                         if (dt4 != null)
                             dt.Merge(dt4);
 

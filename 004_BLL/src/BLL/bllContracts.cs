@@ -107,7 +107,7 @@ namespace BLL
                     cendclientcode = Convert.ToString(lrow["cendclientcode"]),
                     cstartfamilycode = Convert.ToString(lrow["cstartfamilycode"]),
                     cendfamilycode = Convert.ToString(lrow["cendfamilycode"]),
-                    nnriclient = (int)Convert.ToInt16(lrow["nnriclient"]),
+                    nnriclient = Convert.ToInt16(lrow["nnriclient"]),
                     clasclient = Convert.ToString(lrow["clasclient"]),
                     csebimtf = Convert.ToString(lrow["csebimtf"]),
                     cspecialmessage = Convert.ToString(lrow["cspecialmessage"]),

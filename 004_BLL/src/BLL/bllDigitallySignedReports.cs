@@ -44,7 +44,7 @@ namespace BLL
             }).ToList();
             List<Model.ListContainer> VariableList = new List<Model.ListContainer>();
             VariableList = Compressor.AddCollection(Compressor.ExeByte<List<Model.Reportdetails>>(list, ""));
-            return (Model.clsZipFile)Compressor.Execute<List<ListContainer>>(VariableList, true, false);
+            return Compressor.Execute<List<ListContainer>>(VariableList, true, false);
         }
 
         public string getUserProfDownldLoctn()

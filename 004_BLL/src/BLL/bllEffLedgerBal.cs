@@ -29,10 +29,10 @@ namespace BLL
             DownloadDirPath = bllBase.getDownloadPath();
             // The data layer returns the name of the file it wrote, which is then looked up in the
             // download folder.
-            lcResult = (String)(new DAL.dalEffLedgerBal(lcCurrUser).GetEffectiveLedgerBal(
+            lcResult = new DAL.dalEffLedgerBal(lcCurrUser).GetEffectiveLedgerBal(
                 tcClientCode, lnSegment, tcSegment
                 , tdDate, lnExportclearbalance, lnForthadddr, tcOption, tcMainstring,
-                                tnEntirecompanies, out tcFileName, bllCommon.filedirectory(this.lcCurrUser)));
+                                tnEntirecompanies, out tcFileName, bllCommon.filedirectory(this.lcCurrUser));
             List<string> files = new List<string>();
             files.Add(bllBase.getDownloadPath() + lcResult);
             // The zip name is the configured ZipFileName setting followed by a generated file

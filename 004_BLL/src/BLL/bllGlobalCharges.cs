@@ -162,12 +162,12 @@ namespace BLL
                        CACPOSTING = dt.Columns.Contains("CACPOSTING") ? bllBase.String(row["CACPOSTING"]) ?? "" : "",
                        EFFDATE = dt.Columns.Contains("EFFDATE") ? (bllBase.DateTime(row["EFFDATE"]) != DateTime.MinValue ?
                           (DateTime?)
-                       (bllBase.DateTime(row["EFFDATE"])) : dtnull) : dtnull,
+                       bllBase.DateTime(row["EFFDATE"]) : dtnull) : dtnull,
                        CDEFAULT = dt.Columns.Contains("CDEFAULT") ? bllBase.String(row["CDEFAULT"]) ?? "" : "",
                        CROWID = dt.Columns.Contains("ID") ? bllBase.String(row["ID"]) : "",
                        ENDDATE = dt.Columns.Contains("ENDDATE") ? (bllBase.DateTime(row["ENDDATE"]) != DateTime.MinValue ?
                           (DateTime?)
-                       (bllBase.DateTime(row["ENDDATE"])) : dtnull) : dtnull,
+                       bllBase.DateTime(row["ENDDATE"]) : dtnull) : dtnull,
                        NROWNUMBER = dt.Columns.Contains("Nrownumber") ? bllBase.Int32(row["Nrownumber"]) : 0,
                    }).ToList();
             }

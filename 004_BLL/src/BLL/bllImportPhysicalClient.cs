@@ -287,7 +287,7 @@ namespace BLL
 			{
 				// A null contact hashes to 0 instead of throwing, which lets Except hash such
 				// entries.
-				if ((object)obj == null) return 0;
+				if (obj == null) return 0;
 				int hash = obj.Clientcode.GetHashCode();
 				hash = hash * 397 ^ obj.Clientcode.GetHashCode();
 				return hash;

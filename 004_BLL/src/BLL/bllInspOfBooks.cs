@@ -170,7 +170,7 @@ namespace BLL
 			// get an archive with no collections rather than null. Note that Split always returns
 			// at least one element, so the Count check above never fails; an empty OptionName
 			// gives one empty code, which hits the default branch and returns null.
-			return (clsZipFile)Compressor.Execute(lstResp, true);
+			return Compressor.Execute(lstResp, true);
 		}
 
         #region To Convert DT TO TOP25ClientsEq

@@ -764,7 +764,7 @@ namespace BLL
                 {
                     S1 = BLLConverter.GetString(r, "CEXCHCODE"),
                     S2 = BLLConverter.GetString(r, "CTRADEDATE"),
-                    I64_1 = (long)BLLConverter.GetInt32(r, "NSERIALNO"),
+                    I64_1 = BLLConverter.GetInt32(r, "NSERIALNO"),
                     DT1 = BLLConverter.GetDateTime(r, "TRANSDATE"),
                     S7 = BLLConverter.GetString(r, "CACC"),
                     S8 = BLLConverter.GetString(r, "CEXCHBRK"),
@@ -910,7 +910,7 @@ namespace BLL
                 {
                     S1 = BLLConverter.GetString(r, "CEXCHCODE"),
                     S2 = BLLConverter.GetString(r, "CTRADEDATE"),
-                    I64_1 = (long)BLLConverter.GetInt32(r, "NSERIALNO"),
+                    I64_1 = BLLConverter.GetInt32(r, "NSERIALNO"),
                     S7 = BLLConverter.GetString(r, "OPERATOR"),
                     I4 = BLLConverter.GetInt32(r, "MASTER_I4"),
                     I1 = BLLConverter.GetInt32(r, "NTODERNO"),

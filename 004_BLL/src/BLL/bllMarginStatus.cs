@@ -45,7 +45,7 @@ namespace BLL
                 if (File.Exists(fileSaveToPath + "Warpup.pdf"))
                 {
                     FileMiddleName = "_WAPUPContractPrint";
-                    for (int li = (int)alfabet; li < 92; li++)
+                    for (int li = alfabet; li < 92; li++)
                     {
                         if (li == 91)
                             lcPath[li - alfabet] = string.Format(Reports.StringTable.Get(501160) + FileMiddleName + Reports.StringTable.Get(14615), !string.IsNullOrWhiteSpace(fileSaveToPath) ? fileSaveToPath : bllBase.getDownloadPath());
@@ -79,7 +79,7 @@ namespace BLL
                             }
                             DAL.dalMarginStatus loLetterDatabase = new dalMarginStatus(CurrUserObj);
                             DataSet marginexcircall = loLetterDatabase.Marginexcircall(tnLatestcircular, tdEnddate, tcMainstring, tcSubstring, tcClispecfilter, tdTodaydate, tdBentopooldate, tnAngleselection, tcClientfilterInternal, tnIncludePoastocks, tnScripvarmargin, tnPersonalstocks, tdT1receiptsdate, tnClearbalance, tnEntireexchange, tcExchangetype, tdMarketdate, tdVardate, tnMasterstock, new DataTable(), exchParamDataset, FilePath[letter - alfabet], tnExcludeeconfirm, ((char)letter).ToString() + Reports.StringTable.Get(31326) + FileMiddleName, tnCustomreport, tnPrintonlybounced, tnPrintonlyFailures, tnIgnoreinstitution, tnMasterAsAddition, tnBenToPoolActual, tnIgnorecusaaccount, tdBentopoolenddate, tnIncludelasclientstock, out tcOutFileName, tnSegment, tnPersonalvalfactor, tnUseAgreementNumber, fileSaveToPath, tnExcludecommodityclients, tnIgnoreSEBIMTF, tnEarlyPayinatfullvalue, tnTransfermodeclearance);
-                            ((DAL.DalDispose)loLetterDatabase).Dispose();
+                            loLetterDatabase.Dispose();
                         }
                         catch (Exception ex)
                         {
@@ -221,7 +221,7 @@ namespace BLL
             }
             finally
             {
-                ((DAL.DalDispose)loDatabase).Dispose();
+                loDatabase.Dispose();
                 loDatabase = null;
             }
             return Compressor.Execute(serializeContainer);

@@ -440,7 +440,7 @@ namespace BLL
                 // OpenOrCreate does not truncate, so if the name already existed, bytes past the
                 // new content would remain; the GUID name keeps the file new.
                 lofile = new FileStream(bllBase.getDownloadPath("", false) +FileName, FileMode.OpenOrCreate, FileAccess.ReadWrite);
-                loWriter = new StreamWriter((Stream)lofile);
+                loWriter = new StreamWriter(lofile);
 
                 // A null AcceptedMode throws here because of Trim. Rows with Token 0 are skipped,
                 // so they can never receive a result in UpdateChangePay.

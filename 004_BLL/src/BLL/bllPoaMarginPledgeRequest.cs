@@ -296,7 +296,7 @@ namespace BLL
                 DENTRYDONEDATE = bllBase.DateTime(row["dentrydonedate"]),
                 DCLOSUREDATE = bllBase.DateTime(row["dclosuredate"]),
                 CSEGMENTTYPE = bllBase.String(row["csegmenttype"]),
-                NERRORCODE = (double)bllBase.Int32(row["nerrorcode"]),
+                NERRORCODE = bllBase.Int32(row["nerrorcode"]),
                 CERRORMESSAGE = bllBase.String(row["cerrormessage"]),
                 CSTATUS = bllBase.String(row["cstatus"]),
                 CENTRYDONEAT = bllBase.String(row["centrydoneat"]),
@@ -306,7 +306,7 @@ namespace BLL
                 cDpcode = bllBase.String(row["cdpcode"]),
                 cPledgeedpid = bllBase.String(row["cpledgeedpid"]),
                 cPledgordpcode = bllBase.String(row["cpledgordpcode"]),
-                nPoastock = (double)(dt.Columns.Contains("nPoastock") ? bllBase.Int32(row["nPoastock"]) : 0),
+                nPoastock = dt.Columns.Contains("nPoastock") ? bllBase.Int32(row["nPoastock"]) : 0,
                 nReturnedqty = (double)(dt.Columns.Contains("nReturnedQty") ? (bllBase.Double(row["nReturnedQty"])) : (0)),
                 NSHORTAGE = BLLConverter.GetDouble(row, "NSHORTAGE")
 
@@ -340,7 +340,7 @@ namespace BLL
                 NMARKETRATE = bllBase.Double(row["nmarketrate"]),
                 NEARMARKVALUE = bllBase.Double(row["NEARMARKVALUE"]),
                 NENTEREDQUANTITY = bllBase.Double(row["nenteredqty"]),
-                nPoastock = (double)(dt.Columns.Contains("nPoastock") ? (bllBase.Int32(row["nPoastock"])) : (0)),
+                nPoastock = dt.Columns.Contains("nPoastock") ? (bllBase.Int32(row["nPoastock"])) : (0),
                 cPoaaccount = (dt.Columns.Contains("cPoaAccount") ? (bllBase.String(row["cPoaAccount"])) : ""),
                 NNEWENTEREDVALUE = Newenteredvalue(bllBase.Double(row["nenteredqty"]), bllBase.Double(row["nmarketrate"]), bllBase.Double(row["nvalfactor"]))
             }).ToList();

@@ -361,7 +361,7 @@ namespace BLL
                         ldt_Srcip = null;
                         // The returned archive is built from the collected file name list, not
                         // from the tables.
-                        return Compressor.fnZipDataParam((object)lalist);
+                        return Compressor.fnZipDataParam(lalist);
                     }
                     else return null;
                 }

@@ -27,7 +27,7 @@ namespace BLL
                 ModSebiFlushClient client = new ModSebiFlushClient
                 {
                     dTransactiondate = BLLConverter.GetDateTime(row, StringTable.Get(1203236)),
-                    nBatchNumber = (int)BLLConverter.GetInt16(row, StringTable.Get(1103899)),
+                    nBatchNumber = BLLConverter.GetInt16(row, StringTable.Get(1103899)),
                     cClientcode = BLLConverter.GetString(row, StringTable.Get(31232)),
                     cClientname = BLLConverter.TryGetString(row, StringTable.Get(31255)),
                     cBranchcode = BLLConverter.TryGetString(row, StringTable.Get(107871)),

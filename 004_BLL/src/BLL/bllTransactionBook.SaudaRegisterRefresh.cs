@@ -295,7 +295,7 @@ namespace BLL
             }
             finally
             {
-                ((DAL.DalDispose)transactionBookDal).Dispose();
+                transactionBookDal.Dispose();
                 transactionBookDal = null;
             }
         }
@@ -305,7 +305,7 @@ namespace BLL
             DataTable dtReturn = null;
             DAL.dalBasketBreakup objClsBasket = new DAL.dalBasketBreakup(CurrUserObj);
             dtReturn = objClsBasket.IllquidScrip(tdTransactiondate, tdEndDts, OptionType);
-            ((DAL.DalDispose)objClsBasket).Dispose();
+            objClsBasket.Dispose();
             objClsBasket = null;
             return dtReturn;
         }

@@ -38,7 +38,7 @@ namespace BLL
                     lcLedgertype = Reports.StringTable.Get(196577) + lcFilter + Reports.StringTable.Get(34207);
                 if (!string.IsNullOrWhiteSpace(lcFilter) && lcFilter.Contains(Reports.StringTable.Get(196632)))
                     lcLedgertype = Reports.StringTable.Get(196639);
-                dt = new dalTransactionDeletion(CurrUserObj).getClientlisttable((int)lnType, lnType3, CSTRING, FOSTRING, tcCashstring, tcFostring, CLEDGERCODE, lcLedgertype);
+                dt = new dalTransactionDeletion(CurrUserObj).getClientlisttable(lnType, lnType3, CSTRING, FOSTRING, tcCashstring, tcFostring, CLEDGERCODE, lcLedgertype);
                 List<Clientlist> oItems = ConvertDataTableTolist(dt);
                 oModResultSTR.Add(new ListContainer
                 {
@@ -66,7 +66,7 @@ namespace BLL
             else
             {
                 dt = new DataTable();
-                dt = new dalTransactionDeletion(CurrUserObj).getClientlisttable((int)lnType2, lnType3, CSTRING, FOSTRING, tcCashstring, tcFostring, CLEDGERCODE, lcFilter);
+                dt = new dalTransactionDeletion(CurrUserObj).getClientlisttable(lnType2, lnType3, CSTRING, FOSTRING, tcCashstring, tcFostring, CLEDGERCODE, lcFilter);
                 List<Scriplistcheck> oItems = ConvertDataTablescriptolist(dt);
                 oModResultSTR.Add(new ListContainer
                 {

@@ -132,11 +132,11 @@ namespace BLL
 			_doneEvents = new ManualResetEvent[2];
 			Thread tth1 = new Thread(getFillTransaction);
 			_doneEvents[0] = new ManualResetEvent(false);
-			tth1.Start((int)0);
+			tth1.Start(0);
 
 			tth1 = new Thread(getFillNotional);
 			_doneEvents[1] = new ManualResetEvent(false);
-			tth1.Start((int)1);
+			tth1.Start(1);
 
 			WaitHandle[] waitHandles = _doneEvents;
 			// Blocks until both loaders have signalled, on success or failure.

@@ -42,7 +42,7 @@ namespace BLL
                 Compressor.ExeByte(productmaster,"")
            });
             Model.clsZipFile objzip = Compressor.Execute(listContainer, true, false, "");
-            ((DAL.DalDispose)objSelectCriteria).Dispose();
+            objSelectCriteria.Dispose();
             objSelectCriteria = null;
             dal.Dispose(); dal = null;
             DisposeDataTable(ref dtFirms);
@@ -80,7 +80,7 @@ namespace BLL
             // Fixed arguments: angle 1, today's date, product group 0, and every mismatch row
             // included.
             dtstocks = objUltimateStatusDelivery.getNetFinaldelivery(Angleselection, Firmfilter, Startdate, ProductGroup, Clientfilter, Scripfilter, LoginFirm, Productfilter, Onlymismatch);
-            ((DAL.DalDispose)objUltimateStatusDelivery).Dispose(); objUltimateStatusDelivery = null;
+            objUltimateStatusDelivery.Dispose(); objUltimateStatusDelivery = null;
             return bllCommon.DataTableToJsonObj(dtstocks);
         }
         public string getUltimateDelivery_Api(string tcClientcode)

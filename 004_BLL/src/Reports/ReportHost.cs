@@ -113,13 +113,13 @@ namespace Reports
                                     this.firstBuffer = string.Concat(
                                         StringTable.Get(8730).PadLeft(44), 
                                         StringTable.Get(1009179),
-                                        AmountOrZero(row[StringTable.Get(1009128)]).ToString(StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
+                                        AmountOrZero(row[StringTable.Get(1009128)]).ToString(StringTable.Get(110904), System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
                                         StringTable.Get(1009192), 
-                                        AmountOrZero(row[StringTable.Get(1009145)]).ToString(StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
+                                        AmountOrZero(row[StringTable.Get(1009145)]).ToString(StringTable.Get(110904), System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
                                         StringTable.Get(1009205),
-                                        AmountOrZero(row[StringTable.Get(1009162)]).ToString(StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
+                                        AmountOrZero(row[StringTable.Get(1009162)]).ToString(StringTable.Get(110904), System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
                                         StringTable.Get(1009218), 
-                                        Convert.ToDouble(row[StringTable.Get(1009233)]).ToString(StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(18).Substring(0, 18));
+                                        Convert.ToDouble(row[StringTable.Get(1009233)]).ToString(StringTable.Get(110904), System.Globalization.CultureInfo.InvariantCulture).PadLeft(18).Substring(0, 18));
                                 }
                             }
                             if (!(String.IsNullOrWhiteSpace(row[StringTable.Get(1009252)].ToString()) 
@@ -132,13 +132,13 @@ namespace Reports
                                 {
                                     this.secondBuffer = string.Concat(StringTable.Get(8730).PadLeft(44),
                                         StringTable.Get(1009303), 
-                                        AmountOrZero(row[StringTable.Get(1009252)]).ToString(StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
+                                        AmountOrZero(row[StringTable.Get(1009252)]).ToString(StringTable.Get(110904), System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
                                         StringTable.Get(1009316),
-                                        AmountOrZero(row[StringTable.Get(1009269)]).ToString(StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
+                                        AmountOrZero(row[StringTable.Get(1009269)]).ToString(StringTable.Get(110904), System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
                                         StringTable.Get(1009329),
-                                        AmountOrZero(row[StringTable.Get(1009286)]).ToString(StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
+                                        AmountOrZero(row[StringTable.Get(1009286)]).ToString(StringTable.Get(110904), System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
                                         StringTable.Get(1009342), 
-                                        Convert.ToDouble(row[StringTable.Get(1009357)]).ToString(StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(18).Substring(0, 18));
+                                        Convert.ToDouble(row[StringTable.Get(1009357)]).ToString(StringTable.Get(110904), System.Globalization.CultureInfo.InvariantCulture).PadLeft(18).Substring(0, 18));
                                 }
                             }
                             if (!(String.IsNullOrWhiteSpace(row[StringTable.Get(1009376)].ToString()) 
@@ -151,13 +151,13 @@ namespace Reports
                                 {
                                     this.thirdBuffer = string.Concat(StringTable.Get(8730).PadLeft(44),
                                         StringTable.Get(1009427),
-                                        AmountOrZero(row[StringTable.Get(1009376)]).ToString(StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
+                                        AmountOrZero(row[StringTable.Get(1009376)]).ToString(StringTable.Get(110904), System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
                                         StringTable.Get(1009440),
-                                        AmountOrZero(row[StringTable.Get(1009393)]).ToString(StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
+                                        AmountOrZero(row[StringTable.Get(1009393)]).ToString(StringTable.Get(110904), System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
                                         StringTable.Get(1009453),
-                                        AmountOrZero(row[StringTable.Get(1009410)]).ToString(StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
+                                        AmountOrZero(row[StringTable.Get(1009410)]).ToString(StringTable.Get(110904), System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
                                         StringTable.Get(1009466), 
-                                        Convert.ToDouble(row[StringTable.Get(1009481)]).ToString(StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(18).Substring(0, 18));
+                                        Convert.ToDouble(row[StringTable.Get(1009481)]).ToString(StringTable.Get(110904), System.Globalization.CultureInfo.InvariantCulture).PadLeft(18).Substring(0, 18));
                                 }
                             }
                             // Each buffer is cleared once it is copied into its line, so a row
@@ -230,16 +230,16 @@ namespace Reports
                             String line = prefix + string.Concat(
                                 (String.IsNullOrWhiteSpace(row[StringTable.Get(1009500)].ToString())) ? String.Empty : 
                                 StringTable.Get(1009570) + Convert.ToDouble(row[StringTable.Get(1009500)]).ToString(
-                                        StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
+                                        StringTable.Get(110904), System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
                                 (String.IsNullOrWhiteSpace(row[StringTable.Get(1009517)].ToString())) ? String.Empty :
                                 StringTable.Get(1009583) + Convert.ToDouble(row[StringTable.Get(1009517)]).ToString(
-                                        StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
+                                        StringTable.Get(110904), System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
                                 (String.IsNullOrWhiteSpace(row[StringTable.Get(1009534)].ToString())) ? String.Empty : 
                                 StringTable.Get(1009596) + Convert.ToDouble(row[StringTable.Get(1009534)]).ToString(
-                                        StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
+                                        StringTable.Get(110904), System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
                                 (String.IsNullOrWhiteSpace(row[StringTable.Get(1009551)].ToString())) ? String.Empty :
                                 StringTable.Get(1009609) + Convert.ToDouble(row[StringTable.Get(1009551)]).ToString(
-                                        StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(18).Substring(0, 18), StringTable.Get(109889));
+                                        StringTable.Get(110904), System.Globalization.CultureInfo.InvariantCulture).PadLeft(18).Substring(0, 18), StringTable.Get(109889));
                             // Since line always ends with the text of StringTable.Get(109889),
                             // this writes unless line is whitespace and also holds that text.
                             if (!(String.IsNullOrWhiteSpace(line)) || !(line.Contains(StringTable.Get(109889))))

@@ -77,7 +77,7 @@ namespace BLL.DosReports
 
                     // The whole letter is written in one call, so lnPlineno does not count its
                     // lines.
-                    WritetoFile((int)lnSameLine, lcstr);
+                    WritetoFile(lnSameLine, lcstr);
 
                     // A page break always follows each letter, whether or not the page is full.
                     GetPageBreakmodPagefooter();    // writes Form Feed at the end of the page to eject the page from the printer 

@@ -61,7 +61,7 @@ namespace BLL.DosReports
                     string lcClientHeader = string.Format("Client Code : {0}   Client Name{1}   Branch Code : {2}", groupKey.Clientocode, groupKey.ClientName, groupKey.BranchCode);
                     // The client header line is counted in lnPlineno but is written before the
                     // page-break check, so it can land past lnPgbreak.
-                    WritetoFile((int)lnSameLine, lcClientHeader);
+                    WritetoFile(lnSameLine, lcClientHeader);
                     lnPlineno++;
                     foreach (var mod in mods)
                     {
@@ -102,7 +102,7 @@ namespace BLL.DosReports
                         dbtotQty_Icici_sec_cover += Convert.ToDouble(mod.Recqty);
                         dbtotQty_Sc_holding_sec_cover += Convert.ToDouble(mod.Givqty);
 
-                        WritetoFile((int)lnSameLine, lcValuationClassWiseLine);
+                        WritetoFile(lnSameLine, lcValuationClassWiseLine);
 
                         lnPlineno++;
                     }

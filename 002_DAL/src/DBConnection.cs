@@ -156,7 +156,7 @@ namespace DAL
 			try
 			{
 				LDClassLib.gcErrormessage = "";
-				string dataString = "Data Source=123456789;Persist Security Info=True;User ID=USERSC;Password=USERSC;Unicode=True";
+				string dataString = bllBase.WebConfigVal(null, "SingleSignConnectionString");
 				LDClassLib.gcConn = new Oracle.ManagedDataAccess.Client.OracleConnection(dataString);
 				LDClassLib.gcConn.Open();
 				return LDClassLib.gcErrormessage;
@@ -219,7 +219,7 @@ namespace DAL
 
 		public static string getConnectionString()
 		{
-			return "Data Source=4gen;Password=mynewpwd;User ID=sys;Unicode=True";
+			return bllBase.WebConfigVal(null, "DBConnectionString");
 		}
 
 		public static Database GetDatabase(string UserName, string Password, string DataString, string ConnType = "Data Source=")

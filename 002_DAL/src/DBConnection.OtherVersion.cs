@@ -50,7 +50,7 @@ namespace DAL
                 // string is passed on.
                 bool oleClass = moduser.OleClass;
                 if (oleClass)
-                    gcDataDictionary = "User Id=SYSADM;Password=SYSADM;Data Source=ALDERIA" + moduser.BranchID;
+                    gcDataDictionary = "User Id=" + bllBase.WebConfigVal(null, "DataDictionaryUser") + ";Password=" + bllBase.WebConfigVal(null, "DataDictionaryPassword") + ";Data Source=ALDERIA" + moduser.BranchID;
                 string Cihostname = "";
                 if (!string.IsNullOrWhiteSpace(moduser.cLoginComputer) && moduser.cLoginComputer.Contains("@"))
                 {
@@ -243,7 +243,7 @@ namespace DAL
                 dbConnectionStr = bllBase.WebConfigVal(null, "dbConnectionStr");
             else
                 throw new Exception("Please Specify dbConnectionStr in Web Config");
-            return "User Id=SYSADM;Password=SYSADM;Data Source=" + RootDriveAppPath + ";Data Source=" + dbConnectionStr + ";Connect Timeout=3600";
+            return "User Id=" + bllBase.WebConfigVal(null, "DataDictionaryUser") + ";Password=" + bllBase.WebConfigVal(null, "DataDictionaryPassword") + ";Data Source=" + RootDriveAppPath + ";Data Source=" + dbConnectionStr + ";Connect Timeout=3600";
         }
         public static Database GetDatabase(string UserName, string Password, string DataString, string ConnType = "Data Source=")
         {

@@ -132,7 +132,7 @@ namespace BLL
             Model.ModBankSumParamSC _FO_SEG_LOGIN = new Model.ModBankSumParamSC();
             _FO_SEG_LOGIN.ExchProvider = "Backoffice";
             _FO_SEG_LOGIN.CalledFrom = "CLIENTID";
-            byte[] authKeybyte = System.Text.Encoding.UTF8.GetBytes("kfSx_iLjmEXWAqRNEbnG_Z_oYJ8_");
+            byte[] authKeybyte = System.Text.Encoding.UTF8.GetBytes(bllBase.WebConfigVal(this.CurrUserObj, "XAPAPIKEY"));
             string EncrAuthVarLoob = new bllBankRecoSummary(this.CurrUserObj).getSegAlocToken(_FO_SEG_LOGIN, out tnQueueId, out pdRefereneTime);
             int nBatchSize = 999;
             string BaseUrl = bllBase.WebConfigVal(this.CurrUserObj, "XAPAPIURL");

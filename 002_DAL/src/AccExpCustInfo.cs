@@ -48,7 +48,7 @@ namespace DAL
                 int vnOption = tcOption.ToUpperInvariant().Equals("USER") ? 2 : 3;
                 if (!string.IsNullOrWhiteSpace(tcBranchfilter) && tcOption.Equals("Branch"))
                 {
-                    vcClientfilter = " AND CMP_CD IN (" + tcBranchfilter.Replace("|", ",") + ")";
+                    vcClientfilter = " AND CMP_CD IN (" + string.Join(",", Array.ConvertAll(tcBranchfilter.Split('|'), vcBranch => "'" + vcBranch.Trim().Trim('\'').Replace("'", "''") + "'")) + ")";
                                         
                 }
                 dematconfirmation.dematconf vObjDematPoa = new dematconfirmation.dematconf();

@@ -158,7 +158,7 @@ namespace DAL
                 {
                     if ((tlPoastock && tlOnlyPOA))
                     {
-                        string strFilter = "and pa.scripcode='" + tcscripcode + "' ";
+                        string strFilter = "and pa.scripcode='" + tcscripcode.Replace("'", "''") + "' ";
                         _rDataTable = _Obj.geteachtranprofitloss(1, "", 1, "", 1, 99999999, tdStartdate, tdUptodt, 0, 11, 0, "Z", tcscripcode, strFilter, "", _ldclass, "", new Ldcommon.ldclasslibrary(), 0, tdUptodt, false, "", 1, "", 0);
                         XmlFileWriter.DataTableToXml(_rDataTable, "Splitshares.xml", true);
                     }
@@ -255,7 +255,7 @@ namespace DAL
                 costbasis.globalcostbasis _Obj = new costbasis.globalcostbasis();
                 if (tlPoastock == true && tlOnlyPOA == true)
                 {
-                    string strFilter = "and pa.scripcode='" + tcScripcode + "' ";
+                    string strFilter = "and pa.scripcode='" + tcScripcode.Replace("'", "''") + "' ";
                     rDataTable = _Obj.geteachtranprofitloss(1, "", 1, "", 1, 99999999, tdUptodt, tdUptodt, 0, 11, 0, "Z", tcScripcode, strFilter, "", _ldclass, "", new Ldcommon.ldclasslibrary(), 0, tdUptodt, false, "", 1, "", 0);
                     XmlFileWriter.DataTableToXml(rDataTable, "dstab_Demerger.xml", true);
                 }
@@ -377,8 +377,12 @@ namespace DAL
                         from Exchsegments E, view_exchsegmentmaintable T where e.FirmNumber = T.FirmNumber and E.ExchCode = T.ExchCode 
                         and E.Booktypecode = T.Booktypecode and T.SEGMENT = 'CAPITAL' and T.ACTIVE = 'Y' ";
             lcsql = lcsql + " and e.Firmnumber = " + _ldclass.gcFirmnumber + " ";
-            lcsql = lcsql + " and T.ExchCode = '" + tcExchcode + "' and T.Booktypecode = '" + tcBooktypecode + "' and T.Valuation = " + tnvallan.ToString() + "";
+            lcsql = lcsql + " and T.ExchCode = :pExchcode and T.Booktypecode = :pBooktypecode and T.Valuation = " + tnvallan.ToString() + "";
             lcsqlcommand = _database.GetSqlStringCommand(lcsql);
+            OracleCommand loOraCommand = lcsqlcommand as OracleCommand;
+            if (loOraCommand != null) loOraCommand.BindByName = true;
+            _database.AddInParameter(lcsqlcommand, "pExchcode", DbType.String, tcExchcode);
+            _database.AddInParameter(lcsqlcommand, "pBooktypecode", DbType.String, tcBooktypecode);
             DBHelper.AddCursor(ref lcsqlcommand, "o_cursor");
             lods = _database.ExecuteDataSet(lcsqlcommand);
             return lods.Tables[0];

@@ -78,8 +78,8 @@ namespace DAL
                             lcSQL += " AND ccm.peatedtimestamp in (SELECT MAX(b.peatedtimestamp) FROM alderia.Tblcomturnovercode b WHERE b.peatedon = ccm.peatedon AND b.channel_code = 'IN' and b.component_code = 1) ";
                             lcSQL += " AND cseg.peatedon IN (SELECT MAX(C.Peatedon) FROM alderia.tblcommodityseg C WHERE C.channel_code = 'IN' and C.component_code = 1)  ";
                             lcSQL += " AND cseg.peatedtimestamp in (SELECT MAX(D.peatedtimestamp) FROM alderia.Tblcommodityseg D WHERE D.peatedon = cseg.peatedon AND D.channel_code = 'IN' and D.component_code = 1) ";
-                            lcSQL = lcSQL + " and LOWER(cseg.isscsegments) in (" + lstr[0] + ")";
-                            lcSQL = lcSQL + " and LOWER(ccm.iccturnovercode) in (" + lstr[1] + ")";
+                            lcSQL = lcSQL + " and LOWER(cseg.isscsegments) in (" + string.Join(",", Array.ConvertAll(lstr[0].Split(','), lcCode => "'" + lcCode.Trim().Trim('\'').Replace("'", "''") + "'")) + ")";
+                            lcSQL = lcSQL + " and LOWER(ccm.iccturnovercode) in (" + string.Join(",", Array.ConvertAll(lstr[1].Split(','), lcCode => "'" + lcCode.Trim().Trim('\'').Replace("'", "''") + "'")) + ")";
                             lcSQL += " )";
                         }
                     }
@@ -166,9 +166,10 @@ namespace DAL
                     lstr = tcMainstring.Split(new string[] { "∟" }, StringSplitOptions.None);
                     if (lstr[0].Trim() != string.Empty & lstr[1].Trim() != string.Empty)
                     {
-                        string[] lFieldNames = { " and LOWER(cseg.isscsegments) in (", lstr[0], ") and LOWER(ccm.iccturnovercode) in (", lstr[1], ")" };
+                        string[] lFieldNames = { " and LOWER(cseg.isscsegments) in (", string.Join(",", Array.ConvertAll(lstr[0].Split(','), lcCode => "'" + lcCode.Trim().Trim('\'').Replace("'", "''") + "'")), ") and LOWER(ccm.iccturnovercode) in (", string.Join(",", Array.ConvertAll(lstr[1].Split(','), lcCode => "'" + lcCode.Trim().Trim('\'').Replace("'", "''") + "'")), ")" };
                         tcMainstring = string.Concat(lFieldNames);
                     }
+                    else tcMainstring = string.Empty;
                 }
 
                 if (tcSubString.Trim() != string.Empty)

@@ -25,5 +25,18 @@ namespace AldeRia.Tests
             Assert.Equal("500325 ", scrip.CSCRIPCODE);
             Assert.Equal("RELIANCE INDUSTRIES", scrip.CSCRIPNAME);
         }
+
+        // Asked for the clients of some branches, the list is limited to those branch codes, each
+        // written as a quoted value.
+        [Fact]
+        public void ClientListForBranchesQuotesEachBranchCode()
+        {
+            Given.Prepare();
+
+            new bllBeneficiarydetails(Given.User()).GetScriplist("Branch", "HO|MUM", new DateTime(2026, 12, 11));
+
+            OracleRun list = OracleStandIn.Runs.Single(r => r.CommandText == "getClientlisttable");
+            Assert.Equal(" AND CMP_CD IN ('HO','MUM')", list["tcMainstring"]);
+        }
     }
 }

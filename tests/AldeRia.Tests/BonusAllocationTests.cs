@@ -25,5 +25,18 @@ namespace AldeRia.Tests
             Assert.Equal("N", query["pBooktypecode"]);
         }
 
+        // A split of POA stock only filters the holdings on the security code, an apostrophe in
+        // it doubled so the code stays one quoted value.
+        [Fact]
+        public void PoaSplitFiltersOnASecurityCodeWithAnApostrophe()
+        {
+            Given.Prepare();
+            DateTime day = new DateTime(2026, 12, 11);
+
+            new dalBonusallocation(Given.User()).GetBonusallocation("NSE", "N", 1, "O'NEIL", 1, 2, day, "", 0, "Splitshares", false, true, 0, day, day, true, 1, false, false, "", "", 0);
+
+            OracleRun holdings = OracleStandIn.Runs.Single(r => r.CommandText == "geteachtranprofitloss");
+            Assert.Equal("and pa.scripcode='O''NEIL' ", holdings["tcSubstring"]);
+        }
     }
 }

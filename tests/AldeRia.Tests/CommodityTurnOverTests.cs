@@ -22,5 +22,18 @@ namespace AldeRia.Tests
             string query = OracleStandIn.Runs.Single(r => r.CommandText.Contains("tblcomturnovercode")).CommandText;
             Assert.Contains("in ('mcx','ncdex') and LOWER(ccm.iccturnovercode) in ('t1')", query);
         }
+
+        // Printed for some segments and turnover codes, the list is filtered on each of them as a
+        // quoted value.
+        [Fact]
+        public void PrintingFiltersOnEachSegmentAndTurnoverCodeQuoted()
+        {
+            Given.Prepare();
+
+            new bllCommodityTurnOver(Given.User()).getCommodityTurnOverPrinting("mcx∟t1,t2", "");
+
+            string query = OracleStandIn.Runs.Single(r => r.CommandText.Contains("tblcomturnovercode")).CommandText;
+            Assert.Contains("LOWER(cseg.isscsegments) in ('mcx') and LOWER(ccm.iccturnovercode) in ('t1','t2')", query);
+        }
     }
 }

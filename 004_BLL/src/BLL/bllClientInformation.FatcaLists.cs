@@ -457,7 +457,8 @@ namespace BLL
         /// <summary>
         /// Builds one guardian item per row. Field&lt;string&gt; gives null for a database null, so
         /// most text properties can be null. The exception is cgardnPin, which becomes an empty
-        /// string.
+        /// string. Without the unmask right (vVieweOrlus false) the phone, ID proof number and
+        /// e-mail are masked, and a null one becomes an empty string.
         /// </summary>
         private List<ClientguardianSC> ToClientGuardianList(DataTable vreadsingledt, bool vVieweOrlus)
         {
@@ -484,7 +485,7 @@ namespace BLL
                         cgardnGendervalue = currentRow.Field<string>("cgardnGendervalue"),
                         cgardnNation = currentRow.Field<string>("cgardnNation"),
                         cgardnNationCode = currentRow.Field<string>("cgardnNationCode"),
-                        cgardnPhone = currentRow.Field<string>("cgardnPhone"),
+                        cgardnPhone = vVieweOrlus ? currentRow.Field<string>("cgardnPhone") : bllBase.MaskMobileNumber(currentRow.Field<string>("cgardnPhone"), 1, 2),
                         cgardnPin = currentRow.IsNull("cgardnPin") ? string.Empty : currentRow.Field<string>("cgardnPin"),
                         cgardnradrssCountryCode = currentRow.Field<string>("cgardnradrssCountryCode"),
                         cgardnradAdd1 = currentRow.Field<string>("cgardnradAdd1"),
@@ -496,9 +497,9 @@ namespace BLL
                         cgardnrsdntlStatusValue = currentRow.Field<string>("cgardnrsdntlStatusValue"),
                         cidproofName = currentRow.Field<string>("cidproofName"),
                         cidproofcode = currentRow.Field<string>("cidproofcode"),
-                        cidproofno = currentRow.Field<string>("cidproofno"),
+                        cidproofno = vVieweOrlus ? currentRow.Field<string>("cidproofno") : MaskValue(currentRow.Field<string>("cidproofno")),
                         nsrno = currentRow.Field<Decimal>("nsrno"),
-                        cEmail = currentRow.Field<string>("cEmail"),
+                        cEmail = vVieweOrlus ? currentRow.Field<string>("cEmail") : bllBase.MaskEmailId(currentRow.Field<string>("cEmail")),
                         LotId = currentRow.Field<string>("LotId"),
                         DOB = string.Format("{0:dd/MM/yyyy}", currentRow.Field<DateTime?>("DOB")),
                         CWhetherTaxResident = currentRow.Field<string>("CWhetherTaxResident"),

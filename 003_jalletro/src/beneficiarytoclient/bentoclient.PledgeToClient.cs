@@ -164,7 +164,7 @@ namespace beneficiarytoclient
 
 
                 //Dparray
-                loDpdetails = loLdmasters.getdpmaster(1, tnDatasessionid, "dpid", "where dpid in (" + tcDpid + ")", "", tcBackend, loLdcommon);
+                loDpdetails = loLdmasters.getdpmaster(1, tnDatasessionid, "dpid", "where dpid in (" + Quotedlist(tcDpid) + ")", "", tcBackend, loLdcommon);
                 if (loLdcommon.gcErrormessage.Substring(0, 2) != "00")
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open)

@@ -91,6 +91,7 @@ namespace Intellect
                 lcFinasql = string.Empty;
                 if (tcFirmfilter.Trim() != string.Empty)
                 {
+                    tcFirmfilter = tcFirmfilter.Replace("'", "''");
                     lcsharestring = lcsharestring + Resource.getMessage(2555616) + tcFirmfilter.Replace(Resource.getMessage(371), Resource.getMessage(2555665)) + Resource.getMessage(417);
                     lcFirstfirmcode = lcFirstfirmcode + Resource.getMessage(2555712) + tcFirmfilter.Replace(Resource.getMessage(371), Resource.getMessage(2555771)) + Resource.getMessage(417);
                     lcfirmstring = lcfirmstring + Resource.getMessage(27149) + tcFirmfilter.Replace(Resource.getMessage(371), Resource.getMessage(2555824)) + Resource.getMessage(417);

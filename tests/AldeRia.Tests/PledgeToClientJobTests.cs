@@ -120,5 +120,21 @@ namespace AldeRia.Tests
             Assert.True(saved == "1", session.gcErrormessage);
             Assert.Contains(" to_date('01/01/1753','dd/mm/yyyy'), ", OracleStandIn.Runs.Single(r => r.CommandText.StartsWith("INSERT INTO phygeneratedemand")).CommandText);
         }
+
+        // Pledge to client looks its depositories up with each id of the given list as a quoted
+        // code, so a plain comma list of ids finds the same depositories as a quoted one.
+        [Fact]
+        public void PledgeToClientLooksUpEachDepositoryOfThePlainListAsAQuotedCode()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            DateTime day = new DateTime(2019, 6, 3), from = new DateTime(2019, 4, 1), to = new DateTime(2020, 3, 31);
+            OracleStandIn.Load("from setupparameters", Given.Table(new[] { "miDataFrom", "miDataTo", "miTradedFrom", "miTradedTo", "mdPayout" },
+                new object[] { from, to, from, to, to }));
+
+            new bentoclient().Pledgetoclient(1, 3, day, day, 0, 0, day, day, day, day, day, "", 0, 0, 0, 0, "", 1, session,
+                "IN300214,IN302679", "", "", 0, "", 0, new ldclasslibrary(), new ldclasslibrary(), day, 0, "", 0, 0);
+
+            Assert.Contains(OracleStandIn.Runs, r => r.CommandText.EndsWith("from dpmaster where dpid in ('IN300214','IN302679')"));
+        }
     }
 }

@@ -75,6 +75,8 @@ namespace DAL
                                         break;
                                     }
                                 }
+                                else
+                                    lchead += ")";
                             }
                         }
 
@@ -111,6 +113,8 @@ namespace DAL
                                         break;
                                     }
                                 }
+                                else
+                                    lcsubHead += ")";
                             }
 
                         }
@@ -949,6 +953,7 @@ namespace DAL
                             and at.fin_year=" + loLdcommon.gnFinancialyear.ToString() + @"
                             " + lccustodianwhere + @"
                             " + lcclientwhere + @"
+                            " + (lchead != "" ? " and at.branchcode in (" + lchead + ")" + lcsubHead : "") + @"
                             AND NVL(SCRIP_AMC_FLAG,'XX') = 'N'
                             and NVL(at.ckt_cbt_flag,'N')<>CASE WHEN NVL(CD.CBT_FLAG,'Y') ='Y' THEN 'CK' ELSE Case WHEN NVL(CD.CBT_FLAG,'V')='V' THEN '' ELSE 'CT' END END
                             AND nvl(i_flag,'B') <>'Z'

@@ -161,6 +161,10 @@ namespace DAL
                     {
                         tcMainstring = " brokercode='" + ValueArray[0].Replace("'", "''") + "' and software ='" + ValueArray[1].Replace("'", "''") + "'";
                     }
+                    else
+                    {
+                        tcMainstring = string.Empty;
+                    }
                 }
                 if (tcSubString.Trim() != string.Empty)
                 {
@@ -171,6 +175,10 @@ namespace DAL
                     else if (tcSubString.Trim() == "Operational Status")
                     {
                         tcSubString = "lcBrokDetail";
+                    }
+                    else if (!System.Text.RegularExpressions.Regex.IsMatch(tcSubString, @"^\s*\w+\s*$"))
+                    {
+                        tcSubString = string.Empty;
                     }
                    
                 }

@@ -1,5 +1,7 @@
 using System.IO;
+using System.Linq;
 using BLL;
+using Oracle.ManagedDataAccess.Client;
 using Xunit;
 
 namespace AldeRia.Tests
@@ -21,6 +23,21 @@ namespace AldeRia.Tests
 
             string text = File.ReadAllText(bllBase.getDownloadPath("") + "terminalbrokerage_print.LIS");
             Assert.Contains("|" + "45".PadLeft(12) + "1200".PadLeft(12), text);
+        }
+
+        // A search word that is not a broker-software pair, and a sort that is no known caption,
+        // are not written into the browse query.
+        [Fact]
+        public void BrowseLeavesOutASearchWordAndSortItDoesNotKnow()
+        {
+            Given.Prepare();
+            string error = "";
+
+            new DAL.dalTerminalBrokerage(Given.User()).GetTerminalBrokerageBrowse("ALPHA", "Broker Code", ref error);
+
+            string sql = OracleStandIn.Runs.Last(r => r.CommandText.Contains("FROM ld.terminalbrok")).CommandText;
+            Assert.DoesNotContain("ALPHA", sql);
+            Assert.DoesNotContain("Broker Code", sql);
         }
     }
 }

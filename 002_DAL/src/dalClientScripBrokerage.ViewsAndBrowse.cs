@@ -348,7 +348,7 @@ namespace DAL
                 query += ldcommonclass.Loginoperatorfilter("Gen", "Ldbrcl", 1, true);
                 if (!string.IsNullOrEmpty(tcMainstring))
                 {
-                    query = query + " and Ldbrcl.Recordnumber<" + tcMainstring + "";
+                    query = query + " and Ldbrcl.Recordnumber<" + long.Parse(tcMainstring.Trim()) + "";
                 }
                 else
                 {

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using BLL;
 using Model;
@@ -25,6 +26,19 @@ namespace AldeRia.Tests
 
             Assert.Equal("C1", Given.Unpack<GetClientScripBrokerage>(view, 0).Single().CLIENTCODE);
             Assert.Equal("S1", Given.Unpack<GetClientScripDetails>(view, 1).Single().SCRIPCODE);
+        }
+
+        // The device browse pages from a record number: text that is no record number is
+        // refused, and no query runs with it.
+        [Fact]
+        public void DeviceBrowsePagesOnlyFromARecordNumber()
+        {
+            Given.Prepare();
+            string error = "";
+
+            Assert.Throws<FormatException>(() => new DAL.dalClientScripBrokerage(Given.User()).GetClientScripDeviczalriFenageBrowse("Kapoor", "", ref error));
+
+            Assert.DoesNotContain(OracleStandIn.Runs, r => r.CommandText.Contains("Kapoor"));
         }
     }
 }

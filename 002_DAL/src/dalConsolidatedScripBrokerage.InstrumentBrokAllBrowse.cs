@@ -18,7 +18,7 @@ namespace DAL
 
                 if (tcMainstring.Trim() != string.Empty)
                 {
-                    lcBhavDate = tcMainstring.Split('~');
+                    lcBhavDate = tcMainstring.Replace("'", "''").Split('~');
                     if (lcBhavDate.Length > 1 && lcBhavDate[0].Trim() != string.Empty && lcBhavDate[1].Trim() != string.Empty)
                     {
                         tcMainstring = " And Convert(VarChar(10),TranDate,112) Between '" + lcBhavDate[0] + "' And '" + lcBhavDate[1] + "' and ";
@@ -26,6 +26,9 @@ namespace DAL
                     else tcMainstring = string.Empty;
 
                 }
+                if (tcSubString.Trim() == "Delivery") tcSubString = " and OrderType='Deli' ";
+                else if (tcSubString.Trim() == "Speculative") tcSubString = " and OrderType='Spec' ";
+                else tcSubString = string.Empty;
 
                 lsqlQuery = "select Instrutype, InstruName, Name=convert(varchar(15),''),branchcd,Clsprice, " + "  Remarks=convert(varchar(30),''), value=Sum(sauda_date),sttax from TDMNSSL a,scrip1 b,client1 c" + " where a.scrip_cd=b.scrip_cd and a.series=b.series and a.party_code=c.party_code " + " and instrutype in('FUTIDX','FUTSTK','OPTIDX','OPTSTK') " + " and marketrate<>0 and trim(trmembercode)='" + CurrUserObj.FirmNumber + "' ";
 

@@ -62,5 +62,18 @@ namespace AldeRia.Tests
             Assert.Equal("Sucess", result);
             Assert.Equal(new object[] { "UPDATE", "UPDATE" }, OracleStandIn.Runs.Where(r => r.CommandText == "intconsbrok_proc").Select(r => r["icuseraction"]));
         }
+
+        // The delivery choice limits the instrument browse's first list, like the lists after
+        // it, to delivery orders.
+        [Fact]
+        public void InstrumentBrowseLimitsItsFirstListToDeliveryOrders()
+        {
+            Prepare();
+            string error = "";
+
+            new DAL.dalConsolidatedScripBrokerage(User()).GetInstrumentBrokAllBrowse(0, "", "Delivery", ref error);
+
+            Assert.Contains("OrderType='Deli'", OracleStandIn.Runs.First(r => r.CommandText.Contains("from TDMNSSL")).CommandText);
+        }
     }
 }

@@ -234,9 +234,13 @@ namespace DAL
                     if (tcMainstring.Trim() != string.Empty)
                     {
                         string[] TranNumber = tcMainstring.Split(new string[] { StringConstants.PIPE }, StringSplitOptions.None);
-                        if (TranNumber[0].Trim() != string.Empty & TranNumber[1].Trim() != string.Empty)
+                        if (TranNumber.Length > 1 && TranNumber[0].Trim() != string.Empty & TranNumber[1].Trim() != string.Empty)
                         {
-                            tcMainstring = " and brok_BrokCode >=" + TranNumber[0] + " and brok_BrokCode <=" + TranNumber[1] + "";
+                            tcMainstring = " and brok_BrokCode >=" + SqlQuote(TranNumber[0]) + " and brok_BrokCode <=" + SqlQuote(TranNumber[1]) + "";
+                        }
+                        else
+                        {
+                            tcMainstring = string.Empty;
                         }
                     }
 
@@ -250,6 +254,10 @@ namespace DAL
                         else if (tcSubString.Trim() == StringConstants.ClientCode)
                         {
                             tcSubString = "and  brok_clientaccnum=''";
+                        }
+                        else
+                        {
+                            tcSubString = string.Empty;
                         }
                     }
 
@@ -282,9 +290,13 @@ namespace DAL
                     if (tcMainstring.Trim() != string.Empty)
                     {
                         string[] TranNumber = tcMainstring.Split(new string[] { StringConstants.PIPE }, StringSplitOptions.None);
-                        if (TranNumber[0].Trim() != string.Empty & TranNumber[1].Trim() != string.Empty)
+                        if (TranNumber.Length > 1 && TranNumber[0].Trim() != string.Empty & TranNumber[1].Trim() != string.Empty)
                         {
-                            tcMainstring = " and brok_BrokCode >=" + TranNumber[0] + " and brok_BrokCode <=" + TranNumber[1] + "";
+                            tcMainstring = " and brok_BrokCode >=" + SqlQuote(TranNumber[0]) + " and brok_BrokCode <=" + SqlQuote(TranNumber[1]) + "";
+                        }
+                        else
+                        {
+                            tcMainstring = string.Empty;
                         }
                     }
 
@@ -298,6 +310,10 @@ namespace DAL
                         else if (tcSubString.Trim() == StringConstants.ClientCode)
                         {
                             tcSubString = "and  brok_clientaccnum=''";
+                        }
+                        else
+                        {
+                            tcSubString = string.Empty;
                         }
                     }
 

@@ -501,6 +501,7 @@ namespace jalletro
                         lcSpselect = lcSpselect + "" + loLdcommon.gcFirmnumber + "'";
                         lcSpselect = lcSpselect + "" + tdTransactiondate + "' ";
                         lcSpselect = lcSpselect + "";
+                        lcSpselect = lcSpselect + "'" + lcSpfilterby.Replace("and", "and a.concercode=b.concercode ") + lcSpfilterby1;
                         lcSpselect = lcSpselect + "";
                         object ApteroVar2 = lcSpselect;
                         object[] AdamteroVar6 = { ApteroVar2, " and substr(trim(conllhomaster.client1),0,5) not in ", tnRecomade, "('89999','99999',-3) " };
@@ -785,7 +786,7 @@ namespace jalletro
                             lcSpselect = lcSpselect + "" + loLdcommon.gcFirmnumber + "'";
                             lcSpselect = lcSpselect + "" + tdTransactiondate + "' ";
                             lcSpselect = lcSpselect + "";
-                            lcSpselect = lcSpselect + "'" + lcSpfilterby.Replace("and", "and a.concercode=b.concercode ");
+                            lcSpselect = lcSpselect + "'" + lcSpfilterby.Replace("and", "and a.concercode=b.concercode ") + lcSpfilterby1;
                             lcSpselect = lcSpselect + "";
                             object CeuteroVar = lcSpselect;
                             object[] CeuMm1 = { CeuteroVar, " and substr(trim(conllhomaster.client1),0,5) not in ", tnRecomade, "('89999','99999',-3) " };
@@ -917,7 +918,7 @@ namespace jalletro
                             lcSpselect = lcSpselect + "" + loLdcommon.gcFirmnumber + "'";
                             lcSpselect = lcSpselect + "" + tdTransactiondate + "' ";
                             lcSpselect = lcSpselect + "";
-                            lcSpselect = lcSpselect + "'" + lcSpfilterby.Replace("and", "and a.concercode=b.concercode ");
+                            lcSpselect = lcSpselect + "'" + lcSpfilterby.Replace("and", "and a.concercode=b.concercode ") + lcSpfilterby1;
                             lcSpselect = lcSpselect + "";
                             object DEpteroVar = lcSpselect;
                             object[] DEpDm = { DEpteroVar, " and substr(trim(conllhomaster.client1),0,5) not in ", tnRecomade, "('89999','99999',-3) " };

@@ -112,6 +112,8 @@ namespace brilarix
 								}
 							}
 						}
+						if (!lcSubbranches.EndsWith(")"))
+							lcSubbranches = lcSubbranches + ")";
 						if (loLdcommon.gnFamilyfilter == 1 || loLdcommon.gnSubFamilyfilter == 1 || loLdcommon.gnDealerfilter == 1 || loLdcommon.gnTeamleaderfilter == 1 || loLdcommon.gnIntroducerfilter == 1 || loLdcommon.gnRelationshipfilter == 1 || loLdcommon.gnCurDealerfilter == 1)
 						{
 							// Array buildup with single quotes
@@ -151,7 +153,7 @@ namespace brilarix
 					}
 					else
 					{
-						lcSubbranches = " ('" + loLdcommon.gcBranchcode + "') ";
+						lcSubbranches = " and nvl(clb_sub_broker,'000000000') in ('" + loLdcommon.gcBranchcode + "') ";
 					}
 				}
 
@@ -242,6 +244,7 @@ namespace brilarix
 					lcSqlStatement += " and hld_sub_broker_code is not null ";
 				}
 
+				lcSqlStatement = lcSqlStatement + " " + lcSubbranches + lcSubbranchfilter;
 				lcSqlStatement += " UNION ALL SELECT 'DETAILED' position_view , ";
 				lcSqlStatement += "        hld_firm_number , ";
 				if (tnProductcode == 1)
@@ -287,6 +290,7 @@ namespace brilarix
 					lcSqlStatement += " and hld_sub_broker_code is not null ";
 				}
 
+				lcSqlStatement = lcSqlStatement + " " + lcSubbranches + lcSubbranchfilter;
 				lcSqlStatement += " UNION ALL select 'CLOSING' position_view , ";
 				lcSqlStatement += "        hld_firm_number , ";
 				if (tnProductcode == 1)
@@ -331,6 +335,7 @@ namespace brilarix
 					lcSqlStatement += " <> 'E' ";
 					lcSqlStatement += " and hld_sub_broker_code is not null";
 				}
+				lcSqlStatement = lcSqlStatement + " " + lcSubbranches + lcSubbranchfilter;
 				lcSqlStatement += " UNION ALL select 'OPENING' position_view , ";
 				lcSqlStatement += "        clb_firm_number , ";
 				lcSqlStatement += "        clb_party_code , ";
@@ -359,7 +364,7 @@ namespace brilarix
 				if (!string.IsNullOrEmpty(tcExchangecode))
 					lcSqlStatement = lcSqlStatement + " and clb_exchange_code in (" + lcExchangelist + ") ";
 				lcSqlStatement += " and nvl(cln_status,'0') <> '9' ";
-				lcSqlStatement = lcSqlStatement + " " + lcSubbranchfilter;
+				lcSqlStatement = lcSqlStatement + " " + lcSubbranches + lcSubbranchfilter;
 				if (tnOnlyactiveclient == 1)
 				{
 					lcSqlStatement += " and clb_party_code in ( ";

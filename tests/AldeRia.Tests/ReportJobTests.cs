@@ -348,5 +348,18 @@ namespace AldeRia.Tests
             Assert.Contains("AND CUSTOMERTYPECODE IN (1,2,3,4,6,5) ", transactions);
             Assert.Contains("AND A.BRANCHCODE='B01' ", transactions);
         }
+
+        // The fund report for proprietary purposes, on its first angle, keeps a branch user to
+        // the holdings of that branch.
+        [Fact]
+        public void FundsForProprietaryPurposeOfABranchUserKeepsToItsBranch()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            session.gcBranchid = "8B01";
+
+            Assert.NotNull(new jalletro.Sebienreport().FundsforProppurpose(new DateTime(2019, 6, 3), 0, session, 1, 0, 0, 0, 0, 0));
+
+            Assert.Contains("branch.BRANCH='B01'", OracleStandIn.Runs.Single().CommandText);
+        }
     }
 }

@@ -174,6 +174,26 @@ namespace AldeRia.Tests
             Assert.Equal(new[] { "1,1,C001,IFSC0001,BANK A," }, File.ReadAllLines((string)files.Rows.Cast<DataRow>().Single()["Filename"]));
         }
 
+        // The financial position of a sub head office keeps each of its parts to the
+        // holdings of its own sub branches.
+        [Fact]
+        public void FinancialPositionOfASubHeadOfficeKeepsToItsSubBranches()
+        {
+            ldclasslibrary session = ClearedSession();
+            session.gnSubho = 1;
+            session.gaSubbranchho = new[] { "B01", "B02" };
+            OracleStandIn.Load("from firms", Given.Table(new[] { "firm_exch_gst_cdslfo" }, new object[] { 0m }));
+            string file;
+
+            DataTable rows = new brilarix.brilarix().Financialposition("", session, 1, "", 0, "", out file, "1", 0, new DateTime(2019, 6, 3), false, 0,
+                new DateTime(2019, 6, 3), 0, "", 1, "");
+
+            Assert.True(rows != null, session.gcErrormessage);
+            string[] parts = OracleStandIn.Runs.Single(r => r.CommandText.Contains("from closingbalances")).CommandText.Split(new[] { "UNION ALL" }, StringSplitOptions.None);
+            Assert.Equal(4, parts.Length);
+            Assert.All(parts, part => Assert.Contains(" and nvl(clb_sub_broker,'000000000') in ( 'B01', 'B02')", part));
+        }
+
         [Fact]
         public void AgeingListsTheBranchsLoansHeldBeyondTheAge()
         {

@@ -267,10 +267,10 @@ namespace DAL
             string strDataServer = string.Empty;
             string firmNumber = strArray[1];
             string DBUserId = string.IsNullOrWhiteSpace(vDBuser) ? "BOTH" : vDBuser;
-            string DBPassword = string.IsNullOrWhiteSpace(vDBPassword) ? "BOTH" : vDBPassword;
+            string DBPassword = string.IsNullOrWhiteSpace(vDBPassword) ? bllBase.WebConfigVal(null, "PasswordExpiredDBPassword") : vDBPassword;
             string ConfPassword = DecodeFrom64(strArray[0]);
 
-            strDataServer = "User Id=" + firmNumber + ";Data Source=" + DBUserId + "; Password=" + DBPassword + ";";
+            strDataServer = "Data Source=" + firmNumber + ";User Id=" + DBUserId + "; Password=" + DBPassword + ";";
 
             OracleConnection conn = new OracleConnection(strDataServer);
             conn.Open();
@@ -306,7 +306,7 @@ namespace DAL
                 firmNumber = strArray[1];
                 DBUserId = strArray[2];
                 DBPassword = ConfPassword;
-                strDataServer = "User Id=" + firmNumber + ";Data Source=" + DBUserId + "; Password=" + DBPassword + ";";
+                strDataServer = "Data Source=" + firmNumber + ";User Id=" + DBUserId + "; Password=" + DBPassword + ";";
 
                 conn = new OracleConnection(strDataServer);
                 conn.Open();

@@ -691,6 +691,10 @@ namespace DAL
         public void POAGrant(string lcUsername)
         {
             //Grant powerof attorney
+            // The user name goes into the grant statements as it stands, so it must be a plain
+            // database user name: a letter, then letters, digits, _, $ or #.
+            if (lcUsername == null || !Regex.IsMatch(lcUsername, @"\A[A-Za-z][A-Za-z0-9_$#]*\z"))
+                throw new ArgumentException("Invalid user name", nameof(lcUsername));
             OracleTransaction Trans = null;
             Trans = ldDBUtil.gcConn.BeginTransaction();
             Oracle.ManagedDataAccess.Client.OracleCommand objCmd = ldDBUtil.gcConn.CreateCommand();

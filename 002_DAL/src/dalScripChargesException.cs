@@ -267,7 +267,7 @@ namespace DAL
 
                     if (!string.IsNullOrEmpty(tcMainString))
                     {
-                        selectQuery += " ) WHERE RecNumber >=" + tcMainString + ") ";
+                        selectQuery += " ) WHERE RecNumber >=" + long.Parse(tcMainString.Trim()) + " ";
                     }
 
                 }
@@ -305,7 +305,7 @@ namespace DAL
 
                     if (!string.IsNullOrEmpty(tcMainString))
                     {
-                        selectQuery += " ) WHERE RecNumber >=" + tcMainString + ") ";
+                        selectQuery += " ) WHERE RecNumber >=" + long.Parse(tcMainString.Trim()) + " ";
                     }
 
                 }
@@ -348,7 +348,7 @@ namespace DAL
 
                     if (!string.IsNullOrEmpty(tcMainString))
                     {
-                        selectQuery += " ) WHERE RecNumber >=" + tcMainString + ") ";
+                        selectQuery += " ) WHERE RecNumber >=" + long.Parse(tcMainString.Trim()) + " ";
                     }
 
                 }

@@ -94,20 +94,20 @@ namespace DAL
                         if (tnClearingmethod == 0)
                         {
                             ccomand = WStrings.Get(1417495);
-                            ccomand = ccomand + WStrings.Get(1417633) + CommFields.gcFirmnumber + WStrings.Get(1417724) + tcExchcode + WStrings.Get(15714);
-                            ccomand = ccomand + WStrings.Get(1417769) + tcgroupcode + WStrings.Get(1390464) + tnvallan.ToString() + WStrings.Get(291954);
-                            ccomand = ccomand + WStrings.Get(1417818) + tcScripcode + WStrings.Get(1417871) + tcOldClientid + WStrings.Get(15714);
+                            ccomand = ccomand + WStrings.Get(1417633) + CommFields.gcFirmnumber + WStrings.Get(1417724) + tcExchcode.Replace("'", "''") + WStrings.Get(15714);
+                            ccomand = ccomand + WStrings.Get(1417769) + tcgroupcode.Replace("'", "''") + WStrings.Get(1390464) + tnvallan.ToString() + WStrings.Get(291954);
+                            ccomand = ccomand + WStrings.Get(1417818) + tcScripcode.Replace("'", "''") + WStrings.Get(1417871) + (tcOldClientid + "").Replace("'", "''") + WStrings.Get(15714);
                             ccomand = ccomand + WStrings.Get(1417916) + tnOldInstmrk.ToString() + WStrings.Get(1417991);
-                            ccomand = ccomand + WStrings.Get(1418040) + tcBuysell + WStrings.Get(15714);
+                            ccomand = ccomand + WStrings.Get(1418040) + tcBuysell.Replace("'", "''") + WStrings.Get(15714);
                         }
                         else
                         {
                             ccomand = WStrings.Get(1417495);
-                            ccomand = ccomand + WStrings.Get(1417633) + CommFields.gcFirmnumber + WStrings.Get(1418091) + tcExchcode + WStrings.Get(15714);
-                            ccomand = ccomand + WStrings.Get(1418148) + tcgroupcode + WStrings.Get(1418221) + tnvallan.ToString() + WStrings.Get(291954);
-                            ccomand = ccomand + WStrings.Get(1417818) + tcScripcode + WStrings.Get(1417871) + tcOldClientid + WStrings.Get(15714);
+                            ccomand = ccomand + WStrings.Get(1417633) + CommFields.gcFirmnumber + WStrings.Get(1418091) + tcExchcode.Replace("'", "''") + WStrings.Get(15714);
+                            ccomand = ccomand + WStrings.Get(1418148) + tcgroupcode.Replace("'", "''") + WStrings.Get(1418221) + tnvallan.ToString() + WStrings.Get(291954);
+                            ccomand = ccomand + WStrings.Get(1417818) + tcScripcode.Replace("'", "''") + WStrings.Get(1417871) + (tcOldClientid + "").Replace("'", "''") + WStrings.Get(15714);
                             ccomand = ccomand + WStrings.Get(1417916) + tnOldInstmrk.ToString() + WStrings.Get(1417991);
-                            ccomand = ccomand + WStrings.Get(1418040) + tcBuysell + WStrings.Get(15714);
+                            ccomand = ccomand + WStrings.Get(1418040) + tcBuysell.Replace("'", "''") + WStrings.Get(15714);
                         }
 
                         CommFields.moDataadapter = new OracleDataAdapter(ccomand, dbConn);
@@ -181,21 +181,21 @@ namespace DAL
                             {
                                 ccomand = WStrings.Get(1421973);
                                 ccomand = ccomand + WStrings.Get(1422028) + CommFields.gcFirmnumber + WStrings.Get(15714);
-                                ccomand = ccomand + WStrings.Get(1422083) + tcExchcode + WStrings.Get(15714);
-                                ccomand = ccomand + WStrings.Get(1422134) + tcgroupcode + WStrings.Get(15714);
+                                ccomand = ccomand + WStrings.Get(1422083) + tcExchcode.Replace("'", "''") + WStrings.Get(15714);
+                                ccomand = ccomand + WStrings.Get(1422134) + tcgroupcode.Replace("'", "''") + WStrings.Get(15714);
                                 ccomand = ccomand + WStrings.Get(1422181) + tnvallan.ToString() + WStrings.Get(15714);
                                 ccomand += WStrings.Get(1422228);
-                                ccomand = ccomand + WStrings.Get(1422305) + tcOldClientid + WStrings.Get(15714);
+                                ccomand = ccomand + WStrings.Get(1422305) + (tcOldClientid + "").Replace("'", "''") + WStrings.Get(15714);
                             }
                             else
                             {
                                 ccomand = WStrings.Get(1421973);
                                 ccomand = ccomand + WStrings.Get(1422028) + CommFields.gcFirmnumber + WStrings.Get(15714);
-                                ccomand = ccomand + WStrings.Get(1422356) + tcExchcode + WStrings.Get(15714);
-                                ccomand = ccomand + WStrings.Get(1422419) + tcgroupcode + WStrings.Get(15714);
+                                ccomand = ccomand + WStrings.Get(1422356) + tcExchcode.Replace("'", "''") + WStrings.Get(15714);
+                                ccomand = ccomand + WStrings.Get(1422419) + tcgroupcode.Replace("'", "''") + WStrings.Get(15714);
                                 ccomand = ccomand + WStrings.Get(1422490) + tnvallan.ToString() + WStrings.Get(15714);
                                 ccomand += WStrings.Get(1422228);
-                                ccomand = ccomand + WStrings.Get(1422305) + tcOldClientid + WStrings.Get(15714);
+                                ccomand = ccomand + WStrings.Get(1422305) + (tcOldClientid + "").Replace("'", "''") + WStrings.Get(15714);
                             }
                             command.CommandText = ccomand;
                             command.BindByName = true;
@@ -209,8 +209,8 @@ namespace DAL
                             {
                                 ccomand = WStrings.Get(1422549);
                                 ccomand = ccomand + WStrings.Get(1422612) + CommFields.gcFirmnumber + WStrings.Get(15714);
-                                ccomand = ccomand + WStrings.Get(1422671) + tcExchcode + WStrings.Get(15714);
-                                ccomand = ccomand + WStrings.Get(1422726) + tcgroupcode + WStrings.Get(15714);
+                                ccomand = ccomand + WStrings.Get(1422671) + tcExchcode.Replace("'", "''") + WStrings.Get(15714);
+                                ccomand = ccomand + WStrings.Get(1422726) + tcgroupcode.Replace("'", "''") + WStrings.Get(15714);
                                 ccomand = ccomand + WStrings.Get(1422777) + tnvallan.ToString() + WStrings.Get(15714);
                                 ccomand += WStrings.Get(1422828);
                                 ccomand += WStrings.Get(1422909);
@@ -219,8 +219,8 @@ namespace DAL
                             {
                                 ccomand = WStrings.Get(1422549);
                                 ccomand = ccomand + WStrings.Get(1422612) + CommFields.gcFirmnumber + WStrings.Get(15714);
-                                ccomand = ccomand + WStrings.Get(1422988) + tcExchcode + WStrings.Get(15714);
-                                ccomand = ccomand + WStrings.Get(1423055) + tcgroupcode + WStrings.Get(15714);
+                                ccomand = ccomand + WStrings.Get(1422988) + tcExchcode.Replace("'", "''") + WStrings.Get(15714);
+                                ccomand = ccomand + WStrings.Get(1423055) + tcgroupcode.Replace("'", "''") + WStrings.Get(15714);
                                 ccomand = ccomand + WStrings.Get(1423130) + tnvallan.ToString() + WStrings.Get(15714);
                                 ccomand += WStrings.Get(1422828);
                                 ccomand += WStrings.Get(1422909);
@@ -238,8 +238,8 @@ namespace DAL
                             {
                                 ccomand = WStrings.Get(1423193);
                                 ccomand = ccomand + WStrings.Get(1423296) + CommFields.gcFirmnumber + WStrings.Get(15714);
-                                ccomand = ccomand + WStrings.Get(1423375) + tcExchcode + WStrings.Get(15714);
-                                ccomand = ccomand + WStrings.Get(1423458) + tcgroupcode + WStrings.Get(15714);
+                                ccomand = ccomand + WStrings.Get(1423375) + tcExchcode.Replace("'", "''") + WStrings.Get(15714);
+                                ccomand = ccomand + WStrings.Get(1423458) + tcgroupcode.Replace("'", "''") + WStrings.Get(15714);
                                 ccomand = ccomand + WStrings.Get(1423541) + tnvallan.ToString() + WStrings.Get(15714);
                                 ccomand += WStrings.Get(1423632);
                             }
@@ -247,8 +247,8 @@ namespace DAL
                             {
                                 ccomand = WStrings.Get(1423193);
                                 ccomand = ccomand + WStrings.Get(1423296) + CommFields.gcFirmnumber + WStrings.Get(15714);
-                                ccomand = ccomand + WStrings.Get(1423739) + tcExchcode + WStrings.Get(15714);
-                                ccomand = ccomand + WStrings.Get(1423824) + tcgroupcode + WStrings.Get(15714);
+                                ccomand = ccomand + WStrings.Get(1423739) + tcExchcode.Replace("'", "''") + WStrings.Get(15714);
+                                ccomand = ccomand + WStrings.Get(1423824) + tcgroupcode.Replace("'", "''") + WStrings.Get(15714);
                                 ccomand = ccomand + WStrings.Get(1423917) + tnvallan.ToString() + WStrings.Get(15714);
                                 ccomand += WStrings.Get(1423632);
                             }
@@ -284,10 +284,10 @@ namespace DAL
                             ccomand += WStrings.Get(1418841);
                             ccomand += WStrings.Get(1426082);
                             ccomand += WStrings.Get(1426352);
-                            ccomand = ccomand + WStrings.Get(1426373) + CommFields.gcFirmnumber + WStrings.Get(291570) + tcExchcode + WStrings.Get(488217) + tnvallan.ToString() + WStrings.Get(488030);
-                            ccomand = ccomand + WStrings.Get(520646) + tcgroupcode + WStrings.Get(1426523) + tdSaudadate.ToString(WStrings.Get(290632)) + WStrings.Get(489071) + tcScripcode + WStrings.Get(291570) + tcBuysell + WStrings.Get(488217);
-                            ccomand = ccomand + WStrings.Get(1426548) + tcSaudatype + WStrings.Get(1426661);
-                            ccomand = ccomand + WStrings.Get(1426776) + tnSubProduct.ToString() + WStrings.Get(489110) + tcClearexchcode + WStrings.Get(362352) + tcClearbooktypecode + WStrings.Get(488217) + tnClearvallan.ToString() + WStrings.Get(95167);
+                            ccomand = ccomand + WStrings.Get(1426373) + CommFields.gcFirmnumber + WStrings.Get(291570) + tcExchcode.Replace("'", "''") + WStrings.Get(488217) + tnvallan.ToString() + WStrings.Get(488030);
+                            ccomand = ccomand + WStrings.Get(520646) + tcgroupcode.Replace("'", "''") + WStrings.Get(1426523) + tdSaudadate.ToString(WStrings.Get(290632)) + WStrings.Get(489071) + tcScripcode.Replace("'", "''") + WStrings.Get(291570) + tcBuysell.Replace("'", "''") + WStrings.Get(488217);
+                            ccomand = ccomand + WStrings.Get(1426548) + (tcSaudatype + "").Replace("'", "''") + WStrings.Get(1426661);
+                            ccomand = ccomand + WStrings.Get(1426776) + tnSubProduct.ToString() + WStrings.Get(489110) + tcClearexchcode.Replace("'", "''") + WStrings.Get(362352) + tcClearbooktypecode.Replace("'", "''") + WStrings.Get(488217) + tnClearvallan.ToString() + WStrings.Get(95167);
                         }
                         else
                         {
@@ -317,9 +317,9 @@ namespace DAL
                             ccomand += WStrings.Get(1426082);
                             ccomand += WStrings.Get(1426352);
                             ccomand = ccomand + WStrings.Get(1426373) + CommFields.gcFirmnumber + WStrings.Get(1427839);
-                            ccomand = ccomand + WStrings.Get(1427922) + tdSaudadate.ToString(WStrings.Get(290632)) + WStrings.Get(489071) + tcScripcode + WStrings.Get(291570) + tcBuysell + WStrings.Get(488217);
-                            ccomand = ccomand + WStrings.Get(1426548) + tcSaudatype + WStrings.Get(1426661);
-                            ccomand = ccomand + WStrings.Get(1426776) + tnSubProduct.ToString() + WStrings.Get(489110) + tcClearexchcode + WStrings.Get(362352) + tcClearbooktypecode + WStrings.Get(488217) + tnClearvallan.ToString() + WStrings.Get(95167);
+                            ccomand = ccomand + WStrings.Get(1427922) + tdSaudadate.ToString(WStrings.Get(290632)) + WStrings.Get(489071) + tcScripcode.Replace("'", "''") + WStrings.Get(291570) + tcBuysell.Replace("'", "''") + WStrings.Get(488217);
+                            ccomand = ccomand + WStrings.Get(1426548) + (tcSaudatype + "").Replace("'", "''") + WStrings.Get(1426661);
+                            ccomand = ccomand + WStrings.Get(1426776) + tnSubProduct.ToString() + WStrings.Get(489110) + tcClearexchcode.Replace("'", "''") + WStrings.Get(362352) + tcClearbooktypecode.Replace("'", "''") + WStrings.Get(488217) + tnClearvallan.ToString() + WStrings.Get(95167);
                         }
                         command.CommandText = ccomand;
                         command.ArrayBindCount = Convert.ToInt32(tcclientcode.Count());
@@ -383,10 +383,10 @@ namespace DAL
                             ccomand += WStrings.Get(1418841);
                             ccomand += WStrings.Get(1426082);
                             ccomand += WStrings.Get(1426352);
-                            ccomand = ccomand + WStrings.Get(1426373) + CommFields.gcFirmnumber + WStrings.Get(291570) + tcExchcode + WStrings.Get(488217) + tnvallan.ToString() + WStrings.Get(488030);
-                            ccomand = ccomand + WStrings.Get(520646) + tcgroupcode + WStrings.Get(1426523) + tdSaudadate.ToString(WStrings.Get(290632)) + WStrings.Get(489071) + tcScripcode + WStrings.Get(291570) + tcBuysell + WStrings.Get(488217);
-                            ccomand = ccomand + WStrings.Get(1426548) + tcSaudatype + WStrings.Get(1426661);
-                            ccomand = ccomand + WStrings.Get(1428296) + tnSubProduct.ToString() + WStrings.Get(489110) + tcClearexchcode + WStrings.Get(362352) + tcClearbooktypecode + WStrings.Get(488217) + tnClearvallan.ToString() + WStrings.Get(95167);
+                            ccomand = ccomand + WStrings.Get(1426373) + CommFields.gcFirmnumber + WStrings.Get(291570) + tcExchcode.Replace("'", "''") + WStrings.Get(488217) + tnvallan.ToString() + WStrings.Get(488030);
+                            ccomand = ccomand + WStrings.Get(520646) + tcgroupcode.Replace("'", "''") + WStrings.Get(1426523) + tdSaudadate.ToString(WStrings.Get(290632)) + WStrings.Get(489071) + tcScripcode.Replace("'", "''") + WStrings.Get(291570) + tcBuysell.Replace("'", "''") + WStrings.Get(488217);
+                            ccomand = ccomand + WStrings.Get(1426548) + (tcSaudatype + "").Replace("'", "''") + WStrings.Get(1426661);
+                            ccomand = ccomand + WStrings.Get(1428296) + tnSubProduct.ToString() + WStrings.Get(489110) + tcClearexchcode.Replace("'", "''") + WStrings.Get(362352) + tcClearbooktypecode.Replace("'", "''") + WStrings.Get(488217) + tnClearvallan.ToString() + WStrings.Get(95167);
                             command.CommandText = ccomand;
                             command.ArrayBindCount = Convert.ToInt32(tcclientcode.Count());
                             command.Parameters.Clear();
@@ -444,9 +444,9 @@ namespace DAL
                             ccomand += WStrings.Get(1426082);
                             ccomand += WStrings.Get(1426352);
                             ccomand = ccomand + WStrings.Get(1426373) + CommFields.gcFirmnumber + WStrings.Get(1427839);
-                            ccomand = ccomand + WStrings.Get(1427922) + tdSaudadate.ToString(WStrings.Get(290632)) + WStrings.Get(489071) + tcScripcode + WStrings.Get(291570) + tcBuysell + WStrings.Get(488217);
-                            ccomand = ccomand + WStrings.Get(1426548) + tcSaudatype + WStrings.Get(1426661);
-                            ccomand = ccomand + WStrings.Get(1428296) + tnSubProduct.ToString() + WStrings.Get(489110) + tcClearexchcode + WStrings.Get(362352) + tcClearbooktypecode + WStrings.Get(488217) + tnClearvallan.ToString() + WStrings.Get(95167);
+                            ccomand = ccomand + WStrings.Get(1427922) + tdSaudadate.ToString(WStrings.Get(290632)) + WStrings.Get(489071) + tcScripcode.Replace("'", "''") + WStrings.Get(291570) + tcBuysell.Replace("'", "''") + WStrings.Get(488217);
+                            ccomand = ccomand + WStrings.Get(1426548) + (tcSaudatype + "").Replace("'", "''") + WStrings.Get(1426661);
+                            ccomand = ccomand + WStrings.Get(1428296) + tnSubProduct.ToString() + WStrings.Get(489110) + tcClearexchcode.Replace("'", "''") + WStrings.Get(362352) + tcClearbooktypecode.Replace("'", "''") + WStrings.Get(488217) + tnClearvallan.ToString() + WStrings.Get(95167);
                             command.CommandText = ccomand;
                             command.ArrayBindCount = Convert.ToInt32(tcclientcode.Count());
                             command.Parameters.Clear();
@@ -504,7 +504,7 @@ namespace DAL
                     if (lcclientordchk.Count > 0)
                     {
                         ccomand = WStrings.Get(1402539);
-                        ccomand = ccomand + WStrings.Get(1402608) + CommFields.gcFirmnumber + WStrings.Get(1429083) + tcScripcode + WStrings.Get(1429231) + lclookup + WStrings.Get(1429172);
+                        ccomand = ccomand + WStrings.Get(1402608) + CommFields.gcFirmnumber + WStrings.Get(1429083) + tcScripcode.Replace("'", "''") + WStrings.Get(1429231) + lclookup + WStrings.Get(1429172);
                         ccomand += WStrings.Get(1402867);
                         ccomand += WStrings.Get(1402216);
                         ccomand += WStrings.Get(1402265);
@@ -530,20 +530,20 @@ namespace DAL
                         if (tnClearingmethod == 0)
                         {
                             ccomand = WStrings.Get(1429264);
-                            ccomand = ccomand + WStrings.Get(1429410) + CommFields.gcFirmnumber + WStrings.Get(1429509) + tcExchcode + WStrings.Get(15714);
-                            ccomand = ccomand + WStrings.Get(1429558) + tcgroupcode + WStrings.Get(1429611) + tnvallan.ToString() + WStrings.Get(291954);
-                            ccomand = ccomand + WStrings.Get(1429654) + tcScripcode + WStrings.Get(1429711) + tcOldClientid + WStrings.Get(15714);
+                            ccomand = ccomand + WStrings.Get(1429410) + CommFields.gcFirmnumber + WStrings.Get(1429509) + tcExchcode.Replace("'", "''") + WStrings.Get(15714);
+                            ccomand = ccomand + WStrings.Get(1429558) + tcgroupcode.Replace("'", "''") + WStrings.Get(1429611) + tnvallan.ToString() + WStrings.Get(291954);
+                            ccomand = ccomand + WStrings.Get(1429654) + tcScripcode.Replace("'", "''") + WStrings.Get(1429711) + (tcOldClientid + "").Replace("'", "''") + WStrings.Get(15714);
                             ccomand = ccomand + WStrings.Get(1429760) + tnOldInstmrk.ToString() + WStrings.Get(1429839);
-                            ccomand = ccomand + WStrings.Get(1429892) + tcBuysell + WStrings.Get(15714);
+                            ccomand = ccomand + WStrings.Get(1429892) + tcBuysell.Replace("'", "''") + WStrings.Get(15714);
                         }
                         else
                         {
                             ccomand = WStrings.Get(1429264);
-                            ccomand = ccomand + WStrings.Get(1429410) + CommFields.gcFirmnumber + WStrings.Get(1429947) + tcExchcode + WStrings.Get(15714);
-                            ccomand = ccomand + WStrings.Get(1430008) + tcgroupcode + WStrings.Get(1430085) + tnvallan.ToString() + WStrings.Get(291954);
-                            ccomand = ccomand + WStrings.Get(1429654) + tcScripcode + WStrings.Get(1429711) + tcOldClientid + WStrings.Get(15714);
+                            ccomand = ccomand + WStrings.Get(1429410) + CommFields.gcFirmnumber + WStrings.Get(1429947) + tcExchcode.Replace("'", "''") + WStrings.Get(15714);
+                            ccomand = ccomand + WStrings.Get(1430008) + tcgroupcode.Replace("'", "''") + WStrings.Get(1430085) + tnvallan.ToString() + WStrings.Get(291954);
+                            ccomand = ccomand + WStrings.Get(1429654) + tcScripcode.Replace("'", "''") + WStrings.Get(1429711) + (tcOldClientid + "").Replace("'", "''") + WStrings.Get(15714);
                             ccomand = ccomand + WStrings.Get(1429760) + tnOldInstmrk.ToString() + WStrings.Get(1429839);
-                            ccomand = ccomand + WStrings.Get(1429892) + tcBuysell + WStrings.Get(15714);
+                            ccomand = ccomand + WStrings.Get(1429892) + tcBuysell.Replace("'", "''") + WStrings.Get(15714);
                         }
                         CommFields.moDataadapter = new OracleDataAdapter(ccomand, dbConn);
                         CommFields.moDataadapter.Fill(dttemp);
@@ -615,21 +615,21 @@ namespace DAL
                             {
                                 ccomand = WStrings.Get(1433406);
                                 ccomand = ccomand + WStrings.Get(1433469) + CommFields.gcFirmnumber + WStrings.Get(15714);
-                                ccomand = ccomand + WStrings.Get(1433528) + tcExchcode + WStrings.Get(15714);
-                                ccomand = ccomand + WStrings.Get(1433583) + tcgroupcode + WStrings.Get(15714);
+                                ccomand = ccomand + WStrings.Get(1433528) + tcExchcode.Replace("'", "''") + WStrings.Get(15714);
+                                ccomand = ccomand + WStrings.Get(1433583) + tcgroupcode.Replace("'", "''") + WStrings.Get(15714);
                                 ccomand = ccomand + WStrings.Get(1433634) + tnvallan.ToString() + WStrings.Get(15714);
                                 ccomand += WStrings.Get(1433685);
-                                ccomand = ccomand + WStrings.Get(1433766) + tcOldClientid + WStrings.Get(15714);
+                                ccomand = ccomand + WStrings.Get(1433766) + (tcOldClientid + "").Replace("'", "''") + WStrings.Get(15714);
                             }
                             else
                             {
                                 ccomand = WStrings.Get(1433406);
                                 ccomand = ccomand + WStrings.Get(1433469) + CommFields.gcFirmnumber + WStrings.Get(15714);
-                                ccomand = ccomand + WStrings.Get(1433821) + tcExchcode + WStrings.Get(15714);
-                                ccomand = ccomand + WStrings.Get(1433892) + tcgroupcode + WStrings.Get(15714);
+                                ccomand = ccomand + WStrings.Get(1433821) + tcExchcode.Replace("'", "''") + WStrings.Get(15714);
+                                ccomand = ccomand + WStrings.Get(1433892) + tcgroupcode.Replace("'", "''") + WStrings.Get(15714);
                                 ccomand = ccomand + WStrings.Get(1433967) + tnvallan.ToString() + WStrings.Get(15714);
                                 ccomand += WStrings.Get(1433685);
-                                ccomand = ccomand + WStrings.Get(1433766) + tcOldClientid + WStrings.Get(15714);
+                                ccomand = ccomand + WStrings.Get(1433766) + (tcOldClientid + "").Replace("'", "''") + WStrings.Get(15714);
                             }
                             command.CommandText = ccomand;
                             command.ArrayBindCount = Convert.ToInt16(llTransactionchk.Count());
@@ -644,8 +644,8 @@ namespace DAL
                             {
                                 ccomand = WStrings.Get(1434030);
                                 ccomand = ccomand + WStrings.Get(1434101) + CommFields.gcFirmnumber + WStrings.Get(15714);
-                                ccomand = ccomand + WStrings.Get(1434164) + tcExchcode + WStrings.Get(15714);
-                                ccomand = ccomand + WStrings.Get(1434223) + tcgroupcode + WStrings.Get(15714);
+                                ccomand = ccomand + WStrings.Get(1434164) + tcExchcode.Replace("'", "''") + WStrings.Get(15714);
+                                ccomand = ccomand + WStrings.Get(1434223) + tcgroupcode.Replace("'", "''") + WStrings.Get(15714);
                                 ccomand = ccomand + WStrings.Get(1434278) + tnvallan.ToString() + WStrings.Get(15714);
                                 ccomand += WStrings.Get(1434333);
                             }
@@ -653,8 +653,8 @@ namespace DAL
                             {
                                 ccomand = WStrings.Get(1434030);
                                 ccomand = ccomand + WStrings.Get(1434101) + CommFields.gcFirmnumber + WStrings.Get(15714);
-                                ccomand = ccomand + WStrings.Get(1434420) + tcExchcode + WStrings.Get(15714);
-                                ccomand = ccomand + WStrings.Get(1434491) + tcgroupcode + WStrings.Get(15714);
+                                ccomand = ccomand + WStrings.Get(1434420) + tcExchcode.Replace("'", "''") + WStrings.Get(15714);
+                                ccomand = ccomand + WStrings.Get(1434491) + tcgroupcode.Replace("'", "''") + WStrings.Get(15714);
                                 ccomand = ccomand + WStrings.Get(1434570) + tnvallan.ToString() + WStrings.Get(15714);
                                 ccomand += WStrings.Get(1434333);
                             }
@@ -669,8 +669,8 @@ namespace DAL
                             {
                                 ccomand = WStrings.Get(1434637);
                                 ccomand = ccomand + WStrings.Get(1434732) + CommFields.gcFirmnumber + WStrings.Get(15714);
-                                ccomand = ccomand + WStrings.Get(1434807) + tcExchcode + WStrings.Get(15714);
-                                ccomand = ccomand + WStrings.Get(1434886) + tcgroupcode + WStrings.Get(15714);
+                                ccomand = ccomand + WStrings.Get(1434807) + tcExchcode.Replace("'", "''") + WStrings.Get(15714);
+                                ccomand = ccomand + WStrings.Get(1434886) + tcgroupcode.Replace("'", "''") + WStrings.Get(15714);
                                 ccomand = ccomand + WStrings.Get(1434965) + tnvallan.ToString() + WStrings.Get(15714);
                                 ccomand += WStrings.Get(1435052);
                             }
@@ -678,8 +678,8 @@ namespace DAL
                             {
                                 ccomand = WStrings.Get(1434637);
                                 ccomand = ccomand + WStrings.Get(1434732) + CommFields.gcFirmnumber + WStrings.Get(15714);
-                                ccomand = ccomand + WStrings.Get(1435155) + tcExchcode + WStrings.Get(15714);
-                                ccomand = ccomand + WStrings.Get(1435236) + tcgroupcode + WStrings.Get(15714);
+                                ccomand = ccomand + WStrings.Get(1435155) + tcExchcode.Replace("'", "''") + WStrings.Get(15714);
+                                ccomand = ccomand + WStrings.Get(1435236) + tcgroupcode.Replace("'", "''") + WStrings.Get(15714);
                                 ccomand = ccomand + WStrings.Get(1435325) + tnvallan.ToString() + WStrings.Get(15714);
                                 ccomand += WStrings.Get(1435052);
                             }
@@ -715,11 +715,11 @@ namespace DAL
                             ccomand += WStrings.Get(1418841);
                             ccomand += WStrings.Get(1437350);
                             ccomand += WStrings.Get(1426352);
-                            ccomand = ccomand + WStrings.Get(1426373) + CommFields.gcFirmnumber + WStrings.Get(291570) + tcExchcode + WStrings.Get(488217) + tnvallan.ToString() + WStrings.Get(488030);
-                            ccomand = ccomand + WStrings.Get(520646) + tcgroupcode + WStrings.Get(1426523) + tdSaudadate.ToString(WStrings.Get(290632)) + WStrings.Get(489071) + tcScripcode + WStrings.Get(291570) + tcBuysell + WStrings.Get(488217);
-                            ccomand = ccomand + WStrings.Get(1426548) + tcSaudatype + WStrings.Get(1437622);
+                            ccomand = ccomand + WStrings.Get(1426373) + CommFields.gcFirmnumber + WStrings.Get(291570) + tcExchcode.Replace("'", "''") + WStrings.Get(488217) + tnvallan.ToString() + WStrings.Get(488030);
+                            ccomand = ccomand + WStrings.Get(520646) + tcgroupcode.Replace("'", "''") + WStrings.Get(1426523) + tdSaudadate.ToString(WStrings.Get(290632)) + WStrings.Get(489071) + tcScripcode.Replace("'", "''") + WStrings.Get(291570) + tcBuysell.Replace("'", "''") + WStrings.Get(488217);
+                            ccomand = ccomand + WStrings.Get(1426548) + (tcSaudatype + "").Replace("'", "''") + WStrings.Get(1437622);
                             ccomand += WStrings.Get(1437631);
-                            ccomand = ccomand + WStrings.Get(1437781) + tnSubProduct.ToString() + WStrings.Get(379867) + tcClearexchcode + WStrings.Get(362352) + tcClearbooktypecode + WStrings.Get(488217) + tnClearvallan.ToString() + WStrings.Get(2091);
+                            ccomand = ccomand + WStrings.Get(1437781) + tnSubProduct.ToString() + WStrings.Get(379867) + tcClearexchcode.Replace("'", "''") + WStrings.Get(362352) + tcClearbooktypecode.Replace("'", "''") + WStrings.Get(488217) + tnClearvallan.ToString() + WStrings.Get(2091);
                             command.CommandText = ccomand;
                             command.CommandType = CommandType.Text;
                             command.BindByName = true;
@@ -785,10 +785,10 @@ namespace DAL
                             ccomand += WStrings.Get(1437350);
                             ccomand += WStrings.Get(1426352);
                             ccomand = ccomand + WStrings.Get(1426373) + CommFields.gcFirmnumber + WStrings.Get(1427839);
-                            ccomand = ccomand + WStrings.Get(1427922) + tdSaudadate.ToString(WStrings.Get(290632)) + WStrings.Get(489071) + tcScripcode + WStrings.Get(291570) + tcBuysell + WStrings.Get(488217);
-                            ccomand = ccomand + WStrings.Get(1426548) + tcSaudatype + WStrings.Get(1437622);
+                            ccomand = ccomand + WStrings.Get(1427922) + tdSaudadate.ToString(WStrings.Get(290632)) + WStrings.Get(489071) + tcScripcode.Replace("'", "''") + WStrings.Get(291570) + tcBuysell.Replace("'", "''") + WStrings.Get(488217);
+                            ccomand = ccomand + WStrings.Get(1426548) + (tcSaudatype + "").Replace("'", "''") + WStrings.Get(1437622);
                             ccomand += WStrings.Get(1437631);
-                            ccomand = ccomand + WStrings.Get(1437781) + tnSubProduct.ToString() + WStrings.Get(379867) + tcClearexchcode + WStrings.Get(362352) + tcClearbooktypecode + WStrings.Get(488217) + tnClearvallan.ToString() + WStrings.Get(2091);
+                            ccomand = ccomand + WStrings.Get(1437781) + tnSubProduct.ToString() + WStrings.Get(379867) + tcClearexchcode.Replace("'", "''") + WStrings.Get(362352) + tcClearbooktypecode.Replace("'", "''") + WStrings.Get(488217) + tnClearvallan.ToString() + WStrings.Get(2091);
                             command.CommandText = ccomand;
                             command.CommandType = CommandType.Text;
                             command.BindByName = true;
@@ -859,11 +859,11 @@ namespace DAL
                             ccomand += WStrings.Get(1418841);
                             ccomand += WStrings.Get(1437350);
                             ccomand += WStrings.Get(1426352);
-                            ccomand = ccomand + WStrings.Get(1426373) + CommFields.gcFirmnumber + WStrings.Get(291570) + tcExchcode + WStrings.Get(488217) + tnvallan.ToString() + WStrings.Get(488030);
-                            ccomand = ccomand + WStrings.Get(520646) + tcgroupcode + WStrings.Get(1426523) + tdSaudadate.ToString(WStrings.Get(290632)) + WStrings.Get(489071) + tcScripcode + WStrings.Get(291570) + tcBuysell + WStrings.Get(488217);
-                            ccomand = ccomand + WStrings.Get(1426548) + tcSaudatype + WStrings.Get(1437622);
+                            ccomand = ccomand + WStrings.Get(1426373) + CommFields.gcFirmnumber + WStrings.Get(291570) + tcExchcode.Replace("'", "''") + WStrings.Get(488217) + tnvallan.ToString() + WStrings.Get(488030);
+                            ccomand = ccomand + WStrings.Get(520646) + tcgroupcode.Replace("'", "''") + WStrings.Get(1426523) + tdSaudadate.ToString(WStrings.Get(290632)) + WStrings.Get(489071) + tcScripcode.Replace("'", "''") + WStrings.Get(291570) + tcBuysell.Replace("'", "''") + WStrings.Get(488217);
+                            ccomand = ccomand + WStrings.Get(1426548) + (tcSaudatype + "").Replace("'", "''") + WStrings.Get(1437622);
                             ccomand += WStrings.Get(1437631);
-                            ccomand = ccomand + WStrings.Get(1437781) + tnSubProduct.ToString() + WStrings.Get(379867) + tcClearexchcode + WStrings.Get(362352) + tcClearbooktypecode + WStrings.Get(488217) + tnClearvallan.ToString() + WStrings.Get(2091);
+                            ccomand = ccomand + WStrings.Get(1437781) + tnSubProduct.ToString() + WStrings.Get(379867) + tcClearexchcode.Replace("'", "''") + WStrings.Get(362352) + tcClearbooktypecode.Replace("'", "''") + WStrings.Get(488217) + tnClearvallan.ToString() + WStrings.Get(2091);
                             command.CommandText = ccomand;
                             command.CommandType = CommandType.Text;
                             command.BindByName = true;
@@ -929,9 +929,9 @@ namespace DAL
                             ccomand += WStrings.Get(1437350);
                             ccomand += WStrings.Get(1426352);
                             ccomand = ccomand + WStrings.Get(1426373) + CommFields.gcFirmnumber + WStrings.Get(1440484);
-                            ccomand = ccomand + WStrings.Get(1440569) + tdSaudadate.ToString(WStrings.Get(290632)) + WStrings.Get(489071) + tcScripcode + WStrings.Get(291570) + tcBuysell + WStrings.Get(488217);
-                            ccomand = ccomand + WStrings.Get(1426548) + tcSaudatype + WStrings.Get(1440638);
-                            ccomand = ccomand + WStrings.Get(1437781) + tnSubProduct.ToString() + WStrings.Get(379867) + tcClearexchcode + WStrings.Get(362352) + tcClearbooktypecode + WStrings.Get(488217) + tnClearvallan.ToString() + WStrings.Get(2091);
+                            ccomand = ccomand + WStrings.Get(1440569) + tdSaudadate.ToString(WStrings.Get(290632)) + WStrings.Get(489071) + tcScripcode.Replace("'", "''") + WStrings.Get(291570) + tcBuysell.Replace("'", "''") + WStrings.Get(488217);
+                            ccomand = ccomand + WStrings.Get(1426548) + (tcSaudatype + "").Replace("'", "''") + WStrings.Get(1440638);
+                            ccomand = ccomand + WStrings.Get(1437781) + tnSubProduct.ToString() + WStrings.Get(379867) + tcClearexchcode.Replace("'", "''") + WStrings.Get(362352) + tcClearbooktypecode.Replace("'", "''") + WStrings.Get(488217) + tnClearvallan.ToString() + WStrings.Get(2091);
                             command.CommandText = ccomand;
                             command.CommandType = CommandType.Text;
                             command.BindByName = true;

@@ -24,5 +24,17 @@ namespace AldeRia.Tests
 
             Assert.Contains(OracleStandIn.Runs, r => r.CommandText.EndsWith(" ) WHERE RecNumber >=  11"));
         }
+
+        // A search pages from the record number, read as a number, on the closed inner query.
+        [Fact]
+        public void ASearchPagesFromTheRecordNumber()
+        {
+            Prepare();
+            OracleStandIn.Load("TBLCHARGES_MST", Table(new[] { "RECNUMBER" }, new object[] { 11 }));
+
+            new DAL.dalScripChargesException(User()).SearchScripChgsException(" 11", "", "SCRIP");
+
+            Assert.Contains(OracleStandIn.Runs, r => r.CommandText.EndsWith(" ) WHERE RecNumber >=11 "));
+        }
     }
 }

@@ -100,7 +100,7 @@ namespace boltonweb
 
                 if (tnCntDealermapping == 0)
                 {
-                    String lcfirmexport = string.IsNullOrEmpty(tcFirmfilter) ? ", firm.lMapclient, firm.cFileexportname, mapping.cNewclientcode cltcodeafter, mapping.firm_id clientafterfirm " + loldclasslibrary.gcFirmnumber + " " : ", firm.lMapclient, firm.cFileexportname, mapping.cNewclientcode, mapping.firm_id clientafterfirm " + tcFirmfilter.Replace("'", "") + ", ";
+                    String lcfirmexport = string.IsNullOrEmpty(tcFirmfilter) ? ", firm.lMapclient, firm.cFileexportname, mapping.cNewclientcode cltcodeafter, mapping.firm_id clientafterfirm " + loldclasslibrary.gcFirmnumber + " " : ", firm.lMapclient, firm.cFileexportname, mapping.cNewclientcode, mapping.firm_id clientafterfirm :firmfilter, ";
                     lcmysql = "Select acps.gldlrnme, acps.vcupdttime, acps.vcupdteby, ";
                     lcmysql += " acps.gldlrpfx,acps.gpolcyid,acps.grecid,";
                     lcmysql += " acps.vcacntno, acps.vcsvcprv, acps.vcsubrid,";
@@ -214,7 +214,7 @@ namespace boltonweb
                 }
                 else
                 {
-                    String lcfirmexport = string.IsNullOrEmpty(tcFirmfilter) ? ", firm.lMapclient, firm.cFileexportname, dlrmap.cNewclientcode cltcodeafter, mapping.firm_id clientafterfirm " + loldclasslibrary.gcFirmnumber + " " : ", firm.lMapclient, firm.cFileexportname, dlrmap.cNewclientcode, mapping.firm_id clientafterfirm " + tcFirmfilter.Replace("'", "") + ", ";
+                    String lcfirmexport = string.IsNullOrEmpty(tcFirmfilter) ? ", firm.lMapclient, firm.cFileexportname, dlrmap.cNewclientcode cltcodeafter, mapping.firm_id clientafterfirm " + loldclasslibrary.gcFirmnumber + " " : ", firm.lMapclient, firm.cFileexportname, dlrmap.cNewclientcode, mapping.firm_id clientafterfirm :firmfilter, ";
 
                     lcmysql = "Select acps.gldlrnme, acps.vcupdttime, acps.vcupdteby,";
                     lcmysql += " dlrmap.cDealercode gldlrpfx, acps.gpolcyid, acps.grecid,";
@@ -608,6 +608,11 @@ namespace boltonweb
                 }
 
                 loldclasslibrary.moDataadapter = new OracleDataAdapter(lcmysql, loldclasslibrary.gcConn);
+                if (!string.IsNullOrEmpty(tcFirmfilter))
+                {
+                    loldclasslibrary.moDataadapter.SelectCommand.BindByName = true;
+                    loldclasslibrary.moDataadapter.SelectCommand.Parameters.Add("firmfilter", tcFirmfilter.Replace("'", ""));
+                }
                 loldclasslibrary.moDataadapter.Fill(lsTable);
 
                 if (lsTable.Rows.Count == 0)

@@ -149,8 +149,8 @@ namespace fundssecuritiesflush
                     lcDefaultquery = lcDefaultquery + ProtectedStrings.Get(8638034);
                     lcDefaultquery = lcDefaultquery + ProtectedStrings.Get(8638172) + loLdcommon.gcFirmnumber + ProtectedStrings.Get(8864);
                     lcDefaultquery = lcDefaultquery + ProtectedStrings.Get(8638243);
-                    lcDefaultquery = lcDefaultquery + ProtectedStrings.Get(8796570) + tcClientcode + ProtectedStrings.Get(8864);
-                    lcDefaultquery = lcDefaultquery + ProtectedStrings.Get(8796637) + tcBranchcode + ProtectedStrings.Get(8864);
+                    lcDefaultquery = lcDefaultquery + ProtectedStrings.Get(8796570) + EscapeSql(tcClientcode) + ProtectedStrings.Get(8864);
+                    lcDefaultquery = lcDefaultquery + ProtectedStrings.Get(8796637) + EscapeSql(tcBranchcode) + ProtectedStrings.Get(8864);
                     lcDefaultquery = lcDefaultquery + ProtectedStrings.Get(8638562);
                     lcDefaultquery = lcDefaultquery + ProtectedStrings.Get(8638641) + tdTodaydate.ToString(ProtectedStrings.Get(1989)) + ProtectedStrings.Get(27717);
                     if (tnIgnoreSebimtfproduct == 1)
@@ -187,8 +187,8 @@ namespace fundssecuritiesflush
                 }
                 lcSql = lcSql + ProtectedStrings.Get(7325681) + loLdcommon.gcFirmnumber + ProtectedStrings.Get(8864);
                 lcSql = lcSql + ProtectedStrings.Get(8797175) + tdTodaydate.ToString(ProtectedStrings.Get(1989)) + ProtectedStrings.Get(27717);
-                lcSql = lcSql + ProtectedStrings.Get(8797258) + tcClientcode + ProtectedStrings.Get(8864);
-                lcSql = lcSql + ProtectedStrings.Get(8797321) + tcBranchcode + ProtectedStrings.Get(8864);
+                lcSql = lcSql + ProtectedStrings.Get(8797258) + EscapeSql(tcClientcode) + ProtectedStrings.Get(8864);
+                lcSql = lcSql + ProtectedStrings.Get(8797321) + EscapeSql(tcBranchcode) + ProtectedStrings.Get(8864);
                 lcSql = lcSql + ProtectedStrings.Get(3219644);
                 lcSql = lcSql + ProtectedStrings.Get(8797380);
                 if (tnIgnoreSebimtfproduct == 1)
@@ -300,14 +300,14 @@ namespace fundssecuritiesflush
                     lcSql = lcSql + ProtectedStrings.Get(2662103) + tdIntenddate.ToString(ProtectedStrings.Get(1989)) + ProtectedStrings.Get(377889);
                     lcSql = lcSql + ProtectedStrings.Get(8729005) + loLdcommon.gcFirmnumber + ProtectedStrings.Get(8864);
                     lcSql = lcSql + ProtectedStrings.Get(288723) + loLdcommon.gnFinancialyear + ProtectedStrings.Get(5262);
-                    lcSql = lcSql + ProtectedStrings.Get(1368026) + tcClientcode + ProtectedStrings.Get(8864);
+                    lcSql = lcSql + ProtectedStrings.Get(1368026) + EscapeSql(tcClientcode) + ProtectedStrings.Get(8864);
                     if (tnExcludefo == 1)
                     {
                         lcSql = lcSql + ProtectedStrings.Get(2662557);
                     }
                     if (tnSetoff == 0)
                     {
-                        lcSql = lcSql + ProtectedStrings.Get(2662668) + tcExchangecode + ProtectedStrings.Get(8864);
+                        lcSql = lcSql + ProtectedStrings.Get(2662668) + EscapeSql(tcExchangecode) + ProtectedStrings.Get(8864);
                     }
                     lcSql = lcSql + ProtectedStrings.Get(372966);
                     lcSql = lcSql + ProtectedStrings.Get(368256);
@@ -354,14 +354,14 @@ namespace fundssecuritiesflush
                         lcSql = lcSql + ProtectedStrings.Get(8801135) + loLdcommon.gcFirmnumber + ProtectedStrings.Get(15506);
                         lcSql = lcSql + ProtectedStrings.Get(8801200) + loLdcommon.gcFirmnumber + ProtectedStrings.Get(15506);
                         lcSql = lcSql + ProtectedStrings.Get(3854287) + loLdcommon.gnFinancialyear + ProtectedStrings.Get(15616);
-                        lcSql = lcSql + ProtectedStrings.Get(8801279) + tcClientcode + ProtectedStrings.Get(8864);
+                        lcSql = lcSql + ProtectedStrings.Get(8801279) + EscapeSql(tcClientcode) + ProtectedStrings.Get(8864);
                         if (tnExcludefo == 1)
                         {
                             lcSql = lcSql + ProtectedStrings.Get(2662557);
                         }
                         if (tnSetoff == 0)
                         {
-                            lcSql = lcSql + ProtectedStrings.Get(2662668) + tcExchangecode + ProtectedStrings.Get(8864);
+                            lcSql = lcSql + ProtectedStrings.Get(2662668) + EscapeSql(tcExchangecode) + ProtectedStrings.Get(8864);
                         }
                         lcSql = lcSql + ProtectedStrings.Get(8801350);
                         lcSql = lcSql + ProtectedStrings.Get(372966);
@@ -407,14 +407,14 @@ namespace fundssecuritiesflush
                         lcSql = lcSql + ProtectedStrings.Get(8729005) + loLdcommon.gcFirmnumber + ProtectedStrings.Get(8864);
                         lcSql = lcSql + ProtectedStrings.Get(8801455) + loLdcommon.gcFirmnumber + ProtectedStrings.Get(8864);
                         lcSql = lcSql + ProtectedStrings.Get(288723) + loLdcommon.gnFinancialyear + ProtectedStrings.Get(5262);
-                        lcSql = lcSql + ProtectedStrings.Get(6894849) + tcClientcode + ProtectedStrings.Get(8864);
+                        lcSql = lcSql + ProtectedStrings.Get(6894849) + EscapeSql(tcClientcode) + ProtectedStrings.Get(8864);
                         if (tnExcludefo == 1)
                         {
                             lcSql = lcSql + ProtectedStrings.Get(2662557);
                         }
                         if (tnSetoff == 0)
                         {
-                            lcSql = lcSql + ProtectedStrings.Get(2662668) + tcExchangecode + ProtectedStrings.Get(8864);
+                            lcSql = lcSql + ProtectedStrings.Get(2662668) + EscapeSql(tcExchangecode) + ProtectedStrings.Get(8864);
                         }
                         lcSql = lcSql + ProtectedStrings.Get(2667431);
                         lcSql = lcSql + ProtectedStrings.Get(372966);
@@ -442,7 +442,7 @@ namespace fundssecuritiesflush
                     lcSql = lcSql + ProtectedStrings.Get(8729531);
                     lcSql = lcSql + ProtectedStrings.Get(8729626) + loLdcommon.gcFirmnumber + ProtectedStrings.Get(15506);
                     lcSql = lcSql + ProtectedStrings.Get(8801534);
-                    lcSql = lcSql + ProtectedStrings.Get(8801613) + tcClientcode + ProtectedStrings.Get(15506);
+                    lcSql = lcSql + ProtectedStrings.Get(8801613) + EscapeSql(tcClientcode) + ProtectedStrings.Get(15506);
                     lcSql = lcSql + ProtectedStrings.Get(8801664);
                     lcSql = lcSql + ProtectedStrings.Get(8801794) + loLdcommon.gcFirmnumber + ProtectedStrings.Get(15506);
                     lcSql = lcSql + ProtectedStrings.Get(8801863);
@@ -626,7 +626,7 @@ namespace fundssecuritiesflush
                 lcSql = lcSql + ProtectedStrings.Get(8810063);
                 lcSql = lcSql + ProtectedStrings.Get(8810190);
                 lcSql = lcSql + ProtectedStrings.Get(8810354);
-                lcSql = lcSql + ProtectedStrings.Get(6109450) + tcClientcode + ProtectedStrings.Get(4221546) + tcBranchcode + ProtectedStrings.Get(8864);
+                lcSql = lcSql + ProtectedStrings.Get(6109450) + EscapeSql(tcClientcode) + ProtectedStrings.Get(4221546) + EscapeSql(tcBranchcode) + ProtectedStrings.Get(8864);
                 lcSql = lcSql + ProtectedStrings.Get(2823132) + tdTodaydate.ToString(ProtectedStrings.Get(1989)) + ProtectedStrings.Get(27717);
                 if (tnIgnoreSebimtfproduct == 1)
                 {
@@ -732,7 +732,7 @@ namespace fundssecuritiesflush
                 lcSql = lcSql + ProtectedStrings.Get(8815366);
                 lcSql = lcSql + ProtectedStrings.Get(8815431);
                 lcSql = lcSql + ProtectedStrings.Get(8815496) + loLdcommon.gcFirmnumber + ProtectedStrings.Get(8864);
-                lcSql = lcSql + ProtectedStrings.Get(7717448) + tcClientcode + ProtectedStrings.Get(8864);
+                lcSql = lcSql + ProtectedStrings.Get(7717448) + EscapeSql(tcClientcode) + ProtectedStrings.Get(8864);
                 lcSql = lcSql + ProtectedStrings.Get(8815555);
                 lcSql = lcSql + ProtectedStrings.Get(8815628);
                 lcSql = lcSql + ProtectedStrings.Get(8815707);
@@ -765,7 +765,7 @@ namespace fundssecuritiesflush
                 }
                 lcSql = lcSql + ProtectedStrings.Get(8816281) + tdPoadate.ToString(ProtectedStrings.Get(1989)) + ProtectedStrings.Get(2010);
                 lcSql = lcSql + ProtectedStrings.Get(8816364) + loLdcommon.gcFirmnumber + ProtectedStrings.Get(8864);
-                lcSql = lcSql + ProtectedStrings.Get(8816435) + tcClientcode + ProtectedStrings.Get(8864);
+                lcSql = lcSql + ProtectedStrings.Get(8816435) + EscapeSql(tcClientcode) + ProtectedStrings.Get(8864);
                 lcSql = lcSql + ProtectedStrings.Get(8816498);
                 if (tnIgnoreSebimtfproduct == 1)
                 {
@@ -795,7 +795,7 @@ namespace fundssecuritiesflush
                 }
                 lcSql = lcSql + ProtectedStrings.Get(8817268) + tdPoadate.ToString(ProtectedStrings.Get(1989)) + ProtectedStrings.Get(2010);
                 lcSql = lcSql + ProtectedStrings.Get(8817365) + loLdcommon.gcFirmnumber + ProtectedStrings.Get(8864);
-                lcSql = lcSql + ProtectedStrings.Get(8817450) + tcClientcode + ProtectedStrings.Get(8864);
+                lcSql = lcSql + ProtectedStrings.Get(8817450) + EscapeSql(tcClientcode) + ProtectedStrings.Get(8864);
                 if (tnIgnoreSebimtfproduct == 1)
                 {
                     lcSql = lcSql + ProtectedStrings.Get(8729070);
@@ -851,7 +851,7 @@ namespace fundssecuritiesflush
                 lcSql = lcSql + ProtectedStrings.Get(4240717);
                 lcSql = lcSql + ProtectedStrings.Get(8818449) + loLdcommon.gcFirmnumber + ProtectedStrings.Get(8864);
                 lcSql = lcSql + ProtectedStrings.Get(8818518) + tdTodaydate.ToString(ProtectedStrings.Get(1989)) + ProtectedStrings.Get(27717);
-                lcSql = lcSql + ProtectedStrings.Get(8818605) + tcClientcode + ProtectedStrings.Get(4242004) + tcClientcode + ProtectedStrings.Get(417);
+                lcSql = lcSql + ProtectedStrings.Get(8818605) + EscapeSql(tcClientcode) + ProtectedStrings.Get(4242004) + EscapeSql(tcClientcode) + ProtectedStrings.Get(417);
                 lcSql = lcSql + ProtectedStrings.Get(909424);
                 lcSql = lcSql + ProtectedStrings.Get(8818674);
                 lcSql = lcSql + ProtectedStrings.Get(8818797);
@@ -926,7 +926,7 @@ namespace fundssecuritiesflush
                 lcSql = lcSql + ProtectedStrings.Get(288723) + loLdcommon.gnFinancialyear + ProtectedStrings.Get(5262);
                 lcSql = lcSql + ProtectedStrings.Get(2606343) + tdMaxdate.ToString(ProtectedStrings.Get(1989)) + ProtectedStrings.Get(27717);
                 lcSql = lcSql + ProtectedStrings.Get(8824215);
-                lcSql = lcSql + ProtectedStrings.Get(1368026) + tcClientcode + ProtectedStrings.Get(8864);
+                lcSql = lcSql + ProtectedStrings.Get(1368026) + EscapeSql(tcClientcode) + ProtectedStrings.Get(8864);
                 lcSql = lcSql + ProtectedStrings.Get(8824391);
                 if (tnIgnoreSebimtfproduct == 1)
                 {
@@ -958,7 +958,7 @@ namespace fundssecuritiesflush
                 lcSql = lcSql + ProtectedStrings.Get(8825631);
                 lcSql = lcSql + ProtectedStrings.Get(8825704) + tdTodaydate.ToString(ProtectedStrings.Get(1989)) + ProtectedStrings.Get(27717);
                 lcSql = lcSql + ProtectedStrings.Get(8825795) + tdTodaydate.ToString(ProtectedStrings.Get(1989)) + ProtectedStrings.Get(27717);
-                lcSql = lcSql + ProtectedStrings.Get(8825882) + tcClientcode + ProtectedStrings.Get(8864);
+                lcSql = lcSql + ProtectedStrings.Get(8825882) + EscapeSql(tcClientcode) + ProtectedStrings.Get(8864);
                 if (tnIgnoreSebimtfproduct == 1)
                 {
                     lcSql = lcSql + ProtectedStrings.Get(8729070);
@@ -1007,7 +1007,7 @@ namespace fundssecuritiesflush
                     lcSql = lcSql + ProtectedStrings.Get(8827773) + tdTodaydate.ToString(ProtectedStrings.Get(1989)) + ProtectedStrings.Get(248299);
                     lcSql = lcSql + ProtectedStrings.Get(8827868) + tdTodaydate.ToString(ProtectedStrings.Get(1989)) + ProtectedStrings.Get(1706228);
                     lcSql = lcSql + ProtectedStrings.Get(8827963);
-                    lcSql = lcSql + ProtectedStrings.Get(5262) + lcIlliquidfilter + ProtectedStrings.Get(8828058) + tcClientcode + ProtectedStrings.Get(8864);
+                    lcSql = lcSql + ProtectedStrings.Get(5262) + lcIlliquidfilter + ProtectedStrings.Get(8828058) + EscapeSql(tcClientcode) + ProtectedStrings.Get(8864);
                     if (tnIgnoreSebimtfproduct == 1)
                     {
                         lcSql = lcSql + ProtectedStrings.Get(8638726);
@@ -1057,7 +1057,7 @@ namespace fundssecuritiesflush
                         lcSql = lcSql + ProtectedStrings.Get(8829434) + tdTodaydate.ToString(ProtectedStrings.Get(1989)) + ProtectedStrings.Get(27717);
                         lcSql = lcSql + ProtectedStrings.Get(8829519);
                         lcSql = lcSql + ProtectedStrings.Get(8829614);
-                        lcSql = lcSql + ProtectedStrings.Get(8829697) + tcClientcode + ProtectedStrings.Get(8864);
+                        lcSql = lcSql + ProtectedStrings.Get(8829697) + EscapeSql(tcClientcode) + ProtectedStrings.Get(8864);
                         if (tnIgnoreSebimtfproduct == 1)
                         {
                             lcSql = lcSql + ProtectedStrings.Get(8829760);
@@ -1105,7 +1105,7 @@ namespace fundssecuritiesflush
                         lcSql = lcSql + ProtectedStrings.Get(8829434) + tdTodaydate.ToString(ProtectedStrings.Get(1989)) + ProtectedStrings.Get(27717);
                         lcSql = lcSql + ProtectedStrings.Get(8830082);
                         lcSql = lcSql + ProtectedStrings.Get(8829614);
-                        lcSql = lcSql + ProtectedStrings.Get(8829697) + tcClientcode + ProtectedStrings.Get(8864);
+                        lcSql = lcSql + ProtectedStrings.Get(8829697) + EscapeSql(tcClientcode) + ProtectedStrings.Get(8864);
                         if (tnIgnoreSebimtfproduct == 1)
                         {
                             lcSql = lcSql + ProtectedStrings.Get(8829760);
@@ -1149,7 +1149,7 @@ namespace fundssecuritiesflush
                     lcSql = lcSql + ProtectedStrings.Get(8830937) + tdTodaydate.ToString(ProtectedStrings.Get(1989)) + ProtectedStrings.Get(27717);
                     lcSql = lcSql + ProtectedStrings.Get(8831028) + tdTodaydate.ToString(ProtectedStrings.Get(1989)) + ProtectedStrings.Get(27717);
                     lcSql = lcSql + ProtectedStrings.Get(8831119);
-                    lcSql = lcSql + ProtectedStrings.Get(249304) + tcClientcode + ProtectedStrings.Get(8864);
+                    lcSql = lcSql + ProtectedStrings.Get(249304) + EscapeSql(tcClientcode) + ProtectedStrings.Get(8864);
                     if (tnIgnoreSebimtfproduct == 1)
                     {
                         lcSql = lcSql + ProtectedStrings.Get(8831220);
@@ -1192,7 +1192,7 @@ namespace fundssecuritiesflush
                     lcSql = lcSql + ProtectedStrings.Get(8829349) + tdTodaydate.ToString(ProtectedStrings.Get(1989)) + ProtectedStrings.Get(27717);
                     lcSql = lcSql + ProtectedStrings.Get(8829434) + tdTodaydate.ToString(ProtectedStrings.Get(1989)) + ProtectedStrings.Get(27717);
                     lcSql = lcSql + ProtectedStrings.Get(8831372);
-                    lcSql = lcSql + ProtectedStrings.Get(8829697) + tcClientcode + ProtectedStrings.Get(8864);
+                    lcSql = lcSql + ProtectedStrings.Get(8829697) + EscapeSql(tcClientcode) + ProtectedStrings.Get(8864);
                     if (tnIgnoreSebimtfproduct == 1)
                     {
                         lcSql = lcSql + ProtectedStrings.Get(8829760);
@@ -1238,8 +1238,8 @@ namespace fundssecuritiesflush
                 lcSql = lcSql + ProtectedStrings.Get(8832939);
                 lcSql = lcSql + ProtectedStrings.Get(8833006);
                 lcSql = lcSql + ProtectedStrings.Get(8833131) + tdTodaydate.ToString(ProtectedStrings.Get(1989)) + ProtectedStrings.Get(27717);
-                lcSql = lcSql + ProtectedStrings.Get(8833214) + tcClientcode + ProtectedStrings.Get(8864);
-                lcSql = lcSql + ProtectedStrings.Get(8833273) + tcBranchcode + ProtectedStrings.Get(8864);
+                lcSql = lcSql + ProtectedStrings.Get(8833214) + EscapeSql(tcClientcode) + ProtectedStrings.Get(8864);
+                lcSql = lcSql + ProtectedStrings.Get(8833273) + EscapeSql(tcBranchcode) + ProtectedStrings.Get(8864);
                 lcSql = lcSql + ProtectedStrings.Get(8833328);
                 lcSql = lcSql + ProtectedStrings.Get(8833435);
                 if (tnIgnoreSebimtfproduct == 1)
@@ -1262,7 +1262,7 @@ namespace fundssecuritiesflush
                 lcSql = lcSql + ProtectedStrings.Get(8676620);
                 lcSql = lcSql + ProtectedStrings.Get(8676725) + loLdcommon.gcFirmnumber + ProtectedStrings.Get(8864);
                 lcSql = lcSql + ProtectedStrings.Get(8676832) + tdTodaydate.ToString(ProtectedStrings.Get(1989)) + ProtectedStrings.Get(27717);
-                lcSql = lcSql + ProtectedStrings.Get(8833821) + tcClientcode + ProtectedStrings.Get(8864);
+                lcSql = lcSql + ProtectedStrings.Get(8833821) + EscapeSql(tcClientcode) + ProtectedStrings.Get(8864);
                 lcSql = lcSql + ProtectedStrings.Get(414808);
                 lcSql = lcSql + ProtectedStrings.Get(8833924);
                 lcSql = lcSql + ProtectedStrings.Get(8677149);
@@ -1286,7 +1286,7 @@ namespace fundssecuritiesflush
                 lcSql = lcSql + ProtectedStrings.Get(8834810);
                 lcSql = lcSql + ProtectedStrings.Get(8676725) + loLdcommon.gcFirmnumber + ProtectedStrings.Get(8864);
                 lcSql = lcSql + ProtectedStrings.Get(8676832) + tdTodaydate.ToString(ProtectedStrings.Get(1989)) + ProtectedStrings.Get(27717);
-                lcSql = lcSql + ProtectedStrings.Get(8833821) + tcClientcode + ProtectedStrings.Get(8864);
+                lcSql = lcSql + ProtectedStrings.Get(8833821) + EscapeSql(tcClientcode) + ProtectedStrings.Get(8864);
                 lcSql = lcSql + ProtectedStrings.Get(414808);
                 lcSql = lcSql + ProtectedStrings.Get(8834966);
                 lcSql = lcSql + ProtectedStrings.Get(8835140);
@@ -1303,7 +1303,7 @@ namespace fundssecuritiesflush
                 }
                 lcSql = lcSql + ProtectedStrings.Get(8835712) + loLdcommon.gcFirmnumber + ProtectedStrings.Get(8864);
                 lcSql = lcSql + ProtectedStrings.Get(8835795) + tdTodaydate.ToString(ProtectedStrings.Get(1989)) + ProtectedStrings.Get(27717);
-                lcSql = lcSql + ProtectedStrings.Get(4267797) + tcClientcode + ProtectedStrings.Get(8864);
+                lcSql = lcSql + ProtectedStrings.Get(4267797) + EscapeSql(tcClientcode) + ProtectedStrings.Get(8864);
                 if (tnIgnoreSebimtfproduct == 1)
                 {
                     lcSql = lcSql + ProtectedStrings.Get(8829760);
@@ -1326,7 +1326,7 @@ namespace fundssecuritiesflush
                 lcSql = lcSql + ProtectedStrings.Get(8836673) + loLdcommon.gcFirmnumber + ProtectedStrings.Get(15506);
                 lcSql = lcSql + ProtectedStrings.Get(8836748) + Convert.ToDateTime(ldt4.Rows[0][ProtectedStrings.Get(23676)]).ToString(ProtectedStrings.Get(1989)) + ProtectedStrings.Get(248299);
                 lcSql = lcSql + ProtectedStrings.Get(8836851) + Convert.ToDateTime(ldt4.Rows[0][ProtectedStrings.Get(3313405)]).ToString(ProtectedStrings.Get(1989)) + ProtectedStrings.Get(248299);
-                lcSql = lcSql + ProtectedStrings.Get(8836954) + tcClientcode + ProtectedStrings.Get(8864);
+                lcSql = lcSql + ProtectedStrings.Get(8836954) + EscapeSql(tcClientcode) + ProtectedStrings.Get(8864);
                 lcSql = lcSql + ProtectedStrings.Get(372966);
                 lcSql = lcSql + ProtectedStrings.Get(8837029);
                 loLdcommon.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(lcSql, loLdcommon.gcConn);

@@ -285,7 +285,7 @@ namespace fundssecuritiesflush
                 {
                     lcSql += Sqltext.Get(8729070);
                 }
-                lcSql += Sqltext.Get(8902128) + tcDatacriteria + Sqltext.Get(8864);
+                lcSql += Sqltext.Get(8902128) + tcDatacriteria.Replace("'", "''") + Sqltext.Get(8864);
                 lcSql += Sqltext.Get(1763608) + tdUptodate.ToString("dd-MMM-yyyy") + Sqltext.Get(27717);
                 lcSql += Sqltext.Get(8924168);
                 lcSql += Sqltext.Get(6407612);

@@ -1014,5 +1014,19 @@ namespace AldeRia.Tests
             Assert.Contains(" and def_branch_code_rt in ( 'B01', 'B02') group by client_category_1  union select 'J-6-TOTAL',", sql);
             Assert.EndsWith(" and def_branch_code_rt in ( 'B01', 'B02') order by 1", sql);
         }
+
+        // The client flush-out reads a client code with an apostrophe as one quoted code.
+        [Fact]
+        public void ClientFlushoutQuotesAClientCodeWithAnApostrophe()
+        {
+            ldclasslibrary session = ClearedSession();
+            OracleStandIn.Load("FIRM01", Given.Table(new[] { "findefault" }, new object[] { 0m }));
+            DateTime day = new DateTime(2019, 6, 3);
+
+            new fundssecuritiesflush.fundssecurities().clifundsecflushout(1, "", "", "", "", day, 1, "", "", "", 0, 0, 1, day, day, day, 0, 0, 0,
+                "3 - Operational", "201920", 0, 0, day, day, 0, 0, 1, "NSE", session, 0, "O'NEIL", "B01", 0, day, 0);
+
+            Assert.Contains(OracleStandIn.Runs, r => r.CommandText.Contains("O''NEIL"));
+        }
     }
 }

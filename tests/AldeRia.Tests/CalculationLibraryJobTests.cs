@@ -1028,5 +1028,20 @@ namespace AldeRia.Tests
 
             Assert.Contains(OracleStandIn.Runs, r => r.CommandText.Contains("O''NEIL"));
         }
+
+        // The beneficiary holding keeps a data criteria with an apostrophe inside its quoted value.
+        [Fact]
+        public void BeneficiaryHoldingQuotesADataCriteriaWithAnApostrophe()
+        {
+            ldclasslibrary session = ClearedSession();
+            OracleStandIn.Load("FIRM01", Given.Table(new[] { "LTP_PRICE" }, new object[] { 10m }));
+            DateTime day = new DateTime(2019, 6, 3);
+            fundssecuritiesflush.fundssecurities holding = new fundssecuritiesflush.fundssecurities();
+
+            holding.benholding(day, session, day, day, day, "Today's stock", day, "NSE", 0, 1, 0, 0, day, 0, 0, day, 0, null, 0);
+
+            Assert.True(holding.tblBenhold != null, session.gcErrormessage);
+            Assert.Contains("Today''s stock", OracleStandIn.Runs.Single().CommandText);
+        }
     }
 }

@@ -43,6 +43,7 @@ namespace DAL
         {
             // Stays null when tcOptiontyp matches no branch, and null is then returned.
             DataTable po_table_aRecords = null;
+            var l_cfinyear = this.CurrUserObj.FinancialYear;
 
 
             try
@@ -74,7 +75,6 @@ namespace DAL
 
                     #region PreFinYear
 
-                    var l_cfinyear = this.CurrUserObj.FinancialYear;
                     // Same year switch as the bank reco statement: it changes the caller's modUser
                     // and reconnects under PreFinancialYear. A blank or equal value changes
                     // nothing.
@@ -302,6 +302,9 @@ namespace DAL
             }
             finally
             {
+                // The year switched by ODBAD is put back on a throw as well.
+                ldLibrary.gcFinancialyear = l_cfinyear;
+                this.CurrUserObj.FinancialYear = l_cfinyear;
                 DBConnection.Kill(ldLibrary);
             }
         }

@@ -197,7 +197,7 @@ namespace DAL
                 ssql = ssql + " (select distinct to_char(exposuredate,'dd/Mon/yyyy') || '_' || nvl(r1.exchange,ccseg) as exposuredate from client_master rl ";
                 ssql = ssql + " left outer join cmbp_mtfexposure r1 on rl.firmno = r1.firmno and rl.cl_code= r1.clientcode ";
                 ssql = ssql + " where rl.firmno = " + CurrUserObj.FirmNumber + " and trunc(exposuredate) between to_date('" + startDate.ToString("yyyyMMdd") + "','yyyymmdd')";
-                ssql = ssql + " and to_date('" + endDate.ToString("yyyyMMdd") + "','yyyymmdd') " + cCurrsubBranchcondition + ")";
+                ssql = ssql + " and to_date('" + endDate.ToString("yyyyMMdd") + "','yyyymmdd') " + cCurrsubBranchcondition + cCurrBranchcondition + ")";
 
 
                 // UNION removes keys that occur in both sources.
@@ -207,13 +207,12 @@ namespace DAL
                 ssql = ssql + " (select distinct to_char(exposuredate,'dd/Mon/yyyy') || '_' || nvl(r1.exchange,ccseg) as exposuredate from loansec_client_master rl ";
                 ssql = ssql + " left outer join mtmproc_loan_details r1 on rl.clientcode = r1.clientcode ";
                 ssql = ssql + " where rl.firmno = " + CurrUserObj.FirmNumber + " and trunc(exposuredate) between to_date('" + startDate.ToString("yyyyMMdd") + "','yyyymmdd')";
-                ssql = ssql + " and to_date('" + endDate.ToString("yyyyMMdd") + "','yyyymmdd') " + cBranchall + ")";
+                ssql = ssql + " and to_date('" + endDate.ToString("yyyyMMdd") + "','yyyymmdd') " + cBranchall + cCurrBranchcondition + ")";
 
 
                 ssql = ssql + " ) ";
                 ssql = ssql + " group by exposuredate";
                 ssql = ssql + " order by exposuredate";
-                ssql = ssql + cCurrBranchcondition;
 
 
 

@@ -193,7 +193,8 @@ namespace DAL
 
                     string llstatus = loLdcommon.setUserImportFilesstat(tdTransactiondate, "Odin", lcfilename, "", "", 0, lnSrno, lnReccount, new System.IO.FileInfo(lcfilename).Length, System.IO.File.GetLastWriteTime(lcfilename),0,0);
 
-                    lcfilename = lcDestFile + "\\" + tcDirectdepositfile;
+                    // The PMEOMNI lines go to a file of their own beside the direct deposit file.
+                    lcfilename = lcDestFile + "\\" + "PMEOMNI_" + tcDirectdepositfile;
 
                     ldrFilename = tblFilename.NewRow();
                     ldrFilename["fileoutput"] = lcfilename;

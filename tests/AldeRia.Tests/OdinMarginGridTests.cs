@@ -6,7 +6,7 @@ using Xunit;
 
 namespace AldeRia.Tests
 {
-    /// <summary>The Odin margin upload screen's grid files, through BLLFTOdinMarginUpload.</summary>
+    /// <summary>The Odin margin upload: the screen's grid files, through BLLFTOdinMarginUpload, and the direct deposit export.</summary>
     [Collection("OracleStandIn")]
     public class OdinMarginGridTests
     {
@@ -23,6 +23,32 @@ namespace AldeRia.Tests
 
             Assert.Equal("desk01.odinmargin", grid.ZipName);
             Assert.Equal(new byte[] { 80, 75, 5, 6 }, grid.ZipStream);
+        }
+
+        // The BOLTON direct deposit export keeps its client and amount lines in the direct
+        // deposit file, and writes its PMEOMNI lines to a second file of their own.
+        [Fact]
+        public void BoltonDepositKeepsItsDirectDepositFileBesideThePmeomniFile()
+        {
+            Given.Prepare();
+            modUser user = Given.User();
+            string folder = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "boltondeposit");
+            Directory.CreateDirectory(folder);
+            System.Data.DataTable margin = Given.Table(new[] { "customerid", "cl_code", "amount", "payout_amount", "grp_exg_indicator" }, new object[] { "C001", "C001", 100.0, 50.0, 0 });
+            margin.TableName = "margin";
+            string marginFile = Path.Combine(folder, "margin.xml");
+            margin.WriteXml(marginFile, System.Data.XmlWriteMode.WriteSchema);
+            Oracle.ManagedDataAccess.Client.OracleStandIn.Load("From tab4", Given.Table(new[] { "cnt" }, new object[] { 0 }));
+            Oracle.ManagedDataAccess.Client.OracleStandIn.Load("ft_t_otoc", Given.Table(new[] { "customerid" }, new object[] { "C001" }));
+            Oracle.ManagedDataAccess.Client.OracleStandIn.Load("From ftctl", Given.Table(new[] { "filetype", "fileoutput", "filecount" }));
+            Ldcommon.ldclasslibrary session = new Ldcommon.ldclasslibrary();
+            DAL.DBConnection.Initconnection(user, session);
+
+            new DAL.DALFtOdinMarginUpload().Odindirectdeposit("'1001'", folder, out System.Data.DataTable files, session, marginFile, "deposit.txt", "BOLTON", new System.DateTime(2026, 12, 11), 1);
+
+            Assert.Equal("", session.gcErrormessage);
+            Assert.Equal(new[] { "C001,100" }, File.ReadAllLines(Path.Combine(folder, "deposit.txt")));
+            Assert.Equal(new[] { "PMEOMNI,C001,150" }, File.ReadAllLines(Path.Combine(folder, "PMEOMNI_deposit.txt")));
         }
     }
 }

@@ -154,8 +154,7 @@ namespace DAL
 
 
         /// <summary>
-        /// Same query as getBackOfficeIII, limited to documents whose doccharacter9 is 'AL'. The
-        /// aliases here are written in single quotes.
+        /// Same query as getBackOfficeIII, limited to documents whose doccharacter9 is 'AL'.
         /// </summary>
         public DataTable getJobbingBrokerage(String tcClientCode, ldclasslibrary loldclasslibrary)
         {
@@ -180,32 +179,32 @@ namespace DAL
 
             try
             {
-                loSql = "select c.firstname as 'Client Surname',";
-                loSql += "c.middlename as 'Client Name',";
-                loSql += "c.lastname as 'Client Surname2',";
-                loSql += "c2.firstname as 'Client1 Surname',";
-                loSql += "c2.middlename as 'Client1 Name',";
-                loSql += "c2.lastname as 'Client1 Surname2',";
-                loSql += "c3.firstname as 'Client2 Surname',";
-                loSql += "c3.middlename as 'Client2 Name',";
-                loSql += "c3.lastname as 'Client2 Surname2',";
-                loSql += "c4.firstname as 'Broker Name1 ',";
-                loSql += "c4.middlename as 'Broker Code',";
-                loSql += "c4.lastname as 'Broker Type',";
-                loSql += "coc.doctypecode as 'Order  Type',";
-                loSql += "coc.DOCCOMMONNUMBER1 as 'Doc Domain',";
-                loSql += "coc.DOCCOMMONNUMBER2 as 'Doc Section',";
-                loSql += "coc.doccommonnumber5 as 'Doc Leg Status',";
-                loSql += "coc.DOCDATE1 as 'Order Date',";
-                loSql += "coc.DOCNUMBER1 as 'Order Instrument',";
-                loSql += "coc.DOCCHARACTER1 as 'Order Instrument Name',";
-                loSql += "coc.DOCCOMMONNUMBER3 as 'Order Capacity',";
-                loSql += "coc.DOCNUMBER5 as 'Order Price Type',";
-                loSql += "coc.DOCNUMBER6 as 'Order Price',";
-                loSql += "coc.DOCNUMBER3 as 'Order Volume',";
-                loSql += "coc.DOCUNIVERSITY9 as 'Amount',";
-                loSql += "coc.DOCSOURCE as 'Order Sender',";
-                loSql += "COC.DOCADDITIONAL1 as 'Orgianl Order No.'";
+                loSql = "select c.firstname as \"Client Surname\",";
+                loSql += "c.middlename as \"Client Name\",";
+                loSql += "c.lastname as \"Client Surname2\",";
+                loSql += "c2.firstname as \"Client1 Surname\",";
+                loSql += "c2.middlename as \"Client1 Name\",";
+                loSql += "c2.lastname as \"Client1 Surname2\",";
+                loSql += "c3.firstname as \"Client2 Surname\",";
+                loSql += "c3.middlename as \"Client2 Name\",";
+                loSql += "c3.lastname as \"Client2 Surname2\",";
+                loSql += "c4.firstname as \"Broker Name1 \",";
+                loSql += "c4.middlename as \"Broker Code\",";
+                loSql += "c4.lastname as \"Broker Type\",";
+                loSql += "coc.doctypecode as \"Order  Type\",";
+                loSql += "coc.DOCCOMMONNUMBER1 as \"Doc Domain\",";
+                loSql += "coc.DOCCOMMONNUMBER2 as \"Doc Section\",";
+                loSql += "coc.doccommonnumber5 as \"Doc Leg Status\",";
+                loSql += "coc.DOCDATE1 as \"Order Date\",";
+                loSql += "coc.DOCNUMBER1 as \"Order Instrument\",";
+                loSql += "coc.DOCCHARACTER1 as \"Order Instrument Name\",";
+                loSql += "coc.DOCCOMMONNUMBER3 as \"Order Capacity\",";
+                loSql += "coc.DOCNUMBER5 as \"Order Price Type\",";
+                loSql += "coc.DOCNUMBER6 as \"Order Price\",";
+                loSql += "coc.DOCNUMBER3 as \"Order Volume\",";
+                loSql += "coc.DOCUNIVERSITY9 as \"Amount\",";
+                loSql += "coc.DOCSOURCE as \"Order Sender\",";
+                loSql += "COC.DOCADDITIONAL1 as \"Orgianl Order No.\"";
                 loSql += " from trx_pos tp  ";
                 loSql += "  join  dbo.documents coc ";
                 loSql += " ON  tp.mkrecordid = coc.basepositionpointer";
@@ -297,32 +296,32 @@ namespace DAL
 
             try
             {
-                loSql = "select c.firstname as 'Client Surname',";
-                loSql += "c.middlename as 'Client Name',";
-                loSql += "c.lastname as 'Client Surname2',";
-                loSql += "c2.firstname as 'Client1 Surname',";
-                loSql += "c2.middlename as 'Client1 Name',";
-                loSql += "c2.lastname as 'Client1 Surname2',";
-                loSql += "c3.firstname as 'Client2 Surname',";
-                loSql += "c3.middlename as 'Client2 Name',";
-                loSql += "c3.lastname as 'Client2 Surname2',";
-                loSql += "c4.firstname as 'Broker Name1 ',";
-                loSql += "c4.middlename as 'Broker Code',";
-                loSql += "c4.lastname as 'Broker Type',";
-                loSql += "coc.doctypecode as 'Order  Type',";
-                loSql += "coc.DOCCOMMONNUMBER1 as 'Doc Domain',";
-                loSql += "coc.DOCCOMMONNUMBER2 as 'Doc Section',";
-                loSql += "coc.doccommonnumber5 as 'Doc Leg Status',";
-                loSql += "coc.DOCDATE1 as 'Order Date',";
-                loSql += "coc.DOCNUMBER1 as 'Order Instrument',";
-                loSql += "coc.DOCCHARACTER1 as 'Order Instrument Name',";
-                loSql += "coc.DOCCOMMONNUMBER3 as 'Order Capacity',";
-                loSql += "coc.DOCNUMBER5 as 'Order Price Type',";
-                loSql += "coc.DOCNUMBER6 as 'Order Price',";
-                loSql += "coc.DOCNUMBER3 as 'Order Volume',";
-                loSql += "coc.DOCUNIVERSITY9 as 'Amount',";
-                loSql += "coc.DOCSOURCE as 'Order Sender',";
-                loSql += "COC.DOCADDITIONAL1 as 'Orgianl Order No.'";
+                loSql = "select c.firstname as \"Client Surname\",";
+                loSql += "c.middlename as \"Client Name\",";
+                loSql += "c.lastname as \"Client Surname2\",";
+                loSql += "c2.firstname as \"Client1 Surname\",";
+                loSql += "c2.middlename as \"Client1 Name\",";
+                loSql += "c2.lastname as \"Client1 Surname2\",";
+                loSql += "c3.firstname as \"Client2 Surname\",";
+                loSql += "c3.middlename as \"Client2 Name\",";
+                loSql += "c3.lastname as \"Client2 Surname2\",";
+                loSql += "c4.firstname as \"Broker Name1 \",";
+                loSql += "c4.middlename as \"Broker Code\",";
+                loSql += "c4.lastname as \"Broker Type\",";
+                loSql += "coc.doctypecode as \"Order  Type\",";
+                loSql += "coc.DOCCOMMONNUMBER1 as \"Doc Domain\",";
+                loSql += "coc.DOCCOMMONNUMBER2 as \"Doc Section\",";
+                loSql += "coc.doccommonnumber5 as \"Doc Leg Status\",";
+                loSql += "coc.DOCDATE1 as \"Order Date\",";
+                loSql += "coc.DOCNUMBER1 as \"Order Instrument\",";
+                loSql += "coc.DOCCHARACTER1 as \"Order Instrument Name\",";
+                loSql += "coc.DOCCOMMONNUMBER3 as \"Order Capacity\",";
+                loSql += "coc.DOCNUMBER5 as \"Order Price Type\",";
+                loSql += "coc.DOCNUMBER6 as \"Order Price\",";
+                loSql += "coc.DOCNUMBER3 as \"Order Volume\",";
+                loSql += "coc.DOCUNIVERSITY9 as \"Amount\",";
+                loSql += "coc.DOCSOURCE as \"Order Sender\",";
+                loSql += "COC.DOCADDITIONAL1 as \"Orgianl Order No.\"";
                 loSql += " from trx_pos tp  ";
 
                 loSql += "  join  dbo.documents coc ";
@@ -412,32 +411,32 @@ namespace DAL
 
             try
             {
-                loSql = "select c.firstname as 'Client Surname',";
-                loSql += "c.middlename as 'Client Name',";
-                loSql += "c.lastname as 'Client Surname2',";
-                loSql += "c2.firstname as 'Client1 Surname',";
-                loSql += "c2.middlename as 'Client1 Name',";
-                loSql += "c2.lastname as 'Client1 Surname2',";
-                loSql += "c3.firstname as 'Client2 Surname',";
-                loSql += "c3.middlename as 'Client2 Name',";
-                loSql += "c3.lastname as 'Client2 Surname2',";
-                loSql += "c4.firstname as 'Broker Name1 ',";
-                loSql += "c4.middlename as 'Broker Code',";
-                loSql += "c4.lastname as 'Broker Type',";
-                loSql += "coc.doctypecode as 'Order  Type',";
-                loSql += "coc.DOCCOMMONNUMBER1 as 'Doc Domain',";
-                loSql += "coc.DOCCOMMONNUMBER2 as 'Doc Section',";
-                loSql += "coc.doccommonnumber5 as 'Doc Leg Status',";
-                loSql += "coc.DOCDATE1 as 'Order Date',";
-                loSql += "coc.DOCNUMBER1 as 'Order Instrument',";
-                loSql += "coc.DOCCHARACTER1 as 'Order Instrument Name',";
-                loSql += "coc.DOCCOMMONNUMBER3 as 'Order Capacity',";
-                loSql += "coc.DOCNUMBER5 as 'Order Price Type',";
-                loSql += "coc.DOCNUMBER6 as 'Order Price',";
-                loSql += "coc.DOCNUMBER3 as 'Order Volume',";
-                loSql += "coc.DOCUNIVERSITY9 as 'Amount',";
-                loSql += "coc.DOCSOURCE as 'Order Sender',";
-                loSql += "COC.DOCADDITIONAL1 as 'Orgianl Order No.'";
+                loSql = "select c.firstname as \"Client Surname\",";
+                loSql += "c.middlename as \"Client Name\",";
+                loSql += "c.lastname as \"Client Surname2\",";
+                loSql += "c2.firstname as \"Client1 Surname\",";
+                loSql += "c2.middlename as \"Client1 Name\",";
+                loSql += "c2.lastname as \"Client1 Surname2\",";
+                loSql += "c3.firstname as \"Client2 Surname\",";
+                loSql += "c3.middlename as \"Client2 Name\",";
+                loSql += "c3.lastname as \"Client2 Surname2\",";
+                loSql += "c4.firstname as \"Broker Name1 \",";
+                loSql += "c4.middlename as \"Broker Code\",";
+                loSql += "c4.lastname as \"Broker Type\",";
+                loSql += "coc.doctypecode as \"Order  Type\",";
+                loSql += "coc.DOCCOMMONNUMBER1 as \"Doc Domain\",";
+                loSql += "coc.DOCCOMMONNUMBER2 as \"Doc Section\",";
+                loSql += "coc.doccommonnumber5 as \"Doc Leg Status\",";
+                loSql += "coc.DOCDATE1 as \"Order Date\",";
+                loSql += "coc.DOCNUMBER1 as \"Order Instrument\",";
+                loSql += "coc.DOCCHARACTER1 as \"Order Instrument Name\",";
+                loSql += "coc.DOCCOMMONNUMBER3 as \"Order Capacity\",";
+                loSql += "coc.DOCNUMBER5 as \"Order Price Type\",";
+                loSql += "coc.DOCNUMBER6 as \"Order Price\",";
+                loSql += "coc.DOCNUMBER3 as \"Order Volume\",";
+                loSql += "coc.DOCUNIVERSITY9 as \"Amount\",";
+                loSql += "coc.DOCSOURCE as \"Order Sender\",";
+                loSql += "COC.DOCADDITIONAL1 as \"Orgianl Order No.\"";
                 loSql += " from trx_pos tp  ";
 
                 loSql += "  join  dbo.documents coc ";

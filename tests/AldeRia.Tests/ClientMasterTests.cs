@@ -356,5 +356,19 @@ namespace AldeRia.Tests
             Assert.DoesNotContain("NVL(CLIMAST.C279,' ') !=' ' THEN CLIMAST.C278", run.CommandText);
             Assert.Contains("NVL(CLIMAST.C278,' ') !=' ' THEN CLIMAST.C278", run.CommandText);
         }
+
+        // The client's brokerage screen reads its jobbing, delivery and extra-levies documents
+        // under column names in double quotes, as the database takes a name with spaces.
+        [Fact]
+        public void BrokerageDocumentsAreReadUnderDoubleQuotedColumnNames()
+        {
+            Given.Prepare();
+
+            new bllBackOffice(Given.User()).getBrokerage("C01");
+
+            OracleRun[] runs = OracleStandIn.Runs.Where(r => r.CommandText.Contains("from trx_pos")).ToArray();
+            Assert.Equal(3, runs.Length);
+            Assert.All(runs, run => Assert.Contains("c.firstname as \"Client Surname\",", run.CommandText));
+        }
     }
 }

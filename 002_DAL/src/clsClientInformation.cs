@@ -154,8 +154,8 @@ namespace DAL
                 lccommandtext.Append("branchcode ");
                 lccommandtext.Append(" FROM  ");
                 lccommandtext.Append("afmast   ");
-                lccommandtext.Append("  AND clientcode=:clientcode ");
                 lccommandtext.Append("where firmno=:firmno");
+                lccommandtext.Append("  AND clientcode=:clientcode ");
                 lccommandtext.Append(loldclasslibrary.Loginoperatorfilter("', '", "', '", 1, true));
               
                 OracleDataAdapter loAdapter = new OracleDataAdapter(lccommandtext.ToString(), loldclasslibrary.gcConn);

@@ -370,5 +370,24 @@ namespace AldeRia.Tests
             Assert.Equal(3, runs.Length);
             Assert.All(runs, run => Assert.Contains("c.firstname as \"Client Surname\",", run.CommandText));
         }
+
+        // A client's branch codes are read from the client master rows of that client within the
+        // user's firm.
+        [Fact]
+        public void BranchCodesOfAClientAreReadWithinTheFirm()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("SELECT distinct  branchcode", Given.TextTable(new[] { "BRANCHCODE" }, new object[] { "B01" }));
+
+            Ldcommon.ldclasslibrary library = new Ldcommon.ldclasslibrary();
+            DBConnection.Initconnection(Given.User(), library);
+
+            DataTable rows = new clsClientInformation().getBranchCode("C01", library);
+
+            Assert.Equal("B01", Assert.Single(rows.Rows.Cast<DataRow>())["BRANCHCODE"]);
+            OracleRun run = OracleStandIn.Runs.Single(r => r.CommandText.Contains("SELECT distinct  branchcode"));
+            Assert.Contains("afmast   where firmno=:firmno  AND clientcode=:clientcode", run.CommandText);
+            Assert.Equal("C01", run["clientcode"]);
+        }
     }
 }

@@ -50,5 +50,25 @@ namespace AldeRia.Tests
             Assert.Equal(new[] { "C001,100" }, File.ReadAllLines(Path.Combine(folder, "deposit.txt")));
             Assert.Equal(new[] { "PMEOMNI,C001,150" }, File.ReadAllLines(Path.Combine(folder, "PMEOMNI_deposit.txt")));
         }
+
+        // The ITMS margin files end each client's line with the transaction date.
+        [Fact]
+        public void ItmsFilesEndEachLineWithTheTransactionDate()
+        {
+            Given.Prepare();
+            string folder = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "itmsfiles");
+            Directory.CreateDirectory(folder);
+            string[] names = { "direct", "multi", "ageing", "gdirect", "gmulti", "gageing" };
+            StreamWriter[] files = names.Select(n => new StreamWriter(Path.Combine(folder, n + ".txt"))).ToArray();
+            System.Data.DataTable rows = Given.Table(new[] { "acctcode", "debit", "credit", "withouthaircut", "avghigh3to7", "yesterdayclosecall", "valuegreaterthan200", "tenthousandmargin", "hundredmargin", "agedays", "ecmfinalprice" },
+                new object[] { "C001", 17, 16, 1, 12.5, 0, 0.0, 0.0, 40.0, 5, 9.5 });
+            Ldcommon.ldclasslibrary session = new Ldcommon.ldclasslibrary();
+
+            new DAL.DALFtOdinMarginUpload().Itmsfilewrite(session, rows, files[0], files[1], files[2], files[3], files[4], files[5], 30, 0, new System.DateTime(2026, 12, 11));
+
+            Assert.Equal("ok", session.gcErrormessage);
+            Assert.Equal(new[] { "C001,12.5,12.5,11-Dec-2026" }, File.ReadAllLines(Path.Combine(folder, "direct.txt")));
+            Assert.Equal(new[] { "C001,40,11-Dec-2026" }, File.ReadAllLines(Path.Combine(folder, "multi.txt")));
+        }
     }
 }

@@ -301,7 +301,8 @@ namespace DAL
                         || OptType == "CLOSEOUTPANDLLOSS" || OptType == "TURNOVER" || OptType == "XBRLCLIENTTURNOVER"
                         || OptType == "CARRY FORWARD" || OptType == "REALTIMETAD" || OptType == "PROFITANDLOSS"
                         || OptType == "CLOSEOUTRISKPANDLLOSS" || OptType == "CLIENTWISEPROFITANDLOSS"
-                        || OptType == "XBRLCLIENTTPROFITANDLOSS" || OptType == "DEALERWISEPERFORMANCE")
+                        || OptType == "XBRLCLIENTTPROFITANDLOSS" || OptType == "DEALERWISEPERFORMANCE"
+                        || OptType == "CLIENTREGISTRATIONSTATISTICS" || OptType == "OPTTYPE922")
                     {
                         loDt = BrokDal.getTurnplusbrok(tnEntireexchange, tcExchangecode, tnEntirebooktype, tcBooktypecode,
                                                         tnStartsettlement, tnEndSettlement, tdStartdate, tdEnddate,
@@ -352,9 +353,9 @@ namespace DAL
             finally
             {
                 // Runs on success and on every throw. It closes the connection tied to objErrRep
-                // and disposes both query objects.
+                // and disposes the query objects that are disposable (the dashboard query is not).
                 DBConnection.Kill(objErrRep);
-                ((IDisposable)Dal).Dispose();
+                (Dal as IDisposable)?.Dispose();
                 Dal = null;
                 ((IDisposable)BrokDal).Dispose();
                 BrokDal = null;

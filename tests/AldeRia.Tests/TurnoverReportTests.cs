@@ -176,5 +176,18 @@ namespace AldeRia.Tests
             Assert.Equal(4, totals.Length);
             Assert.Equal(totals.Take(2), totals.Skip(2));
         }
+
+        // The report with form id 922 reads its rows through the general turnover procedure.
+        [Fact]
+        public void Report922ReadsTheTurnoverRows()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("getTurnplusbrok", Given.TextTable(new[] { "CLIENTCODE", "TOTALTURNOVER" }, new object[] { "C001", "2500000" }));
+
+            DataTable rows = new DALTurnOver(Given.User()).GetTurnover(1, "", 1, "", 0, 0, new DateTime(2026, 12, 1), new DateTime(2026, 12, 11), 0, 1, 0, "", "", "", 0, 0, 0,
+                "1001", 1, "", 1, "", 1, "", 1, "", "OPTTYPE922", 0, 0, 0);
+
+            Assert.Equal("C001", Assert.Single(rows.Rows.Cast<DataRow>())["CLIENTCODE"]);
+        }
     }
 }

@@ -143,10 +143,10 @@ namespace DAL
         {
             DataSet dtGetView = new DataSet();
             financestmt objExt = new financestmt();
+            string finyr = _CurrentUser.FinancialYear;
             try
             {
                 string strErrormsg = string.Empty;
-                string finyr = _CurrentUser.FinancialYear;
                 if (!string.IsNullOrWhiteSpace(tcPreFinYear) && tcPreFinYear != _CurrentUser.FinancialYear)
                 {
                     string strChanges = _CurrentUser.DataString;
@@ -177,6 +177,8 @@ namespace DAL
             }
             finally
             {
+                ObjLDClass.gcFinancialyear = finyr;
+                _CurrentUser.FinancialYear = finyr;
                 DBConnection.Kill(ObjLDClass);
                 objExt.Dispose();
                 objExt = null;
@@ -342,11 +344,11 @@ namespace DAL
         {
             DataTable dtGetView = new DataTable();
             Inspection.Inspectionofbooksofaccounts objGetSub = new Inspection.Inspectionofbooksofaccounts();
+            string finyr = _CurrentUser.FinancialYear;
             try
             {
                 string strErrormsg = string.Empty;
 
-                string finyr = _CurrentUser.FinancialYear;
                 if (!string.IsNullOrWhiteSpace(PreFinancialYear) && PreFinancialYear != _CurrentUser.FinancialYear)
                 {
                     string strChanges = _CurrentUser.DataString;
@@ -374,6 +376,8 @@ namespace DAL
             }
             finally
             {
+                ObjLDClass.gcFinancialyear = finyr;
+                _CurrentUser.FinancialYear = finyr;
                 objGetSub.Dispose();
                 objGetSub = null;
                 DBConnection.Kill(ObjLDClass);
@@ -385,9 +389,9 @@ namespace DAL
             DataSet dtResult = new DataSet();
             DataTable dtGetView = new DataTable();
             Inspection.Inspectionofbooksofaccounts objGetSub = new Inspection.Inspectionofbooksofaccounts();
+            string finyr = _CurrentUser.FinancialYear;
             try
             {
-                string finyr = _CurrentUser.FinancialYear;
                 if (!string.IsNullOrWhiteSpace(PreFinancialYear) && PreFinancialYear != _CurrentUser.FinancialYear)
                 {
                     string strChanges = _CurrentUser.DataString;
@@ -421,6 +425,8 @@ namespace DAL
             }
             finally
             {
+                ObjLDClass.gcFinancialyear = finyr;
+                _CurrentUser.FinancialYear = finyr;
                 DBConnection.Kill(ObjLDClass);
                 objGetSub.Dispose();
                 objGetSub = null;
@@ -475,9 +481,9 @@ namespace DAL
             DataSet dsGetView = new DataSet();
             Ldcommon.ldclasslibrary ObjAldeRia = new Ldcommon.ldclasslibrary();
             Inspection.Inspectionofbooksofaccounts external = new Inspection.Inspectionofbooksofaccounts();
+            string finyr = _CurrentUser.FinancialYear;
             try
             {
-                string finyr = _CurrentUser.FinancialYear;
                 if (!string.IsNullOrWhiteSpace(PreFinancialYear) && PreFinancialYear.Split('|')[0] != _CurrentUser.FinancialYear)
                 {
                     string strChanges = _CurrentUser.DataString;
@@ -588,6 +594,8 @@ namespace DAL
             }
             finally
             {
+                ObjLDClass.gcFinancialyear = finyr;
+                _CurrentUser.FinancialYear = finyr;
                 ObjAldeRia.Dispose();
                 ObjAldeRia = null;
                 external.Dispose();

@@ -70,6 +70,18 @@ namespace AldeRia.Tests
             Assert.Equal(new[] { 2, 1, 1 }, new[] { ledger.Tables[1].Rows.Count, ledger.Tables[2].Rows.Count, ledger.Tables[5].Rows.Count });
         }
 
+        // The exchange weekly ledger of an earlier financial year gives the user his own year back.
+        [Fact]
+        public void ExchangeWeeklyLedgerOfAnEarlierYearGivesTheUserHisYearBack()
+        {
+            Given.Prepare();
+            modUser user = Given.User();
+
+            new DAL.dalFinanceScreen(user).getSubFinClientlisttable(Start, End, "A1", "", "2025", Model.Constant.FINANCE_WEEKLY_Exchange, 0, 0, 0, 0, 0, "");
+
+            Assert.Equal("2026", user.FinancialYear);
+        }
+
         // The NSDL voucher export writes the bill rows to its file and hands back each client's fees.
         [Fact]
         public void NsdlVoucherExportMapsEachClientsFees()

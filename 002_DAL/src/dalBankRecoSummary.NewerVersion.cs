@@ -31,6 +31,7 @@ namespace DAL
             int tnMg13varfile, int tnOnlyUccRegistered, int tnGrossDebtorsCreditors, int tnIncludeccpledgestocks, int tnUsevaluedate, int tnIncludefdbg  )
 		{   
 			DataTable lodttemp = null; 
+			string lcFinancialYear = CurrUserObj.FinancialYear;
 			try
 			{
                  // The option is compared with ordinal, case-sensitive Equals, so the caller must
@@ -77,7 +78,6 @@ namespace DAL
 
                 else if (tcOptiontyp.Equals(Reports.BankRecosummary))
 				{
-                    string lcFinancialYear = CurrUserObj.FinancialYear;
                     if (!string.IsNullOrWhiteSpace(PreFinancialYear) &&  PreFinancialYear != CurrUserObj.FinancialYear)
                     {
                         // Switches the session to the requested prior financial year and reopens
@@ -96,7 +96,7 @@ namespace DAL
                     // Restores the financial year on both the connection object and the user
                     // object before the error check, so a failed run does not leave the session
                     // pointed at the prior year. If the reconciliation call throws instead of
-                    // setting an error message, this line is not reached.
+                    // setting an error message, the finally block restores it.
                     ldLibrary.gcFinancialyear = lcFinancialYear;
                     CurrUserObj.FinancialYear = lcFinancialYear;
                     errorMessage = ldLibrary.gcErrormessage;
@@ -354,6 +354,8 @@ namespace DAL
 			}
 			finally
 			{
+				ldLibrary.gcFinancialyear = lcFinancialYear;
+				CurrUserObj.FinancialYear = lcFinancialYear;
 				// Always closes the shared connection, whether a branch returned, threw, or no
 				// branch matched. The builders receive this connection object and read their error
 				// text from it, so it must stay open until every error message has been read.

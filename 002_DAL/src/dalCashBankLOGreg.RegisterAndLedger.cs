@@ -74,6 +74,7 @@ namespace DAL
             DataSet loDstable = null;
             Ldcommon.ldclasslibrary vLdclasslibrary = new Ldcommon.ldclasslibrary();
             cashandjournal.cashjournal vcashbankloGreg = new cashandjournal.cashjournal();
+            string financialYear = CurrUserObj.FinancialYear;
             try
             {
                 // The audit entry is written before any year switch. The cash bank code is trimmed
@@ -81,8 +82,6 @@ namespace DAL
                 string lcsql = "Code Between" + tcCashbankcode.Trim() + " Dates Between" + tdStartdate.ToString("dd/MMM/yyyy")
                     + " To " + tdEnddate.ToString("dd/MMM/yyyy");
                 new dalLDClassLibrary(CurrUserObj).OptionHistory(M.optionname.AUDITREPORTS, lcsql, 1162, M.entrystatus.ENTRY);
-
-                string financialYear = CurrUserObj.FinancialYear;
 
                 // Same year switch as the grid load. The user object is restored once the details
                 // are read.
@@ -111,6 +110,8 @@ namespace DAL
             }
             finally
             {
+                theSystemdatalibrary.gcFinancialyear = financialYear;
+                CurrUserObj.FinancialYear = financialYear;
                 vLdclasslibrary.Dispose();
                 vLdclasslibrary = null;
                 vcashbankloGreg.Dispose();

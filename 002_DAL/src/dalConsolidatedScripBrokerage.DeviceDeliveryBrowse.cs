@@ -75,7 +75,7 @@ namespace DAL
                     }
                     else
                     {
-                        query = query + " FROM TBL_CSC_BRKG_SETTLE WHERE firm_number = " + CurrUserObj.FirmNumber + " AND app_status <> 'D' ";
+                        query = query + " FROM ( SELECT rownum n, ROWID  , CSC_SETTLE_NUMBER  , CSC_SETTLE_TYPE  , CSC_SETTLE_DT  , CSC_SETTLE_STAFF  FROM TBL_CSC_BRKG_SETTLE WHERE firm_number = " + CurrUserObj.FirmNumber + " AND app_status <> 'D' ";
                         query = query + " ) WHERE  n =  " + vRecordnumber + " ";                        
                     }
                 }
@@ -140,7 +140,7 @@ namespace DAL
                     string[] arrayMain = tcMainstring.Split('~');
                     if (arrayMain.Length > 1 && arrayMain[0].Trim() != string.Empty && arrayMain[1].Trim() != string.Empty)
                     {
-                        tcMainstring = " CSC_SETTLE_DT BETWEEN '" + arrayMain[0].Replace("'", "''") + "' AND '" + arrayMain[1].Replace("'", "''") + "' ";
+                        tcMainstring = " AND CSC_SETTLE_DT BETWEEN '" + arrayMain[0].Replace("'", "''") + "' AND '" + arrayMain[1].Replace("'", "''") + "' ";
                     }
                     else
                     {
@@ -151,11 +151,11 @@ namespace DAL
                 {
                     if (tcSubString.Trim() == TabConstants.ConsolidatedScripBrkBuy)
                     {
-                        tcSubString = " CSC_SETTLE_TYPE = 'E' ";
+                        tcSubString = " AND CSC_SETTLE_TYPE = 'E' ";
                     }
                     else if (tcSubString.Trim() == TabConstants.ConsolidatedScripBrkSell)
                     {
-                        tcSubString = " CSC_SETTLE_TYPE = 'D' ";
+                        tcSubString = " AND CSC_SETTLE_TYPE = 'D' ";
                     }
                     else
                     {
@@ -208,7 +208,7 @@ namespace DAL
                     string[] arrayMain = tcMainstring.Split('~');
                     if (arrayMain.Length > 1 && arrayMain[0].Trim() != string.Empty && arrayMain[1].Trim() != string.Empty)
                     {
-                        tcMainstring = " CSC_SETTLE_DT BETWEEN '" + arrayMain[0].Replace("'", "''") + "' AND '" + arrayMain[1].Replace("'", "''") + "' ";
+                        tcMainstring = " AND CSC_SETTLE_DT BETWEEN '" + arrayMain[0].Replace("'", "''") + "' AND '" + arrayMain[1].Replace("'", "''") + "' ";
                     }
                     else
                     {
@@ -219,11 +219,11 @@ namespace DAL
                 {
                     if (tcSubString.Trim() == TabConstants.ConsolidatedScripBrkBuy)
                     {
-                        tcSubString = " CSC_SETTLE_TYPE = 'E' ";
+                        tcSubString = " AND CSC_SETTLE_TYPE = 'E' ";
                     }
                     else if (tcSubString.Trim() == TabConstants.ConsolidatedScripBrkSell)
                     {
-                        tcSubString = " CSC_SETTLE_TYPE = 'D' ";
+                        tcSubString = " AND CSC_SETTLE_TYPE = 'D' ";
                     }
                     else
                     {

@@ -75,5 +75,23 @@ namespace AldeRia.Tests
 
             Assert.Contains("OrderType='Deli'", OracleStandIn.Runs.First(r => r.CommandText.Contains("from TDMNSSL")).CommandText);
         }
+
+        // The device-wise delivery view asked for one record by its number reads that record
+        // from a numbered list of the firm's settlement rows.
+        [Fact]
+        public void DeviceWiseDeliveryViewReadsARecordByItsNumber()
+        {
+            Prepare();
+            OracleStandIn.Load("WHERE  n =", Table(new[] { "ROWID", "CSC_SETTLE_NUMBER" }, new object[] { "AAA", "7" }));
+            int count;
+            double maxBrok;
+
+            new DAL.dalConsolidatedScripBrokerage(User()).GetConsolidatedScripDeliveryDeviceBrokView(3, false, false, "", out count, out maxBrok);
+
+            string sql = OracleStandIn.Runs.First(r => r.CommandText.Contains("WHERE  n =")).CommandText;
+            Assert.Contains("( SELECT rownum n,", sql);
+            Assert.Equal(sql.Count(c => c == '('), sql.Count(c => c == ')'));
+        }
+
     }
 }

@@ -93,5 +93,17 @@ namespace AldeRia.Tests
             Assert.Equal(sql.Count(c => c == '('), sql.Count(c => c == ')'));
         }
 
+        // The device-wise browse given a settle date range lists the rows of that range.
+        [Fact]
+        public void DeviceWiseBrowseFiltersOnADateRange()
+        {
+            Prepare();
+            string error = "";
+
+            new bllConsolidatedScripBrokerage(User()).GetConsolidatedScripBrkBrowse("01/04/2026~30/04/2026", "", "EXCLUSIVE", "EXCLUSIVE", ref error);
+
+            Assert.Matches(@"t2\.ROWID1\s+AND CSC_SETTLE_DT BETWEEN '01/04/2026' AND '30/04/2026'",
+                OracleStandIn.Runs.First(r => r.CommandText.Contains("FROM TBL_CSC_BRKG_SETTLE")).CommandText);
+        }
     }
 }

@@ -264,14 +264,14 @@ namespace DAL
                 }
 
                 // for firmwise book insert
-                if (UserAction.Equals(CurrUserObj.ActionDelete) && dt != null)
+                if (UserAction.Equals(CurrUserObj.ActionDelete) && dt != null && !string.IsNullOrWhiteSpace(vFileName))
                 {
 
 
                     foreach (var item in obj)
                     {
                         item.cScripcode = icscripcode;
-                        item.cInternalcode = "WFIRM" + Convert.ToString(dt.Rows[0]["Keycode"]);
+                        item.cInternalcode = "WFIRM" + Convert.ToString(dt.Rows[0]["scripcode"]);
                         item.cCategory = icExchstockdetail != null && icExchstockdetail.Contains("FO") == true ? "FO" : "";
                         item.cMarkettype = icExchstockdetail != null && icExchstockdetail.Contains("FO") == true ? "FO" : "";
                     }
@@ -293,7 +293,7 @@ namespace DAL
                 dDB.AddInParameter(sqlCommand, CurrUserObj.FirmNumber, DbType.String, CurrUserObj.FirmNumber);
                 dDB.AddInParameter(sqlCommand, CurrUserObj.Option, DbType.String, lcoption);
                 if (UserAction == CurrUserObj.ActionDelete)
-                    dDB.AddInParameter(sqlCommand, CurrUserObj.Internalcode, DbType.String, "WFIRM" + dt.Rows[0]["Keycode"]?.ToString());
+                    dDB.AddInParameter(sqlCommand, CurrUserObj.Internalcode, DbType.String, "WFIRM" + dt.Rows[0]["scripcode"]?.ToString());
                 else if (UserAction == CurrUserObj.ActionAdd || UserAction == CurrUserObj.ActionEdit)
                     dDB.AddInParameter(sqlCommand, CurrUserObj.Internalcode, DbType.String, icinternalcode);
                 dDB.AddInParameter(sqlCommand, CurrUserObj.scripname, DbType.String, icscripname);

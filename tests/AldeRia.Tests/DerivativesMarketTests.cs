@@ -33,5 +33,22 @@ namespace AldeRia.Tests
             Assert.Equal(new DateTime(2026, 12, 31), value("scripexpirydate"));
             Assert.Equal("2026", value("BookFik"));
         }
+
+        // A contract's delete sends the procedure a withdrawn internal code numbered past the
+        // highest scrip code.
+        [Fact]
+        public void DeletedContractIsSentUnderAWithdrawnCode()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("FROM DERSCRIP order by scripcode", Given.Table(new[] { "SCRIPCODE" }, new object[] { 502m }));
+
+            string status = new bllDerivativesMarket(Given.User()).SetbllDerivativeMarketOpr("ZA501", "NIFTY FUT", "501", "", "", 50, new DateTime(2026, 12, 31), 3, "",
+                0, "", "", 0, 0, 2, 0, 0, "", "", "", "", 0, "", "FO", 0, 0, "", 0, "NIFTY", "35001", "", "", "1");
+
+            Assert.Null(status);
+            OracleRun save = OracleStandIn.Runs.Single(r => r.CommandText == "BillContractAddSP");
+            Assert.Equal("1", save["Option"]);
+            Assert.Equal("WFIRM502", save["Internalcode"]);
+        }
     }
 }

@@ -353,7 +353,7 @@ namespace DAL
             {
                 string strResult = string.Empty;
                 CorporateBenefits.DividendAllocation _CorporateBenefits = new CorporateBenefits.DividendAllocation();
-                strResult = _CorporateBenefits.SaveLiquidbeesallocation(_ldclass, tcExchcode, tcTranBooktypecode, tnSettlement, tcScripcode, tcxmlfilename, tcFilepath, tcTranBooktypecode, tdUpdate, new Ldcommon.ldclasslibrary(), tcClearexchcode, tcClearbooktypecode, tnClearSettlement);
+                strResult = _CorporateBenefits.SaveLiquidbeesallocation(_ldclass, tcExchcode, tcBooktypecode, tnSettlement, tcScripcode, tcxmlfilename, tcFilepath, tcTranBooktypecode, tdUpdate, new Ldcommon.ldclasslibrary(), tcClearexchcode, tcClearbooktypecode, tnClearSettlement);
                 _ErrorMessage = _ldclass.gcErrormessage;
                 if (ErrorHelper.HasError(_ErrorMessage))
                 {

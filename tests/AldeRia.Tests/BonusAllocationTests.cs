@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using DAL;
 using Oracle.ManagedDataAccess.Client;
@@ -37,6 +38,22 @@ namespace AldeRia.Tests
 
             OracleRun holdings = OracleStandIn.Runs.Single(r => r.CommandText == "geteachtranprofitloss");
             Assert.Equal("and pa.scripcode='O''NEIL' ", holdings["tcSubstring"]);
+        }
+
+        // A liquid fund credit booked under another transaction book type names its allocation
+        // file after the source book type (the file is written before the run needs the server's
+        // folder, which is not set here).
+        [Fact]
+        public void LiquidFundCreditNamesItsFileAfterTheSourceBookType()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("from settlementmaster", Given.Table(new[] { "SETTLEMENTNO" }, new object[] { 19101m }));
+            string file = JalletroJob.XmlFile(Given.TextTable(new[] { "SHARECERTNO", "SHARECERTTYPE" }), "LIQUID");
+            string folder = JalletroJob.TempFolder();
+
+            Record.Exception(() => new dalBonusallocation(Given.User()).saveLiquidbees(new DateTime(2026, 12, 11), "NSE", "N", "W", 19101, "LIQUIDBEES", folder, file, "", "", 0));
+
+            Assert.Single(Directory.GetFiles(folder, "Dividend_AllocationNSE_N_*"));
         }
     }
 }

@@ -331,6 +331,7 @@ namespace DAL
                     orclcommand.Parameters.Add(param12);
                     orclcommand.Parameters.Add(param13);
                     orclcommand.Parameters.Add(param14);
+                    count = orclcommand.ExecuteNonQuery();
 
                     // Nothing inserted in this transaction is kept unless this commit is reached.
                     orcltransaction.Commit();

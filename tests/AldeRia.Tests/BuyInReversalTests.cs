@@ -24,5 +24,21 @@ namespace AldeRia.Tests
             OracleRun run = OracleStandIn.Runs.Single(r => r.CommandText.Contains("SaveBuyreversal"));
             Assert.Contains(run.Parameters, p => (p.Value as string ?? "").Contains("<CPURCHCLICODE>CL07</CPURCHCLICODE>"));
         }
+
+        // A reversal file's rows are written to Bill as well as Contract before the commit.
+        [Fact]
+        public void ReversalFileWritesItsBillRowsBeforeTheCommit()
+        {
+            Ldcommon.ldclasslibrary session = JalletroJob.LoggedOnSession();
+            OracleStandIn.Load("from CONTRACT where MODULETYPE", Given.Table(new[] { "SAUDACODE", "PARTYCODE" }, new object[] { 11m, 22m }));
+            string file = JalletroJob.XmlFile(Given.TextTable(new[] { "Reversaldate", "Settlementdate", "Buyterminal", "Currentmarket", "ContractNo", "SaudaCode",
+                "Shortage", "Advancegivenflag", "contractrate", "Reversaluomqty", "Reversalqty", "state" },
+                new object[] { "01-Apr-2026 00:00:00", "03-Apr-2026 00:00:00", "T1", "N", "CN1", "7", "Y", "N", "10.5", "5", "5", "1" }), "REVERSAL");
+
+            Assert.Equal("Exemption completed Successfully!", new DAL.dalBuyInReversal(Given.User()).SaveBuyreversal(session, file, new System.DateTime(2026, 4, 1), "N", session));
+
+            string[] runs = OracleStandIn.Runs.Select(r => r.CommandText).ToArray();
+            Assert.Equal("COMMIT", runs[System.Array.FindIndex(runs, t => t.StartsWith("Insert into Bill")) + 1]);
+        }
     }
 }

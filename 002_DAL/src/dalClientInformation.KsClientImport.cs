@@ -98,7 +98,7 @@ namespace DAL
 							return lcMessageparts[3];
 						}
 						if (ex.Message.Contains("ORA-20002"))
-							lcErrormsg = "','~') from dual)";
+							lcErrormsg = ex.Message;
 						else
 							return "KS client insertion failed";
 					}
@@ -111,10 +111,10 @@ namespace DAL
 						lcsql = string.Empty;
 						// Each '~'-separated piece of the bound string becomes one row marked
 						// "Data Upload Failure", so any returned row means failure.
-						lcsql = "Select 'Data Upload Failure' as status, 'Reason :' || COLUMN_VALUE as reason from table(select botables.FN_SPLITSTRING(:batchnumber,'~') from dual)";
+						lcsql = "Select 'Data Upload Failure' as status, 'Reason :' || COLUMN_VALUE as reason from table(select botables.FN_SPLITSTRING(:errormessage,'~') from dual)";
 
 						_oLD.moDataadapter = new OracleDataAdapter(lcsql.ToString(), _oLD.gcConn);
-						_oLD.moDataadapter.SelectCommand.Parameters.Add("batchnumber", tcBatchnumber);
+						_oLD.moDataadapter.SelectCommand.Parameters.Add("errormessage", lcErrormsg);
 						_oLD.moDataadapter.Fill(loResponse);
 						SaveToLocalLogFile(tcBatchnumber + " KS SELECT ERROR TABLE DATA end time");
 						DataRow[] result = loResponse.Select("status = 'Data Upload Failure'");

@@ -203,6 +203,22 @@ namespace AldeRia.Tests
             Assert.Equal("77", Convert.ToString(OracleStandIn.Runs.First(r => r.CommandText == "MASTERINITIALIZATION.ImportKsDpClientForm")["P_BATCHNUMBER"]));
         }
 
+        // A new clients' insert that the procedure takes without error splits no failure
+        // reasons, so no row of the batch is reported as a failure.
+        [Fact]
+        public void KsClientInsertSplitsOnlyTheProcedureErrorsIntoFailureRows()
+        {
+            Directory.CreateDirectory(DAL.bllBase.getDownloadPath());
+            OracleStandIn.Clear();
+            OracleStandIn.Load("FN_SPLITSTRING", Given.TextTable(new[] { "status", "reason" }));
+
+            DataTable response;
+            Assert.Equal("", new dalClientInformation(Given.User()).importKsClient("77", out response, "C", "N"));
+
+            OracleRun split = Assert.Single(OracleStandIn.Runs, r => r.CommandText.Contains("FN_SPLITSTRING"));
+            Assert.Equal("", Assert.Single(split.Parameters).Value);
+        }
+
         [Fact]
         public void ClientDpIdSaveRunsItsProcedureWithBlankIdsAsASpace()
         {

@@ -512,6 +512,13 @@ namespace DAL
                     sqlcommand.Parameters.Add(fc);
                     sqlcommand.Parameters.Add(fd);
                     sqlcommand.Parameters.Add(td);
+                    string[] terminals = Enumerable.Repeat(vUccParam.iccterminal, iRecordnumber.Count).ToArray();
+                    string[] users = Enumerable.Repeat(CurrUserObj.UserName, iRecordnumber.Count).ToArray();
+                    sqlcommand.Parameters.Add("tTerminalName1", OracleDbType.Char).Value = terminals;
+                    sqlcommand.Parameters.Add("tTerminalName2", OracleDbType.Char).Value = terminals;
+                    sqlcommand.Parameters.Add("tUSERNAME1", OracleDbType.Char).Value = users;
+                    sqlcommand.Parameters.Add("tUSERNAME2", OracleDbType.Char).Value = users;
+                    sqlcommand.Parameters.Add("tUSERNAME3", OracleDbType.Char).Value = users;
                     sqlcommand.ExecuteNonQuery();
 
                     DataTable dtAction = new DataTable();

@@ -251,12 +251,12 @@ namespace DAL.Masters
                         lcSql = lcSql + ",:pMessage,:pMessageFor)";
                         cmd.CommandText = lcSql;
                         AddTerminalParameter(cmd, "pFirmno", _CurrentUser.FirmNumber);
-                        // The date goes in as the first ten characters of DateTime.ToString(), so
-                        // its text depends on the current culture. Every statement in this branch
-                        // must build the date the same way, or the update and delete will not
-                        // match rows written by the insert.
-                        AddTerminalParameter(cmd, "pStartDate", _LoginMessageMaster.tdStartdt.ToString().Substring(0, 10));
-                        AddTerminalParameter(cmd, "pEndDate", _LoginMessageMaster.tdEnddt.ToString().Substring(0, 10));
+                        // The date goes in as the short date text of the current culture, the date
+                        // part of DateTime.ToString(). Every statement in this branch must build the
+                        // date the same way, or the update and delete will not match rows written
+                        // by the insert.
+                        AddTerminalParameter(cmd, "pStartDate", _LoginMessageMaster.tdStartdt.ToShortDateString());
+                        AddTerminalParameter(cmd, "pEndDate", _LoginMessageMaster.tdEnddt.ToShortDateString());
                         AddTerminalParameter(cmd, "pMessage", _LoginMessageMaster.LoginMessage);
                         AddTerminalParameter(cmd, "pMessageFor", _LoginMessageMaster.cLoginmessageFor);
                     }
@@ -273,8 +273,8 @@ namespace DAL.Masters
                         cmd.CommandText = lcSql;
                         AddTerminalParameter(cmd, "pMessage", _LoginMessageMaster.LoginMessage);
                         AddTerminalParameter(cmd, "pMessageFor", _LoginMessageMaster.cLoginmessageFor);
-                        AddTerminalParameter(cmd, "pStartDate", _LoginMessageMaster.tdStartdt.ToString().Substring(0, 10));
-                        AddTerminalParameter(cmd, "pEndDate", _LoginMessageMaster.tdEnddt.ToString().Substring(0, 10));
+                        AddTerminalParameter(cmd, "pStartDate", _LoginMessageMaster.tdStartdt.ToShortDateString());
+                        AddTerminalParameter(cmd, "pEndDate", _LoginMessageMaster.tdEnddt.ToShortDateString());
                         AddTerminalParameter(cmd, "pFirmno", _CurrentUser.FirmNumber);
                     }
                     else if (tcUseraction.Substring(0, 1) == "E")
@@ -287,8 +287,8 @@ namespace DAL.Masters
                         lcSql = lcSql + " And nload = :pMessage And cLoginmessageFor = :pMessageFor";
                         cmd.CommandText = lcSql;
                         AddTerminalParameter(cmd, "pFirmno", _CurrentUser.FirmNumber);
-                        AddTerminalParameter(cmd, "pStartDate", _LoginMessageMaster.tdStartdt.ToString().Substring(0, 10));
-                        AddTerminalParameter(cmd, "pEndDate", _LoginMessageMaster.tdEnddt.ToString().Substring(0, 10));
+                        AddTerminalParameter(cmd, "pStartDate", _LoginMessageMaster.tdStartdt.ToShortDateString());
+                        AddTerminalParameter(cmd, "pEndDate", _LoginMessageMaster.tdEnddt.ToShortDateString());
                         AddTerminalParameter(cmd, "pMessage", _LoginMessageMaster.LoginMessage);
                         AddTerminalParameter(cmd, "pMessageFor", _LoginMessageMaster.cLoginmessageFor);
                     }

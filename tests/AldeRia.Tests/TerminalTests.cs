@@ -1,5 +1,7 @@
 using System;
 using System.Data;
+using System.Globalization;
+using System.Threading;
 using BLL;
 using Model;
 using Oracle.ManagedDataAccess.Client;
@@ -77,6 +79,28 @@ namespace AldeRia.Tests
             Assert.Equal("Saved Successfully", result);
             OracleRun split = Assert.Single(OracleStandIn.Runs, r => r.CommandText == "SP_WEBLOGIN_SPLIT_UPDATE");
             Assert.Equal("NULL", Convert.ToString(split["pGender"]));
+        }
+
+        // A login message for the 5th of January, saved where dates are written month first
+        // without leading zeros, stores the day's date alone and no part of its time.
+        [Fact]
+        public void LoginMessageOfASingleDigitDayStoresItsDateAlone()
+        {
+            Given.Prepare();
+            LoginMessageMaster message = new LoginMessageMaster { tdStartdt = new DateTime(2026, 1, 5), tdEnddt = new DateTime(2026, 1, 5), LoginMessage = "Holiday", cLoginmessageFor = "A" };
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+            try
+            {
+                new bllTerminal(Given.User()).setTerm(new TerminalEntity(), "A", "trailMsg", new generalsplitmodify(), message);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+
+            OracleRun insert = Assert.Single(OracleStandIn.Runs, r => r.CommandText.StartsWith("Insert Into wltxnrimapping"));
+            Assert.Equal("1/5/2026", Convert.ToString(insert["pStartDate"]));
         }
 
         // Saving an incentive level's slabs first removes that type's slabs of the signed-in firm

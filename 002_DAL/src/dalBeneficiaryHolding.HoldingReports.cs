@@ -377,27 +377,31 @@ namespace DAL
            }
            // This runs on a pool thread for one day. It fetches the holding table, then the
            // zero-holding table, and raises the library's error message after each call so a
-           // failed holding fetch skips the zero fetch.
+           // failed holding fetch skips the zero fetch. Each day has a library object of its own,
+           // so the days run on their own connections and read their own error messages.
            void func(object tnCount)
            {
                int lnCount = (int)tnCount;
+               Ldcommon.ldclasslibrary loDaycommon = new Ldcommon.ldclasslibrary();
+               DBConnection.Initconnection(CurrUserObj, loDaycommon, "");
+               string lcDayerror;
                try
                {
-                   loSourcetable[lnCount] = loBenholding.benholding(loLdcommon, lotenddate[lnCount], tnPledgetminus1, tcExchangeOperation, tnIncludeOwnPoaccount, tnNewFormat
+                   loSourcetable[lnCount] = loBenholding.benholding(loDaycommon, lotenddate[lnCount], tnPledgetminus1, tcExchangeOperation, tnIncludeOwnPoaccount, tnNewFormat
                        , tcExchangecode, tcEndDate, tnIgnoreRemissier, tnSingleproaccount, tnIncludeCdsl, tnIncludensdl);
 
-                   lcErrormessageread = loLdcommon.gcErrormessage;
-                   if (ErrorHelper.HasError(lcErrormessageread) == true)
+                   lcDayerror = loDaycommon.gcErrormessage;
+                   if (ErrorHelper.HasError(lcDayerror) == true)
                    {
-                       throw new Exception(lcErrormessageread);
+                       throw new Exception(lcDayerror);
                    }
-                   lozeroResult[lnCount] = loBenholding.benholdingzero(loLdcommon, lotenddate[lnCount], tnPledgetminus1, tcExchangeOperation, tnIncludeOwnPoaccount
+                   lozeroResult[lnCount] = loBenholding.benholdingzero(loDaycommon, lotenddate[lnCount], tnPledgetminus1, tcExchangeOperation, tnIncludeOwnPoaccount
                        , tnIgnoreRemissier);
 
-                   lcErrormessageread = loLdcommon.gcErrormessage;
-                   if (ErrorHelper.HasError(lcErrormessageread) == true)
+                   lcDayerror = loDaycommon.gcErrormessage;
+                   if (ErrorHelper.HasError(lcDayerror) == true)
                    {
-                       throw new Exception(lcErrormessageread);
+                       throw new Exception(lcDayerror);
                    }
 
                }
@@ -409,6 +413,10 @@ namespace DAL
                    File.WriteAllText(String.Format(@"{0}\{1}_{2}", bllBase.getDownloadPath(), lnCount, bllBase.getFileName()),
                         String.Format("{0}_{1}", lnCount, ex.Message));
                    throw ex;
+               }
+               finally
+               {
+                   DBConnection.Kill(loDaycommon);
                }
            }
        }

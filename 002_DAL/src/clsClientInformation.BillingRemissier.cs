@@ -37,7 +37,7 @@ namespace DAL
             // is closed, so the caller must reopen it before the next call.
             if (Environment.Is64BitOperatingSystem && !Environment.Is64BitProcess)
             {
-                loldclasslibrary.gcErrormessage = "This Application Cannot run in 64-Bit Mode Turn ON 32-bit Compatibility Mode Option In Application Pool Advanced Setting";
+                loldclasslibrary.gcErrormessage = "Reconfigure/Create a 64-Bit Application Pool and application,Please verify step 13. Refer Reconfiguring and Creating 64-Bit Application section in Installation Document.";
                 if (loldclasslibrary.gcConn.State == ConnectionState.Open)
                 {
                     loldclasslibrary.gcConn.Close();
@@ -137,7 +137,7 @@ namespace DAL
 
             if (Environment.Is64BitOperatingSystem && !Environment.Is64BitProcess)
             {
-                loldclasslibrary.gcErrormessage = "This Application Cannot run in 64-Bit Mode Turn ON 32-bit Compatibility Mode Option In Application Pool Advanced Setting";
+                loldclasslibrary.gcErrormessage = "Reconfigure/Create a 64-Bit Application Pool and application,Please verify step 13. Refer Reconfiguring and Creating 64-Bit Application section in Installation Document.";
                 if (loldclasslibrary.gcConn.State == ConnectionState.Open)
                 {
                     loldclasslibrary.gcConn.Close();
@@ -371,7 +371,7 @@ namespace DAL
 
             if (Environment.Is64BitOperatingSystem && !Environment.Is64BitProcess)
             {
-                loldclasslibrary.gcErrormessage = "This Application Cannot run in 64-Bit Mode Turn ON 32-bit Compatibility Mode Option In Application Pool Advanced Setting";
+                loldclasslibrary.gcErrormessage = "Reconfigure/Create a 64-Bit Application Pool and application,Please verify step 13. Refer Reconfiguring and Creating 64-Bit Application section in Installation Document.";
                 if (loldclasslibrary.gcConn.State == ConnectionState.Open)
                 {
                     loldclasslibrary.gcConn.Close();
